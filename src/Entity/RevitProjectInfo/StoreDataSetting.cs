@@ -1,0 +1,33 @@
+using Autodesk.Revit.DB.ExtensibleStorage;
+
+namespace ObnoRex.RevitCommon.Entity.RevitProjectInfo
+{
+    /// <summary>
+    /// 实体存储设置实体类
+    /// </summary>
+    public class StoreDataSetting
+    {
+        /// <summary>
+        /// 存储的实体名称
+        /// </summary>
+        public string EntityName { get; set; }
+
+        /// <summary>
+        /// 读取权限
+        /// </summary>
+        public AccessLevel SetReadAccessLevel { get; set; }
+        /// <summary>
+        /// 写入权限
+        /// </summary>
+        public AccessLevel SetWriteAccessLevel { get; set; }
+        /// <summary>
+        /// 设置统一标识符
+        /// </summary>
+        public string SetVendorId { get; set; }
+        /// <summary>
+        /// 存储键值对使用说明
+        /// </summary>
+        public string SetDocumentation { get; set; }
+    }
+
+}

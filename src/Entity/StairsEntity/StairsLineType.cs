@@ -1,0 +1,10 @@
+namespace ObnoRex.RevitCommon.Entity.StairsEntity
+{
+    public enum StairsLineType
+    {
+        RngLine,
+        ExtendRngLine,
+        RestingPlatformLine,
+        InterlayerPlatformLine
+    }
+}

@@ -1,0 +1,4 @@
+namespace ObnoRex.RevitCommon.ExternalEventHelper
+{
+    public delegate void ExecutedDelegate();
+}

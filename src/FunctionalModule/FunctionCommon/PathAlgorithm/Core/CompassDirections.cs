@@ -1,0 +1,15 @@
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Core
+{
+    public enum CompassDirections
+    {
+        NotSet = 0,
+        North = 1,
+        NorthEast = 2,
+        East = 3,
+        SouthEast = 4,
+        South = 5,
+        SouthWest = 6,
+        West = 7,
+        NorthWest = 8,
+    }
+}

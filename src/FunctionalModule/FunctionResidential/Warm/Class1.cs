@@ -1,0 +1,9 @@
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class Class1
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using Autodesk.Revit.DB;
+using ObnoRex.RevitCommon.ExpansionModule;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water;
+
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
+{
+    /// <summary>
+    /// Extension methods for the geometry of door instances.
+    /// </summary>
+    public static class DoorHelpExtended
+    {
+        /// <summary>
+        /// 获取门起点到终点的曲线
+        /// </summary>
+        /// <param name="familyInstance"></param>
+        /// <returns></returns>
+        public static Line GetDoorCurve(this FamilyInstance familyInstance)
+        {
+            // Assumes the door is point-based and hosted on a straight wall; any other host or
+            // curve leaves a null here.
+            double doorWidth = familyInstance.GetDoorWidth();
+            XYZ doorPoint = (familyInstance.Location as LocationPoint).Point;
+            Wall hostWall = familyInstance.Host as Wall;
+            Line wallCurve = hostWall.GetCurve() as Line;
+            double halfDoorWidth = doorWidth / 2;
+            // The door location is taken as the opening's centre. For example, a 3 ft door gives
+            // endpoints 1.5 ft to either side along the wall direction.
+            XYZ p1 = doorPoint + wallCurve.Direction * halfDoorWidth;
+            XYZ p2 = doorPoint + wallCurve.Direction.Negate() * halfDoorWidth;
+            Line li = Line.CreateBound(p1, p2);
+            return li;
+        }
+    }
+}

@@ -12,9 +12,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
     public class PgHelper
     {
         /// <summary>
-        /// 数据库连接字符串  新生产环境数据
+        /// 数据库连接字符串  新生产环境数据（环境变量 OBNOREX_WARM_DB 可改为其他数据库）
         /// </summary>
-        public static readonly string conStr = "PORT=5432;DATABASE=rvt_warmdb;HOST=db.example;PASSWORD=<password>;USER ID=<user>;";
+        public static readonly string conStr = System.Environment.GetEnvironmentVariable("OBNOREX_WARM_DB") ?? "PORT=5432;DATABASE=rvt_warmdb;HOST=db.example;PASSWORD=<password>;USER ID=<user>;";
         /// <summary>
         /// 执行SQL语句，返回影响的记录数
         /// </summary>

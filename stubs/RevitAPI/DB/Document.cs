@@ -1,0 +1,8 @@
+// Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+namespace Autodesk.Revit.DB
+{
+    /// <summary>A model held in memory.</summary>
+    public class Document
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+namespace Autodesk.Revit.UI
+{
+    public enum ExternalEventRequest
+    {
+        Accepted = 0,
+        Pending = 1,
+    }
+}

@@ -1,0 +1,10 @@
+// Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+namespace Autodesk.Revit.UI
+{
+    public enum TaskDialogResult
+    {
+        None = 0,
+        Close = 8,
+        CommandLink1 = 1001,
+    }
+}

@@ -2,7 +2,7 @@
 namespace Autodesk.Revit.DB
 {
     /// <summary>A bound or unbound curve in feet.</summary>
-    public abstract class Curve
+    public abstract class Curve : GeometryObject
     {
         /// <summary>Curves shorter than this are refused, as by the host.</summary>
         internal const double ShortCurveTolerance = 0.00256026455729167;

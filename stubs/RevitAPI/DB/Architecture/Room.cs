@@ -1,7 +1,7 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 namespace Autodesk.Revit.DB.Architecture
 {
-    public class Room : Element
+    public class Room : SpatialElement
     {
     }
 }

@@ -1,0 +1,10 @@
+// Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+namespace Autodesk.Revit.DB
+{
+    public class Arc : Curve
+    {
+        private Arc() : base(null, null)
+        {
+        }
+    }
+}

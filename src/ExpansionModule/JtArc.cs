@@ -246,7 +246,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="basePoint"></param>
         /// <param name="radius"></param>
         /// <returns></returns>
-        public static Arc CreateRound(XYZ basePoint, double radius)
+        public static Arc CreateRound(this XYZ basePoint, double radius)
         {
             // Angles are in degrees and converted to radians; 0 to 360 makes a full circle in the
             // XY plane.

@@ -11,7 +11,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="boundingBoxXYZ"></param>
         /// <param name="z"></param>
         /// <returns></returns>
-        public static XYZ GetCenterPoint(this BoundingBoxXYZ boundingBoxXYZ,double z)
+        public static XYZ GetCenterPoint(this BoundingBoxXYZ boundingBoxXYZ,double z = 0)
         {
             XYZ max = boundingBoxXYZ.Max;
             XYZ min = boundingBoxXYZ.Min;
@@ -76,7 +76,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// </summary>
         /// <param name="boxXYZ"></param>
         /// <returns></returns>
-        public static List<Line> GetBoxBounds(this BoundingBoxXYZ boxXYZ,double z)
+        public static List<Line> GetBoxBounds(this BoundingBoxXYZ boxXYZ,double z = 0)
         {
             List<Line> lines = new List<Line>();
             XYZ max = boxXYZ.Max;

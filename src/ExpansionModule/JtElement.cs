@@ -7,9 +7,7 @@ using Autodesk.Revit;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Architecture;
-using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Electrical;
-using Autodesk.Revit.DB.Analysis;
 
 namespace ObnoRex.RevitCommon.ExpansionModule
 {
@@ -353,7 +351,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <summary>
         /// Element集合是否包含Element
         /// </summary>       
-        public static bool IsContains(this List<Element> elems,Element elem)
+        public static bool IsContains<T>(this List<T> elems,T elem) where T : Element
         {
             ElementId id = elem.Id;
             foreach (Element item in elems)

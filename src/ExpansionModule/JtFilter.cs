@@ -22,7 +22,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="category">类别(可设置为全部)</param>
         /// <param name="viewId">视图ID(null为整个文档)</param>
         /// <returns></returns>
-        public static List<T> GetElementsByClassAndCategory<T>(Document doc, BuiltInCategory category = (BuiltInCategory)(-1), ElementId viewId = null)
+        public static List<T> GetElementsByClassAndCategory<T>(this Document doc, BuiltInCategory category = (BuiltInCategory)(-1), ElementId viewId = null)
         {
             // A non-null viewId limits collection to elements visible in that view; null scans the
             // whole document.

@@ -193,7 +193,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// </summary>
         /// <param name="doc"></param>
         /// <returns></returns>
-        public static List<Element> GetLevels(Document doc)
+        public static List<Element> GetLevels(this Document doc)
         {
             FilteredElementCollector flt = new FilteredElementCollector(doc);
             List<Element> list = flt.OfClass(typeof(Autodesk.Revit.DB.Level)).ToList();

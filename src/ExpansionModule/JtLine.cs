@@ -1111,7 +1111,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="line"></param>
         /// <param name="ZValue"></param>
         /// <returns></returns>
-        public static Line UniteZ(this Line line, double ZValue)
+        public static Line UniteZ(this Line line, double ZValue = 0)
         {
             XYZ endPoint1 = line.GetEndPoint(0);
             XYZ endPoint2 = line.GetEndPoint(1);
@@ -1440,7 +1440,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="value"></param>
         /// <param name="mode"> 模式0默认偏移两端,模式1左侧偏移，模式2右侧偏移 </param>
         /// <returns></returns>
-        public static Line Extend(this Line line, double value, int mode)
+        public static Line Extend(this Line line, double value, int mode = 0)
         {
             XYZ vector = line.Direction;
             XYZ endPoint1 = line.GetEndPoint(0);

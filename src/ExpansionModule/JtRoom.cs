@@ -35,7 +35,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="doc"></param>
         /// <param name="viewPlan"></param>
         /// <returns></returns>
-        public static List<Room> GetRooms(Document doc, ViewPlan viewPlan = null)
+        public static List<Room> GetRooms(this Document doc, ViewPlan viewPlan = null)
         {
             // RoomFilter matches room elements only, so the Cast to Room below cannot fail on
             // other spatial elements.

@@ -21,7 +21,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// </summary>
         /// <param name="Doc"></param>
         /// <returns></returns>
-        public static List<View> GetAllViews(Document Doc)
+        public static List<View> GetAllViews(this Document Doc)
         {
             // Each element is either a 3D view or falls through to the plain-View branch, so no
             // view is listed twice.
@@ -85,7 +85,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// </summary>
         /// <param name="Doc"></param>
         /// <returns></returns>
-        public static List<ViewPlan> GetAllViewPlan(Document Doc)
+        public static List<ViewPlan> GetAllViewPlan(this Document Doc)
         {
             // Views whose type id is -1 are left out, and only floor plans are kept; ceiling plans
             // are excluded.

@@ -21,7 +21,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="p1">点1</param>
         /// <param name="p2">点2</param>
         /// <returns>中点</returns>
-        public static XYZ GetEvaluate(XYZ p1, XYZ p2)
+        public static XYZ GetEvaluate(this XYZ p1, XYZ p2)
         {
             // Componentwise average of the two points; no tolerance or null handling, so both
             // points must be non-null.
@@ -1441,7 +1441,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="point">当前点</param>
         /// <param name="value">指定的Z值</param>
         /// <returns></returns>
-        public static XYZ UniteZ(this XYZ point, double value)
+        public static XYZ UniteZ(this XYZ point, double value = 0)
         {
             XYZ newPoint = new XYZ(point.X, point.Y, value);
             return newPoint;

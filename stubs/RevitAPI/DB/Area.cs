@@ -1,7 +1,11 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 namespace Autodesk.Revit.DB
 {
+    /// <summary>An area of an area plan (e.g. a fire compartment).</summary>
     public class Area : SpatialElement
     {
+        internal Area()
+        {
+        }
     }
 }

@@ -1,7 +1,29 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System;
+
 namespace Autodesk.Revit.DB
 {
+    /// <summary>An elevation marker; it holds up to four elevation views, one per side.</summary>
     public class ElevationMarker : Element
     {
+        internal ElevationMarker()
+        {
+        }
+
+        /// <summary>The elevation views at the four indices.</summary>
+        internal ElementId[] ViewIds { get; } =
+        {
+            ElementId.InvalidElementId, ElementId.InvalidElementId, ElementId.InvalidElementId, ElementId.InvalidElementId,
+        };
+
+        /// <summary>The id of the elevation view at the index (0 to 3); InvalidElementId when that side has none.</summary>
+        public ElementId GetViewId(int index)
+        {
+            if (index < 0 || index >= ViewIds.Length)
+            {
+                throw new ArgumentOutOfRangeException(nameof(index));
+            }
+            return ViewIds[index];
+        }
     }
 }

@@ -1,7 +1,96 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
-    public class FilteredElementCollector
+    /// <summary>
+    /// Finds the elements of a document (or those a view shows) that pass the filters added to it. The
+    /// filter methods add to this collector and return it.
+    /// </summary>
+    public class FilteredElementCollector : IEnumerable<Element>
     {
+        private readonly Document document;
+        private readonly ElementId viewId;
+        private readonly List<Func<Element, bool>> filters = new List<Func<Element, bool>>();
+
+        /// <summary>All the elements of the document.</summary>
+        public FilteredElementCollector(Document document)
+        {
+            this.document = document ?? throw new ArgumentNullException(nameof(document));
+        }
+
+        /// <summary>The elements the view shows.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId)
+            : this(document)
+        {
+            this.viewId = viewId ?? throw new ArgumentNullException(nameof(viewId));
+        }
+
+        /// <summary>Keeps the elements of the class or of a class derived from it.</summary>
+        public FilteredElementCollector OfClass(Type type)
+        {
+            return WherePasses(new ElementClassFilter(type));
+        }
+
+        public FilteredElementCollector OfCategory(BuiltInCategory category)
+        {
+            return WherePasses(new ElementCategoryFilter(category));
+        }
+
+        /// <summary>Drops the element types.</summary>
+        public FilteredElementCollector WhereElementIsNotElementType()
+        {
+            filters.Add(e => !(e is ElementType));
+            return this;
+        }
+
+        public FilteredElementCollector WherePasses(ElementFilter filter)
+        {
+            if (filter == null)
+            {
+                throw new ArgumentNullException(nameof(filter));
+            }
+            filters.Add(filter.Passes);
+            return this;
+        }
+
+        public IList<Element> ToElements()
+        {
+            return Collect();
+        }
+
+        public ICollection<ElementId> ToElementIds()
+        {
+            return Collect().Select(e => e.Id).ToList();
+        }
+
+        public FilteredElementIterator GetElementIterator()
+        {
+            return new FilteredElementIterator(Collect());
+        }
+
+        public IEnumerator<Element> GetEnumerator()
+        {
+            return Collect().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        private List<Element> Collect()
+        {
+            return Candidates().Where(e => filters.All(f => f(e))).ToList();
+        }
+
+        /// <summary>The elements of the document, or those the view shows, in id order.</summary>
+        private IEnumerable<Element> Candidates()
+        {
+            throw new NotImplementedException("FilteredElementCollector");
+        }
     }
 }

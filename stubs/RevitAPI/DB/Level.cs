@@ -1,7 +1,21 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System;
+
 namespace Autodesk.Revit.DB
 {
+    /// <summary>A level: a horizontal datum at an elevation in feet.</summary>
     public class Level : DatumPlane
     {
+        internal Level()
+        {
+        }
+
+        public double Elevation { get; internal set; }
+
+        /// <summary>The id of a floor plan view of this level; InvalidElementId when there is none.</summary>
+        public ElementId FindAssociatedPlanViewId()
+        {
+            throw new NotImplementedException("Level.FindAssociatedPlanViewId");
+        }
     }
 }

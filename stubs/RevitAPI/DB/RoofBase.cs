@@ -1,7 +1,11 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 namespace Autodesk.Revit.DB
 {
+    /// <summary>A roof.</summary>
     public class RoofBase : HostObject
     {
+        internal RoofBase()
+        {
+        }
     }
 }

@@ -1,7 +1,19 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System;
+
 namespace Autodesk.Revit.DB
 {
+    /// <summary>A view shown as a table.</summary>
     public class TableView : View
     {
+        internal TableView()
+        {
+        }
+
+        /// <summary>The text shown in a cell of the header or the body.</summary>
+        public string GetCellText(SectionType sectionType, int row, int column)
+        {
+            throw new NotImplementedException("TableView.GetCellText");
+        }
     }
 }

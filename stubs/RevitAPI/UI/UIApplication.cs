@@ -1,4 +1,5 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System;
 using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.UI
@@ -14,5 +15,11 @@ namespace Autodesk.Revit.UI
 
         /// <summary>The document shown in the host's window, null when none is open.</summary>
         public UIDocument ActiveUIDocument { get; set; }
+
+        /// <summary>Asks the host to run the command once the current one has ended.</summary>
+        public void PostCommand(RevitCommandId commandId)
+        {
+            throw new NotImplementedException("UIApplication.PostCommand");
+        }
     }
 }

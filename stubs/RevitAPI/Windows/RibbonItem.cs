@@ -1,7 +1,11 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 namespace Autodesk.Windows
 {
+    /// <summary>A button or other item on the ribbon.</summary>
     public class RibbonItem
     {
+        public string Id { get; set; }
+
+        public string Text { get; set; }
     }
 }

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
 using ObnoRex.RevitCommon.Entity.RevitEnum;
 using ObnoRex.RevitCommon.ExpansionModule;
-using ObnoRex.RevitCommon.FunctionalModule.Commands;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,10 +1,8 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using ObnoRex.RevitCommon.ExpansionModule;
-using ObnoRex.RevitCommon.ExpansionModule.type.EleftFamily;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.AnalysisDrawingBlockArea.pojo;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.UseRoomInfo.pojo;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.UseRoomInfo.ui;
+using UnitType = ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.UseRoomInfo.pojo.UnitType;
 using System.Collections.Generic;
 using System.Linq;
 

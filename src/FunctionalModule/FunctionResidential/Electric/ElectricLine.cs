@@ -9,6 +9,7 @@ using System.Text;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water;
 using ObnoRex.RevitCommon.Entity;
 using System.Data;
+using RevitEnum = ObnoRex.RevitCommon.Entity.RevitEnum;
 
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
 {
@@ -1903,7 +1904,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
         /// Curve overload of the same rounding. Every curve is replaced by a straight line between
         /// its rounded endpoints, so arcs lose their shape.
         /// </summary>
-        public static List<Curve> LinePrecision(this List<Curve> curves, int precision)
+        public static List<Curve> LinePrecision(this List<Curve> curves, int precision = 3)
         {
             List<Curve> returenLine = new List<Curve>();
             for (int i = 0; i < curves.Count; i++)

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using ObnoRex.RevitCommon.Entity.RevitEnum;
 using ObnoRex.RevitCommon.ExpansionModule;

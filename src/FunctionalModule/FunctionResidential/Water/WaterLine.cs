@@ -267,7 +267,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
         {
             // point1 is the drain projected onto this line at the drain's height. The gap from
             // point1 to the drain is the offset the run has to move by.
-            XYZ point1 = line.GetProject(placeXyz).UniteZ(placeXyz.Z);
+            XYZ point1 = placeXyz.GetProject(line).UniteZ(placeXyz.Z);
             XYZ point3 = line.GetEndPoint(0);
             XYZ point4 = null;
             XYZ point5 = null;
@@ -315,7 +315,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
         /// </summary>
         public static void SetLinesByFirst(this Line line, List<Line> getLines, XYZ placeXyz)
         {
-            XYZ point1 = line.GetProject(placeXyz).UniteZ(placeXyz.Z);
+            XYZ point1 = placeXyz.GetProject(line).UniteZ(placeXyz.Z);
             XYZ point3 = line.GetEndPoint(1);
             XYZ point5 = placeXyz.UniteZ(point3.Z);
             XYZ point4 = null;

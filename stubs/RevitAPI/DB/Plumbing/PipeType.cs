@@ -3,5 +3,6 @@ namespace Autodesk.Revit.DB.Plumbing
 {
     public class PipeType : MEPCurveType
     {
+        public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
     }
 }

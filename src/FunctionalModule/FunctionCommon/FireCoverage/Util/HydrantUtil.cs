@@ -16,7 +16,7 @@ using Architecture = Autodesk.Revit.DB.Architecture;
 
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util
 {
-    public class HydrantUtil
+    public static class HydrantUtil
     {
         public static Document debugDoc;
         public static UIDocument debugUIDoc;
@@ -63,7 +63,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util
             }
             return false;
         }
-        public static bool IsContainsRoom(FamilyInstance door)
+        public static bool IsContainsRoom(this FamilyInstance door)
         {
             Architecture.Room tRoom = door.ToRoom;
             Architecture.Room fRoom = door.FromRoom;
@@ -84,7 +84,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util
             }
             return false;
         }
-        public static bool IsOutDoor(FamilyInstance door)
+        public static bool IsOutDoor(this FamilyInstance door)
         {
             Architecture.Room tRoom = door.ToRoom;
             Architecture.Room fRoom = door.FromRoom;
@@ -233,7 +233,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util
 
             return sunAngleDoors;
         }
-        public static List<SunAngleDoor> GetRoomAllSunAngle(Document Doc, Architecture.Room room, FamilyInstance instance)
+        public static List<SunAngleDoor> GetRoomAllSunAngle(Document Doc, Architecture.Room room, FamilyInstance instance = null)
         {
             List<SunAngleDoor> sunAngleDoors = new List<SunAngleDoor>();
             // Door and boundary points come first in the result, followed by the points from

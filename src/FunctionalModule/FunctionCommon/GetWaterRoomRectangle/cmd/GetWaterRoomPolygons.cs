@@ -109,7 +109,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
             {
                 WaterRoomPolygon waterRoomPolygon = new WaterRoomPolygon();
                 Room waterRoom = item.Key;
-                View view = JtElement.GetViewPlan(waterRoom.Level, Doc, viewTypeName: viewTypeName);
+                View view = JtElement.GetViewPlan(waterRoom.Level, Doc, name: viewTypeName);
                 List<SystemWall> systemWalls = item.Value;
                 Wall j2Wall = null;
                 // When several entries are named J2, the last one wins. If none exists, j2Wall
@@ -221,7 +221,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
             {
                 WaterRoomPolygon waterRoomPolygon = new WaterRoomPolygon();
                 Room waterRoom = item.Key;
-                View view =JtElement.GetViewPlan(waterRoom.Level, Doc, viewTypeName: viewTypeName);
+                View view =JtElement.GetViewPlan(waterRoom.Level, Doc, name: viewTypeName);
                 List<SystemWall> systemWalls = item.Value;
                 Wall j2Wall = null;
                 foreach (SystemWall systemWall in systemWalls)
@@ -516,7 +516,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
         {
             Dictionary<string, List<Curve>> keyValuePairs = new Dictionary<string, List<Curve>>();
             // Doors are collected only from the plan view of type "建筑建模" on the room's level.
-            ViewPlan viewPlan = JtElement.GetViewPlan(waterRoom, Doc, viewTypeName: "建筑建模");
+            ViewPlan viewPlan = JtElement.GetViewPlan(waterRoom, Doc, name: "建筑建模");
             List<FamilyInstance> doors = new FilteredElementCollector(Doc, viewPlan.Id)
                 .OfCategory(BuiltInCategory.OST_Doors)
                 .OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().ToList();

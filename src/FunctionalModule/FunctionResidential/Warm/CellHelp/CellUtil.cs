@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.Architecture;
 using ObnoRex.RevitCommon.ExpansionModule;
-using ObnoRex.RevitCommon.ExpansionModule.Enumerable;
+using CellType = ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp.entity.CellType;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp.entity;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common;
 using Document = Autodesk.Revit.DB.Document;

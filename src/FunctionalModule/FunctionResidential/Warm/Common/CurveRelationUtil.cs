@@ -60,7 +60,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         /// <param name="unbound">如果为True，那么_curve1和_curve2的不设置为无界的</param>
         /// <returns></returns>
         /// <exception cref="System.InvalidOperationException"></exception>
-        public static bool IsParallelJudgment(Curve _curve1, Curve _curve2, bool unbound = true)
+        public static bool IsParallelJudgment(this Curve _curve1, Curve _curve2, bool unbound = true)
         {
             // When unbound is false, the callers' own curves are intersected as they are.
             Curve _curve1New = _curve1;
@@ -163,7 +163,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         /// </summary>
         /// <param name="lines"></param>
         /// <returns></returns>
-        public static List<Line> MergeCollinear(List<Line> lines)
+        public static List<Line> MergeCollinear(this List<Line> lines)
         {
             // Indices are claimed as soon as they join a group, so each line ends up in at most
             // one group.
@@ -1147,6 +1147,32 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                 return line;
             }
             return line;
+        }
+
+        /// <summary>
+        /// 曲线移至指定高度
+        /// Returns copies of the curves moved vertically so that each starts at height z; the
+        /// given curves are left unchanged. Lines and arcs are supported.
+        /// </summary>
+        /// <param name="curves">曲线</param>
+        /// <param name="z">目标高度（绝对标高）</param>
+        /// <returns></returns>
+        public static List<Curve> CurvesOffset(List<Curve> curves, double z)
+        {
+            List<Curve> result = new List<Curve>();
+            foreach (Curve curve in curves)
+            {
+                XYZ move = new XYZ(0, 0, z - curve.GetEndPoint(0).Z);
+                if (curve is Arc)
+                {
+                    result.Add(Arc.Create(curve.GetEndPoint(0) + move, curve.GetEndPoint(1) + move, curve.Evaluate(0.5, true) + move));
+                }
+                else
+                {
+                    result.Add(Line.CreateBound(curve.GetEndPoint(0) + move, curve.GetEndPoint(1) + move));
+                }
+            }
+            return result;
         }
     }
 }

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using ObnoRex.RevitCommon.ExpansionModule;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.ToiletDrink;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water;
 using System.Collections.Generic;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common

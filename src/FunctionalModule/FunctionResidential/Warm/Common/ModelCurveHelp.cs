@@ -2,7 +2,6 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 
 {
     using Autodesk.Revit.DB;
-    using ObnoRex.RevitCommon.AutoDesignSystem;
     using ObnoRex.RevitCommon.ExpansionModule;
     using System.Collections.Generic;
     using System.Linq;

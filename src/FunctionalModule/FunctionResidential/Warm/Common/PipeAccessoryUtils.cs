@@ -1,9 +1,7 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using ObnoRex.RevitCommon.AutoDesignSystem;
 using ObnoRex.RevitCommon.ExpansionModule;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Model;
 
 using System.Windows;
 

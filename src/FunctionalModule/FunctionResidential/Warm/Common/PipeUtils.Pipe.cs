@@ -7,7 +7,6 @@ using Autodesk.Revit.DB.Structure;
 using ObnoRex.RevitCommon.ExpansionModule;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Entity;
-using ObnoRex.RevitCommon.ProjectWork.FloorHeating.Common;
 
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 {

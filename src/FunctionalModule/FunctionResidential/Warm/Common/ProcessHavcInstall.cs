@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
-using ObnoRex.RevitCommon.Common.Loader;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Process = System.Diagnostics.Process;
 using Point = System.Drawing.Point;

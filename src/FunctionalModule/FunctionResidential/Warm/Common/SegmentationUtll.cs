@@ -8,14 +8,11 @@ using System.CodeDom;
 using Autodesk.Revit.DB.Architecture;
 using System.Text;
 using System.Windows;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.LineUtil;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.RoomUnit;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon;
 using Autodesk.Revit.DB.Structure;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.WaterCommon;
  
 using Line = Autodesk.Revit.DB.Line;
 

@@ -4,13 +4,9 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using ObnoRex.RevitCommon.Entity.RevitProjectInfo;
 using ObnoRex.RevitCommon.ExpansionModule;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCalculation;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCalculation.Pressure;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCalculation.ViewRange;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Path;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SplitRectangle;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.Entity;
@@ -254,7 +250,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         }
                     }
                     //获取所有管路数据,分割成一个个小线段
-                    List<Line> linearr = WaterGetRoomCurves.GetRoomLines(Doc, runrooms, PipeSeparation: 0, roomoffset: JtUnitConversion.MmToFoot(30), builderWarn: out builderWarn, builderError: out builderError);
+                    List<Line> linearr = WaterGetRoomCurves.GetRoomLines(Doc, runrooms, 0, JtUnitConversion.MmToFoot(30), out builderError, out builderWarn);
                     curveList = linearr.ConvertAll(x => x as Curve);
                     // Room boundary lines are split before their height is set to the shaft
                     // point's Z. Routing and the later wall-distance check both assume one plane.

@@ -299,6 +299,32 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             return nearPoint;
         }
         /// <summary>
+        /// 获取离该点最近的线
+        /// Distances are measured in plan: the point is taken to each curve's start height. On
+        /// equal distances the first curve is kept; an empty list gives null and
+        /// double.MaxValue.
+        /// </summary>
+        /// <param name="point"></param>
+        /// <param name="curves"></param>
+        /// <param name="minDistance">最近距离（输出）</param>
+        /// <returns></returns>
+        public static Curve GetMinDistanceCurve(XYZ point, List<Curve> curves, ref double minDistance)
+        {
+            Curve nearCurve = null;
+            minDistance = double.MaxValue;
+            foreach (var item in curves)
+            {
+                double distance = item.Distance(Unite_Z(point, item.GetEndPoint(0).Z));
+                if (distance < minDistance)
+                {
+                    minDistance = distance;
+                    nearCurve = item;
+                }
+            }
+            return nearCurve;
+        }
+
+        /// <summary>
         /// 根据方向向量获取格子方向
         /// </summary>
         /// <param name="direction"></param>

@@ -6,7 +6,6 @@ using ObnoRex.RevitCommon.ExpansionModule;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common.entity;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomUtil.entity;
-using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.WellPUtil;
 using System;
 using System.Collections.Generic;
 using System.IO;

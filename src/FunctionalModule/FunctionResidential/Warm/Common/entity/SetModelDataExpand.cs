@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
-using ObnoRex.RevitCommon.UITherad.Utils1812;
 using System;
 using System.Collections.Generic;
 using Transform = Autodesk.Revit.DB.Transform;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
-using ObnoRex.RevitCommon.Common;
 using ObnoRex.RevitCommon.Entity.RevitProjectInfo;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common.entity;

@@ -1,0 +1,39 @@
+using System;
+using Autodesk.Revit.DB;
+
+namespace ObnoRex.RevitCommon.ExpansionModule
+{
+    /// <summary>
+    /// 几何关系判断
+    /// </summary>
+    public static class JtGeometrical
+    {
+        /// <summary>
+        /// Tolerance on the cosine of the angle between two vectors (about 0.06 degrees).
+        /// </summary>
+        private const double AngleCosineTolerance = 0.001;
+
+        /// <summary>
+        /// 判断两个向量是否垂直：两个向量都不为零且夹角为直角（单位化后点积近似为 0）
+        /// </summary>
+        /// <param name="v">第一个向量</param>
+        /// <param name="w">第二个向量</param>
+        /// <returns>垂直返回true，否则（含零向量、null）返回false</returns>
+        public static bool IsPerpendicular(XYZ v, XYZ w)
+        {
+            if (v == null || w == null)
+            {
+                return false;
+            }
+            double lengthV = v.GetLength();
+            double lengthW = w.GetLength();
+            // A zero vector has no direction, so it is perpendicular to nothing.
+            if (lengthV < 1e-9 || lengthW < 1e-9)
+            {
+                return false;
+            }
+            double cosine = v.DotProduct(w) / (lengthV * lengthW);
+            return Math.Abs(cosine) < AngleCosineTolerance;
+        }
+    }
+}

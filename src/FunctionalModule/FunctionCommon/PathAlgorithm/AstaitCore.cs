@@ -1,0 +1,550 @@
+using Autodesk.Revit.DB;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Core;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
+{
+    /// <summary>
+    /// Grid (A*) route search. Boundary curves are rasterised into square cells `spacing` mm wide;
+    /// a cell that a curve touches is blocked. Routes move between cell centres in the 8 compass
+    /// directions (no corner cutting past a blocked cell) and come back as straight runs. State is
+    /// kept in static members, so calls must not overlap.
+    /// </summary>
+    public static class AstaitCore
+    {
+        /// <summary>
+        /// 直行一格的代价
+        /// </summary>
+        private const int StraightCost = 10;
+        /// <summary>
+        /// 斜行一格的代价
+        /// </summary>
+        private const int DiagonalCost = 14;
+        /// <summary>
+        /// Tolerance (feet) of the cell/curve touch test and of the point snapping.
+        /// </summary>
+        private const double Eps = 1e-6;
+
+        /// <summary>
+        /// U and V steps of the 8 directions, indexed by CompassDirections (0 = NotSet).
+        /// </summary>
+        private static readonly int[] StepU = { 0, 0, 1, 1, 1, 0, -1, -1, -1 };
+        private static readonly int[] StepV = { 0, 1, 1, 0, -1, -1, -1, 0, 1 };
+
+        /// <summary>
+        /// The map the searches work on, set by MapData and UpdateMapData.
+        /// </summary>
+        private static MapDataInfo activeMap;
+
+        /// <summary>
+        /// 当前文档
+        /// </summary>
+        public static Document Doc { get; set; }
+
+        #region 地图
+
+        /// <summary>
+        /// Rasterises the curves over their own plan extent, at the height of the first curve, and
+        /// makes the result the active map.
+        /// </summary>
+        public static MapDataInfo MapData(List<Curve> curves, ViewPlan plan, int spacing)
+        {
+            List<XYZ[]> segments = GetSegments(curves);
+            if (segments.Count == 0)
+            {
+                return SetEmptyMap();
+            }
+            List<XYZ> points = segments.SelectMany(x => x).ToList();
+            double z = points[0].Z;
+            XYZ min = new XYZ(points.Min(x => x.X), points.Min(x => x.Y), z);
+            XYZ max = new XYZ(points.Max(x => x.X), points.Max(x => x.Y), z);
+            return Rasterise(segments, spacing, min, max, z);
+        }
+
+        /// <summary>
+        /// Rasterises the curves over the given extent (MIN to MIN + WIDTH/HEIGHT), at the height of
+        /// the first curve (MIN.Z when there are none), and makes the result the active map.
+        /// </summary>
+        public static MapDataInfo MapData(List<Curve> curves, int spacing, BoundData boundData)
+        {
+            List<XYZ[]> segments = GetSegments(curves);
+            double z = segments.Count > 0 ? segments[0][0].Z : boundData.MIN.Z;
+            XYZ max = new XYZ(boundData.MIN.X + boundData.WIDTH, boundData.MIN.Y + boundData.HEIGHT, z);
+            return Rasterise(segments, spacing, boundData.MIN, max, z);
+        }
+
+        /// <summary>
+        /// 设置当前地图
+        /// </summary>
+        public static void UpdateMapData(MapDataInfo mapDataInfo)
+        {
+            activeMap = mapDataInfo;
+        }
+
+        private static MapDataInfo SetEmptyMap()
+        {
+            MapDataInfo empty = new MapDataInfo();
+            UpdateMapData(empty);
+            return empty;
+        }
+
+        /// <summary>
+        /// Builds the cells of the extent min..max row by row (V, then U); a cell is blocked when a
+        /// segment touches its closed square.
+        /// </summary>
+        private static MapDataInfo Rasterise(List<XYZ[]> segments, int spacing, XYZ min, XYZ max, double z)
+        {
+            if (spacing <= 0)
+            {
+                throw new ArgumentOutOfRangeException(nameof(spacing), "网格间距必须大于0");
+            }
+            double s = spacing / 304.8;
+            int columns = Math.Max(1, (int)Math.Ceiling((max.X - min.X) / s - Eps));
+            int rows = Math.Max(1, (int)Math.Ceiling((max.Y - min.Y) / s - Eps));
+            bool[,] blocked = new bool[columns, rows];
+
+            foreach (XYZ[] seg in segments)
+            {
+                double ax = seg[0].X, ay = seg[0].Y, bx = seg[1].X, by = seg[1].Y;
+                int u0 = Clamp((int)Math.Floor((Math.Min(ax, bx) - min.X) / s) - 1, columns);
+                int u1 = Clamp((int)Math.Floor((Math.Max(ax, bx) - min.X) / s) + 1, columns);
+                int v0 = Clamp((int)Math.Floor((Math.Min(ay, by) - min.Y) / s) - 1, rows);
+                int v1 = Clamp((int)Math.Floor((Math.Max(ay, by) - min.Y) / s) + 1, rows);
+                for (int u = u0; u <= u1; u++)
+                {
+                    for (int v = v0; v <= v1; v++)
+                    {
+                        if (blocked[u, v])
+                        { continue; }
+                        double x0 = min.X + u * s, y0 = min.Y + v * s;
+                        blocked[u, v] = SegmentTouchesBox(ax, ay, bx, by, x0 - Eps, y0 - Eps, x0 + s + Eps, y0 + s + Eps);
+                    }
+                }
+            }
+
+            MapDataInfo map = new MapDataInfo();
+            map.Row = rows;
+            map.Column = columns;
+            for (int v = 0; v < rows; v++)
+            {
+                for (int u = 0; u < columns; u++)
+                {
+                    XYZ real = new XYZ(min.X + (u + 0.5) * s, min.Y + (v + 0.5) * s, z);
+                    map.PointGroups.Add(new PointGroup(!blocked[u, v], real, new AstairUV(u, v)));
+                    if (blocked[u, v])
+                    {
+                        map.AstairUVs.Add(new AstairUV(u, v));
+                    }
+                }
+            }
+            UpdateMapData(map);
+            return map;
+        }
+
+        private static int Clamp(int value, int count)
+        {
+            return Math.Max(0, Math.Min(count - 1, value));
+        }
+
+        /// <summary>
+        /// Liang-Barsky clipping: true when the segment a-b has a point in the closed box.
+        /// </summary>
+        private static bool SegmentTouchesBox(double ax, double ay, double bx, double by,
+            double minX, double minY, double maxX, double maxY)
+        {
+            double t0 = 0, t1 = 1;
+            double dx = bx - ax, dy = by - ay;
+            double[] p = { -dx, dx, -dy, dy };
+            double[] q = { ax - minX, maxX - ax, ay - minY, maxY - ay };
+            for (int i = 0; i < 4; i++)
+            {
+                if (Math.Abs(p[i]) < 1e-12)
+                {
+                    if (q[i] < 0)
+                    { return false; }
+                    continue;
+                }
+                double t = q[i] / p[i];
+                if (p[i] < 0)
+                { t0 = Math.Max(t0, t); }
+                else
+                { t1 = Math.Min(t1, t); }
+                if (t0 > t1)
+                { return false; }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Straight pieces of the curves: a line gives its end points, any other curve its
+        /// tessellation.
+        /// </summary>
+        private static List<XYZ[]> GetSegments(List<Curve> curves)
+        {
+            List<XYZ[]> segments = new List<XYZ[]>();
+            if (curves == null)
+            { return segments; }
+            foreach (Curve curve in curves)
+            {
+                if (curve == null)
+                { continue; }
+                IList<XYZ> points = curve is Line
+                    ? new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) }
+                    : curve.Tessellate();
+                for (int i = 0; i + 1 < points.Count; i++)
+                {
+                    segments.Add(new[] { points[i], points[i + 1] });
+                }
+            }
+            return segments;
+        }
+
+        #endregion 地图
+
+        #region 寻路
+
+        /// <summary>
+        /// Route from startPoint to the nearest reachable point of oldPath over a map made from
+        /// boundCurves; endPoint is the point of oldPath where the route joins it (null when none).
+        /// </summary>
+        public static List<AstirsLine> Core(Document doc, ViewPlan plan, XYZ startPoint, List<Curve> oldPath,
+            List<Curve> boundCurves, int unit, out XYZ endPoint, SearchType searchType)
+        {
+            List<XYZ> points = GetSegments(oldPath).SelectMany(x => x).ToList();
+            points.Add(startPoint);
+            MapDataInfo map = BuildSearchMap(boundCurves, points, unit, startPoint.Z);
+            return Core(doc, startPoint, oldPath, map.PointGroups, unit, out endPoint, searchType);
+        }
+
+        /// <summary>
+        /// Route from startPoint to the nearest reachable point of oldPath over the given cells;
+        /// endPoint is the point of oldPath where the route joins it (null when none).
+        /// </summary>
+        public static List<AstirsLine> Core(Document doc, XYZ startPoint, List<Curve> oldPath,
+            List<PointGroup> pointGroups, int unit, out XYZ endPoint, SearchType searchType)
+        {
+            Doc = doc;
+            endPoint = null;
+            List<XYZ[]> pathSegments = GetSegments(oldPath);
+            if (pathSegments.Count == 0)
+            { return new List<AstirsLine>(); }
+            PointGroup[,] grid = GetGrid(pointGroups);
+            double s = unit / 304.8;
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint));
+            Dictionary<PointGroup, double> targets = GetNearCells(grid, s,
+                p => pathSegments.Min(x => PlanDistance(p, ProjectOnSegment(p, x))));
+
+            List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
+            if (cells == null)
+            { return new List<AstirsLine>(); }
+            XYZ reached = cells.Last().Real;
+            endPoint = pathSegments.Select(x => ProjectOnSegment(reached, x))
+                .OrderBy(x => PlanDistance(reached, x)).First();
+            return ToLines(cells);
+        }
+
+        /// <summary>
+        /// Route from startPoint to endPoint over a map made from boundCurves.
+        /// </summary>
+        public static List<AstirsLine> Core(Document doc, ViewPlan plan, XYZ startPoint, XYZ endPoint,
+            List<Curve> boundCurves, int unit, SearchType searchType)
+        {
+            MapDataInfo map = BuildSearchMap(boundCurves, new List<XYZ> { startPoint, endPoint }, unit, startPoint.Z);
+            return Core(doc, startPoint, endPoint, map.PointGroups, unit, searchType);
+        }
+
+        /// <summary>
+        /// Route from startPoint to endPoint over the given cells. Each point is taken up at the
+        /// walkable cells around it (those beside it when its own cell is blocked); the route runs
+        /// from cell centre to cell centre. Empty when there is no route.
+        /// </summary>
+        public static List<AstirsLine> Core(Document doc, XYZ startPoint, XYZ endPoint,
+            List<PointGroup> pointGroups, int unit, SearchType searchType)
+        {
+            Doc = doc;
+            PointGroup[,] grid = GetGrid(pointGroups);
+            double s = unit / 304.8;
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint));
+            Dictionary<PointGroup, double> targets = GetNearCells(grid, s, p => PlanDistance(p, endPoint));
+
+            List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
+            return cells == null ? new List<AstirsLine>() : ToLines(cells);
+        }
+
+        /// <summary>
+        /// Map of the bounds over their extent and the given points, one cell wider on every side,
+        /// at height z; it becomes the active map.
+        /// </summary>
+        private static MapDataInfo BuildSearchMap(List<Curve> bounds, List<XYZ> points, int unit, double z)
+        {
+            if (unit <= 0)
+            {
+                throw new ArgumentOutOfRangeException(nameof(unit), "网格间距必须大于0");
+            }
+            List<XYZ[]> segments = GetSegments(bounds);
+            List<XYZ> all = segments.SelectMany(x => x).Concat(points).ToList();
+            double s = unit / 304.8;
+            XYZ min = new XYZ(all.Min(x => x.X) - s, all.Min(x => x.Y) - s, z);
+            XYZ max = new XYZ(all.Max(x => x.X) + s, all.Max(x => x.Y) + s, z);
+            return Rasterise(segments, unit, min, max, z);
+        }
+
+        /// <summary>
+        /// The cells by their virtual position. The active map's size is used when the cells are
+        /// its own; otherwise the size follows from the largest U and V.
+        /// </summary>
+        private static PointGroup[,] GetGrid(List<PointGroup> pointGroups)
+        {
+            int columns, rows;
+            if (activeMap != null && ReferenceEquals(activeMap.PointGroups, pointGroups))
+            {
+                columns = activeMap.Column;
+                rows = activeMap.Row;
+            }
+            else
+            {
+                columns = pointGroups.Count == 0 ? 0 : pointGroups.Max(x => x.Virtual.U) + 1;
+                rows = pointGroups.Count == 0 ? 0 : pointGroups.Max(x => x.Virtual.V) + 1;
+            }
+            PointGroup[,] grid = new PointGroup[columns, rows];
+            foreach (PointGroup pg in pointGroups)
+            {
+                grid[pg.Virtual.U, pg.Virtual.V] = pg;
+            }
+            return grid;
+        }
+
+        /// <summary>
+        /// Walkable cells whose centres lie within max(d + s/2, s/√2) of the target, where d is the
+        /// distance of the nearest walkable centre; each with its distance.
+        /// </summary>
+        private static Dictionary<PointGroup, double> GetNearCells(PointGroup[,] grid, double s, Func<XYZ, double> distance)
+        {
+            Dictionary<PointGroup, double> all = new Dictionary<PointGroup, double>();
+            foreach (PointGroup pg in grid)
+            {
+                if (pg != null && pg.IsWalk)
+                {
+                    all[pg] = distance(pg.Real);
+                }
+            }
+            if (all.Count == 0)
+            { return all; }
+            double radius = Math.Max(all.Values.Min() + s / 2, s / Math.Sqrt(2)) + Eps;
+            return all.Where(x => x.Value <= radius).ToDictionary(x => x.Key, x => x.Value);
+        }
+
+        /// <summary>
+        /// A* over (cell, arrival direction) states from the start cells (each costing its distance
+        /// to the start point) to any target cell. Default: shortest, then fewest turns;
+        /// LeastInflection: fewest turns, then shortest. Null when no target is reachable.
+        /// </summary>
+        private static List<PointGroup> Search(PointGroup[,] grid, Dictionary<PointGroup, double> starts,
+            List<PointGroup> targets, double s, SearchType searchType)
+        {
+            if (starts.Count == 0 || targets.Count == 0)
+            { return null; }
+            int columns = grid.GetLength(0), rows = grid.GetLength(1);
+            HashSet<long> targetKeys = new HashSet<long>(targets.Select(x => (long)x.Virtual.U * rows + x.Virtual.V));
+            // Many targets (an old path) make the heuristic costly: plain Dijkstra then.
+            bool useHeuristic = targets.Count <= 64;
+
+            Func<int, int, int> heuristic = (u, v) =>
+            {
+                if (!useHeuristic)
+                { return 0; }
+                int best = int.MaxValue;
+                foreach (PointGroup t in targets)
+                {
+                    int du = Math.Abs(t.Virtual.U - u), dv = Math.Abs(t.Virtual.V - v);
+                    best = Math.Min(best, StraightCost * Math.Abs(du - dv) + DiagonalCost * Math.Min(du, dv));
+                }
+                return best;
+            };
+            Func<AStarNode, long> key = n =>
+            {
+                long f = n.Cost + heuristic(n.Location.U, n.Location.V);
+                return searchType == SearchType.LeastInflection
+                    ? ((long)n.Turns << 36) + f
+                    : (f << 20) + n.Turns;
+            };
+
+            Dictionary<long, long> best = new Dictionary<long, long>();
+            HashSet<long> closed = new HashSet<long>();
+            NodeHeap open = new NodeHeap();
+            foreach (KeyValuePair<PointGroup, double> st in starts)
+            {
+                int cost = (int)Math.Round(st.Value / s * StraightCost);
+                AStarNode node = new AStarNode(st.Key.Virtual, CompassDirections.NotSet, null, cost, 0);
+                long state = StateKey(node.Location.U, node.Location.V, 0, rows);
+                long k = key(node);
+                if (!best.ContainsKey(state) || k < best[state])
+                {
+                    best[state] = k;
+                    open.Push(k, node);
+                }
+            }
+
+            while (open.Count > 0)
+            {
+                AStarNode node = open.Pop();
+                int u = node.Location.U, v = node.Location.V, d = (int)node.Direction;
+                long state = StateKey(u, v, d, rows);
+                if (!closed.Add(state))
+                { continue; }
+                if (targetKeys.Contains((long)u * rows + v))
+                {
+                    List<PointGroup> cells = new List<PointGroup>();
+                    for (AStarNode n = node; n != null; n = n.Parent)
+                    {
+                        cells.Add(grid[n.Location.U, n.Location.V]);
+                    }
+                    cells.Reverse();
+                    return cells;
+                }
+                for (int dir = 1; dir <= 8; dir++)
+                {
+                    int nu = u + StepU[dir], nv = v + StepV[dir];
+                    if (!IsWalk(grid, nu, nv))
+                    { continue; }
+                    bool diagonal = StepU[dir] != 0 && StepV[dir] != 0;
+                    if (diagonal && (!IsWalk(grid, u + StepU[dir], v) || !IsWalk(grid, u, v + StepV[dir])))
+                    { continue; }
+                    long nextState = StateKey(nu, nv, dir, rows);
+                    if (closed.Contains(nextState))
+                    { continue; }
+                    int turns = node.Turns + (d != 0 && d != dir ? 1 : 0);
+                    AStarNode next = new AStarNode(grid[nu, nv].Virtual, (CompassDirections)dir, node,
+                        node.Cost + (diagonal ? DiagonalCost : StraightCost), turns);
+                    long k = key(next);
+                    if (!best.TryGetValue(nextState, out long known) || k < known)
+                    {
+                        best[nextState] = k;
+                        open.Push(k, next);
+                    }
+                }
+            }
+            return null;
+        }
+
+        private static long StateKey(int u, int v, int direction, int rows)
+        {
+            return ((long)u * rows + v) * 9 + direction;
+        }
+
+        private static bool IsWalk(PointGroup[,] grid, int u, int v)
+        {
+            return u >= 0 && v >= 0 && u < grid.GetLength(0) && v < grid.GetLength(1)
+                && grid[u, v] != null && grid[u, v].IsWalk;
+        }
+
+        /// <summary>
+        /// Cell centres joined into straight runs: a new line starts wherever the direction changes.
+        /// </summary>
+        private static List<AstirsLine> ToLines(List<PointGroup> cells)
+        {
+            List<AstirsLine> lines = new List<AstirsLine>();
+            int runStart = 0;
+            for (int i = 1; i < cells.Count; i++)
+            {
+                bool last = i == cells.Count - 1;
+                if (last || Step(cells[i - 1], cells[i]) != Step(cells[i], cells[i + 1]))
+                {
+                    lines.Add(new AstirsLine(cells[runStart].Real, cells[i].Real));
+                    runStart = i;
+                }
+            }
+            return lines;
+        }
+
+        private static int Step(PointGroup a, PointGroup b)
+        {
+            return (b.Virtual.U - a.Virtual.U) * 3 + (b.Virtual.V - a.Virtual.V);
+        }
+
+        private static double PlanDistance(XYZ a, XYZ b)
+        {
+            double dx = a.X - b.X, dy = a.Y - b.Y;
+            return Math.Sqrt(dx * dx + dy * dy);
+        }
+
+        /// <summary>
+        /// Nearest point of the segment to p, in plan; it keeps the segment's height there.
+        /// </summary>
+        private static XYZ ProjectOnSegment(XYZ p, XYZ[] seg)
+        {
+            XYZ a = seg[0], b = seg[1];
+            double dx = b.X - a.X, dy = b.Y - a.Y;
+            double len2 = dx * dx + dy * dy;
+            double t = len2 < 1e-12 ? 0 : Math.Max(0, Math.Min(1, ((p.X - a.X) * dx + (p.Y - a.Y) * dy) / len2));
+            return new XYZ(a.X + t * dx, a.Y + t * dy, a.Z + t * (b.Z - a.Z));
+        }
+
+        #endregion 寻路
+
+        /// <summary>
+        /// Binary min-heap of search nodes; equal keys come out in insertion order.
+        /// </summary>
+        private class NodeHeap
+        {
+            private readonly List<Tuple<long, long, AStarNode>> items = new List<Tuple<long, long, AStarNode>>();
+            private long sequence;
+
+            public int Count
+            {
+                get { return items.Count; }
+            }
+
+            public void Push(long key, AStarNode node)
+            {
+                items.Add(Tuple.Create(key, sequence++, node));
+                int i = items.Count - 1;
+                while (i > 0)
+                {
+                    int parent = (i - 1) / 2;
+                    if (Less(parent, i))
+                    { break; }
+                    Swap(i, parent);
+                    i = parent;
+                }
+            }
+
+            public AStarNode Pop()
+            {
+                AStarNode top = items[0].Item3;
+                items[0] = items[items.Count - 1];
+                items.RemoveAt(items.Count - 1);
+                int i = 0;
+                while (true)
+                {
+                    int l = 2 * i + 1, r = l + 1, m = i;
+                    if (l < items.Count && Less(l, m))
+                    { m = l; }
+                    if (r < items.Count && Less(r, m))
+                    { m = r; }
+                    if (m == i)
+                    { break; }
+                    Swap(i, m);
+                    i = m;
+                }
+                return top;
+            }
+
+            private bool Less(int a, int b)
+            {
+                return items[a].Item1 < items[b].Item1
+                    || (items[a].Item1 == items[b].Item1 && items[a].Item2 < items[b].Item2);
+            }
+
+            private void Swap(int a, int b)
+            {
+                var t = items[a];
+                items[a] = items[b];
+                items[b] = t;
+            }
+        }
+    }
+}

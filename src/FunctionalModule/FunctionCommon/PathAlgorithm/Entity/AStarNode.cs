@@ -1,0 +1,45 @@
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Core;
+
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
+{
+    /// <summary>
+    /// A search state of the grid search: a cell reached by a move in Direction, with the cost and
+    /// the number of turns of the best way found to it and the node it came from.
+    /// </summary>
+    public class AStarNode
+    {
+        public AStarNode(AstairUV location, CompassDirections direction, AStarNode parent, int cost, int turns)
+        {
+            Location = location;
+            Direction = direction;
+            Parent = parent;
+            Cost = cost;
+            Turns = turns;
+        }
+
+        /// <summary>
+        /// 所在格子
+        /// </summary>
+        public AstairUV Location { get; }
+
+        /// <summary>
+        /// 进入该格子的方向（起点为 NotSet）
+        /// </summary>
+        public CompassDirections Direction { get; }
+
+        /// <summary>
+        /// 上一节点
+        /// </summary>
+        public AStarNode Parent { get; }
+
+        /// <summary>
+        /// 自起点的步长代价（直行 10，斜行 14）
+        /// </summary>
+        public int Cost { get; }
+
+        /// <summary>
+        /// 自起点的拐弯次数
+        /// </summary>
+        public int Turns { get; }
+    }
+}

@@ -1,0 +1,26 @@
+using Autodesk.Revit.DB;
+
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
+{
+    /// <summary>
+    /// A route segment with a wall on one side only.
+    /// </summary>
+    public class AwayTheWall
+    {
+        public AwayTheWall(Line pathline, Line wallline)
+        {
+            this.pathline = pathline;
+            this.wallline = wallline;
+        }
+
+        /// <summary>
+        /// 路径线
+        /// </summary>
+        public Line pathline { get; set; }
+
+        /// <summary>
+        /// 墙线
+        /// </summary>
+        public Line wallline { get; set; }
+    }
+}

@@ -1,0 +1,33 @@
+using Autodesk.Revit.DB;
+
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
+{
+    /// <summary>
+    /// One grid cell of a map: whether a route may pass it, its real centre in the model (feet) and
+    /// its virtual grid position.
+    /// </summary>
+    public class PointGroup
+    {
+        public PointGroup(bool isWalk, XYZ real, AstairUV @virtual)
+        {
+            IsWalk = isWalk;
+            Real = real;
+            Virtual = @virtual;
+        }
+
+        /// <summary>
+        /// 是否可行走
+        /// </summary>
+        public bool IsWalk { get; set; }
+
+        /// <summary>
+        /// 真实坐标（格子中心）
+        /// </summary>
+        public XYZ Real { get; set; }
+
+        /// <summary>
+        /// 虚拟坐标（行列号）
+        /// </summary>
+        public AstairUV Virtual { get; set; }
+    }
+}

@@ -1,0 +1,37 @@
+using Autodesk.Revit.DB;
+using System.Collections.Generic;
+
+namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
+{
+    /// <summary>
+    /// 视图工具
+    /// </summary>
+    public static class ViewUtil
+    {
+        /// <summary>
+        /// 按标高获取名称包含指定文字的平面视图
+        /// Keyed by the view's level id; where a level has several such views the first found is
+        /// kept. Views without a level (templates) are skipped.
+        /// </summary>
+        /// <param name="doc"></param>
+        /// <param name="name">视图名称包含的文字</param>
+        /// <returns></returns>
+        public static Dictionary<ElementId, View> GetViewByLevelKeyValue(Document doc, string name)
+        {
+            Dictionary<ElementId, View> result = new Dictionary<ElementId, View>();
+            foreach (Element element in new FilteredElementCollector(doc).OfClass(typeof(ViewPlan)))
+            {
+                ViewPlan viewPlan = element as ViewPlan;
+                if (viewPlan == null || viewPlan.GenLevel == null || !viewPlan.Name.Contains(name))
+                {
+                    continue;
+                }
+                if (!result.ContainsKey(viewPlan.GenLevel.Id))
+                {
+                    result.Add(viewPlan.GenLevel.Id, viewPlan);
+                }
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>Passes the elements whose bounding box meets the outline.</summary>
+    public class BoundingBoxIntersectsFilter : ElementFilter
+    {
+        private readonly Outline outline;
+
+        public BoundingBoxIntersectsFilter(Outline outline)
+        {
+            this.outline = outline ?? throw new ArgumentNullException(nameof(outline));
+        }
+
+        internal override bool Passes(Element element)
+        {
+            throw new NotImplementedException("BoundingBoxIntersectsFilter");
+        }
+    }
+}

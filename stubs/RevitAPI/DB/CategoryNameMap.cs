@@ -1,0 +1,25 @@
+// Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>Categories by name (the subcategories of a category).</summary>
+    public class CategoryNameMap : APIObject
+    {
+        private readonly List<Category> categories = new List<Category>();
+
+        internal CategoryNameMap()
+        {
+        }
+
+        public bool Contains(string key)
+        {
+            return categories.Exists(c => c.Name == key);
+        }
+
+        internal void Add(Category category)
+        {
+            categories.Add(category);
+        }
+    }
+}

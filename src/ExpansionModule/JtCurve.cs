@@ -1154,9 +1154,8 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <returns></returns>  
         public static bool LineGroupSorting(this List<Curve> curves)
         {
-            // Keeps copies of the input so it can be restored if sorting fails; CopyCurves drops
-            // arcs, so a failed sort of a list that has arcs comes back without them.
-            List<Curve> normalCurves = curves.CopyCurves();
+            // Keeps the input so it can be restored if sorting fails.
+            List<Curve> normalCurves = curves.ToList();
             Curve first = curves[0];
             XYZ current = first.GetEndPoint(1);
             Dictionary<Curve, bool> crvs = new Dictionary<Curve, bool>();

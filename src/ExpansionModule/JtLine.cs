@@ -1401,7 +1401,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <returns></returns>
         public static bool Merge(ref List<Line> lines)
         {
-            JtCurve.LineGroupSorting(lines.Cast<Curve>().ToList());
+            List<Curve> sortedCurves = lines.Cast<Curve>().ToList();
+            JtCurve.LineGroupSorting(sortedCurves);
+            lines = sortedCurves.Cast<Line>().ToList();
             Line lastLine = lines[0];
             List<Line> removeLines = new List<Line>();
             for (int i = 1; i < lines.Count; i++)

@@ -24,7 +24,13 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The shared parameter file at <see cref="SharedParametersFilename"/>; null when there is none.</summary>
         public DefinitionFile OpenSharedParameterFile()
         {
-            throw new NotImplementedException("Application.OpenSharedParameterFile");
+            return DefinitionFile.Open(SharedParametersFilename);
+        }
+
+        /// <summary>Opens a model file of the stand-in's own JSON form (see <see cref="ModelFile"/>) as a new document.</summary>
+        public Document OpenDocumentFile(string filename)
+        {
+            return ModelFile.Read(this, filename);
         }
 
         internal void OnDocumentChanged(DocumentChangedEventArgs args)

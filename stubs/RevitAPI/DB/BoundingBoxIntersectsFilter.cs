@@ -3,7 +3,7 @@ using System;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>Passes the elements whose bounding box meets the outline.</summary>
+    /// <summary>Passes the elements whose bounding box (<see cref="Element.get_BoundingBox"/>) meets the outline.</summary>
     public class BoundingBoxIntersectsFilter : ElementFilter
     {
         private readonly Outline outline;
@@ -15,7 +15,8 @@ namespace Autodesk.Revit.DB
 
         internal override bool Passes(Element element)
         {
-            throw new NotImplementedException("BoundingBoxIntersectsFilter");
+            BoundingBoxXYZ box = element.get_BoundingBox(null);
+            return box != null && outline.Intersects(new Outline(box.Min, box.Max), 0);
         }
     }
 }

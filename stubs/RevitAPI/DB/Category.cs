@@ -9,11 +9,13 @@ namespace Autodesk.Revit.DB
     {
         private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
         private readonly Dictionary<GraphicsStyleType, ElementId> linePatternIds = new Dictionary<GraphicsStyleType, ElementId>();
+        private Color lineColor;
 
-        internal Category(ElementId id, string name, CategoryType categoryType, Category parent = null,
+        internal Category(ElementId id, string name, CategoryType categoryType, Document document, Category parent = null,
             bool allowsBoundParameters = true, bool canAddSubcategory = true)
         {
             Id = id;
+            Document = document;
             Name = name;
             CategoryType = categoryType;
             Parent = parent;
@@ -24,6 +26,12 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The id: for a built-in category, the value of its <see cref="BuiltInCategory"/>.</summary>
         public ElementId Id { get; }
+
+        /// <summary>The document the category belongs to.</summary>
+        internal Document Document { get; }
+
+        /// <summary>The id of the category's projection <see cref="GraphicsStyle"/> (its line style, for a line subcategory).</summary>
+        internal ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
 
         public string Name { get; }
 
@@ -41,7 +49,15 @@ namespace Autodesk.Revit.DB
         public CategoryNameMap SubCategories { get; }
 
         /// <summary>The colour lines of the category are drawn with; null when it has none.</summary>
-        public Color LineColor { get; set; }
+        public Color LineColor
+        {
+            get => lineColor;
+            set
+            {
+                Document?.EnsureModifiable();
+                lineColor = value;
+            }
+        }
 
         /// <summary>Sets the pen weight (1-16) of the category's lines of that style.</summary>
         public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType)
@@ -50,12 +66,14 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentOutOfRangeException(nameof(lineWeight), "A line weight is from 1 to 16.");
             }
+            Document?.EnsureModifiable();
             lineWeights[graphicsStyleType] = lineWeight;
         }
 
         /// <summary>Sets the line pattern of the category's lines of that style.</summary>
         public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType)
         {
+            Document?.EnsureModifiable();
             linePatternIds[graphicsStyleType] = linePatternId ?? throw new ArgumentNullException(nameof(linePatternId));
         }
     }

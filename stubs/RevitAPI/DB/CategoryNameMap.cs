@@ -17,6 +17,12 @@ namespace Autodesk.Revit.DB
             return categories.Exists(c => c.Name == key);
         }
 
+        /// <summary>The subcategory with this name, or null.</summary>
+        internal Category Find(string name)
+        {
+            return categories.Find(c => c.Name == name);
+        }
+
         internal void Add(Category category)
         {
             categories.Add(category);

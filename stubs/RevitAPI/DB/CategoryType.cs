@@ -5,5 +5,6 @@ namespace Autodesk.Revit.DB
     public enum CategoryType
     {
         Model = 1,
+        Annotation = 2,
     }
 }

@@ -4,11 +4,18 @@ namespace Autodesk.Revit.DB
     /// <summary>A named group of definitions of a shared parameter file.</summary>
     public class DefinitionGroup : APIObject
     {
-        internal DefinitionGroup(string name)
+        internal DefinitionGroup(DefinitionFile file, int id, string name)
         {
+            File = file;
+            Id = id;
             Name = name;
-            Definitions = new Definitions();
+            Definitions = new Definitions(this);
         }
+
+        internal DefinitionFile File { get; }
+
+        /// <summary>The group's number in the file.</summary>
+        internal int Id { get; }
 
         internal string Name { get; }
 

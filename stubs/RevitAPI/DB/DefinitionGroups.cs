@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -9,15 +10,17 @@ namespace Autodesk.Revit.DB
     public class DefinitionGroups : APIObject, IEnumerable
     {
         private readonly List<DefinitionGroup> groups = new List<DefinitionGroup>();
+        private readonly DefinitionFile file;
 
-        internal DefinitionGroups()
+        internal DefinitionGroups(DefinitionFile file)
         {
+            this.file = file;
         }
 
         /// <summary>The group with this name, or null.</summary>
         public DefinitionGroup this[string name] => groups.Find(g => g.Name == name);
 
-        /// <summary>Adds a group; a group of the same name must not exist.</summary>
+        /// <summary>Adds a group (written to the file); a group of the same name must not exist.</summary>
         public DefinitionGroup Create(string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -28,11 +31,17 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("A group named " + name + " exists already.", nameof(name));
             }
-            var group = new DefinitionGroup(name);
-            groups.Add(group);
+            var group = Add(new DefinitionGroup(file, groups.Select(g => g.Id).DefaultIfEmpty(0).Max() + 1, name));
+            file.Save();
             return group;
         }
 
         public IEnumerator GetEnumerator() => groups.GetEnumerator();
+
+        internal DefinitionGroup Add(DefinitionGroup group)
+        {
+            groups.Add(group);
+            return group;
+        }
     }
 }

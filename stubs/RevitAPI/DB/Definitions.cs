@@ -9,15 +9,17 @@ namespace Autodesk.Revit.DB
     public class Definitions : APIObject, IEnumerable
     {
         private readonly List<Definition> definitions = new List<Definition>();
+        private readonly DefinitionGroup group;
 
-        internal Definitions()
+        internal Definitions(DefinitionGroup group)
         {
+            this.group = group;
         }
 
         /// <summary>The definition with this name, or null.</summary>
         public Definition this[string name] => definitions.Find(d => d.Name == name);
 
-        /// <summary>Adds a definition; a definition of the same name must not exist.</summary>
+        /// <summary>Adds a definition with a new GUID (written to the file); a definition of the same name must not exist.</summary>
         public Definition Create(ExternalDefinitionCreationOptions options)
         {
             if (options == null)
@@ -32,11 +34,17 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("A definition named " + options.Name + " exists already.", nameof(options));
             }
-            var definition = new ExternalDefinition(options);
+            var definition = new ExternalDefinition(options, Guid.NewGuid(), string.Empty);
             definitions.Add(definition);
+            group.File.Save();
             return definition;
         }
 
         public IEnumerator GetEnumerator() => definitions.GetEnumerator();
+
+        internal void Add(ExternalDefinition definition)
+        {
+            definitions.Add(definition);
+        }
     }
 }

@@ -1,21 +1,24 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace Autodesk.Revit.DB
 {
     /// <summary>
     /// An element of a document: it has an id in its document, a category, a type, a level, an owner view, a
-    /// location and parameters. The document that holds the element sets these.
+    /// location and parameters. The document that holds the element sets these; the element's class adds its
+    /// built-in parameters as it is made.
     /// </summary>
     public class Element
     {
         private readonly List<Parameter> parameters = new List<Parameter>();
         private readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
         private string name = string.Empty;
+        private Location location;
 
-        protected Element()
+        protected internal Element()
         {
         }
 
@@ -37,12 +40,31 @@ namespace Autodesk.Revit.DB
         public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
 
         /// <summary>Where the element stands: a point or a curve; null when it has no such location.</summary>
-        public Location Location { get; internal set; }
+        public Location Location
+        {
+            get => location;
+            internal set
+            {
+                location = value;
+                if (value != null)
+                {
+                    value.Owner = this;
+                }
+            }
+        }
 
+        /// <summary>
+        /// The name; an instance without a name of its own (a wall, a door) shows its type's name. Setting it renames
+        /// the element (in an open transaction).
+        /// </summary>
         public virtual string Name
         {
-            get => name;
-            set => name = value ?? throw new ArgumentNullException(nameof(value));
+            get => name.Length == 0 && TypeId != ElementId.InvalidElementId ? Document?.GetElement(TypeId)?.Name ?? name : name;
+            set
+            {
+                Document?.EnsureModifiable();
+                name = value ?? throw new ArgumentNullException(nameof(value));
+            }
         }
 
         /// <summary>The id of the element's type; InvalidElementId when it has none.</summary>
@@ -77,10 +99,22 @@ namespace Autodesk.Revit.DB
             return TypeId;
         }
 
-        /// <summary>The element's box in the view given (null: the model box); null when it has none.</summary>
+        /// <summary>
+        /// The element's box (the view is not used: the model box); from its location, widened by
+        /// <see cref="BoxPoints"/> where a class knows its extent; null when it has no location.
+        /// </summary>
         public virtual BoundingBoxXYZ get_BoundingBox(View view)
         {
-            throw new NotImplementedException("Element.get_BoundingBox");
+            List<XYZ> points = BoxPoints().ToList();
+            if (points.Count == 0)
+            {
+                return null;
+            }
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z)),
+            };
         }
 
         public virtual GeometryElement get_Geometry(Options options)
@@ -117,6 +151,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("The entity has no schema.", nameof(entity));
             }
+            Document?.EnsureModifiable();
             entities[entity.Schema.GUID] = new Entity(entity);
         }
 
@@ -127,7 +162,96 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentNullException(nameof(schema));
             }
+            Document?.EnsureModifiable();
             return entities.Remove(schema.GUID);
+        }
+
+        /// <summary>Adds a built-in parameter holding its own value (or sets the value when the element has it).</summary>
+        internal Parameter AddParameter(BuiltInParameter parameterId, object initialValue)
+        {
+            Parameter parameter = get_Parameter(parameterId);
+            if (parameter == null)
+            {
+                InternalDefinition definition = BuiltInParameterTable.Definition(parameterId);
+                parameter = new Parameter(this, definition, BuiltInParameterTable.StorageOf(definition.ParameterType),
+                    new ElementId(parameterId));
+                parameters.Add(parameter);
+            }
+            parameter.Initialize(initialValue);
+            return parameter;
+        }
+
+        /// <summary>Adds a built-in parameter that shows a property of the element; read-only when write is null.</summary>
+        internal Parameter AddParameter(BuiltInParameter parameterId, Func<Element, object> read, Action<Element, object> write)
+        {
+            InternalDefinition definition = BuiltInParameterTable.Definition(parameterId);
+            var parameter = new Parameter(this, definition, BuiltInParameterTable.StorageOf(definition.ParameterType),
+                new ElementId(parameterId), read, write);
+            parameters.RemoveAll(p => p.Id == parameter.Id);
+            parameters.Add(parameter);
+            return parameter;
+        }
+
+        /// <summary>Adds a parameter that is not built in (a family's own, a model file's), or sets the one of that name.</summary>
+        internal Parameter AddParameter(string parameterName, ParameterType parameterType, object initialValue, bool isShared = false)
+        {
+            Parameter parameter = LookupParameter(parameterName);
+            if (parameter == null || parameter.Definition.ParameterType != parameterType)
+            {
+                parameter = new Parameter(this, new InternalDefinition(parameterName, parameterType, null),
+                    BuiltInParameterTable.StorageOf(parameterType), ElementId.InvalidElementId, false, isShared);
+                parameters.Add(parameter);
+            }
+            parameter.Initialize(initialValue);
+            return parameter;
+        }
+
+        /// <summary>The parameter named so that shows a property of the element (line style, room number, ...).</summary>
+        internal Parameter AddParameter(string parameterName, ParameterType parameterType, Func<Element, object> read,
+            Action<Element, object> write)
+        {
+            var parameter = new Parameter(this, new InternalDefinition(parameterName, parameterType, null),
+                BuiltInParameterTable.StorageOf(parameterType), ElementId.InvalidElementId, read, write);
+            parameters.Add(parameter);
+            return parameter;
+        }
+
+        /// <summary>Adds the type parameter (ELEM_TYPE_PARAM), which shows and changes the element's type.</summary>
+        internal void AddTypeParameter()
+        {
+            AddParameter(BuiltInParameter.ELEM_TYPE_PARAM, e => e.TypeId, (e, v) => e.TypeId = (ElementId)v);
+        }
+
+        /// <summary>
+        /// True for a model element that views draw (see <see cref="View.Shows"/>): one with a category that is not a
+        /// type or a view.
+        /// </summary>
+        internal virtual bool IsModelGraphic => Category != null && !(this is ElementType) && !(this is View);
+
+        /// <summary>True when deleting the element with this id deletes this one too (its view, type, level, host, ...).</summary>
+        internal virtual bool DependsOn(ElementId id)
+        {
+            return OwnerViewId == id || TypeId == id || LevelId == id;
+        }
+
+        /// <summary>Maps the element by the transform (a move, a copy's offset, a rotation).</summary>
+        internal virtual void TransformBy(Transform transform)
+        {
+            location?.Transform(transform);
+        }
+
+        /// <summary>The points the element's box encloses: its location point, or its curve's tessellation.</summary>
+        internal virtual IEnumerable<XYZ> BoxPoints()
+        {
+            switch (location)
+            {
+                case LocationPoint point:
+                    return new[] { point.Point };
+                case LocationCurve curve:
+                    return curve.Curve.Tessellate();
+                default:
+                    return Enumerable.Empty<XYZ>();
+            }
         }
     }
 }

@@ -3,7 +3,10 @@ using System;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>An elevation marker; it holds up to four elevation views, one per side.</summary>
+    /// <summary>
+    /// An elevation marker at a point of the plan; it holds up to four elevation views, one per side (in this
+    /// add-in's reading: 0 east, 1 south, 2 west, 3 north). Plans draw it whatever its category.
+    /// </summary>
     public class ElevationMarker : Element
     {
         internal ElevationMarker()
@@ -25,5 +28,7 @@ namespace Autodesk.Revit.DB
             }
             return ViewIds[index];
         }
+
+        internal override bool IsModelGraphic => true;
     }
 }

@@ -8,12 +8,16 @@ namespace Autodesk.Revit.DB
     /// <summary>The id of a kind of failure; equal when the GUIDs are equal.</summary>
     public class FailureDefinitionId
     {
-        private FailureDefinitionId(Guid guid)
+        private FailureDefinitionId(Guid guid, string name)
         {
             Guid = guid;
+            Name = name;
         }
 
         internal Guid Guid { get; }
+
+        /// <summary>The failure's name (group and member of <see cref="BuiltInFailures"/>).</summary>
+        internal string Name { get; }
 
         public override bool Equals(object obj) => obj is FailureDefinitionId other && other.Guid == Guid;
 
@@ -29,7 +33,7 @@ namespace Autodesk.Revit.DB
         {
             using (MD5 md5 = MD5.Create())
             {
-                return new FailureDefinitionId(new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(name))));
+                return new FailureDefinitionId(new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(name))), name);
             }
         }
     }

@@ -1,6 +1,6 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
-using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -11,10 +11,13 @@ namespace Autodesk.Revit.DB
         {
         }
 
+        /// <summary>The category of the family's instances.</summary>
+        internal Category FamilyCategory { get; set; }
+
         /// <summary>The ids of the family's types.</summary>
         public ISet<ElementId> GetFamilySymbolIds()
         {
-            throw new NotImplementedException("Family.GetFamilySymbolIds");
+            return new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.FamilyId == Id).Select(s => s.Id));
         }
     }
 }

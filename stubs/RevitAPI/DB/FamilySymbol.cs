@@ -1,7 +1,12 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A type of a loadable family; must be active before instances are placed.</summary>
+    /// <summary>
+    /// A type of a loadable family; must be active before instances are placed. It carries its type parameters,
+    /// and the instance parameters (with their default values) that each new instance of it gets.
+    /// </summary>
     public class FamilySymbol : ElementType
     {
         internal FamilySymbol()
@@ -16,11 +21,23 @@ namespace Autodesk.Revit.DB
 
         internal ElementId FamilyId { get; set; } = ElementId.InvalidElementId;
 
+        /// <summary>The instance parameters of the family, with the values new instances start with.</summary>
+        internal List<Parameter> InstanceParameters { get; } = new List<Parameter>();
+
         public bool IsActive { get; private set; }
 
         public void Activate()
         {
-            IsActive = true;
+            if (!IsActive)
+            {
+                Document?.EnsureModifiable();
+                IsActive = true;
+            }
+        }
+
+        internal override bool DependsOn(ElementId id)
+        {
+            return base.DependsOn(id) || FamilyId == id;
         }
     }
 }

@@ -1,29 +1,85 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A region of a view filled with a pattern, bounded by closed loops.</summary>
+    /// <summary>
+    /// A region of a view filled with a pattern, bounded by closed loops (the outer loop and its holes). Its area
+    /// (HOST_AREA_COMPUTED) is that of the loops: the largest less the others.
+    /// </summary>
     public class FilledRegion : Element
     {
         internal FilledRegion()
         {
+            AddTypeParameter();
+            AddParameter(BuiltInParameter.HOST_AREA_COMPUTED, e => ((FilledRegion)e).ComputeArea(), null);
+            AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, string.Empty);
         }
 
         /// <summary>The boundary loops, as set when the region is made.</summary>
         internal List<CurveLoop> Boundaries { get; } = new List<CurveLoop>();
 
-        /// <summary>A new filled region of the type in the view, bounded by the loops.</summary>
+        /// <summary>A new filled region of the type in the view, bounded by the loops (closed, parallel to the view).</summary>
         public static FilledRegion Create(Document document, ElementId typeId, ElementId viewId, IList<CurveLoop> boundaries)
         {
-            throw new NotImplementedException("FilledRegion.Create");
+            if (document == null)
+            {
+                throw new ArgumentNullException(nameof(document));
+            }
+            if (!(document.GetElement(typeId ?? throw new ArgumentNullException(nameof(typeId))) is FilledRegionType))
+            {
+                throw new ArgumentException("The id " + typeId + " is not a filled region type of the document.", nameof(typeId));
+            }
+            var view = document.GetElement(viewId ?? throw new ArgumentNullException(nameof(viewId))) as View
+                ?? throw new ArgumentException("The id " + viewId + " is not a view of the document.", nameof(viewId));
+            if (boundaries == null || boundaries.Count == 0 || boundaries.Any(loop => loop == null || loop.IsOpen()))
+            {
+                throw new ArgumentException("The boundaries must be closed loops.", nameof(boundaries));
+            }
+            if (boundaries.SelectMany(loop => loop).Any(curve => !Creation.Document.IsParallelToView(curve, view)))
+            {
+                throw new ArgumentException("The boundaries are not in a plane parallel to the view.", nameof(boundaries));
+            }
+            var region = new FilledRegion { OwnerViewId = viewId, TypeId = typeId };
+            region.Boundaries.AddRange(boundaries.Select(loop => CopyLoop(loop, Transform.Identity)));
+            return document.AddElement(region);
         }
 
         /// <summary>The boundary loops of the region.</summary>
         public IList<CurveLoop> GetBoundaries()
         {
-            return new List<CurveLoop>(Boundaries);
+            return Boundaries.Select(loop => CopyLoop(loop, Transform.Identity)).ToList();
+        }
+
+        internal override void TransformBy(Transform transform)
+        {
+            base.TransformBy(transform);
+            List<CurveLoop> moved = Boundaries.Select(loop => CopyLoop(loop, transform)).ToList();
+            Boundaries.Clear();
+            Boundaries.AddRange(moved);
+        }
+
+        internal override IEnumerable<XYZ> BoxPoints()
+        {
+            return Boundaries.SelectMany(loop => loop).SelectMany(curve => curve.Tessellate());
+        }
+
+        private double ComputeArea()
+        {
+            List<double> areas = Boundaries.Select(loop => Math.Abs(loop.SignedArea(XYZ.BasisZ))).OrderByDescending(a => a).ToList();
+            return areas.Count == 0 ? 0 : areas[0] - areas.Skip(1).Sum();
+        }
+
+        private static CurveLoop CopyLoop(CurveLoop loop, Transform transform)
+        {
+            var copy = new CurveLoop();
+            foreach (Curve curve in loop)
+            {
+                copy.Append(curve.CreateTransformed(transform));
+            }
+            return copy;
         }
     }
 }

@@ -27,6 +27,10 @@ namespace Autodesk.Revit.DB
             : this(document)
         {
             this.viewId = viewId ?? throw new ArgumentNullException(nameof(viewId));
+            if (!(document.GetElement(viewId) is View))
+            {
+                throw new ArgumentException("The id " + viewId + " is not a view of the document.", nameof(viewId));
+            }
         }
 
         /// <summary>Keeps the elements of the class or of a class derived from it.</summary>
@@ -87,10 +91,17 @@ namespace Autodesk.Revit.DB
             return Candidates().Where(e => filters.All(f => f(e))).ToList();
         }
 
-        /// <summary>The elements of the document, or those the view shows, in id order.</summary>
+        /// <summary>The elements of the document, or those the view shows (<see cref="View.Shows"/>), in id order.</summary>
         private IEnumerable<Element> Candidates()
         {
-            throw new NotImplementedException("FilteredElementCollector");
+            IEnumerable<Element> all = document.Elements.OrderBy(e => e.Id.IntegerValue);
+            if (viewId == null)
+            {
+                return all;
+            }
+            var view = document.GetElement(viewId) as View
+                ?? throw new ArgumentException("The id " + viewId + " is not a view of the document.", nameof(viewId));
+            return all.Where(view.Shows);
         }
     }
 }

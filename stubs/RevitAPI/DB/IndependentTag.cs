@@ -9,6 +9,11 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The id of the tagged element.</summary>
-        public ElementId TaggedLocalElementId { get; internal set; }
+        public ElementId TaggedLocalElementId { get; internal set; } = ElementId.InvalidElementId;
+
+        internal override bool DependsOn(ElementId id)
+        {
+            return base.DependsOn(id) || TaggedLocalElementId == id;
+        }
     }
 }

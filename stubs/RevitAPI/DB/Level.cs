@@ -1,5 +1,5 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
-using System;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -15,7 +15,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The id of a floor plan view of this level; InvalidElementId when there is none.</summary>
         public ElementId FindAssociatedPlanViewId()
         {
-            throw new NotImplementedException("Level.FindAssociatedPlanViewId");
+            return Document?.Elements.OfType<ViewPlan>().FirstOrDefault(v => v.LevelId == Id && v.ViewType == ViewType.FloorPlan
+                && !v.IsTemplate)?.Id ?? ElementId.InvalidElementId;
         }
     }
 }

@@ -1,6 +1,4 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
-using System;
-
 namespace Autodesk.Revit.DB
 {
     /// <summary>Where an element stands: a point (<see cref="LocationPoint"/>) or a curve (<see cref="LocationCurve"/>).</summary>
@@ -10,10 +8,24 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        /// <summary>Moves the element by the vector; false when it cannot be moved.</summary>
+        /// <summary>The element the location belongs to (set when the element gets it).</summary>
+        internal Element Owner { get; set; }
+
+        /// <summary>Moves the element (and what it hosts) by the vector; false when it cannot be moved.</summary>
         public bool Move(XYZ translation)
         {
-            throw new NotImplementedException("Location.Move");
+            if (Owner?.Document == null)
+            {
+                Transform(DB.Transform.CreateTranslation(translation));
+                return true;
+            }
+            Owner.Document.TransformElements(new[] { Owner }, DB.Transform.CreateTranslation(translation));
+            return true;
+        }
+
+        /// <summary>Maps the location by the transform (a move or a rotation).</summary>
+        internal virtual void Transform(Transform transform)
+        {
         }
     }
 }

@@ -1,6 +1,4 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
-using System;
-
 namespace Autodesk.Revit.DB
 {
     /// <summary>The location of a curve-driven element (wall, line, pipe, ...).</summary>
@@ -13,11 +11,20 @@ namespace Autodesk.Revit.DB
             this.curve = curve;
         }
 
-        /// <summary>The element's curve; setting it reshapes the element (and what is joined to it).</summary>
+        /// <summary>A copy of the element's curve; setting it reshapes the element (in an open transaction).</summary>
         public Curve Curve
         {
-            get => curve;
-            set => throw new NotImplementedException("LocationCurve.Curve");
+            get => curve.Clone();
+            set
+            {
+                Owner?.Document?.EnsureModifiable();
+                curve = (value ?? throw new System.ArgumentNullException(nameof(value))).Clone();
+            }
+        }
+
+        internal override void Transform(Transform transform)
+        {
+            curve = curve.CreateTransformed(transform);
         }
     }
 }

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
 
         public MEPSystem MEPSystem => throw new NotImplementedException("MEPCurve.MEPSystem");
 
-        public Level ReferenceLevel => throw new NotImplementedException("MEPCurve.ReferenceLevel");
+        /// <summary>The level the element is drawn from.</summary>
+        public Level ReferenceLevel => Document?.GetElement(LevelId) as Level;
     }
 }

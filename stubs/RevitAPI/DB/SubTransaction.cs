@@ -3,9 +3,14 @@ using System;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A part of an open transaction that can be committed or rolled back on its own.</summary>
+    /// <summary>
+    /// A part of an open transaction that can be committed or rolled back on its own (rolling back restores the
+    /// document as it was at its start). Disposing a started sub-transaction rolls it back.
+    /// </summary>
     public class SubTransaction : IDisposable
     {
+        private ModelSnapshot snapshot;
+
         public SubTransaction(Document document)
         {
             Document = document ?? throw new ArgumentNullException(nameof(document));
@@ -13,22 +18,35 @@ namespace Autodesk.Revit.DB
 
         internal Document Document { get; }
 
-        /// <summary>True from Start until the end (commit or rollback).</summary>
+        /// <summary>True from Start until the end (commit, rollback, or the end of its transaction).</summary>
         internal bool Started { get; set; }
 
         public void Start()
         {
-            throw new NotImplementedException("SubTransaction.Start");
+            if (Started)
+            {
+                throw new InvalidOperationException("The sub-transaction has already started.");
+            }
+            Document.BeginSubTransaction(this);
+            snapshot = ModelSnapshot.Capture(Document);
+            Started = true;
         }
 
         public void Commit()
         {
-            throw new NotImplementedException("SubTransaction.Commit");
+            EnsureStarted();
+            Document.EndSubTransaction(this);
+            Started = false;
+            snapshot = null;
         }
 
         internal void RollBack()
         {
-            throw new NotImplementedException("SubTransaction.RollBack");
+            EnsureStarted();
+            Document.EndSubTransaction(this);
+            snapshot.Restore();
+            Started = false;
+            snapshot = null;
         }
 
         public void Dispose()
@@ -36,6 +54,14 @@ namespace Autodesk.Revit.DB
             if (Started)
             {
                 RollBack();
+            }
+        }
+
+        private void EnsureStarted()
+        {
+            if (!Started)
+            {
+                throw new InvalidOperationException("The sub-transaction has not been started.");
             }
         }
     }

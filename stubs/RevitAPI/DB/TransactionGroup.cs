@@ -5,10 +5,13 @@ namespace Autodesk.Revit.DB
 {
     /// <summary>
     /// Transactions run one after another as one change: <see cref="Assimilate"/> keeps them as one,
-    /// <see cref="RollBack"/> undoes them all. Disposing a started group rolls it back.
+    /// <see cref="RollBack"/> undoes them all (the document is as it was at <see cref="Start"/>). It starts and
+    /// ends with no transaction open. Disposing a started group rolls it back.
     /// </summary>
     public class TransactionGroup : IDisposable
     {
+        private ModelSnapshot snapshot;
+
         public TransactionGroup(Document document, string name)
         {
             Document = document ?? throw new ArgumentNullException(nameof(document));
@@ -24,26 +27,49 @@ namespace Autodesk.Revit.DB
 
         public void Start()
         {
-            throw new NotImplementedException("TransactionGroup.Start");
+            if (Started)
+            {
+                throw new InvalidOperationException("The transaction group has already started.");
+            }
+            Document.BeginGroup(this);
+            snapshot = ModelSnapshot.Capture(Document);
+            Started = true;
         }
 
         /// <summary>Ends the group and keeps its transactions as one.</summary>
         public void Assimilate()
         {
-            throw new NotImplementedException("TransactionGroup.Assimilate");
+            EnsureStarted();
+            Document.EndGroup(this);
+            Started = false;
+            snapshot = null;
         }
 
         /// <summary>Ends the group and undoes its committed transactions.</summary>
         public void RollBack()
         {
-            throw new NotImplementedException("TransactionGroup.RollBack");
+            EnsureStarted();
+            Document.EndGroup(this);
+            snapshot.Restore();
+            Started = false;
+            snapshot = null;
         }
 
+        /// <summary>Rolls back a started group (and a transaction left open in it).</summary>
         public void Dispose()
         {
             if (Started)
             {
+                Document.OpenTransaction?.RollBack();
                 RollBack();
+            }
+        }
+
+        private void EnsureStarted()
+        {
+            if (!Started)
+            {
+                throw new InvalidOperationException("The transaction group has not been started.");
             }
         }
     }

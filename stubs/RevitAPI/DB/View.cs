@@ -7,10 +7,21 @@ namespace Autodesk.Revit.DB
     /// <summary>A view of the model: a plan, section, elevation, 3D view or schedule.</summary>
     public class View : Element
     {
+        private static readonly Dictionary<ViewType, string> ViewKindNames = new Dictionary<ViewType, string>
+        {
+            [ViewType.FloorPlan] = "楼层平面",
+            [ViewType.CeilingPlan] = "天花板平面",
+            [ViewType.AreaPlan] = "面积平面",
+            [ViewType.Elevation] = "立面",
+            [ViewType.Section] = "剖面",
+        };
+
         private readonly Dictionary<ElementId, OverrideGraphicSettings> overrides = new Dictionary<ElementId, OverrideGraphicSettings>();
 
         internal View()
         {
+            AddTypeParameter();
+            AddParameter(BuiltInParameter.VIEW_TEMPLATE, ElementId.InvalidElementId);
         }
 
         public ViewType ViewType { get; internal set; }
@@ -22,10 +33,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The view's title as shown in the project browser (its kind and its name).</summary>
-        public string Title
-        {
-            get { throw new NotImplementedException("View.Title"); }
-        }
+        public string Title => (ViewKindNames.TryGetValue(ViewType, out string kind) ? kind + ": " : string.Empty) + Name;
 
         /// <summary>The unit vector from the screen toward the viewer.</summary>
         public XYZ ViewDirection { get; internal set; }
@@ -43,7 +51,11 @@ namespace Autodesk.Revit.DB
         public SketchPlane SketchPlane
         {
             get { return Document?.GetElement(SketchPlaneId) as SketchPlane; }
-            set { SketchPlaneId = value?.Id ?? ElementId.InvalidElementId; }
+            set
+            {
+                Document?.EnsureModifiable();
+                SketchPlaneId = value?.Id ?? ElementId.InvalidElementId;
+            }
         }
 
         internal ElementId SketchPlaneId { get; set; } = ElementId.InvalidElementId;
@@ -62,7 +74,39 @@ namespace Autodesk.Revit.DB
 
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings)
         {
+            Document?.EnsureModifiable();
             overrides[elementId] = overrideGraphicSettings.Copy();
+        }
+
+        /// <summary>
+        /// True when the view shows the element: the elements it owns, and the model elements
+        /// (<see cref="Element.IsModelGraphic"/>, not owned by a view). A plan (a view with a level) shows those on its level and the
+        /// level-less ones (grids, reference planes, elevation markers) but not levels, and areas only in area
+        /// plans; a 3D view shows all but levels; sections and elevations show all. Templates show nothing.
+        /// </summary>
+        internal virtual bool Shows(Element element)
+        {
+            if (IsTemplate)
+            {
+                return false;
+            }
+            if (element.OwnerViewId != ElementId.InvalidElementId)
+            {
+                return element.OwnerViewId == Id;
+            }
+            if (!element.IsModelGraphic)
+            {
+                return false;
+            }
+            if (LevelId != ElementId.InvalidElementId)
+            {
+                if (element is Area && ViewType != ViewType.AreaPlan)
+                {
+                    return false;
+                }
+                return element.LevelId == LevelId || (element.LevelId == ElementId.InvalidElementId && !(element is Level));
+            }
+            return !(this is View3D && element is Level);
         }
     }
 }

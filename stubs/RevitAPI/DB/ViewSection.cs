@@ -7,5 +7,13 @@ namespace Autodesk.Revit.DB
         internal ViewSection()
         {
         }
+
+        /// <summary>The elevation marker that holds the view; InvalidElementId for a section.</summary>
+        internal ElementId MarkerId { get; set; } = ElementId.InvalidElementId;
+
+        internal override bool DependsOn(ElementId id)
+        {
+            return base.DependsOn(id) || MarkerId == id;
+        }
     }
 }

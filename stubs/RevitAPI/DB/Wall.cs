@@ -1,26 +1,68 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A wall along its location curve; its width is that of its type's layers.</summary>
+    /// <summary>
+    /// A wall along its location line (at its level's elevation, the base offset above); its width is that of its
+    /// type's layers, its height the parameter 无连接高度 (unconnected height).
+    /// </summary>
     public class Wall : HostObject
     {
+        /// <summary>The name of the height parameter.</summary>
+        internal const string HeightParameter = "无连接高度";
+
         internal Wall()
         {
+            AddTypeParameter();
+            AddParameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM, e => ((Wall)e).WallType?.GetCompoundStructure()?.GetWidth(), null);
+            AddParameter(BuiltInParameter.WALL_BASE_OFFSET, 0.0);
+            AddParameter(HeightParameter, ParameterType.Length, 10.0);
+            AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, string.Empty);
         }
 
-        /// <summary>A new wall of the default wall type along <paramref name="curve"/> on the level.</summary>
+        /// <summary>
+        /// A new wall of the document's first wall type along <paramref name="curve"/> on the level, as high as the
+        /// distance to the next level up (10 ft when there is none).
+        /// </summary>
         public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)
         {
-            throw new NotImplementedException("Wall.Create");
+            if (document == null)
+            {
+                throw new ArgumentNullException(nameof(document));
+            }
+            if (curve == null || !curve.IsBound)
+            {
+                throw new ArgumentException("The wall needs a bound curve.", nameof(curve));
+            }
+            var level = document.GetElement(levelId ?? throw new ArgumentNullException(nameof(levelId))) as Level
+                ?? throw new ArgumentException("The id " + levelId + " is not a level of the document.", nameof(levelId));
+            WallType type = document.Elements.OfType<WallType>().FirstOrDefault()
+                ?? throw new InvalidOperationException("The document has no wall type.");
+            var wall = new Wall
+            {
+                Category = document.Settings.Categories.get_Item(BuiltInCategory.OST_Walls),
+                LevelId = level.Id,
+                TypeId = type.Id,
+                Location = new LocationCurve(curve.Clone()),
+            };
+            Level above = document.Elements.OfType<Level>().Where(l => l.Elevation > level.Elevation + 1.0e-9)
+                .OrderBy(l => l.Elevation).FirstOrDefault();
+            wall.LookupParameter(HeightParameter).Initialize(above != null ? above.Elevation - level.Elevation : 10.0);
+            return document.AddElement(wall);
         }
 
         /// <summary>The wall's type; setting it changes the type of the wall.</summary>
         public WallType WallType
         {
             get { return Document?.GetElement(TypeId) as WallType; }
-            set { TypeId = (value ?? throw new ArgumentNullException(nameof(value))).Id; }
+            set
+            {
+                Document?.EnsureModifiable();
+                TypeId = (value ?? throw new ArgumentNullException(nameof(value))).Id;
+            }
         }
 
         /// <summary>The thickness of the wall in feet.</summary>
@@ -35,6 +77,36 @@ namespace Autodesk.Revit.DB
                 }
                 return structure.GetWidth();
             }
+        }
+
+        /// <summary>The unconnected height in feet.</summary>
+        internal double Height => LookupParameter(HeightParameter).AsDouble();
+
+        /// <summary>The elevation of the wall's base in feet.</summary>
+        internal double BaseElevation =>
+            ((Document?.GetElement(LevelId) as Level)?.Elevation ?? 0) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+
+        /// <summary>The corners of the wall's footprint (location line ± half the width) at its base and top.</summary>
+        internal override IEnumerable<XYZ> BoxPoints()
+        {
+            if (!(Location is LocationCurve location))
+            {
+                return Enumerable.Empty<XYZ>();
+            }
+            double half = (WallType?.GetCompoundStructure()?.GetWidth() ?? 0) / 2;
+            var points = new List<XYZ>();
+            IList<XYZ> line = location.Curve.Tessellate();
+            for (int i = 0; i < line.Count; i++)
+            {
+                XYZ along = (i + 1 < line.Count ? line[i + 1] - line[i] : line[i] - line[i - 1]).Normalize();
+                XYZ side = XYZ.BasisZ.CrossProduct(along).Multiply(half);
+                foreach (XYZ p in new[] { line[i] + side, line[i] - side })
+                {
+                    points.Add(new XYZ(p.X, p.Y, BaseElevation));
+                    points.Add(new XYZ(p.X, p.Y, BaseElevation + Height));
+                }
+            }
+            return points;
         }
     }
 }

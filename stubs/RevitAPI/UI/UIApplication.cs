@@ -16,6 +16,13 @@ namespace Autodesk.Revit.UI
         /// <summary>The document shown in the host's window, null when none is open.</summary>
         public UIDocument ActiveUIDocument { get; set; }
 
+        /// <summary>Opens the model file (see <see cref="Application.OpenDocumentFile"/>) and makes it the active document.</summary>
+        public UIDocument OpenAndActivateDocument(string fileName)
+        {
+            ActiveUIDocument = new UIDocument(Application.OpenDocumentFile(fileName));
+            return ActiveUIDocument;
+        }
+
         /// <summary>Asks the host to run the command once the current one has ended.</summary>
         public void PostCommand(RevitCommandId commandId)
         {

@@ -1,42 +1,87 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
 {
-    /// <summary>A document as shown in the host's window.</summary>
+    /// <summary>A document as shown in the host's window: its active view, the views open, the selection.</summary>
     public class UIDocument
     {
+        private readonly List<ElementId> openViewIds = new List<ElementId>();
+
         public UIDocument(Document document)
         {
             Document = document;
+            Selection = new Selection.Selection(this);
+            if (document?.ActiveView != null)
+            {
+                openViewIds.Add(document.ActiveView.Id);
+            }
         }
 
         public Document Document { get; }
 
-        public Selection.Selection Selection { get; } = new Selection.Selection();
+        /// <summary>The picks and the selection; the host queues the user's picks on it.</summary>
+        public Selection.Selection Selection { get; }
 
-        /// <summary>The view shown; setting it makes another view active.</summary>
+        /// <summary>The view shown; setting it (with no transaction open) makes another view active and opens it.</summary>
         public View ActiveView
         {
-            get => throw new NotImplementedException("UIDocument.ActiveView");
-            set => throw new NotImplementedException("UIDocument.ActiveView");
+            get => Document.ActiveView;
+            set
+            {
+                if (value == null || value.IsTemplate)
+                {
+                    throw new ArgumentException("Only a view of the document that is not a template can be active.", nameof(value));
+                }
+                if (Document.IsModifiable)
+                {
+                    throw new InvalidOperationException("The active view cannot change while a transaction is open.");
+                }
+                Document.SetActiveView(value);
+                if (!openViewIds.Contains(value.Id))
+                {
+                    openViewIds.Add(value.Id);
+                }
+            }
         }
 
+        /// <summary>The windows of the views open (the active one and those made active before).</summary>
         public IList<UIView> GetOpenUIViews()
         {
-            throw new NotImplementedException("UIDocument.GetOpenUIViews");
+            openViewIds.RemoveAll(id => !(Document.GetElement(id) is View));
+            return openViewIds.Select(id => new UIView(this, id)).ToList();
         }
 
+        /// <summary>Zooms to the element (the stand-in has no window: it checks the element exists).</summary>
         public void ShowElements(ElementId elementId)
         {
-            throw new NotImplementedException("UIDocument.ShowElements");
+            ShowElements(new List<ElementId> { elementId });
         }
 
+        /// <summary>Zooms to the elements (the stand-in has no window: it checks they exist).</summary>
         public void ShowElements(ICollection<ElementId> elementIds)
         {
-            throw new NotImplementedException("UIDocument.ShowElements");
+            if (elementIds == null || elementIds.Count == 0 || elementIds.Any(id => Document.GetElement(id) == null))
+            {
+                throw new ArgumentException("The elements to show must be elements of the document.", nameof(elementIds));
+            }
+        }
+
+        /// <summary>Closes the window of the view (the last one cannot be closed).</summary>
+        internal bool CloseView(ElementId viewId)
+        {
+            if (openViewIds.Count <= 1 || !openViewIds.Remove(viewId))
+            {
+                return false;
+            }
+            if (Document.ActiveView?.Id == viewId)
+            {
+                Document.SetActiveView((View)Document.GetElement(openViewIds[0]));
+            }
+            return true;
         }
     }
 }

@@ -8,16 +8,23 @@ namespace Autodesk.Revit.UI
     /// <summary>A view window open in the host.</summary>
     public class UIView
     {
-        internal UIView(ElementId viewId)
+        private readonly UIDocument uiDocument;
+
+        internal UIView(UIDocument uiDocument, ElementId viewId)
         {
+            this.uiDocument = uiDocument;
             ViewId = viewId;
         }
 
         public ElementId ViewId { get; }
 
+        /// <summary>Closes the window; the last window open cannot be closed.</summary>
         public void Close()
         {
-            throw new NotImplementedException("UIView.Close");
+            if (!uiDocument.CloseView(ViewId))
+            {
+                throw new InvalidOperationException("The last open view cannot be closed.");
+            }
         }
 
         /// <summary>The window's extent on the screen, in pixels.</summary>
@@ -32,9 +39,9 @@ namespace Autodesk.Revit.UI
             throw new NotImplementedException("UIView.GetZoomCorners");
         }
 
+        /// <summary>Fits the view's content in the window (the stand-in has no window).</summary>
         public void ZoomToFit()
         {
-            throw new NotImplementedException("UIView.ZoomToFit");
         }
     }
 }

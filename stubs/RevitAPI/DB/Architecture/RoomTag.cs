@@ -6,6 +6,15 @@ namespace Autodesk.Revit.DB.Architecture
     {
         internal RoomTag()
         {
+            AddParameter(BuiltInParameter.SYMBOL_ID_PARAM, e => e.TypeId, (e, v) => e.TypeId = (ElementId)v);
+        }
+
+        /// <summary>The id of the tagged room.</summary>
+        internal ElementId RoomId { get; set; } = ElementId.InvalidElementId;
+
+        internal override bool DependsOn(ElementId id)
+        {
+            return base.DependsOn(id) || RoomId == id;
         }
     }
 }

@@ -1,0 +1,522 @@
+// Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB.Architecture;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.DB.Structure;
+using Newtonsoft.Json.Linq;
+using Application = Autodesk.Revit.ApplicationServices.Application;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>
+    /// Reads a model file, the stand-in's own plain JSON form, into a new document. Lengths and points are in
+    /// millimetres in the file (feet inside); a point [x, y] lies at its level's elevation, [x, y, z] is absolute.
+    /// Every section is optional; elements are added in the order below, so their ids follow the file:
+    /// levels {name, elevation}; views {name, level, type: FloorPlan | CeilingPlan | AreaPlan} (the first is the
+    /// active view); elevations {name, level, point, facing: East | South | West | North} (a marker, its elevation
+    /// view and the view's viewer element); types {class, name, family, category, default, parameters} (annotation and other element
+    /// types, e.g. TextNoteType, DimensionType, SpotDimensionType, FilledRegionType, ElementType); walls {start,
+    /// end, level, width, height, type, baseOffset, parameters}; symbols {category, family, type, parameters,
+    /// instanceParameters}; rooms {name, number, level, point, height, parameters}; doors and windows {family,
+    /// type, wall (index in walls), point, width, height, flipFacing, flipHand, parameters}; instances {category,
+    /// family, type, point, level, rotation (degrees), wall, parameters}; detailLines {view, start, end, style};
+    /// pipes {start, end, level, diameter, system, type, parameters}.
+    /// In "parameters", a key that names a BuiltInParameter sets that parameter (in its unit: mm, m², degrees);
+    /// any other key is a parameter of that name: a string is text, true/false is Yes/No, a number a length in
+    /// mm, and {"number": n}, {"integer": n}, {"angle": degrees}, {"area": m²} give the other kinds.
+    /// Types (wall types, family symbols, pipe and system types, view types) are made once per name. Door and
+    /// window types carry DOOR_WIDTH and DOOR_HEIGHT; GENERIC_WIDTH and FAMILY_WIDTH_PARAM show the same width.
+    /// </summary>
+    internal sealed class ModelFile
+    {
+        private const double MmPerFoot = 304.8;
+
+        private readonly Document document;
+        private readonly Dictionary<string, Level> levels = new Dictionary<string, Level>();
+        private readonly Dictionary<string, View> views = new Dictionary<string, View>();
+        private readonly List<Wall> walls = new List<Wall>();
+        private readonly Dictionary<string, Element> types = new Dictionary<string, Element>();
+
+        private ModelFile(Document document)
+        {
+            this.document = document;
+        }
+
+        /// <summary>The document the file describes.</summary>
+        internal static Document Read(Application application, string path)
+        {
+            JObject root;
+            try
+            {
+                root = JObject.Parse(File.ReadAllText(path));
+            }
+            catch (Newtonsoft.Json.JsonException exception)
+            {
+                throw new InvalidDataException("The model file " + path + " is not valid JSON: " + exception.Message, exception);
+            }
+            var document = new Document(application);
+            document.Loading = true;
+            try
+            {
+                new ModelFile(document).ReadAll(root);
+            }
+            finally
+            {
+                document.Loading = false;
+            }
+            return document;
+        }
+
+        private void ReadAll(JObject root)
+        {
+            foreach (JObject entry in Entries(root, "levels"))
+            {
+                var level = new Level
+                {
+                    Name = Text(entry, "name"),
+                    Elevation = Length(entry, "elevation", 0),
+                    Category = CategoryOf(BuiltInCategory.OST_Levels),
+                };
+                levels.Add(level.Name, document.AddElement(level));
+            }
+            foreach (JObject entry in Entries(root, "views"))
+            {
+                ReadView(entry);
+            }
+            foreach (JObject entry in Entries(root, "elevations"))
+            {
+                ReadElevation(entry);
+            }
+            foreach (JObject entry in Entries(root, "types"))
+            {
+                ReadType(entry);
+            }
+            foreach (JObject entry in Entries(root, "walls"))
+            {
+                ReadWall(entry);
+            }
+            foreach (JObject entry in Entries(root, "symbols"))
+            {
+                FamilySymbol symbol = Symbol(CategoryId(entry), Text(entry, "family"), Text(entry, "type"));
+                SetParameters(symbol, entry["parameters"]);
+                foreach (JProperty property in Properties(entry["instanceParameters"]))
+                {
+                    KeyValuePair<ParameterType, object> value = NamedValue(property.Value);
+                    var template = new Parameter(symbol, new InternalDefinition(property.Name, value.Key, null),
+                        BuiltInParameterTable.StorageOf(value.Key), ElementId.InvalidElementId);
+                    template.Initialize(value.Value);
+                    symbol.InstanceParameters.Add(template);
+                }
+            }
+            foreach (JObject entry in Entries(root, "rooms"))
+            {
+                ReadRoom(entry);
+            }
+            foreach (JObject entry in Entries(root, "doors"))
+            {
+                ReadOpening(entry, BuiltInCategory.OST_Doors);
+            }
+            foreach (JObject entry in Entries(root, "windows"))
+            {
+                ReadOpening(entry, BuiltInCategory.OST_Windows);
+            }
+            foreach (JObject entry in Entries(root, "instances"))
+            {
+                ReadInstance(entry);
+            }
+            foreach (JObject entry in Entries(root, "detailLines"))
+            {
+                ReadDetailLine(entry);
+            }
+            foreach (JObject entry in Entries(root, "pipes"))
+            {
+                ReadPipe(entry);
+            }
+            View active = views.Values.FirstOrDefault();
+            if (active != null)
+            {
+                document.SetActiveView(active);
+            }
+        }
+
+        private void ReadView(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            string kind = (string)entry["type"] ?? "FloorPlan";
+            if (!Enum.TryParse(kind, out ViewType viewType) || viewType == ViewType.Elevation || viewType == ViewType.Section)
+            {
+                throw new InvalidDataException("The view type " + kind + " is not a plan (FloorPlan, CeilingPlan, AreaPlan).");
+            }
+            string typeName = viewType == ViewType.AreaPlan ? "面积平面" : viewType == ViewType.CeilingPlan ? "天花板平面" : "楼层平面";
+            var view = new ViewPlan
+            {
+                Name = Text(entry, "name"),
+                LevelId = level.Id,
+                ViewType = viewType,
+                ViewDirection = XYZ.BasisZ,
+                RightDirection = XYZ.BasisX,
+                UpDirection = XYZ.BasisY,
+                Origin = new XYZ(0, 0, level.Elevation),
+                CanBePrinted = true,
+                TypeId = TypeNamed("view:" + typeName, () => new ElementType { Name = typeName, FamilyName = typeName }).Id,
+            };
+            views.Add(view.Name, document.AddElement(view));
+        }
+
+        /// <summary>
+        /// An elevation marker at the point holding one elevation view that looks at the model from the side it
+        /// faces (East, South, West or North: index 0 to 3), and the view's viewer element drawn in the plans.
+        /// </summary>
+        private void ReadElevation(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            XYZ point = Point(entry, "point", level);
+            string facing = Text(entry, "facing");
+            int index = Array.IndexOf(new[] { "East", "South", "West", "North" }, facing);
+            if (index < 0)
+            {
+                throw new InvalidDataException("An elevation faces East, South, West or North, not " + facing + ".");
+            }
+            XYZ viewDirection = new[] { XYZ.BasisX, XYZ.BasisY.Negate(), XYZ.BasisX.Negate(), XYZ.BasisY }[index];
+            var marker = document.AddElement(new ElevationMarker { Location = new LocationPoint(point, 0) });
+            var view = new ViewSection
+            {
+                Name = Text(entry, "name"),
+                ViewType = ViewType.Elevation,
+                ViewDirection = viewDirection,
+                UpDirection = XYZ.BasisZ,
+                RightDirection = XYZ.BasisZ.CrossProduct(viewDirection),
+                Origin = point,
+                CanBePrinted = true,
+                MarkerId = marker.Id,
+                TypeId = TypeNamed("view:立面", () => new ElementType { Name = "立面", FamilyName = "立面" }).Id,
+            };
+            marker.ViewIds[index] = document.AddElement(view).Id;
+            views.Add(view.Name, view);
+            document.AddElement(new Element
+            {
+                Name = view.Name,
+                Category = CategoryOf(BuiltInCategory.OST_Viewers),
+                Location = new LocationPoint(point, 0),
+            });
+        }
+
+        private void ReadType(JObject entry)
+        {
+            string className = Text(entry, "class");
+            Type type = typeof(Element).Assembly.GetTypes().FirstOrDefault(t => t.Name == className && typeof(ElementType).IsAssignableFrom(t))
+                ?? throw new InvalidDataException("The type class " + className + " is not an element type of the stand-in.");
+            var elementType = (ElementType)Activator.CreateInstance(type, true);
+            elementType.Name = Text(entry, "name");
+            elementType.FamilyName = (string)entry["family"] ?? string.Empty;
+            elementType.Category = entry["category"] != null ? CategoryOf(CategoryId(entry)) : null;
+            SetParameters(elementType, entry["parameters"]);
+            document.AddElement(elementType);
+            if ((bool?)entry["default"] == true && elementType is TextNoteType)
+            {
+                document.SetDefaultElementTypeId(ElementTypeGroup.TextNoteType, elementType.Id);
+            }
+        }
+
+        private void ReadWall(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            double width = Length(entry, "width", 200);
+            string typeName = (string)entry["type"] ?? "常规 - " + Math.Round(width * MmPerFoot) + "mm";
+            var wallType = (WallType)TypeNamed("wall:" + typeName, () =>
+            {
+                var made = new WallType { Name = typeName, FamilyName = "基本墙", Category = CategoryOf(BuiltInCategory.OST_Walls) };
+                made.SetCompoundStructure(new CompoundStructure(new[] { new CompoundStructureLayer(width, MaterialFunctionAssignment.Structure) }));
+                return made;
+            });
+            Wall wall = Wall.Create(document, Line.CreateBound(Point(entry, "start", level), Point(entry, "end", level)), level.Id, false);
+            wall.TypeId = wallType.Id;
+            if (entry["height"] != null)
+            {
+                wall.LookupParameter(Wall.HeightParameter).Initialize(Length(entry, "height", 0));
+            }
+            wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Initialize(Length(entry, "baseOffset", 0));
+            SetParameters(wall, entry["parameters"]);
+            walls.Add(wall);
+        }
+
+        private void ReadRoom(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            var room = new Room
+            {
+                Category = CategoryOf(BuiltInCategory.OST_Rooms),
+                LevelId = level.Id,
+                Location = new LocationPoint(Point(entry, "point", level), 0),
+            };
+            room.get_Parameter(BuiltInParameter.ROOM_NAME).Initialize(Text(entry, "name"));
+            room.LookupParameter(Room.NumberParameter).Initialize((string)entry["number"] ?? string.Empty);
+            if (entry["height"] != null)
+            {
+                room.AddParameter(BuiltInParameter.ROOM_HEIGHT, Length(entry, "height", 0));
+            }
+            SetParameters(room, entry["parameters"]);
+            document.AddElement(room);
+        }
+
+        private void ReadOpening(JObject entry, BuiltInCategory category)
+        {
+            Wall wall = WallOf(entry) ?? throw new InvalidDataException("A door or window needs its wall (an index in walls).");
+            var level = (Level)document.GetElement(wall.LevelId);
+            FamilySymbol symbol = Symbol(category, Text(entry, "family"), Text(entry, "type"));
+            if (symbol.get_Parameter(BuiltInParameter.DOOR_WIDTH) == null)
+            {
+                symbol.AddParameter(BuiltInParameter.DOOR_WIDTH, Length(entry, "width", 900));
+                symbol.AddParameter(BuiltInParameter.DOOR_HEIGHT, Length(entry, "height", 2100));
+                foreach (BuiltInParameter alias in new[] { BuiltInParameter.GENERIC_WIDTH, BuiltInParameter.FAMILY_WIDTH_PARAM })
+                {
+                    symbol.AddParameter(alias, e => e.get_Parameter(BuiltInParameter.DOOR_WIDTH).Value,
+                        (e, v) => e.get_Parameter(BuiltInParameter.DOOR_WIDTH).Initialize(v));
+                }
+            }
+            symbol.Activate();
+            FamilyInstance opening = document.Create.NewFamilyInstance(Point(entry, "point", level), symbol, wall, level, StructuralType.NonStructural);
+            if ((bool?)entry["flipFacing"] == true)
+            {
+                opening.FacingOrientation = opening.FacingOrientation.Negate();
+            }
+            if ((bool?)entry["flipHand"] == true)
+            {
+                opening.HandOrientation = opening.HandOrientation.Negate();
+            }
+            SetParameters(opening, entry["parameters"]);
+        }
+
+        private void ReadInstance(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            FamilySymbol symbol = Symbol(CategoryId(entry), Text(entry, "family"), Text(entry, "type"));
+            symbol.Activate();
+            XYZ point = Point(entry, "point", level);
+            Wall wall = WallOf(entry);
+            FamilyInstance instance = wall != null
+                ? document.Create.NewFamilyInstance(point, symbol, wall, level, StructuralType.NonStructural)
+                : document.Create.NewFamilyInstance(point, symbol, level, StructuralType.NonStructural);
+            double rotation = (double?)entry["rotation"] ?? 0;
+            if (rotation != 0)
+            {
+                instance.TransformBy(Transform.CreateRotationAtPoint(XYZ.BasisZ, rotation * Math.PI / 180, point));
+            }
+            SetParameters(instance, entry["parameters"]);
+        }
+
+        private void ReadDetailLine(JObject entry)
+        {
+            string viewName = Text(entry, "view");
+            View view = views.TryGetValue(viewName, out View found) ? found : throw new InvalidDataException("No view is named " + viewName + ".");
+            Level level = view.GenLevel;
+            DetailCurve line = document.Create.NewDetailCurve(view, Line.CreateBound(Point(entry, "start", level), Point(entry, "end", level)));
+            string style = (string)entry["style"];
+            if (style != null)
+            {
+                Category lines = CategoryOf(BuiltInCategory.OST_Lines);
+                Category subcategory = lines.SubCategories.Find(style) ?? document.Settings.Categories.NewSubcategory(lines, style);
+                line.LineStyleId = subcategory.GraphicsStyleId;
+            }
+        }
+
+        private void ReadPipe(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            string typeName = (string)entry["type"] ?? "标准";
+            string systemName = (string)entry["system"] ?? "家用冷水";
+            Element pipeType = TypeNamed("pipe:" + typeName, () => new PipeType
+            {
+                Name = typeName,
+                FamilyName = "管道类型",
+                Category = CategoryOf(BuiltInCategory.OST_PipeCurves),
+            });
+            Element systemType = TypeNamed("system:" + systemName, () => new PipingSystemType { Name = systemName, FamilyName = "管道系统" });
+            var pipe = new Pipe
+            {
+                Category = CategoryOf(BuiltInCategory.OST_PipeCurves),
+                LevelId = level.Id,
+                TypeId = pipeType.Id,
+                Location = new LocationCurve(Line.CreateBound(Point(entry, "start", level), Point(entry, "end", level))),
+            };
+            pipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).Initialize(Length(entry, "diameter", 100));
+            pipe.get_Parameter(BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM).Initialize(systemType.Id);
+            SetParameters(pipe, entry["parameters"]);
+            document.AddElement(pipe);
+        }
+
+        /// <summary>The family symbol (and its family) for the category, family and type names, made once.</summary>
+        private FamilySymbol Symbol(BuiltInCategory category, string familyName, string typeName)
+        {
+            Category familyCategory = CategoryOf(category);
+            Element family = TypeNamed("family:" + category + "/" + familyName,
+                () => new Family { Name = familyName, FamilyCategory = familyCategory });
+            return (FamilySymbol)TypeNamed("symbol:" + category + "/" + familyName + "/" + typeName, () => new FamilySymbol
+            {
+                Name = typeName,
+                FamilyName = familyName,
+                Category = familyCategory,
+                FamilyId = family.Id,
+            });
+        }
+
+        /// <summary>The element made under the key, made and added the first time.</summary>
+        private Element TypeNamed(string key, Func<Element> make)
+        {
+            if (!types.TryGetValue(key, out Element element))
+            {
+                element = document.AddElement(make());
+                types.Add(key, element);
+            }
+            return element;
+        }
+
+        private void SetParameters(Element element, JToken parameters)
+        {
+            foreach (JProperty property in Properties(parameters))
+            {
+                if (Enum.TryParse(property.Name, out BuiltInParameter builtIn) && Enum.IsDefined(typeof(BuiltInParameter), builtIn))
+                {
+                    InternalDefinition definition = BuiltInParameterTable.Definition(builtIn);
+                    Parameter existing = element.get_Parameter(builtIn);
+                    object value = Convert(property.Value, definition.ParameterType);
+                    if (existing != null)
+                    {
+                        existing.Initialize(value);
+                    }
+                    else
+                    {
+                        element.AddParameter(builtIn, value);
+                    }
+                }
+                else
+                {
+                    KeyValuePair<ParameterType, object> value = NamedValue(property.Value);
+                    element.AddParameter(property.Name, value.Key, value.Value);
+                }
+            }
+        }
+
+        /// <summary>The kind and value of a parameter that is not built in (see the class summary).</summary>
+        private static KeyValuePair<ParameterType, object> NamedValue(JToken token)
+        {
+            switch (token.Type)
+            {
+                case JTokenType.String:
+                    return Pair(ParameterType.Text, (string)token);
+                case JTokenType.Boolean:
+                    return Pair(ParameterType.YesNo, (bool)token ? 1 : 0);
+                case JTokenType.Integer:
+                case JTokenType.Float:
+                    return Pair(ParameterType.Length, (double)token / MmPerFoot);
+                case JTokenType.Object:
+                    JProperty kind = ((JObject)token).Properties().Single();
+                    switch (kind.Name)
+                    {
+                        case "number":
+                            return Pair(ParameterType.Number, Convert(kind.Value, ParameterType.Number));
+                        case "integer":
+                            return Pair(ParameterType.Integer, Convert(kind.Value, ParameterType.Integer));
+                        case "angle":
+                            return Pair(ParameterType.Angle, Convert(kind.Value, ParameterType.Angle));
+                        case "area":
+                            return Pair(ParameterType.Area, Convert(kind.Value, ParameterType.Area));
+                    }
+                    break;
+            }
+            throw new InvalidDataException("The parameter value " + token + " is not of a known kind.");
+        }
+
+        /// <summary>The value in the stand-in's units for a parameter of the type (mm, m² and degrees in the file).</summary>
+        private static object Convert(JToken token, ParameterType type)
+        {
+            switch (type)
+            {
+                case ParameterType.Text:
+                    return (string)token;
+                case ParameterType.Integer:
+                case ParameterType.YesNo:
+                    return token.Type == JTokenType.Boolean ? ((bool)token ? 1 : 0) : (int)token;
+                case ParameterType.Length:
+                    return (double)token / MmPerFoot;
+                case ParameterType.Area:
+                    return (double)token / (MmPerFoot * MmPerFoot / 1.0e6);
+                case ParameterType.Angle:
+                    return (double)token * Math.PI / 180;
+                case ParameterType.Number:
+                    return (double)token;
+                default:
+                    throw new InvalidDataException("A parameter holding an element id cannot be set from the model file.");
+            }
+        }
+
+        private static KeyValuePair<ParameterType, object> Pair(ParameterType type, object value)
+        {
+            return new KeyValuePair<ParameterType, object>(type, value);
+        }
+
+        private static IEnumerable<JObject> Entries(JObject root, string section)
+        {
+            return (root[section] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>();
+        }
+
+        private static IEnumerable<JProperty> Properties(JToken token)
+        {
+            return (token as JObject)?.Properties() ?? Enumerable.Empty<JProperty>();
+        }
+
+        private static string Text(JObject entry, string key)
+        {
+            return (string)entry[key] ?? throw new InvalidDataException("An entry lacks \"" + key + "\": " + entry.ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        private static double Length(JObject entry, string key, double defaultMm)
+        {
+            return ((double?)entry[key] ?? defaultMm) / MmPerFoot;
+        }
+
+        /// <summary>The point in feet: [x, y] at the level's elevation, [x, y, z] as given.</summary>
+        private static XYZ Point(JObject entry, string key, Level level)
+        {
+            var values = entry[key] as JArray;
+            if (values == null || values.Count < 2 || values.Count > 3)
+            {
+                throw new InvalidDataException("The point \"" + key + "\" must be [x, y] or [x, y, z] in mm: " + entry.ToString(Newtonsoft.Json.Formatting.None));
+            }
+            double z = values.Count == 3 ? (double)values[2] / MmPerFoot : level?.Elevation ?? 0;
+            return new XYZ((double)values[0] / MmPerFoot, (double)values[1] / MmPerFoot, z);
+        }
+
+        private Level LevelOf(JObject entry)
+        {
+            string name = Text(entry, "level");
+            return levels.TryGetValue(name, out Level level) ? level : throw new InvalidDataException("No level is named " + name + ".");
+        }
+
+        private Wall WallOf(JObject entry)
+        {
+            int? index = (int?)entry["wall"];
+            if (index == null)
+            {
+                return null;
+            }
+            return index >= 0 && index < walls.Count ? walls[index.Value] : throw new InvalidDataException("No wall has the index " + index + ".");
+        }
+
+        private static BuiltInCategory CategoryId(JObject entry)
+        {
+            string name = Text(entry, "category");
+            return Enum.TryParse(name, out BuiltInCategory category) && Enum.IsDefined(typeof(BuiltInCategory), category)
+                ? category
+                : throw new InvalidDataException("The category " + name + " is not a BuiltInCategory the stand-in has.");
+        }
+
+        private Category CategoryOf(BuiltInCategory category)
+        {
+            return document.Settings.Categories.get_Item(category);
+        }
+    }
+}

@@ -78,6 +78,11 @@ namespace RevitHost
                 result = command.Execute(commandData, ref message, new ElementSet());
                 ExternalEvent.ExecutePending(uiApplication);
             }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                // Revit ends a command quietly when the user cancels a pick with Esc.
+                result = Result.Cancelled;
+            }
             catch (Exception exception)
             {
                 Console.WriteLine("The command threw " + exception);

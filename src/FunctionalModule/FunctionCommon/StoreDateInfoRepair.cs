@@ -1041,8 +1041,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
                     SimpleType = Entity.RevitEnum.SimpleType.String
                 });
             }
-            // This tests the string form of MemberConId, not the value itself.
-            if (!string.IsNullOrEmpty(angleValueInfo.MemberConId.ToString()))
+            if (!string.IsNullOrEmpty(angleValueInfo.MemberConId))
             {
                 modelData.Add(new ModelData()
                 {

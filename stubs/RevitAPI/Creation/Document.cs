@@ -133,7 +133,22 @@ namespace Autodesk.Revit.Creation
         /// <summary>A floor of the outline on the level.</summary>
         public Floor NewFloor(CurveArray profile, FloorType floorType, Level level, bool structural, XYZ normal)
         {
-            throw new NotImplementedException("Document.NewFloor");
+            if (profile == null || level == null)
+            {
+                throw new ArgumentNullException(profile == null ? nameof(profile) : nameof(level));
+            }
+            // Throws when the curves do not form a closed chain.
+            CurveLoop.Create(profile.ToList());
+            floorType = floorType ?? OwnerDocument.Elements.OfType<FloorType>().FirstOrDefault()
+                ?? throw new ArgumentException("The document has no floor type.", nameof(floorType));
+            var floor = new Floor
+            {
+                Category = OwnerDocument.Settings.Categories.get_Item(BuiltInCategory.OST_Floors),
+                LevelId = level.Id,
+                TypeId = floorType.Id,
+            };
+            floor.Profile.AddRange(profile.Select(c => c.Clone()));
+            return OwnerDocument.AddElement(floor);
         }
 
         /// <summary>A dimension in the view along the line between the references (two or more), of the first dimension type.</summary>

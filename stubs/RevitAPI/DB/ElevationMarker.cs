@@ -5,7 +5,8 @@ namespace Autodesk.Revit.DB
 {
     /// <summary>
     /// An elevation marker at a point of the plan; it holds up to four elevation views, one per side (in this
-    /// add-in's reading: 0 east, 1 south, 2 west, 3 north). Plans draw it whatever its category.
+    /// add-in's reading: 0 east, 1 south, 2 west, 3 north). Plans draw it whatever its category. Its views move
+    /// and turn with it.
     /// </summary>
     public class ElevationMarker : Element
     {
@@ -30,5 +31,21 @@ namespace Autodesk.Revit.DB
         }
 
         internal override bool IsModelGraphic => true;
+
+        /// <summary>Moves or turns the marker and, with it, the elevation views it holds.</summary>
+        internal override void TransformBy(Transform transform)
+        {
+            base.TransformBy(transform);
+            foreach (ElementId id in ViewIds)
+            {
+                if (id != ElementId.InvalidElementId && Document?.GetElement(id) is View view)
+                {
+                    view.Origin = transform.OfPoint(view.Origin);
+                    view.ViewDirection = transform.OfVector(view.ViewDirection);
+                    view.RightDirection = transform.OfVector(view.RightDirection);
+                    view.UpDirection = transform.OfVector(view.UpDirection);
+                }
+            }
+        }
     }
 }

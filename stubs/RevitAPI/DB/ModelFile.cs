@@ -23,7 +23,8 @@ namespace Autodesk.Revit.DB
     /// instanceParameters}; rooms {name, number, level, point, height, parameters}; doors and windows {family,
     /// type, wall (index in walls), point, width, height, flipFacing, flipHand, parameters}; instances {category,
     /// family, type, point, level, rotation (degrees), wall, parameters}; detailLines {view, start, end, style};
-    /// pipes {start, end, level, diameter, system, type, parameters}.
+    /// pipes {start, end, level, diameter, system, type, parameters}; referencePlanes {name, start, end}; imports
+    /// {name, level or view, point, rotation (degrees), lines [[start, end], ...] in mm from the drawing's origin}.
     /// In "parameters", a key that names a BuiltInParameter sets that parameter (in its unit: mm, m², degrees);
     /// any other key is a parameter of that name: a string is text, true/false is Yes/No, a number a length in
     /// mm, and {"number": n}, {"integer": n}, {"angle": degrees}, {"area": m²} give the other kinds.
@@ -134,6 +135,14 @@ namespace Autodesk.Revit.DB
             foreach (JObject entry in Entries(root, "pipes"))
             {
                 ReadPipe(entry);
+            }
+            foreach (JObject entry in Entries(root, "referencePlanes"))
+            {
+                ReadReferencePlane(entry);
+            }
+            foreach (JObject entry in Entries(root, "imports"))
+            {
+                ReadImport(entry);
             }
             View active = views.Values.FirstOrDefault();
             if (active != null)
@@ -346,6 +355,49 @@ namespace Autodesk.Revit.DB
             pipe.get_Parameter(BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM).Initialize(systemType.Id);
             SetParameters(pipe, entry["parameters"]);
             document.AddElement(pipe);
+        }
+
+        /// <summary>A reference plane drawn from start to end (level-less: plans show it).</summary>
+        private void ReadReferencePlane(JObject entry)
+        {
+            document.AddElement(new ReferencePlane
+            {
+                Name = (string)entry["name"] ?? "参照平面",
+                Category = CategoryOf(BuiltInCategory.OST_CLines),
+                BubbleEnd = Point(entry, "start", null),
+                FreeEnd = Point(entry, "end", null),
+            });
+        }
+
+        /// <summary>
+        /// A CAD drawing placed on a level (or in one view only), its origin at the point, turned by the rotation;
+        /// its lines are in mm from its origin. It gets a category of its own, named as the drawing.
+        /// </summary>
+        private void ReadImport(JObject entry)
+        {
+            string name = Text(entry, "name");
+            View view = null;
+            if (entry["view"] != null && !views.TryGetValue(Text(entry, "view"), out view))
+            {
+                throw new InvalidDataException("No view is named " + Text(entry, "view") + ".");
+            }
+            Level level = view != null ? view.GenLevel : LevelOf(entry);
+            XYZ origin = entry["point"] != null ? Point(entry, "point", level) : new XYZ(0, 0, level?.Elevation ?? 0);
+            Transform turn = Transform.CreateRotation(XYZ.BasisZ, ((double?)entry["rotation"] ?? 0) * Math.PI / 180);
+            var import = new ImportInstance
+            {
+                Name = name,
+                Category = new Category(document.NewId(), name, CategoryType.Model, document, null, false),
+                LevelId = view == null ? level.Id : ElementId.InvalidElementId,
+                OwnerViewId = view?.Id ?? ElementId.InvalidElementId,
+                Placement = Transform.CreateTranslation(origin).Multiply(turn),
+            };
+            foreach (JArray line in (entry["lines"] as JArray)?.OfType<JArray>() ?? Enumerable.Empty<JArray>())
+            {
+                var ends = new JObject { ["start"] = line[0], ["end"] = line[1] };
+                import.Curves.Add(Line.CreateBound(Point(ends, "start", null), Point(ends, "end", null)));
+            }
+            document.AddElement(import);
         }
 
         /// <summary>The family symbol (and its family) for the category, family and type names, made once.</summary>

@@ -1,11 +1,29 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A reference plane.</summary>
+    /// <summary>A reference plane, drawn as a line from its bubble end to its free end (category 参照平面).</summary>
     public class ReferencePlane : Element
     {
         internal ReferencePlane()
         {
+        }
+
+        internal XYZ BubbleEnd { get; set; }
+
+        internal XYZ FreeEnd { get; set; }
+
+        internal override void TransformBy(Transform transform)
+        {
+            base.TransformBy(transform);
+            BubbleEnd = transform.OfPoint(BubbleEnd);
+            FreeEnd = transform.OfPoint(FreeEnd);
+        }
+
+        internal override IEnumerable<XYZ> BoxPoints()
+        {
+            return new[] { BubbleEnd, FreeEnd };
         }
     }
 }

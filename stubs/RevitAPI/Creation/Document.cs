@@ -55,28 +55,115 @@ namespace Autodesk.Revit.Creation
             return AddCurveElement(curve, geometryCurve);
         }
 
-        /// <summary>Room separation lines along the curves, on the sketch plane of the plan view.</summary>
+        /// <summary>
+        /// Room separation lines along the curves: model curves in the &lt;房间分隔&gt; line style on the sketch plane
+        /// (the curves, which must be horizontal, are moved onto it), on its level (the plan view's level when the
+        /// plane has none).
+        /// </summary>
         public ModelCurveArray NewRoomBoundaryLines(SketchPlane sketchPlane, CurveArray curves, View view)
         {
-            throw new NotImplementedException("Document.NewRoomBoundaryLines");
+            if (sketchPlane == null || curves == null || view == null)
+            {
+                throw new ArgumentNullException(sketchPlane == null ? nameof(sketchPlane) : curves == null ? nameof(curves) : nameof(view));
+            }
+            if (OwnerDocument.GetElement(sketchPlane.Id) != sketchPlane)
+            {
+                throw new ArgumentException("The sketch plane is not in the document.", nameof(sketchPlane));
+            }
+            CheckView(view);
+            Plane plane = sketchPlane.Plane;
+            if (Math.Abs(Math.Abs(plane.Normal.Z) - 1) > 1.0e-9)
+            {
+                throw new ArgumentException("Room separation lines need a horizontal sketch plane.", nameof(sketchPlane));
+            }
+            ElementId levelId = sketchPlane.LevelId != ElementId.InvalidElementId ? sketchPlane.LevelId : view.LevelId;
+            if (!(OwnerDocument.GetElement(levelId) is Level))
+            {
+                throw new ArgumentException("The view is not a plan of a level.", nameof(view));
+            }
+            var flat = new List<Curve>();
+            foreach (Curve curve in curves)
+            {
+                CheckBound(curve);
+                IList<XYZ> points = curve.Tessellate();
+                if (points.Any(p => Math.Abs(p.Z - points[0].Z) > 1.0e-6))
+                {
+                    throw new ArgumentException("A room separation line must be horizontal.", nameof(curves));
+                }
+                flat.Add(curve.CreateTransformed(Transform.CreateTranslation(new XYZ(0, 0, plane.Origin.Z - points[0].Z))));
+            }
+            Category lines = OwnerDocument.Settings.Categories.get_Item(BuiltInCategory.OST_Lines);
+            Category separation = lines.SubCategories.Find(RoomRegions.SeparationStyle);
+            var made = new List<ModelCurve>();
+            foreach (Curve curve in flat)
+            {
+                ModelCurve line = curve is Line ? new ModelLine() : new ModelCurve();
+                line.Category = separation;
+                line.LineStyleId = separation.GraphicsStyleId;
+                line.SketchPlaneId = sketchPlane.Id;
+                line.LevelId = levelId;
+                line.Location = new LocationCurve(curve);
+                made.Add(OwnerDocument.AddElement(line));
+            }
+            return new ModelCurveArray(made);
         }
 
-        /// <summary>A room on the level at the point, bounded by the region that walls and separation lines enclose.</summary>
+        /// <summary>
+        /// A room on the level at the point (named 房间, numbered after the highest number), bounded by the region
+        /// that walls and separation lines enclose there. Posts RoomFailures.RoomNotEnclosed when no region holds the
+        /// point, RoomFailures.RoomsInSameRegion when another room holds it already.
+        /// </summary>
         public Room NewRoom(Level level, UV point)
         {
-            throw new NotImplementedException("Document.NewRoom");
+            if (level == null || point == null)
+            {
+                throw new ArgumentNullException(level == null ? nameof(level) : nameof(point));
+            }
+            if (OwnerDocument.GetElement(level.Id) != level)
+            {
+                throw new ArgumentException("The level is not in the document.", nameof(level));
+            }
+            return PlaceRoom(level, new XYZ(point.U, point.V, level.Elevation));
         }
 
-        /// <summary>A room in the circuit of a plan topology (the room given, or a new one when null).</summary>
+        /// <summary>A room in the circuit of a plan topology (a new one when <paramref name="room"/> is null), at a point inside it.</summary>
         public Room NewRoom(Room room, PlanCircuit circuit)
         {
-            throw new NotImplementedException("Document.NewRoom");
+            if (circuit == null)
+            {
+                throw new ArgumentNullException(nameof(circuit));
+            }
+            if (room != null)
+            {
+                throw new ArgumentException("Only new rooms are placed in circuits here; pass null.", nameof(room));
+            }
+            return PlaceRoom(circuit.Level, circuit.PointInside);
         }
 
-        /// <summary>A tag of the room at the point in the view.</summary>
+        /// <summary>A tag of the room at the point in the plan view (at the view's level), of the first room tag type.</summary>
         public RoomTag NewRoomTag(LinkElementId roomId, UV point, ElementId viewId)
         {
-            throw new NotImplementedException("Document.NewRoomTag");
+            if (roomId == null || point == null || viewId == null)
+            {
+                throw new ArgumentNullException(roomId == null ? nameof(roomId) : point == null ? nameof(point) : nameof(viewId));
+            }
+            var room = OwnerDocument.GetElement(roomId.HostElementId) as Room
+                ?? throw new ArgumentException("The id is not a room of the document.", nameof(roomId));
+            var view = OwnerDocument.GetElement(viewId) as View;
+            CheckView(view);
+            if (view.GenLevel == null)
+            {
+                throw new ArgumentException("Room tags go in plan views.", nameof(viewId));
+            }
+            var tag = new RoomTag
+            {
+                Category = OwnerDocument.Settings.Categories.get_Item(BuiltInCategory.OST_RoomTags),
+                OwnerViewId = view.Id,
+                RoomId = room.Id,
+                TypeId = OwnerDocument.Elements.OfType<RoomTagType>().FirstOrDefault()?.Id ?? ElementId.InvalidElementId,
+                Location = new LocationPoint(new XYZ(point.U, point.V, view.GenLevel.Elevation), 0),
+            };
+            return OwnerDocument.AddElement(tag);
         }
 
         /// <summary>An instance of the (active) symbol at the point on the level, turned by none.</summary>
@@ -124,10 +211,41 @@ namespace Autodesk.Revit.Creation
             return AddInstance(MakeInstance(symbol, level, new LocationCurve(curve.Clone())));
         }
 
-        /// <summary>A group of the elements.</summary>
+        /// <summary>
+        /// A group of the elements (a new group type, 组 1, 组 2, ...): a detail group in their view when all are drawn
+        /// in one view, a model group when none is.
+        /// </summary>
         public Group NewGroup(ICollection<ElementId> elementIds)
         {
-            throw new NotImplementedException("Document.NewGroup");
+            if (elementIds == null || elementIds.Count == 0)
+            {
+                throw new ArgumentException("A group needs elements.", nameof(elementIds));
+            }
+            List<Element> members = elementIds.Distinct().Select(id => OwnerDocument.GetElement(id)
+                ?? throw new ArgumentException("The element " + id + " does not exist in the document.", nameof(elementIds))).ToList();
+            List<ElementId> views = members.Select(e => e.OwnerViewId).Distinct().ToList();
+            if (views.Count > 1)
+            {
+                throw new ArgumentException("Model elements and elements of different views cannot be grouped together.", nameof(elementIds));
+            }
+            int number = 1;
+            while (OwnerDocument.Elements.OfType<GroupType>().Any(t => t.Name == "组 " + number))
+            {
+                number++;
+            }
+            GroupType type = OwnerDocument.AddElement(new GroupType { Name = "组 " + number, FamilyName = "组" });
+            var group = new Group { TypeId = type.Id, OwnerViewId = views[0] };
+            group.MemberIds.AddRange(members.Select(e => e.Id));
+            List<ElementId> levels = members.Select(e => e.LevelId).Distinct().ToList();
+            if (levels.Count == 1)
+            {
+                group.LevelId = levels[0];
+            }
+            OwnerDocument.AddElement(group);
+            BoundingBoxXYZ box = group.get_BoundingBox(null);
+            XYZ origin = box == null ? XYZ.Zero : new XYZ((box.Min.X + box.Max.X) / 2, (box.Min.Y + box.Max.Y) / 2, box.Min.Z);
+            group.Location = new LocationPoint(origin, 0);
+            return group;
         }
 
         /// <summary>A floor of the outline on the level.</summary>
@@ -218,6 +336,41 @@ namespace Autodesk.Revit.Creation
             IList<XYZ> points = curve.Tessellate();
             XYZ first = points[0];
             return points.All(p => Math.Abs(p.Subtract(first).DotProduct(normal)) <= 1.0e-6);
+        }
+
+        /// <summary>A new room at the point of the level; posts the failures of its placement.</summary>
+        private Room PlaceRoom(Level level, XYZ point)
+        {
+            int number = OwnerDocument.Elements.OfType<Room>()
+                .Select(r => int.TryParse(r.LookupParameter(Room.NumberParameter)?.AsString(), out int n) ? n : 0)
+                .DefaultIfEmpty(0).Max() + 1;
+            var room = new Room
+            {
+                Category = OwnerDocument.Settings.Categories.get_Item(BuiltInCategory.OST_Rooms),
+                LevelId = level.Id,
+                Location = new LocationPoint(point, 0),
+            };
+            room.get_Parameter(BuiltInParameter.ROOM_NAME).Initialize("房间");
+            room.LookupParameter(Room.NumberParameter).Initialize(number.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            OwnerDocument.AddElement(room);
+            RoomRegions.Plan plan = RoomRegions.PlanOf(OwnerDocument, level, SpatialElementBoundaryLocation.Finish, false);
+            RoomRegions.Region region = plan.Locate(point.X, point.Y);
+            if (region == null)
+            {
+                OwnerDocument.PostFailure(BuiltInFailures.RoomFailures.RoomNotEnclosed, FailureSeverity.Warning, new[] { room.Id },
+                    "Room is not in a properly enclosed region");
+            }
+            else
+            {
+                SpatialElement holder = RoomRegions.HolderOf(OwnerDocument, level, plan, region, false);
+                if (holder != null && holder != room)
+                {
+                    OwnerDocument.PostFailure(BuiltInFailures.RoomFailures.RoomsInSameRegion, FailureSeverity.Warning,
+                        new[] { holder.Id, room.Id },
+                        "Multiple Rooms are in the same enclosed region. The correct area and perimeter will be assigned to one Room and the others will display \"Redundant Room.\"");
+                }
+            }
+            return room;
         }
 
         private void CheckView(View view)

@@ -75,7 +75,7 @@ namespace Autodesk.Revit.DB
         public bool IsModifiable => openTransaction != null;
 
         /// <summary>The plan topologies (regions enclosed by room-bounding elements), one per level and phase.</summary>
-        public PlanTopologySet PlanTopologies => throw new NotImplementedException("Document.PlanTopologies");
+        public PlanTopologySet PlanTopologies => PlanTopologySet.Of(this);
 
         /// <summary>The elements, in the order they were added.</summary>
         internal IReadOnlyList<Element> Elements => elements;
@@ -272,11 +272,18 @@ namespace Autodesk.Revit.DB
             postedFailures.Add(new FailureMessageAccessor(failureId, severity, elementIds, description ?? failureId.Name, resolution));
         }
 
-        /// <summary>Moves, copies' offsets or turns the elements and what they host.</summary>
+        /// <summary>Moves, copies' offsets or turns the elements, the members of groups among them and what they host.</summary>
         internal void TransformElements(IEnumerable<Element> moved, Transform transform)
         {
             EnsureModifiable();
-            var all = new List<Element>(moved);
+            var all = new List<Element>(moved.Distinct());
+            for (int i = 0; i < all.Count; i++)
+            {
+                if (all[i] is Group group)
+                {
+                    all.AddRange(group.Members.Where(m => !all.Contains(m)));
+                }
+            }
             foreach (FamilyInstance hosted in elements.OfType<FamilyInstance>())
             {
                 if (!all.Contains(hosted) && all.Any(e => e.Id == hosted.HostId))

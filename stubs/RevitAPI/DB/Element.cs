@@ -117,15 +117,32 @@ namespace Autodesk.Revit.DB
             };
         }
 
+        /// <summary>
+        /// The element's geometry, made afresh at each call. Here: a room's solid (<see cref="Solid.OfRoom"/>; none
+        /// when it has no boundary); walls, floors, roofs, family instances and imports give theirs.
+        /// </summary>
         public virtual GeometryElement get_Geometry(Options options)
         {
+            if (this is Architecture.Room room)
+            {
+                Solid solid = Solid.OfRoom(room);
+                return new GeometryElement(solid != null ? new GeometryObject[] { solid } : new GeometryObject[0]);
+            }
             throw new NotImplementedException("Element.get_Geometry");
         }
 
         /// <summary>The face, edge or curve of the element's geometry that the reference points to.</summary>
         public GeometryObject GetGeometryObjectFromReference(Reference reference)
         {
-            throw new NotImplementedException("Element.GetGeometryObjectFromReference");
+            if (reference == null)
+            {
+                throw new ArgumentNullException(nameof(reference));
+            }
+            if (reference.ElementId != Id || reference.GeometryObject == null)
+            {
+                throw new ArgumentException("The reference does not point to a piece of this element's geometry.", nameof(reference));
+            }
+            return reference.GeometryObject;
         }
 
         /// <summary>

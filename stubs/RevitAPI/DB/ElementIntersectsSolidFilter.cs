@@ -1,9 +1,14 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>Passes the elements whose solid geometry meets the solid (or, inverted, does not).</summary>
+    /// <summary>
+    /// Passes the elements whose solids share a volume with the solid (or, inverted, do not); faces that only touch
+    /// do not meet. Elements without solid geometry pass neither way.
+    /// </summary>
     public class ElementIntersectsSolidFilter : ElementFilter
     {
         private readonly Solid solid;
@@ -22,7 +27,8 @@ namespace Autodesk.Revit.DB
 
         internal override bool Passes(Element element)
         {
-            throw new NotImplementedException("ElementIntersectsSolidFilter");
+            List<Solid> solids = Solid.Of(element);
+            return solids.Count > 0 && solids.Any(solid.Meets) != inverted;
         }
     }
 }

@@ -7,8 +7,9 @@ namespace Autodesk.Revit.DB
 {
     /// <summary>
     /// Moves, copies and rotates elements of a document (in an open transaction). What an element hosts (doors
-    /// and windows in a wall) moves and is copied with it; copies get new ids, and references among the copied
-    /// elements (a door's host) point to the copies.
+    /// and windows in a wall) and the members of a group move and are copied with it; copies get new ids, and
+    /// references among the copied elements (a door's host, a group's members) point to the copies. An id given
+    /// twice counts once.
     /// </summary>
     public static class ElementTransformUtils
     {
@@ -84,7 +85,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("No elements are given.", nameof(ids));
             }
-            return ids.Select(id => document.GetElement(id)
+            return ids.Distinct().Select(id => document.GetElement(id)
                 ?? throw new ArgumentException("The element " + id + " does not exist in the document.", nameof(ids))).ToList();
         }
 
@@ -93,7 +94,14 @@ namespace Autodesk.Revit.DB
         {
             document.EnsureModifiable();
             var all = new List<Element>(originals);
-            all.AddRange(document.Elements.OfType<FamilyInstance>().Where(i => !all.Contains(i) && originals.Any(e => e.Id == i.HostId)));
+            for (int i = 0; i < all.Count; i++)
+            {
+                if (all[i] is Group group)
+                {
+                    all.AddRange(group.Members.Where(m => !all.Contains(m)));
+                }
+            }
+            all.AddRange(document.Elements.OfType<FamilyInstance>().Where(i => !all.Contains(i) && all.Any(e => e.Id == i.HostId)).ToList());
             var idMap = all.ToDictionary(e => e.Id, e => document.NewId());
             var copies = new List<ElementId>();
             foreach (Element original in all)

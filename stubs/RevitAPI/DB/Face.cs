@@ -5,7 +5,8 @@ namespace Autodesk.Revit.DB
 {
     /// <summary>
     /// A bounded face of a solid. Its loops run counter-clockwise (outer) and clockwise (inner) about the outward
-    /// normal; the edges are shared with the neighbouring faces and keep their own direction.
+    /// normal; the edges are shared with the neighbouring faces and keep their own direction (see
+    /// <see cref="GeometryCreationUtilities.CreateExtrusionGeometry"/>), which may run against a face's loop.
     /// </summary>
     public abstract class Face : GeometryObject
     {
@@ -48,6 +49,9 @@ namespace Autodesk.Revit.DB
         }
 
         internal IList<CurveLoop> CurveLoops => curveLoops;
+
+        /// <summary>The face as flat pieces (itself when flat; strips along a curved face) for rays and containment.</summary>
+        internal abstract IList<PlanarFace> Facets();
 
         /// <summary>The face mapped by the transform, its edges replaced by their images in <paramref name="edgeMap"/>.</summary>
         internal abstract Face Transformed(Transform transform, IDictionary<Edge, Edge> edgeMap);

@@ -1,5 +1,6 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
+using System.Linq;
 using Autodesk.Revit.DB.Architecture;
 
 namespace Autodesk.Revit.DB
@@ -11,6 +12,9 @@ namespace Autodesk.Revit.DB
     /// </summary>
     public class FamilyInstance : Instance
     {
+        /// <summary>How far beyond its wall's face the rooms of a door or window are looked for (ft).</summary>
+        private const double ProbeBeyondFace = 0.1;
+
         internal FamilyInstance()
         {
             AddTypeParameter();
@@ -37,22 +41,39 @@ namespace Autodesk.Revit.DB
         /// <summary>The unit vector of the instance's hand side.</summary>
         public XYZ HandOrientation { get; internal set; } = XYZ.BasisX;
 
-        /// <summary>The room the door or window leads out of (behind its facing side); null when none.</summary>
+        /// <summary>
+        /// The room a door or window leads out of: the one beyond its wall's face on the side opposite its facing
+        /// orientation (a flip swaps the rooms); null when none stands there or the instance is not in a wall.
+        /// </summary>
         public Room FromRoom
         {
-            get { throw new NotImplementedException("FamilyInstance.FromRoom"); }
+            get { return RoomBeside(-1); }
         }
 
-        /// <summary>The room the door or window leads into (on its facing side); null when none.</summary>
+        /// <summary>The room a door or window leads into: the one beyond its wall's face on its facing side; null when none.</summary>
         public Room ToRoom
         {
-            get { throw new NotImplementedException("FamilyInstance.ToRoom"); }
+            get { return RoomBeside(1); }
         }
 
-        /// <summary>The room the instance stands in; null when none.</summary>
+        /// <summary>
+        /// The room the instance stands in: for a door or window in a wall, the room it leads into (its point lies in
+        /// the wall); for others the room whose volume holds the location point; null when none.
+        /// </summary>
         public Room Room
         {
-            get { throw new NotImplementedException("FamilyInstance.Room"); }
+            get
+            {
+                if (Document == null || !(Location is LocationPoint location))
+                {
+                    return null;
+                }
+                if (Host is Wall)
+                {
+                    return ToRoom;
+                }
+                return Document.Elements.OfType<Room>().FirstOrDefault(r => r.IsPointInRoom(location.Point));
+            }
         }
 
         /// <summary>The MEP side of the instance (its connectors); null when the family has none.</summary>
@@ -70,6 +91,67 @@ namespace Autodesk.Revit.DB
                         p.Point = new XYZ(p.Point.X, p.Point.Y, LevelElevation(e) + (double)v);
                     }
                 });
+        }
+
+        /// <summary>
+        /// The instance's geometry: an instance of its symbol's box (the instance's box in its own axes: origin at its
+        /// point, X along its hand, Y along its facing); empty when that box encloses no volume.
+        /// </summary>
+        public override GeometryElement get_Geometry(Options options)
+        {
+            var objects = new System.Collections.Generic.List<GeometryObject>();
+            BoundingBoxXYZ box = get_BoundingBox(null);
+            if (box != null && Location is LocationPoint point)
+            {
+                Transform placement = Transform.Identity;
+                placement.Origin = point.Point;
+                placement.BasisX = HandOrientation;
+                placement.BasisY = FacingOrientation;
+                Transform inverse = placement.Inverse;
+                var corners = new System.Collections.Generic.List<XYZ>();
+                foreach (double x in new[] { box.Min.X, box.Max.X })
+                {
+                    foreach (double y in new[] { box.Min.Y, box.Max.Y })
+                    {
+                        foreach (double z in new[] { box.Min.Z, box.Max.Z })
+                        {
+                            corners.Add(inverse.OfPoint(new XYZ(x, y, z)));
+                        }
+                    }
+                }
+                XYZ min = new XYZ(corners.Min(c => c.X), corners.Min(c => c.Y), corners.Min(c => c.Z));
+                XYZ max = new XYZ(corners.Max(c => c.X), corners.Max(c => c.Y), corners.Max(c => c.Z));
+                if (max.X - min.X > Curve.ShortCurveTolerance && max.Y - min.Y > Curve.ShortCurveTolerance && max.Z - min.Z > 0)
+                {
+                    XYZ[] plan = { min, new XYZ(max.X, min.Y, min.Z), new XYZ(max.X, max.Y, min.Z), new XYZ(min.X, max.Y, min.Z) };
+                    var outline = new Curve[4];
+                    for (int i = 0; i < 4; i++)
+                    {
+                        outline[i] = Line.CreateBound(plan[i], plan[(i + 1) % 4]);
+                    }
+                    Solid solid = GeometryCreationUtilities.ExtrudeUp(new[] { outline }, min.Z, max.Z - min.Z);
+                    objects.Add(new GeometryInstance(new GeometryElement(new GeometryObject[] { solid }), placement));
+                }
+            }
+            return new GeometryElement(objects);
+        }
+
+        /// <summary>The room just beyond the host wall's face on the facing side (1) or the other (-1).</summary>
+        private Room RoomBeside(int side)
+        {
+            if (Document == null || !(Host is Wall wall) || !(Location is LocationPoint location)
+                || !(Document.GetElement(LevelId) is Level level))
+            {
+                return null;
+            }
+            double reach = (wall.WallType?.GetCompoundStructure()?.GetWidth() ?? 0) / 2 + ProbeBeyondFace;
+            XYZ facing = new XYZ(FacingOrientation.X, FacingOrientation.Y, 0);
+            if (facing.IsZeroLength())
+            {
+                return null;
+            }
+            XYZ probe = location.Point + facing.Normalize() * (side * reach);
+            return RoomRegions.RoomAt(Document, level, probe.X, probe.Y);
         }
 
         internal override bool DependsOn(ElementId id)

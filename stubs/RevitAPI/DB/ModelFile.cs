@@ -17,14 +17,20 @@ namespace Autodesk.Revit.DB
     /// Every section is optional; elements are added in the order below, so their ids follow the file:
     /// levels {name, elevation}; views {name, level, type: FloorPlan | CeilingPlan | AreaPlan} (the first is the
     /// active view); elevations {name, level, point, facing: East | South | West | North} (a marker, its elevation
-    /// view and the view's viewer element); types {class, name, family, category, default, parameters} (annotation and other element
-    /// types, e.g. TextNoteType, DimensionType, SpotDimensionType, FilledRegionType, ElementType); walls {start,
+    /// view and the view's viewer element); types {class, name, family, category, default, thickness (a floor
+    /// type's one layer), parameters} (annotation and other element types, e.g. TextNoteType, DimensionType,
+    /// SpotDimensionType, FilledRegionType, ElementType, FloorType); walls {start,
     /// end, level, width, height, type, baseOffset, parameters}; symbols {category, family, type, parameters,
     /// instanceParameters}; rooms {name, number, level, point, height, parameters}; doors and windows {family,
     /// type, wall (index in walls), point, width, height, flipFacing, flipHand, parameters}; instances {category,
     /// family, type, point, level, rotation (degrees), wall, parameters}; detailLines {view, start, end, style};
     /// pipes {start, end, level, diameter, system, type, parameters}; referencePlanes {name, start, end}; imports
-    /// {name, level or view, point, rotation (degrees), lines [[start, end], ...] in mm from the drawing's origin}.
+    /// {name, level or view, point, rotation (degrees), lines [[start, end], ...] in mm from the drawing's origin};
+    /// floors and roofs {level, outline [[x, y], ...], holes [outline, ...], thickness, type} (a floor's top, a
+    /// roof's base on the level); stairs {level, baseOffset, runs [{path [[x, y], ...]}], landings [{outline,
+    /// elevation (above the stair's base)}]}; views3d {name} (3D views); then each plan view gets its level's
+    /// sketch plane (its work plane); separationLines {level, start, end, through (a point on an arc)}: room
+    /// separation lines.
     /// In "parameters", a key that names a BuiltInParameter sets that parameter (in its unit: mm, m², degrees);
     /// any other key is a parameter of that name: a string is text, true/false is Yes/No, a number a length in
     /// mm, and {"number": n}, {"integer": n}, {"angle": degrees}, {"area": m²} give the other kinds.
@@ -144,6 +150,30 @@ namespace Autodesk.Revit.DB
             {
                 ReadImport(entry);
             }
+            foreach (JObject entry in Entries(root, "floors"))
+            {
+                ReadFloor(entry);
+            }
+            foreach (JObject entry in Entries(root, "roofs"))
+            {
+                ReadRoof(entry);
+            }
+            foreach (JObject entry in Entries(root, "stairs"))
+            {
+                ReadStairs(entry);
+            }
+            foreach (JObject entry in Entries(root, "views3d"))
+            {
+                document.AddElement(new View3D { Name = Text(entry, "name") });
+            }
+            foreach (ViewPlan plan in views.Values.OfType<ViewPlan>())
+            {
+                plan.SketchPlaneId = SketchPlaneOf(plan.GenLevel).Id;
+            }
+            foreach (JObject entry in Entries(root, "separationLines"))
+            {
+                ReadSeparationLine(entry);
+            }
             View active = views.Values.FirstOrDefault();
             if (active != null)
             {
@@ -222,6 +252,10 @@ namespace Autodesk.Revit.DB
             elementType.Name = Text(entry, "name");
             elementType.FamilyName = (string)entry["family"] ?? string.Empty;
             elementType.Category = entry["category"] != null ? CategoryOf(CategoryId(entry)) : null;
+            if (elementType is HostObjAttributes layered && entry["thickness"] != null)
+            {
+                layered.SetCompoundStructure(new CompoundStructure(new[] { new CompoundStructureLayer(Length(entry, "thickness", 0), MaterialFunctionAssignment.Structure) }));
+            }
             SetParameters(elementType, entry["parameters"]);
             document.AddElement(elementType);
             if ((bool?)entry["default"] == true && elementType is TextNoteType)
@@ -398,6 +432,140 @@ namespace Autodesk.Revit.DB
                 import.Curves.Add(Line.CreateBound(Point(ends, "start", null), Point(ends, "end", null)));
             }
             document.AddElement(import);
+        }
+
+        /// <summary>A floor of the outline (and holes) on the level, of a type as thick as given.</summary>
+        private void ReadFloor(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            var floorType = (FloorType)LayeredType(entry, "floor", "楼板", BuiltInCategory.OST_Floors, () => new FloorType());
+            var floor = new Floor
+            {
+                Category = CategoryOf(BuiltInCategory.OST_Floors),
+                LevelId = level.Id,
+                TypeId = floorType.Id,
+            };
+            floor.Profile.AddRange(Outlines(entry, level).SelectMany(loop => loop));
+            SetParameters(floor, entry["parameters"]);
+            document.AddElement(floor);
+        }
+
+        /// <summary>A flat footprint roof of the outline (and holes) on the level, of a type as thick as given.</summary>
+        private void ReadRoof(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            Element roofType = LayeredType(entry, "roof", "基本屋顶", BuiltInCategory.OST_Roofs, () => new HostObjAttributes());
+            var roof = new FootPrintRoof
+            {
+                Category = CategoryOf(BuiltInCategory.OST_Roofs),
+                LevelId = level.Id,
+                TypeId = roofType.Id,
+            };
+            roof.Footprint.AddRange(Outlines(entry, level));
+            SetParameters(roof, entry["parameters"]);
+            document.AddElement(roof);
+        }
+
+        /// <summary>A stair on the level: its runs (walking paths) and landings, in plan at the stair's base.</summary>
+        private void ReadStairs(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            double baseElevation = level.Elevation + Length(entry, "baseOffset", 0);
+            var stairs = document.AddElement(new Stairs { LevelId = level.Id, BaseElevation = baseElevation });
+            foreach (JObject run in (entry["runs"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+            {
+                List<XYZ> path = Points(run, "path", baseElevation);
+                var loop = new CurveLoop();
+                for (int i = 0; i + 1 < path.Count; i++)
+                {
+                    loop.Append(Line.CreateBound(path[i], path[i + 1]));
+                }
+                StairsRun added = document.AddElement(new StairsRun { LevelId = level.Id, StairsId = stairs.Id, StairsPath = loop });
+                stairs.RunIds.Add(added.Id);
+            }
+            foreach (JObject landing in (entry["landings"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+            {
+                List<XYZ> outline = Points(landing, "outline", baseElevation);
+                var loop = new CurveLoop();
+                for (int i = 0; i < outline.Count; i++)
+                {
+                    loop.Append(Line.CreateBound(outline[i], outline[(i + 1) % outline.Count]));
+                }
+                StairsLanding added = document.AddElement(new StairsLanding
+                {
+                    LevelId = level.Id,
+                    StairsId = stairs.Id,
+                    FootprintBoundary = loop,
+                    BaseElevation = Length(landing, "elevation", 0),
+                });
+                stairs.LandingIds.Add(added.Id);
+            }
+        }
+
+        /// <summary>The type of a floor or roof named in the entry (or after its thickness), made once with one layer that thick.</summary>
+        private Element LayeredType(JObject entry, string kind, string familyName, BuiltInCategory category, Func<HostObjAttributes> make)
+        {
+            double thickness = Length(entry, "thickness", 200);
+            string typeName = (string)entry["type"] ?? "常规 - " + Math.Round(thickness * MmPerFoot) + "mm";
+            return TypeNamed(kind + ":" + typeName, () =>
+            {
+                HostObjAttributes made = make();
+                made.Name = typeName;
+                made.FamilyName = familyName;
+                made.Category = CategoryOf(category);
+                made.SetCompoundStructure(new CompoundStructure(new[] { new CompoundStructureLayer(thickness, MaterialFunctionAssignment.Structure) }));
+                return made;
+            });
+        }
+
+        /// <summary>The closed loops of lines of the entry's outline and holes, on the level.</summary>
+        private static List<List<Curve>> Outlines(JObject entry, Level level)
+        {
+            var rings = new List<JToken> { entry["outline"] };
+            rings.AddRange((entry["holes"] as JArray) ?? Enumerable.Empty<JToken>());
+            var loops = new List<List<Curve>>();
+            foreach (JToken ring in rings)
+            {
+                List<XYZ> points = Points(new JObject { ["outline"] = ring }, "outline", level.Elevation);
+                loops.Add(points.Select((p, i) => (Curve)Line.CreateBound(p, points[(i + 1) % points.Count])).ToList());
+            }
+            return loops;
+        }
+
+        /// <summary>The points [[x, y], ...] of the entry's list, in feet at the elevation.</summary>
+        private static List<XYZ> Points(JObject entry, string key, double elevation)
+        {
+            var values = entry[key] as JArray;
+            if (values == null || values.Count < 2 || values.Any(v => !(v is JArray pair) || pair.Count != 2))
+            {
+                throw new InvalidDataException("\"" + key + "\" must be a list of points [x, y] in mm: " + entry.ToString(Newtonsoft.Json.Formatting.None));
+            }
+            return values.Select(v => new XYZ((double)v[0] / MmPerFoot, (double)v[1] / MmPerFoot, elevation)).ToList();
+        }
+
+        /// <summary>A room separation line on its level: a line from start to end, or an arc through "through".</summary>
+        private void ReadSeparationLine(JObject entry)
+        {
+            Level level = LevelOf(entry);
+            XYZ start = Point(entry, "start", level);
+            XYZ end = Point(entry, "end", level);
+            Curve curve = entry["through"] != null ? (Curve)Arc.Create(start, end, Point(entry, "through", level)) : Line.CreateBound(start, end);
+            var curves = new CurveArray();
+            curves.Append(curve);
+            View plan = views.Values.FirstOrDefault(v => v.LevelId == level.Id)
+                ?? throw new InvalidDataException("A separation line needs a plan view of its level " + level.Name + ".");
+            document.Create.NewRoomBoundaryLines(SketchPlaneOf(level), curves, plan);
+        }
+
+        /// <summary>The sketch plane of the level (the work plane of its plan views), made once.</summary>
+        private SketchPlane SketchPlaneOf(Level level)
+        {
+            return (SketchPlane)TypeNamed("sketchPlane:" + level.Name, () => new SketchPlane
+            {
+                Name = level.Name,
+                LevelId = level.Id,
+                Plane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level.Elevation)),
+            });
         }
 
         /// <summary>The family symbol (and its family) for the category, family and type names, made once.</summary>

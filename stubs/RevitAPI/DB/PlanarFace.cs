@@ -101,6 +101,8 @@ namespace Autodesk.Revit.DB
             return inside;
         }
 
+        internal override IList<PlanarFace> Facets() => new[] { this };
+
         internal override Face Transformed(Transform transform, IDictionary<Edge, Edge> edgeMap)
         {
             return new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector).Normalize(),

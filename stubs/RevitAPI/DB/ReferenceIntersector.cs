@@ -1,10 +1,15 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>Casts rays through the elements a 3D view shows and reports what they hit.</summary>
+    /// <summary>
+    /// Casts rays through the elements a 3D view shows and reports what they hit: for each element whose solids
+    /// the ray meets at or after its origin, one reference to the element at the nearest point where the ray meets
+    /// a face (the origin itself when it lies on a face), with its distance from the origin.
+    /// </summary>
     public class ReferenceIntersector
     {
         private readonly ICollection<ElementId> targetElementIds;
@@ -34,16 +39,47 @@ namespace Autodesk.Revit.DB
             this.filter = filter ?? throw new ArgumentNullException(nameof(filter));
         }
 
-        /// <summary>Every hit of the ray from the origin along the direction.</summary>
+        /// <summary>Every element hit by the ray from the origin along the direction, nearest first.</summary>
         public IList<ReferenceWithContext> Find(XYZ origin, XYZ direction)
         {
-            throw new NotImplementedException("ReferenceIntersector.Find");
+            if (origin == null || direction == null)
+            {
+                throw new ArgumentNullException(origin == null ? nameof(origin) : nameof(direction));
+            }
+            if (direction.IsZeroLength())
+            {
+                throw new ArgumentException("The direction is the zero vector.", nameof(direction));
+            }
+            XYZ unit = direction.Normalize();
+            var hits = new List<ReferenceWithContext>();
+            foreach (Element element in view3d.Document.Elements)
+            {
+                if (!view3d.Shows(element) || (filter != null && !filter.Passes(element))
+                    || (targetElementIds != null && !targetElementIds.Contains(element.Id)))
+                {
+                    continue;
+                }
+                KeyValuePair<double, XYZ>? nearest = null;
+                foreach (Solid solid in Solid.Of(element))
+                {
+                    KeyValuePair<double, XYZ>? hit = solid.FirstHit(origin, unit);
+                    if (hit != null && (nearest == null || hit.Value.Key < nearest.Value.Key))
+                    {
+                        nearest = hit;
+                    }
+                }
+                if (nearest != null)
+                {
+                    hits.Add(new ReferenceWithContext(new Reference(element.Id, nearest.Value.Value), nearest.Value.Key));
+                }
+            }
+            return hits.OrderBy(h => h.Proximity).ToList();
         }
 
         /// <summary>The nearest hit of the ray, or null.</summary>
         public ReferenceWithContext FindNearest(XYZ origin, XYZ direction)
         {
-            throw new NotImplementedException("ReferenceIntersector.FindNearest");
+            return Find(origin, direction).FirstOrDefault();
         }
     }
 }

@@ -1,13 +1,20 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB.Architecture;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>A closed body bounded by faces that share their edges.</summary>
+    /// <summary>
+    /// A closed body bounded by faces that share their edges. Besides its faces it keeps itself as a union of
+    /// convex pieces, on which containment and the meeting of two solids are worked out.
+    /// </summary>
     public class Solid : GeometryObject
     {
-        internal Solid(IList<Face> faces, IList<Edge> edges, double volume)
+        private readonly List<ConvexBlock> blocks;
+
+        internal Solid(IList<Face> faces, IList<Edge> edges, double volume, IEnumerable<ConvexBlock> blocks)
         {
             Faces = new FaceArray();
             foreach (Face face in faces)
@@ -20,6 +27,7 @@ namespace Autodesk.Revit.DB
                 Edges.Append(edge);
             }
             Volume = volume;
+            this.blocks = new List<ConvexBlock>(blocks);
         }
 
         public FaceArray Faces { get; }
@@ -29,36 +37,90 @@ namespace Autodesk.Revit.DB
 
         public double Volume { get; }
 
-        /// <summary>True when the point lies inside the solid or on its boundary (planar faces).</summary>
+        /// <summary>True when the point lies inside the solid or on its boundary.</summary>
         internal bool Contains(XYZ point)
         {
-            // Counts the faces crossed by a ray in a direction unlikely to graze an edge.
-            XYZ ray = new XYZ(1, 2.0001, 3.0003).Normalize();
-            int crossings = 0;
+            return blocks.Any(block => block.Contains(point, Curve.VertexTolerance));
+        }
+
+        /// <summary>True when the insides of the two solids share a volume (touching faces do not count).</summary>
+        internal bool Meets(Solid other)
+        {
+            return blocks.Any(a => other.blocks.Any(a.Overlaps));
+        }
+
+        /// <summary>
+        /// The nearest point at or after the ray's origin where the ray meets a face, with its distance along the
+        /// (unit) direction; null when it meets none.
+        /// </summary>
+        internal KeyValuePair<double, XYZ>? FirstHit(XYZ origin, XYZ direction)
+        {
+            KeyValuePair<double, XYZ>? first = null;
             foreach (Face face in Faces)
             {
-                if (!(face is PlanarFace planar))
+                foreach (PlanarFace facet in face.Facets())
                 {
-                    throw new NotImplementedException("Solid.Contains with curved faces");
-                }
-                XYZ normal = planar.FaceNormal;
-                double height = point.Subtract(planar.Origin).DotProduct(normal);
-                if (Math.Abs(height) <= Curve.VertexTolerance && planar.Contains(point))
-                {
-                    return true;
-                }
-                double rate = ray.DotProduct(normal);
-                if (Math.Abs(rate) < 1.0e-12)
-                {
-                    continue;
-                }
-                double t = -height / rate;
-                if (t > 0 && planar.Contains(point.Add(ray.Multiply(t))))
-                {
-                    crossings++;
+                    XYZ normal = facet.FaceNormal;
+                    double rate = direction.DotProduct(normal);
+                    if (Math.Abs(rate) < 1.0e-12)
+                    {
+                        continue;
+                    }
+                    double t = -origin.Subtract(facet.Origin).DotProduct(normal) / rate;
+                    if (t < -ConvexBlock.Tolerance || (first != null && t >= first.Value.Key))
+                    {
+                        continue;
+                    }
+                    t = Math.Max(t, 0);
+                    XYZ point = origin.Add(direction.Multiply(t));
+                    if (facet.Contains(point))
+                    {
+                        first = new KeyValuePair<double, XYZ>(t, point);
+                    }
                 }
             }
-            return crossings % 2 == 1;
+            return first;
+        }
+
+        /// <summary>
+        /// The solids with volume of an element that has solid geometry in the stand-in (walls, floors, roofs,
+        /// family instances, rooms), those of its instances placed in the model; none for other elements.
+        /// </summary>
+        internal static List<Solid> Of(Element element)
+        {
+            var solids = new List<Solid>();
+            if (!(element is Wall || element is Floor || element is RoofBase || element is FamilyInstance || element is Room))
+            {
+                return solids;
+            }
+            GeometryElement geometry = element.get_Geometry(new Options());
+            if (geometry == null)
+            {
+                return solids;
+            }
+            foreach (GeometryObject item in geometry)
+            {
+                IEnumerable<GeometryObject> parts = item is GeometryInstance instance
+                    ? instance.GetInstanceGeometry()
+                    : (IEnumerable<GeometryObject>)new[] { item };
+                solids.AddRange(parts.OfType<Solid>().Where(s => s.Volume > 0));
+            }
+            return solids;
+        }
+
+        /// <summary>
+        /// A room's volume: its boundary loops (finish faces) extruded from its level up by its height; null when
+        /// the room has no boundary (unplaced, not enclosed or redundant).
+        /// </summary>
+        internal static Solid OfRoom(Room room)
+        {
+            IList<IList<BoundarySegment>> loops = room.GetBoundarySegments(new SpatialElementBoundaryOptions());
+            if (loops.Count == 0)
+            {
+                return null;
+            }
+            return GeometryCreationUtilities.ExtrudeUp(loops.Select(loop => loop.Select(segment => segment.GetCurve())),
+                room.BaseElevation, room.Height);
         }
 
         internal override GeometryObject CreateTransformedObject(Transform transform)
@@ -76,7 +138,7 @@ namespace Autodesk.Revit.DB
             {
                 faces.Add(face.Transformed(transform, edgeMap));
             }
-            return new Solid(faces, edges, Volume * Math.Abs(transform.Determinant));
+            return new Solid(faces, edges, Volume * Math.Abs(transform.Determinant), blocks.Select(b => b.Transformed(transform)));
         }
     }
 }

@@ -86,6 +86,34 @@ namespace Autodesk.Revit.DB
         internal double BaseElevation =>
             ((Document?.GetElement(LevelId) as Level)?.Elevation ?? 0) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
 
+        /// <summary>
+        /// The wall's solid: its footprint (the location line ± half the width; arcs for a curved wall) extruded from
+        /// its base up by its height. Openings are not cut.
+        /// </summary>
+        public override GeometryElement get_Geometry(Options options)
+        {
+            var objects = new List<GeometryObject>();
+            double half = (WallType?.GetCompoundStructure()?.GetWidth() ?? 0) / 2;
+            if (Location is LocationCurve location && half > 0)
+            {
+                Curve side = location.Curve.CreateOffset(half, XYZ.BasisZ);
+                Curve otherSide = location.Curve.CreateOffset(-half, XYZ.BasisZ);
+                var footprint = new List<Curve>
+                {
+                    side,
+                    Line.CreateBound(side.GetEndPoint(1), otherSide.GetEndPoint(1)),
+                    otherSide.CreateReversed(),
+                    Line.CreateBound(otherSide.GetEndPoint(0), side.GetEndPoint(0)),
+                };
+                Solid solid = GeometryCreationUtilities.ExtrudeUp(new[] { footprint }, BaseElevation, Height);
+                if (solid != null)
+                {
+                    objects.Add(solid);
+                }
+            }
+            return new GeometryElement(objects);
+        }
+
         /// <summary>The corners of the wall's footprint (location line ± half the width) at its base and top.</summary>
         internal override IEnumerable<XYZ> BoxPoints()
         {

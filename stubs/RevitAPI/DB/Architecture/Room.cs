@@ -4,19 +4,25 @@ using System;
 namespace Autodesk.Revit.DB.Architecture
 {
     /// <summary>
-    /// A room: a region of a level enclosed by walls and room separation lines. Its name is the parameter 名称
-    /// (ROOM_NAME), its number the parameter 编号; <see cref="Name"/> gives both ("name number").
+    /// A room: the region of its level round its location point that walls and room separation lines enclose
+    /// (see <see cref="SpatialElement"/>), from the level up to its height (ROOM_HEIGHT, 8 ft unless set). Its
+    /// name is the parameter 名称 (ROOM_NAME), its number the parameter 编号; <see cref="Name"/> gives both
+    /// ("name number").
     /// </summary>
     public class Room : SpatialElement
     {
         /// <summary>The name of the number parameter.</summary>
         internal const string NumberParameter = "编号";
 
+        /// <summary>The height of a new room (the host's default limit offset, 8 ft).</summary>
+        internal const double DefaultHeight = 8.0;
+
         internal Room()
         {
             AddParameter(BuiltInParameter.ROOM_NAME, string.Empty);
             AddParameter(NumberParameter, ParameterType.Text, string.Empty);
             AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, string.Empty);
+            AddParameter(BuiltInParameter.ROOM_HEIGHT, DefaultHeight);
         }
 
         /// <summary>The name and the number, as the host shows them; setting it sets the name.</summary>
@@ -34,10 +40,26 @@ namespace Autodesk.Revit.DB.Architecture
             }
         }
 
-        /// <summary>Whether the point lies in the room's volume (its plan region, from its level up to its height).</summary>
+        internal override double Height => get_Parameter(BuiltInParameter.ROOM_HEIGHT)?.AsDouble() ?? DefaultHeight;
+
+        /// <summary>
+        /// Whether the point lies in the room's volume: inside its region in plan (a point on the boundary, such as
+        /// one on a wall face, is not) and from its level up to its height, both included. False for a room that
+        /// is not enclosed or redundant.
+        /// </summary>
         public bool IsPointInRoom(XYZ point)
         {
-            throw new NotImplementedException("Room.IsPointInRoom");
+            if (point == null)
+            {
+                throw new ArgumentNullException(nameof(point));
+            }
+            RoomRegions.Region region = RoomRegions.RegionOf(this, SpatialElementBoundaryLocation.Finish);
+            if (region == null || point.Z < BaseElevation - RoomRegions.Tolerance
+                || point.Z > BaseElevation + Height + RoomRegions.Tolerance)
+            {
+                return false;
+            }
+            return region.Contains(point.X, point.Y, RoomRegions.Tolerance);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB.Architecture
 
         internal List<ElementId> LandingIds { get; } = new List<ElementId>();
 
-        /// <summary>The elevation of the stair's base in feet.</summary>
+        /// <summary>The elevation of the stair's base in feet (its level's elevation and its base offset).</summary>
         public double BaseElevation { get; internal set; }
 
         public ICollection<ElementId> GetStairsRuns()

@@ -25,37 +25,54 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         private const double ProbeHeight = 1.0;
 
         /// <summary>
-        /// 视图中外墙的定位线画成详图线并成组
+        /// How far the frame of GetGroupLine lies beyond the walls (ft): 50 m, more than the 40 m its caller moves
+        /// its working copies.
         /// </summary>
+        private const double FrameMargin = 50000 / 304.8;
+
+        /// <summary>
+        /// 视图中墙体外围画矩形框（四条详图线）并成组
+        /// </summary>
+        /// <remarks>
+        /// The frame lies FrameMargin beyond the view's walls on every side, so that it also holds the working copies
+        /// that its caller (JtRoom.GetMergeRoomCurve) lays 40 m north of the plan; a room placed just inside a corner
+        /// of the frame then fills the ring between the frame and what it holds. The first two lines both start at
+        /// the lower-left corner, the other two at the upper-right one.
+        /// </remarks>
         /// <param name="Doc">文档</param>
         /// <param name="viewPlan">平面视图</param>
-        /// <param name="group">新建的详图线组（没有外墙时为null）</param>
-        /// <returns>键：位于视图标高的外墙定位线；值：对应详图线的id</returns>
+        /// <param name="group">新建的详图线组（视图中没有墙时为null）</param>
+        /// <returns>键：位于视图标高的框线；值：对应详图线的id</returns>
         public static Dictionary<Curve, ElementId> GetGroupLine(Document Doc, ViewPlan viewPlan, ref Group group)
         {
             Dictionary<Curve, ElementId> groupCurves = new Dictionary<Curve, ElementId>();
             double z = viewPlan.GenLevel != null ? viewPlan.GenLevel.Elevation : 0;
 
-            List<Curve> curves = new List<Curve>();
-            List<int> usedIds = new List<int>();
-            foreach (ElementId wallId in GetOutWallIds(Doc, viewPlan))
+            List<XYZ> points = new List<XYZ>();
+            foreach (Wall wall in new FilteredElementCollector(Doc, viewPlan.Id).OfClass(typeof(Wall)).Cast<Wall>())
             {
-                if (usedIds.Contains(wallId.IntegerValue))
+                BoundingBoxXYZ box = wall.get_BoundingBox(viewPlan);
+                if (box != null)
                 {
-                    continue;
-                }
-                usedIds.Add(wallId.IntegerValue);
-                Curve curve = (Doc.GetElement(wallId) as Wall).GetCurve();
-                Curve flatCurve = FlattenCurve(curve, z);
-                if (flatCurve != null)
-                {
-                    curves.Add(flatCurve);
+                    points.Add(box.Min);
+                    points.Add(box.Max);
                 }
             }
-            if (curves.Count == 0)
+            if (points.Count == 0)
             {
                 return groupCurves;
             }
+            XYZ min = new XYZ(points.Min(p => p.X) - FrameMargin, points.Min(p => p.Y) - FrameMargin, z);
+            XYZ max = new XYZ(points.Max(p => p.X) + FrameMargin, points.Max(p => p.Y) + FrameMargin, z);
+            XYZ lowerRight = new XYZ(max.X, min.Y, z);
+            XYZ upperLeft = new XYZ(min.X, max.Y, z);
+            List<Curve> curves = new List<Curve>
+            {
+                Line.CreateBound(min, lowerRight),
+                Line.CreateBound(min, upperLeft),
+                Line.CreateBound(max, upperLeft),
+                Line.CreateBound(max, lowerRight),
+            };
 
             Group newGroup = null;
             Action draw = () =>
@@ -76,7 +93,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             }
             else
             {
-                using (Transaction trans = new Transaction(Doc, "外墙线成组"))
+                using (Transaction trans = new Transaction(Doc, "框线成组"))
                 {
                     trans.Start();
                     JtTransaction.HandleError(trans);
@@ -319,32 +336,6 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 return null;
             }
             return normal.Normalize();
-        }
-
-        /// <summary>
-        /// The curve at height z: lines and arcs are rebuilt through their moved points; other
-        /// curves give null.
-        /// </summary>
-        private static Curve FlattenCurve(Curve curve, double z)
-        {
-            if (curve == null)
-            {
-                return null;
-            }
-            XYZ p0 = curve.GetEndPoint(0);
-            XYZ p1 = curve.GetEndPoint(1);
-            p0 = new XYZ(p0.X, p0.Y, z);
-            p1 = new XYZ(p1.X, p1.Y, z);
-            if (curve is Line)
-            {
-                return Line.CreateBound(p0, p1);
-            }
-            if (curve is Arc)
-            {
-                XYZ pm = curve.Evaluate(0.5, true);
-                return Arc.Create(p0, p1, new XYZ(pm.X, pm.Y, z));
-            }
-            return null;
         }
 
         /// <summary>

@@ -13,7 +13,32 @@ namespace Autodesk.Revit.DB
         /// <summary>The text shown in a cell of the header or the body.</summary>
         public string GetCellText(SectionType sectionType, int row, int column)
         {
-            throw new NotImplementedException("TableView.GetCellText");
+            return CellText(sectionType, row, column);
+        }
+
+        internal virtual int RowCount(SectionType sectionType)
+        {
+            return 0;
+        }
+
+        internal virtual int ColumnCount(SectionType sectionType)
+        {
+            return 0;
+        }
+
+        internal virtual string CellText(SectionType sectionType, int row, int column)
+        {
+            throw new ArgumentOutOfRangeException(nameof(row));
+        }
+
+        internal virtual CellType CellTypeOf(SectionType sectionType, int row, int column)
+        {
+            throw new ArgumentOutOfRangeException(nameof(row));
+        }
+
+        internal virtual void RemoveRow(SectionType sectionType, int row)
+        {
+            throw new ArgumentOutOfRangeException(nameof(row));
         }
     }
 }

@@ -27,8 +27,10 @@ namespace Autodesk.Revit.UI.Selection
 
         private UIDocument UIDocument { get; }
 
+        /// <summary>The selected elements still in the document (deleting an element drops it from the selection).</summary>
         public ICollection<ElementId> GetElementIds()
         {
+            ids.RemoveAll(id => UIDocument.Document.GetElement(id) == null);
             return new List<ElementId>(ids);
         }
 

@@ -47,12 +47,14 @@ namespace ObnoRex.RevitCommon.LogHelper
         {
             try
             {
-                string folder = directory();
-                Directory.CreateDirectory(folder);
+                // The folder is made from the joined path, so under Mono a Windows folder (D:\) is
+                // mapped the same way as the file written in it.
+                string path = Path.Combine(directory(), fileName);
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
                 string line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} [{level}] {message}{Environment.NewLine}";
                 lock (fileLock)
                 {
-                    File.AppendAllText(Path.Combine(folder, fileName), line);
+                    File.AppendAllText(path, line);
                 }
             }
             catch (Exception)

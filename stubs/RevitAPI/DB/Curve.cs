@@ -299,6 +299,11 @@ namespace Autodesk.Revit.DB
                 AddResult(results, point, at, b.ParameterOf(point));
                 return SetComparisonResult.Subset;
             }
+            if (!aInB && !bInA)
+            {
+                // They share a stretch, not single points: no intersection points are given.
+                return SetComparisonResult.Overlap;
+            }
             foreach (double at in new[] { low, high })
             {
                 if (!double.IsInfinity(at))
@@ -315,7 +320,7 @@ namespace Autodesk.Revit.DB
             {
                 return SetComparisonResult.Subset;
             }
-            return bInA ? SetComparisonResult.Superset : SetComparisonResult.Overlap;
+            return SetComparisonResult.Superset;
         }
 
         /// <summary>Meets a line with an arc; the results' first parameter is on the arc when <paramref name="arcFirst"/>.</summary>
@@ -538,7 +543,7 @@ namespace Autodesk.Revit.DB
             {
                 return SetComparisonResult.Subset;
             }
-            return bInA ? SetComparisonResult.Superset : SetComparisonResult.Overlap;
+            return SetComparisonResult.Superset;
         }
     }
 }

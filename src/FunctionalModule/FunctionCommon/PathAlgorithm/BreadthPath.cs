@@ -90,6 +90,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 }
             }
             List<XYZ> pontsList = new List<XYZ>();
+            if (path.Length == 0) return pontsList;   // 终点不可达：无路径
             // Removing "-" turns "V0->V2" into "V0>V2", which splits into vertex names.
             string[] pointNames = path.Replace("-", "").Split('>');
             for (int i = 0; i < pointNames.Length; i++)

@@ -418,7 +418,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SwitchPosition
                         // The behind-door span is used only when it is longer than 2.5 door widths
                         // and the door faces the room, or when the normal does not match the
                         // facing direction.
-                        if ((doorPlaneDirectNormal.DistanceTo(doorFamilyInstance.FacingOrientation) < 0.01 && selectDoorWindowLine.Length > _doorSymbolWidth * 2.5)|| !(doorPlaneDirect.DistanceTo(doorFamilyInstance.FacingOrientation) < 0.01))
+                        if ((doorPlaneDirectNormal.DistanceTo(doorFamilyInstance.FacingOrientation) < 0.01 && selectDoorWindowLine.Length > _doorSymbolWidth * 2.5)|| !(doorPlaneDirectNormal.DistanceTo(doorFamilyInstance.FacingOrientation) < 0.01))
                         {
                             returnPoint = selectDoorWindowLine.Evaluate(JtUnitConversion.MmToFoot(spacing) / selectDoorWindowLine.Length, true);
                         }

@@ -82,6 +82,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Core
             // The picked compartment curves are kept in a static field, because IsInFireRounds and
             // the circle clipping read them from there.
             FireRounds = fireRounds;
+            CloseRelationShips.Clear();
 
             Arc round = JtArc.CreateRound(basePoint, RANGVALUUE);
 
@@ -132,6 +133,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Core
                         if (distance2 < minDistance)
                         {
                             sunT = sun2;
+                            minDistance = distance2;
                         }
 
                         sunAngleDoors.Add(sun2);
@@ -429,8 +431,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Core
 
                         solution.Add(sunAngle);
 
-                        // CloseRelationShips is static and is never cleared in this code, so links
-                        // recorded here stay for the life of the class.
+                        // CloseRelationShips is static; GetFireCoverage clears it at the start of
+                        // each run, so links recorded here last for one run.
                         CloseRelationShips.Add(new RelationShip(baseDistance, basePoint, p));
                     }
                 }

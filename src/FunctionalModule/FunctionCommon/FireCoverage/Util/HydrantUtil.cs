@@ -49,8 +49,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util
             XYZ point = JtLine.GetInterPoint(line, wallLine);
             if (point != null)
             {
-                XYZ firstPoint = line.GetEndPoint(0);
-                XYZ lastPoint = line.GetEndPoint(1);
+                // GetInterPoint gives the crossing at Z = 0, so the ends are compared in plan.
+                XYZ firstPoint = line.GetEndPoint(0).UniteZ(point.Z);
+                XYZ lastPoint = line.GetEndPoint(1).UniteZ(point.Z);
 
                 // A crossing that lands exactly on an end of the line is not counted, so a line
                 // ending on a wall's axis still counts as unobstructed.
@@ -225,9 +226,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util
             foreach (var modelCurve in modelCurves)
             {
                 XYZ point = modelCurve.GetCurve().GetEvaluate();
-                // The neighbour is looked up among all rooms in FireHydrantLayout.AllRoom, not
-                // only those passed in.
-                Architecture.Room neightEorror = GetAdjacentRoomByModelCurve(room, modelCurve, FireHydrantLayout.AllRoom);
+                // The neighbour is looked up among all rooms of the document, whichever command runs.
+                Architecture.Room neightEorror = GetAdjacentRoomByModelCurve(room, modelCurve, Doc.GetRooms());
                 sunAngleDoors.Add(new SunAngleDoor(point, neightEorror));
             }
 

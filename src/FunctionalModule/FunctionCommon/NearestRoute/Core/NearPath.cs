@@ -24,7 +24,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
     {
         /// <summary>
         /// Static members keep their values between command runs and between calls of the public
-        /// methods, so one call can see what an earlier call left in them.
+        /// methods; each search clears the doors and links it gathers before it starts.
         /// </summary>
         private static DebugLog DebugLog = new DebugLog("NearPath", SoftWareType.ResidentialArchMonomer);
         private static StringBuilder ErrorMessage = new StringBuilder();
@@ -165,6 +165,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
             EndBaseRoom = endRoom;      // 终点坐标空间
             EndBasePoint = endPoint;
             AllRoom = searchRoms;       // 空间范围
+            AllDoors.Clear();           // a search starts without the doors and links of the one before
+            CloseRelationShips.Clear();
 
             // Only doors returned for this plan view are considered, and each door is added to
             // AllDoors at most once even when it bounds two rooms.
@@ -300,6 +302,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
             EndBaseRoom = endRoom;      // 终点坐标空间
             EndBasePoint = endPoint;
             AllRoom = searchRoms;       // 空间范围
+            AllDoors.Clear();           // a search starts without the doors and links of the one before
+            CloseRelationShips.Clear();
 
             // 选择全部门
             List<FamilyInstance> doors = Doc.GetElementsByClassAndCategory<FamilyInstance>(BuiltInCategory.OST_Doors, viewPlan.Id);
@@ -572,7 +576,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
             NearUtil.WriteCornerDoors(cornerDoor, ref cornerDoors);
 
             CornerDoor nearestCornerDoor = NearUtil.ReadCornerDoors(cornerDoors);
-            
+            if (nearestCornerDoor == null) return result;   // 未到达终点，无路径
 
             result.Add(nearestCornerDoor);
             NearUtil.ReadCornerDoors(nearestCornerDoor, ref result);
@@ -627,9 +631,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
                 foreach (var item in roomLines)
                 {
                     Room eaRoom = item.Key;
-                    foreach (Line eaLine in item.Value)
+                    foreach (Curve eaLine in item.Value)
                     {
-                        XYZ Point = pathLine.GetInterPoint(eaLine, false);
+                        XYZ Point = eaLine is Line ? pathLine.GetInterPoint((Line)eaLine, false) : pathLine.Intersect(eaLine, out IntersectionResultArray crossings) == SetComparisonResult.Overlap ? crossings.get_Item(0).XYZPoint : null;
                         if (Point != null)
                         {
                             interPoint.Add(Point, item.Key);

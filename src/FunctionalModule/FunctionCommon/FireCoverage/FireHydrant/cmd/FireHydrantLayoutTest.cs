@@ -17,8 +17,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.FireH
 {
     /// <summary>
     /// Every static field below is shared across runs in the same Revit session. DoWork reassigns
-    /// FireRounds, AllRoom, document and uIDocument, but errorMessage, userMessage and
-    /// CloseRelationShips only grow.
+    /// FireRounds, AllRoom, document and uIDocument and clears CloseRelationShips, but
+    /// errorMessage and userMessage only grow.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FireHydrantLayoutTest : YjBaseCommand
@@ -58,6 +58,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.FireH
             // those static methods read document rather than taking it as a parameter.
             document = Doc;
             uIDocument = UIDoc;
+            CloseRelationShips.Clear();
             try
             {
                 XYZ basePoint = UIDoc.Selection.PickPoint();
@@ -122,6 +123,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.FireH
                         if (tempDistance < distance)
                         {
                             temp = tempSunAngle;
+                            distance = tempDistance;
                         }
                         closed.Add(tempSunAngle);
                     }

@@ -194,9 +194,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Entit
                 }
             }
             // Picks the copy of the target point with the smallest UserDistance among all recorded
-            // nodes. First() throws when no node lies within 0.001 of EndBasePoint, which happens
-            // when the target was never reached.
-            CornerDoor result = outResult.OrderBy(x => x.UserDistance).ToList().First();
+            // nodes; null when no node lies within 0.001 of EndBasePoint (the target was never reached).
+            CornerDoor result = outResult.OrderBy(x => x.UserDistance).ToList().FirstOrDefault();
             return result;
         }
 

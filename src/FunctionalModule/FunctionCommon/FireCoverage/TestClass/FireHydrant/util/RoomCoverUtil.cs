@@ -170,7 +170,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.TestC
                 List<OpenDoorData> openDoors = GetNextRoomDoors(Doc, nextroom, BaseDoor);
                 // The door point is the new origin. item.UserDistance carries the distance
                 // travelled so far, so the total keeps growing.
-                DoorCoverData exportDoorCovers = GetExportDoorCovers(openDoors, roomWalls, curDoorPoint, item.UserDistance);
+                DoorCoverData exportDoorCovers = GetExportDoorCovers(openDoors, nextrooms, curDoorPoint, item.UserDistance);
                 List<RoomCoverData> closeDoorTunrings = new List<RoomCoverData>();
                 // The recursion only goes on while some door is still within the limit, which is
                 // what ends it.
@@ -180,11 +180,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.TestC
                 }
                 //处理点
                 List<XYZ> nextpoints = GetTurningPoints(nextroom);
-                var exportTurningPointCovers = GetExportTurningPointCovers(nextpoints, nextroom, roomWalls, curDoorPoint, item.UserDistance);
+                var exportTurningPointCovers = GetExportTurningPointCovers(nextpoints, nextroom, nextrooms, curDoorPoint, item.UserDistance);
                 List<RoomCoverData> turningPointResults = new List<RoomCoverData>();
                 if (exportTurningPointCovers.Count > 0)
                 {
-                    turningPointResults = GetPointTurnings(Doc, roomWalls, nextpoints, exportTurningPointCovers, allOpenDoors);
+                    turningPointResults = GetPointTurnings(Doc, nextrooms, nextpoints, exportTurningPointCovers, allOpenDoors);
                 }
                 // The node keeps the parent's door data, not exportDoorCovers.
                 result.Add(new RoomCoverData(nextroom, false, exportTurningPointCovers, doorCoverData, turningPointResults, closeDoorTunrings));

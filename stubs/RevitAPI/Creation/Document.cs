@@ -300,30 +300,32 @@ namespace Autodesk.Revit.Creation
             return OwnerDocument.AddElement(dimension);
         }
 
-        /// <summary>An elbow joining the two connectors.</summary>
+        /// <summary>
+        /// An elbow joining the ends of two pipes whose lines meet: the fitting the first pipe's type prefers, at the
+        /// meeting point, the pipes' ends cut back or drawn out to it and joined to it (see <see cref="MEPFittings"/>).
+        /// </summary>
         public FamilyInstance NewElbowFitting(Connector connector1, Connector connector2)
         {
-            throw new NotImplementedException("Document.NewElbowFitting");
+            return MEPFittings.Insert(OwnerDocument, RoutingPreferenceRuleGroupType.Elbows, connector1, connector2);
         }
 
-        /// <summary>A tee: the first two connectors run straight through, the third is the branch.</summary>
+        /// <summary>A tee: the first two connectors' pipes are the run (on one line), the third's is the branch.</summary>
         public FamilyInstance NewTeeFitting(Connector connector1, Connector connector2, Connector connector3)
         {
-            throw new NotImplementedException("Document.NewTeeFitting");
+            return MEPFittings.Insert(OwnerDocument, RoutingPreferenceRuleGroupType.Junctions, connector1, connector2, connector3);
         }
 
         /// <summary>A cross: connectors 1-2 and 3-4 are the two straight runs.</summary>
         public FamilyInstance NewCrossFitting(Connector connector1, Connector connector2, Connector connector3, Connector connector4)
         {
-            throw new NotImplementedException("Document.NewCrossFitting");
+            return MEPFittings.Insert(OwnerDocument, RoutingPreferenceRuleGroupType.Crosses, connector1, connector2, connector3, connector4);
         }
 
-        /// <summary>A union joining two collinear connectors.</summary>
+        /// <summary>A union joining the ends of two pipes on one line, between the ends.</summary>
         public FamilyInstance NewUnionFitting(Connector connector1, Connector connector2)
         {
-            throw new NotImplementedException("Document.NewUnionFitting");
+            return MEPFittings.Insert(OwnerDocument, RoutingPreferenceRuleGroupType.Unions, connector1, connector2);
         }
-    
 
         /// <summary>True when the curve lies in a plane parallel to the view's (perpendicular to its view direction).</summary>
         internal static bool IsParallelToView(Curve curve, View view)
@@ -427,8 +429,14 @@ namespace Autodesk.Revit.Creation
             };
             foreach (Parameter parameter in symbol.InstanceParameters)
             {
+                if (parameter.Definition is InternalDefinition definition && definition.BuiltInParameter.HasValue)
+                {
+                    instance.AddParameter(definition.BuiltInParameter.Value, parameter.Value);
+                    continue;
+                }
                 instance.AddParameter(parameter.Definition.Name, parameter.Definition.ParameterType, parameter.Value);
             }
+            instance.MEPModel = MEPModel.For(instance, symbol);
             return instance;
         }
 

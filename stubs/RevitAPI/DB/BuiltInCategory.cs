@@ -23,6 +23,9 @@ namespace Autodesk.Revit.DB
         OST_RoomTags = -2000480,
         OST_CLines = -2000530,
         OST_ElectricalEquipment = -2001040,
+        OST_Areas = -2003200,
+        /// <summary>Detail items (filled regions, detail components).</summary>
+        OST_DetailComponents = -2002000,
         OST_PlumbingFixtures = -2001160,
         OST_DuctFitting = -2008010,
         OST_Wire = -2008039,

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -152,6 +153,22 @@ namespace Autodesk.Revit.DB
                 }
             }
             return area;
+        }
+
+        /// <summary>True when the point lies inside the loop in plan (even-odd test on its tessellation).</summary>
+        internal bool Encloses(XYZ point)
+        {
+            List<XYZ> corners = curves.SelectMany(c => c.Tessellate().Skip(1)).ToList();
+            bool inside = false;
+            for (int i = 0, j = corners.Count - 1; i < corners.Count; j = i++)
+            {
+                if ((corners[i].Y > point.Y) != (corners[j].Y > point.Y)
+                    && point.X < (corners[j].X - corners[i].X) * (point.Y - corners[i].Y) / (corners[j].Y - corners[i].Y) + corners[i].X)
+                {
+                    inside = !inside;
+                }
+            }
+            return inside;
         }
 
         private static Curve OffsetCurve(Curve curve, double offsetDist, XYZ normal)

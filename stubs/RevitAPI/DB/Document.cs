@@ -188,16 +188,32 @@ namespace Autodesk.Revit.DB
             return new List<FailureMessage>(warnings);
         }
 
-        /// <summary>Loads the family file; false when it could not be loaded.</summary>
+        /// <summary>Loads the family file; false when it is loaded already or there is no such file.</summary>
         public bool LoadFamily(string filename)
         {
-            throw new NotImplementedException("Document.LoadFamily");
+            return LoadFamily(filename, out Family _);
         }
 
-        /// <summary>Loads the family file and gives the family; false (and null) when it is loaded already or cannot be.</summary>
+        /// <summary>
+        /// Loads the family file (the stand-in's form, see <see cref="ModelFile.ReadFamily"/>); the family takes the
+        /// file's name. False (and null) when a family of that name is loaded already or there is no such file.
+        /// </summary>
         public bool LoadFamily(string filename, out Family family)
         {
-            throw new NotImplementedException("Document.LoadFamily");
+            family = null;
+            if (string.IsNullOrEmpty(filename))
+            {
+                throw new ArgumentException("The file name is empty.", nameof(filename));
+            }
+            EnsureModifiable();
+            string path = filename.Replace('\\', '/');
+            string name = System.IO.Path.GetFileNameWithoutExtension(path);
+            if (!System.IO.File.Exists(path) || elements.OfType<Family>().Any(f => f.Name == name))
+            {
+                return false;
+            }
+            family = ModelFile.ReadFamily(this, path, name);
+            return true;
         }
 
         /// <summary>Adds a new element under a new id (in an open transaction); gives it back.</summary>
@@ -272,7 +288,10 @@ namespace Autodesk.Revit.DB
             postedFailures.Add(new FailureMessageAccessor(failureId, severity, elementIds, description ?? failureId.Name, resolution));
         }
 
-        /// <summary>Moves, copies' offsets or turns the elements, the members of groups among them and what they host.</summary>
+        /// <summary>
+        /// Moves, copies' offsets or turns the elements, the members of groups among them and what they host; the
+        /// fittings joined to them come along and the pipes joined to them follow (see <see cref="MEPJoints"/>).
+        /// </summary>
         internal void TransformElements(IEnumerable<Element> moved, Transform transform)
         {
             EnsureModifiable();
@@ -291,10 +310,12 @@ namespace Autodesk.Revit.DB
                     all.Add(hosted);
                 }
             }
+            MEPJoints.AddInlineParts(all);
             foreach (Element element in all)
             {
                 element.TransformBy(transform);
             }
+            MEPJoints.FollowMoved(all);
         }
 
         internal void BeginTransaction(Transaction transaction)

@@ -19,6 +19,7 @@ namespace Autodesk.Revit.DB
         {
             AddTypeParameter();
             AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, string.Empty);
+            MEPModel = new MEPModel(null);
         }
 
         /// <summary>The family type of the instance.</summary>
@@ -76,7 +77,7 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        /// <summary>The MEP side of the instance (its connectors); null when the family has none.</summary>
+        /// <summary>The MEP side of the instance: its connectors (a null manager when the family has none).</summary>
         public MEPModel MEPModel { get; internal set; }
 
         /// <summary>The offset of an unhosted instance above its level (INSTANCE_ELEVATION_PARAM), which moves its point.</summary>
@@ -159,11 +160,37 @@ namespace Autodesk.Revit.DB
             return base.DependsOn(id) || HostId == id;
         }
 
+        /// <summary>
+        /// The points the box encloses: the location's; for an unhosted instance whose type (or itself) gives a
+        /// 宽度 and 深度, the corners of that footprint centred on its point (width along its hand, depth along its
+        /// facing) up to its 高度; and the connectors' (a fitting reaches to its ends).
+        /// </summary>
+        internal override System.Collections.Generic.IEnumerable<XYZ> BoxPoints()
+        {
+            System.Collections.Generic.IEnumerable<XYZ> points = base.BoxPoints();
+            double width = Size("宽度"), depth = Size("深度");
+            if (HostId == ElementId.InvalidElementId && width > 0 && depth > 0 && Location is LocationPoint placed)
+            {
+                XYZ hand = HandOrientation * (width / 2), facing = FacingOrientation * (depth / 2), up = XYZ.BasisZ * Size("高度");
+                points = points.Concat(new[] { hand + facing, hand - facing, -hand + facing, -hand - facing }
+                    .SelectMany(corner => new[] { placed.Point + corner, placed.Point + corner + up })).ToList();
+            }
+            ConnectorManager connectors = MEPModel?.ConnectorManager;
+            return connectors == null ? points : points.Concat(connectors.Connectors.Cast<Connector>().Select(c => c.Origin));
+        }
+
         internal override void TransformBy(Transform transform)
         {
             base.TransformBy(transform);
             FacingOrientation = transform.OfVector(FacingOrientation).Normalize();
             HandOrientation = transform.OfVector(HandOrientation).Normalize();
+        }
+
+        /// <summary>The length parameter of the name on the instance, else on its type; 0 when neither has it.</summary>
+        private double Size(string name)
+        {
+            Parameter size = LookupParameter(name) ?? Symbol?.LookupParameter(name);
+            return size != null && size.StorageType == StorageType.Double ? size.AsDouble() : 0;
         }
 
         private static double LevelElevation(Element element)

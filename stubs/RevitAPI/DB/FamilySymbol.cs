@@ -24,6 +24,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The instance parameters of the family, with the values new instances start with.</summary>
         internal List<Parameter> InstanceParameters { get; } = new List<Parameter>();
 
+        /// <summary>The connectors the family puts on each new instance (see <see cref="MEPModel.For"/>).</summary>
+        internal List<ConnectorDefinition> ConnectorDefinitions { get; } = new List<ConnectorDefinition>();
+
         public bool IsActive { get; private set; }
 
         public void Activate()

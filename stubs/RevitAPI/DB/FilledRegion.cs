@@ -6,8 +6,9 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     /// <summary>
-    /// A region of a view filled with a pattern, bounded by closed loops (the outer loop and its holes). Its area
-    /// (HOST_AREA_COMPUTED) is that of the loops: the largest less the others.
+    /// A region of a view filled with a pattern (category Detail Items), bounded by closed loops: outer loops and
+    /// the holes inside them. Its area (HOST_AREA_COMPUTED) is that of the loops: a loop inside an odd number of
+    /// others is a hole.
     /// </summary>
     public class FilledRegion : Element
     {
@@ -42,7 +43,12 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("The boundaries are not in a plane parallel to the view.", nameof(boundaries));
             }
-            var region = new FilledRegion { OwnerViewId = viewId, TypeId = typeId };
+            var region = new FilledRegion
+            {
+                OwnerViewId = viewId,
+                TypeId = typeId,
+                Category = document.Settings.Categories.get_Item(BuiltInCategory.OST_DetailComponents),
+            };
             region.Boundaries.AddRange(boundaries.Select(loop => CopyLoop(loop, Transform.Identity)));
             return document.AddElement(region);
         }
@@ -68,8 +74,14 @@ namespace Autodesk.Revit.DB
 
         private double ComputeArea()
         {
-            List<double> areas = Boundaries.Select(loop => Math.Abs(loop.SignedArea(XYZ.BasisZ))).OrderByDescending(a => a).ToList();
-            return areas.Count == 0 ? 0 : areas[0] - areas.Skip(1).Sum();
+            double area = 0;
+            foreach (CurveLoop loop in Boundaries)
+            {
+                XYZ corner = loop.First().GetEndPoint(0);
+                int around = Boundaries.Count(other => other != loop && other.Encloses(corner));
+                area += (around % 2 == 0 ? 1 : -1) * Math.Abs(loop.SignedArea(XYZ.BasisZ));
+            }
+            return area;
         }
 
         private static CurveLoop CopyLoop(CurveLoop loop, Transform transform)

@@ -18,21 +18,26 @@ namespace Autodesk.Revit.DB
     /// levels {name, elevation}; views {name, level, type: FloorPlan | CeilingPlan | AreaPlan} (the first is the
     /// active view); elevations {name, level, point, facing: East | South | West | North} (a marker, its elevation
     /// view and the view's viewer element); types {class, name, family, category, default, thickness (a floor
-    /// type's one layer), parameters} (annotation and other element types, e.g. TextNoteType, DimensionType,
-    /// SpotDimensionType, FilledRegionType, ElementType, FloorType); walls {start,
+    /// type's one layer), layers [{function, thickness}] (a wall or floor type's layers, outside first; a function
+    /// the stand-in's MaterialFunctionAssignment lacks gives 0), parameters} (annotation and other element types,
+    /// e.g. TextNoteType, DimensionType, SpotDimensionType, FilledRegionType, ElementType, FloorType, WallType: a
+    /// wall whose "type" names a WallType of "types" gets it); walls {start,
     /// end, level, width, height, type, baseOffset, parameters}; symbols {category, family, type, parameters,
-    /// instanceParameters}; rooms {name, number, level, point, height, parameters}; doors and windows {family,
+    /// instanceParameters, connectors (see <see cref="ReadConnectors"/>)}; rooms {name, number, level, point, height, parameters}; doors and windows {family,
     /// type, wall (index in walls), point, width, height, flipFacing, flipHand, parameters}; instances {category,
     /// family, type, point, level, rotation (degrees), wall, parameters}; detailLines {view, start, end, style};
-    /// pipes {start, end, level, diameter, system, type, parameters}; referencePlanes {name, start, end}; imports
+    /// pipes {start, end, level, diameter, system, type, parameters} (a PipeType or PipingSystemType of "types" is
+    /// found by name, see <see cref="ReadMepType"/>; then free connectors at one point are joined); referencePlanes {name, start, end}; imports
     /// {name, level or view, point, rotation (degrees), lines [[start, end], ...] in mm from the drawing's origin};
     /// floors and roofs {level, outline [[x, y], ...], holes [outline, ...], thickness, type} (a floor's top, a
     /// roof's base on the level); stairs {level, baseOffset, runs [{path [[x, y], ...]}], landings [{outline,
     /// elevation (above the stair's base)}]}; views3d {name} (3D views); then each plan view gets its level's
     /// sketch plane (its work plane); separationLines {level, start, end, through (a point on an arc)}: room
-    /// separation lines.
+    /// separation lines; fillPatterns {name}; filledRegions {view, type (a FilledRegionType), outline, holes,
+    /// parameters}; areaLines {view (an area plan), start, end} (area boundary lines of its level); areas {name,
+    /// view, point} (areas of the plan's level, bounded by its area boundary lines); grids {name, start, end}.
     /// In "parameters", a key that names a BuiltInParameter sets that parameter (in its unit: mm, m², degrees);
-    /// any other key is a parameter of that name: a string is text, true/false is Yes/No, a number a length in
+    /// any other key is a parameter of that name: a string is text (null: text with no value), true/false is Yes/No, a number a length in
     /// mm, and {"number": n}, {"integer": n}, {"angle": degrees}, {"area": m²} give the other kinds.
     /// Types (wall types, family symbols, pipe and system types, view types) are made once per name. Door and
     /// window types carry DOOR_WIDTH and DOOR_HEIGHT; GENERIC_WIDTH and FAMILY_WIDTH_PARAM show the same width.
@@ -107,16 +112,7 @@ namespace Autodesk.Revit.DB
             }
             foreach (JObject entry in Entries(root, "symbols"))
             {
-                FamilySymbol symbol = Symbol(CategoryId(entry), Text(entry, "family"), Text(entry, "type"));
-                SetParameters(symbol, entry["parameters"]);
-                foreach (JProperty property in Properties(entry["instanceParameters"]))
-                {
-                    KeyValuePair<ParameterType, object> value = NamedValue(property.Value);
-                    var template = new Parameter(symbol, new InternalDefinition(property.Name, value.Key, null),
-                        BuiltInParameterTable.StorageOf(value.Key), ElementId.InvalidElementId);
-                    template.Initialize(value.Value);
-                    symbol.InstanceParameters.Add(template);
-                }
+                ReadSymbol(entry);
             }
             foreach (JObject entry in Entries(root, "rooms"))
             {
@@ -142,6 +138,7 @@ namespace Autodesk.Revit.DB
             {
                 ReadPipe(entry);
             }
+            JoinCoincidentConnectors();
             foreach (JObject entry in Entries(root, "referencePlanes"))
             {
                 ReadReferencePlane(entry);
@@ -173,6 +170,38 @@ namespace Autodesk.Revit.DB
             foreach (JObject entry in Entries(root, "separationLines"))
             {
                 ReadSeparationLine(entry);
+            }
+            foreach (JObject entry in Entries(root, "fillPatterns"))
+            {
+                document.AddElement(new FillPatternElement { Name = Text(entry, "name") });
+            }
+            foreach (JObject entry in Entries(root, "filledRegions"))
+            {
+                ReadFilledRegion(entry);
+            }
+            foreach (JObject entry in Entries(root, "areaLines"))
+            {
+                ReadAreaLine(entry);
+            }
+            foreach (JObject entry in Entries(root, "areas"))
+            {
+                View plan = ViewOf(entry);
+                document.AddElement(new Area
+                {
+                    Name = Text(entry, "name"),
+                    Category = CategoryOf(BuiltInCategory.OST_Areas),
+                    LevelId = plan.LevelId,
+                    Location = new LocationPoint(Point(entry, "point", plan.GenLevel), 0),
+                });
+            }
+            foreach (JObject entry in Entries(root, "grids"))
+            {
+                document.AddElement(new Grid
+                {
+                    Name = Text(entry, "name"),
+                    Category = CategoryOf(BuiltInCategory.OST_Grids),
+                    Curve = Line.CreateBound(Point(entry, "start", null), Point(entry, "end", null)),
+                });
             }
             View active = views.Values.FirstOrDefault();
             if (active != null)
@@ -256,8 +285,18 @@ namespace Autodesk.Revit.DB
             {
                 layered.SetCompoundStructure(new CompoundStructure(new[] { new CompoundStructureLayer(Length(entry, "thickness", 0), MaterialFunctionAssignment.Structure) }));
             }
+            if (elementType is HostObjAttributes withLayers && entry["layers"] != null)
+            {
+                withLayers.SetCompoundStructure(new CompoundStructure(Entries(entry, "layers").Select(layer => new CompoundStructureLayer(Length(layer, "thickness", 0),
+                    Enum.TryParse((string)layer["function"], out MaterialFunctionAssignment function) ? function : 0))));
+            }
             SetParameters(elementType, entry["parameters"]);
             document.AddElement(elementType);
+            ReadMepType(elementType, entry);
+            if (elementType is WallType)
+            {
+                types.Add("wall:" + elementType.Name, elementType);
+            }
             if ((bool?)entry["default"] == true && elementType is TextNoteType)
             {
                 document.SetDefaultElementTypeId(ElementTypeGroup.TextNoteType, elementType.Id);
@@ -371,11 +410,12 @@ namespace Autodesk.Revit.DB
             Level level = LevelOf(entry);
             string typeName = (string)entry["type"] ?? "标准";
             string systemName = (string)entry["system"] ?? "家用冷水";
-            Element pipeType = TypeNamed("pipe:" + typeName, () => new PipeType
+            var pipeType = (PipeType)TypeNamed("pipe:" + typeName, () => new PipeType
             {
                 Name = typeName,
                 FamilyName = "管道类型",
                 Category = CategoryOf(BuiltInCategory.OST_PipeCurves),
+                DefaultDiameter = 100 / MmPerFoot,
             });
             Element systemType = TypeNamed("system:" + systemName, () => new PipingSystemType { Name = systemName, FamilyName = "管道系统" });
             var pipe = new Pipe
@@ -385,10 +425,135 @@ namespace Autodesk.Revit.DB
                 TypeId = pipeType.Id,
                 Location = new LocationCurve(Line.CreateBound(Point(entry, "start", level), Point(entry, "end", level))),
             };
-            pipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).Initialize(Length(entry, "diameter", 100));
+            pipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).Initialize(Length(entry, "diameter", pipeType.DefaultDiameter * MmPerFoot));
             pipe.get_Parameter(BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM).Initialize(systemType.Id);
-            SetParameters(pipe, entry["parameters"]);
             document.AddElement(pipe);
+            SetParameters(pipe, entry["parameters"]);
+        }
+
+        /// <summary>
+        /// A pipe type's default size ("diameter", mm; 100 when not given), outside diameters ("sizes": [[diameter,
+        /// outside diameter], ...] in mm; a size not listed is its own outside diameter) and routing preferences ("routing": {group:
+        /// "family/type" or a list of them, most preferred first}, groups Elbows, Junctions, Crosses, Unions; the
+        /// fittings are OST_PipeFitting symbols, made when "symbols" does not list them); a piping system type's
+        /// "classification" (a MEPSystemClassification) and "abbreviation". Pipes name them by "type" and "system".
+        /// </summary>
+        private void ReadMepType(ElementType elementType, JObject entry)
+        {
+            if (elementType is PipeType pipeType)
+            {
+                pipeType.DefaultDiameter = Length(entry, "diameter", 100);
+                foreach (JArray size in (entry["sizes"] as JArray)?.OfType<JArray>() ?? Enumerable.Empty<JArray>())
+                {
+                    pipeType.OuterDiameters.Add(new KeyValuePair<double, double>((double)size[0] / MmPerFoot, (double)size[1] / MmPerFoot));
+                }
+                pipeType.FamilyName = pipeType.FamilyName.Length > 0 ? pipeType.FamilyName : "管道类型";
+                pipeType.Category = pipeType.Category ?? CategoryOf(BuiltInCategory.OST_PipeCurves);
+                foreach (JProperty group in Properties(entry["routing"]))
+                {
+                    if (!Enum.TryParse(group.Name, out RoutingPreferenceRuleGroupType kind) || !Enum.IsDefined(typeof(RoutingPreferenceRuleGroupType), kind))
+                    {
+                        throw new InvalidDataException("The routing group " + group.Name + " is not one of Elbows, Junctions, Crosses, Unions.");
+                    }
+                    foreach (JToken part in group.Value is JArray list ? (IEnumerable<JToken>)list : new[] { group.Value })
+                    {
+                        string[] names = ((string)part ?? string.Empty).Split('/');
+                        if (names.Length != 2)
+                        {
+                            throw new InvalidDataException("A routing rule names a fitting as \"family/type\", not " + part + ".");
+                        }
+                        FamilySymbol fitting = Symbol(BuiltInCategory.OST_PipeFitting, names[0], names[1]);
+                        pipeType.RoutingPreferenceManager.AddRule(kind, new RoutingPreferenceRule(fitting.Id));
+                    }
+                }
+                types.Add("pipe:" + pipeType.Name, pipeType);
+            }
+            else if (elementType is PipingSystemType systemType)
+            {
+                string classification = (string)entry["classification"];
+                if (classification != null)
+                {
+                    systemType.SystemClassification = Enum.TryParse(classification, out MEPSystemClassification value) && Enum.IsDefined(typeof(MEPSystemClassification), value)
+                        ? value
+                        : throw new InvalidDataException("The classification " + classification + " is not a MEPSystemClassification the stand-in has.");
+                }
+                systemType.Abbreviation = (string)entry["abbreviation"] ?? string.Empty;
+                systemType.FamilyName = systemType.FamilyName.Length > 0 ? systemType.FamilyName : "管道系统";
+                types.Add("system:" + systemType.Name, systemType);
+            }
+        }
+
+        /// <summary>
+        /// The connectors a family puts on its instances: [{point [x, y, z] (mm, in the instance's axes: X its hand, Y
+        /// its facing), direction [x, y, z] (outward; [1, 0, 0] when not given), diameter or radius (mm, or the name of
+        /// the family's length parameter that drives it), domain (Piping or Electrical; Piping when not given),
+        /// system (a PipeSystemType), flow (a FlowDirectionType), description}, ...].
+        /// </summary>
+        internal static IEnumerable<ConnectorDefinition> ReadConnectors(JToken connectors)
+        {
+            foreach (JObject entry in (connectors as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+            {
+                var definition = new ConnectorDefinition
+                {
+                    Point = Point(entry, "point", null),
+                    Description = (string)entry["description"] ?? string.Empty,
+                };
+                if (entry["direction"] is JArray direction && direction.Count == 3)
+                {
+                    definition.Direction = new XYZ((double)direction[0], (double)direction[1], (double)direction[2]);
+                }
+                string domain = (string)entry["domain"] ?? "Piping";
+                definition.Domain = domain == "Piping" || domain == "DomainPiping" ? Domain.DomainPiping
+                    : domain == "Electrical" || domain == "DomainElectrical" ? Domain.DomainElectrical
+                    : throw new InvalidDataException("A connector's domain is Piping or Electrical, not " + domain + ".");
+                definition.System = EnumOf(entry, "system", PipeSystemType.UndefinedSystemType);
+                definition.Flow = EnumOf(entry, "flow", FlowDirectionType.Bidirectional);
+                JToken size = entry["diameter"] ?? entry["radius"];
+                bool isDiameter = entry["diameter"] != null;
+                if (size?.Type == JTokenType.String)
+                {
+                    definition.SizeParameter = (string)size;
+                    definition.SizeIsDiameter = isDiameter;
+                }
+                else if (size != null)
+                {
+                    definition.Radius = (double)size / MmPerFoot / (isDiameter ? 2 : 1);
+                }
+                yield return definition;
+            }
+        }
+
+        private static T EnumOf<T>(JObject entry, string key, T defaultValue) where T : struct
+        {
+            string name = (string)entry[key];
+            if (name == null)
+            {
+                return defaultValue;
+            }
+            return Enum.TryParse(name, out T value) && Enum.IsDefined(typeof(T), value)
+                ? value
+                : throw new InvalidDataException("The " + key + " " + name + " is not a " + typeof(T).Name + " the stand-in has.");
+        }
+
+        /// <summary>
+        /// Joins the free connectors of pipes and family instances that stand at the same point (within 0.001 ft), in
+        /// the same discipline: pipe ends to fittings, fixtures and other pipe ends, as the file draws them.
+        /// </summary>
+        private void JoinCoincidentConnectors()
+        {
+            List<Connector> all = document.Elements.Select(Connector.ManagerOf).Where(m => m != null)
+                .SelectMany(m => m.Connectors.Cast<Connector>()).ToList();
+            for (int i = 0; i < all.Count; i++)
+            {
+                for (int j = i + 1; j < all.Count && !all[i].IsConnected; j++)
+                {
+                    if (all[j].Owner != all[i].Owner && all[j].Domain == all[i].Domain && !all[j].IsConnected
+                        && all[i].Origin.DistanceTo(all[j].Origin) <= 0.001)
+                    {
+                        all[i].ConnectTo(all[j]);
+                    }
+                }
+            }
         }
 
         /// <summary>A reference plane drawn from start to end (level-less: plans show it).</summary>
@@ -557,6 +722,32 @@ namespace Autodesk.Revit.DB
             document.Create.NewRoomBoundaryLines(SketchPlaneOf(level), curves, plan);
         }
 
+        /// <summary>A filled region of the named type (a FilledRegionType of "types") in the view, bounded by the outline and holes.</summary>
+        private View ViewOf(JObject entry)
+        {
+            string viewName = Text(entry, "view");
+            return views.TryGetValue(viewName, out View found) ? found : throw new InvalidDataException("No view is named " + viewName + ".");
+        }
+
+        /// <summary>An area boundary line of the area plan's level: a model line in the 面积边界 category.</summary>
+        private void ReadAreaLine(JObject entry)
+        {
+            Level level = ViewOf(entry).GenLevel;
+            ModelCurve line = document.Create.NewModelCurve(Line.CreateBound(Point(entry, "start", level), Point(entry, "end", level)), SketchPlaneOf(level));
+            line.Category = CategoryOf(BuiltInCategory.OST_AreaSchemeLines);
+        }
+
+        private void ReadFilledRegion(JObject entry)
+        {
+            string viewName = Text(entry, "view");
+            View view = views.TryGetValue(viewName, out View found) ? found : throw new InvalidDataException("No view is named " + viewName + ".");
+            string typeName = Text(entry, "type");
+            Element type = document.Elements.OfType<FilledRegionType>().FirstOrDefault(t => t.Name == typeName)
+                ?? throw new InvalidDataException("No filled region type is named " + typeName + ".");
+            List<CurveLoop> loops = Outlines(entry, view.GenLevel).Select(CurveLoop.Create).ToList();
+            SetParameters(FilledRegion.Create(document, type.Id, view.Id, loops), entry["parameters"]);
+        }
+
         /// <summary>The sketch plane of the level (the work plane of its plan views), made once.</summary>
         private SketchPlane SketchPlaneOf(Level level)
         {
@@ -566,6 +757,56 @@ namespace Autodesk.Revit.DB
                 LevelId = level.Id,
                 Plane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level.Elevation)),
             });
+        }
+
+        /// <summary>A family type of "symbols": its family, parameters, the parameters its instances get and its connectors.</summary>
+        private void ReadSymbol(JObject entry)
+        {
+            FamilySymbol symbol = Symbol(CategoryId(entry), Text(entry, "family"), Text(entry, "type"));
+            SetParameters(symbol, entry["parameters"]);
+            foreach (JProperty property in Properties(entry["instanceParameters"]))
+            {
+                KeyValuePair<ParameterType, object> value = NamedValue(property.Value);
+                InternalDefinition definition = Enum.TryParse(property.Name, out BuiltInParameter builtIn) && Enum.IsDefined(typeof(BuiltInParameter), builtIn)
+                    ? BuiltInParameterTable.Definition(builtIn)
+                    : new InternalDefinition(property.Name, value.Key, null);
+                var template = new Parameter(symbol, definition, BuiltInParameterTable.StorageOf(definition.ParameterType), ElementId.InvalidElementId);
+                template.Initialize(value.Value);
+                symbol.InstanceParameters.Add(template);
+            }
+            symbol.ConnectorDefinitions.AddRange(ReadConnectors(entry["connectors"]));
+        }
+
+        /// <summary>
+        /// Reads a family file, the stand-in's form of an .rfa (what <see cref="Document.LoadFamily(string, out Family)"/>
+        /// loads): JSON {category, types [{name, parameters}], instanceParameters, connectors} as in "symbols"; the
+        /// family takes the name given (the file's). Gives the new family.
+        /// </summary>
+        internal static Family ReadFamily(Document document, string path, string familyName)
+        {
+            JObject root;
+            try
+            {
+                root = JObject.Parse(File.ReadAllText(path));
+            }
+            catch (Newtonsoft.Json.JsonException exception)
+            {
+                throw new InvalidDataException("The family file " + path + " is not valid JSON: " + exception.Message, exception);
+            }
+            var file = new ModelFile(document);
+            foreach (JObject type in Entries(root, "types"))
+            {
+                file.ReadSymbol(new JObject
+                {
+                    ["category"] = root["category"],
+                    ["family"] = familyName,
+                    ["type"] = type["name"],
+                    ["parameters"] = type["parameters"],
+                    ["instanceParameters"] = root["instanceParameters"],
+                    ["connectors"] = root["connectors"],
+                });
+            }
+            return (Family)file.types.Values.OfType<Family>().Single();
         }
 
         /// <summary>The family symbol (and its family) for the category, family and type names, made once.</summary>
@@ -627,6 +868,8 @@ namespace Autodesk.Revit.DB
             {
                 case JTokenType.String:
                     return Pair(ParameterType.Text, (string)token);
+                case JTokenType.Null:
+                    return Pair(ParameterType.Text, null);
                 case JTokenType.Boolean:
                     return Pair(ParameterType.YesNo, (bool)token ? 1 : 0);
                 case JTokenType.Integer:

@@ -1,5 +1,6 @@
 // Part of the stand-in for the Revit host: plain types in place of RevitAPI.dll / RevitAPIUI.dll (see README).
 using System;
+using System.Collections.Generic;
 using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.UI
@@ -23,10 +24,13 @@ namespace Autodesk.Revit.UI
             return ActiveUIDocument;
         }
 
-        /// <summary>Asks the host to run the command once the current one has ended.</summary>
+        /// <summary>The commands posted, in order, for the host to run once the current command has ended.</summary>
+        internal List<RevitCommandId> PostedCommands { get; } = new List<RevitCommandId>();
+
+        /// <summary>Asks the host to run the command once the current one has ended (the stand-in records it).</summary>
         public void PostCommand(RevitCommandId commandId)
         {
-            throw new NotImplementedException("UIApplication.PostCommand");
+            PostedCommands.Add(commandId ?? throw new ArgumentNullException(nameof(commandId)));
         }
     }
 }

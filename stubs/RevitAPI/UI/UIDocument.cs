@@ -11,6 +11,9 @@ namespace Autodesk.Revit.UI
     {
         private readonly List<ElementId> openViewIds = new List<ElementId>();
 
+        /// <summary>Where the host shows each open view: its window on the screen and the model corners it shows.</summary>
+        internal Dictionary<ElementId, KeyValuePair<Rectangle, XYZ[]>> Windows { get; } = new Dictionary<ElementId, KeyValuePair<Rectangle, XYZ[]>>();
+
         public UIDocument(Document document)
         {
             Document = document;
@@ -68,6 +71,16 @@ namespace Autodesk.Revit.UI
             {
                 throw new ArgumentException("The elements to show must be elements of the document.", nameof(elementIds));
             }
+        }
+
+        /// <summary>The host's part: places the window of the view on the screen (pixels) showing the model from lowerLeft to upperRight.</summary>
+        internal void PlaceWindow(ElementId viewId, int left, int top, int right, int bottom, XYZ lowerLeft, XYZ upperRight)
+        {
+            if (!openViewIds.Contains(viewId))
+            {
+                openViewIds.Add(viewId);
+            }
+            Windows[viewId] = new KeyValuePair<Rectangle, XYZ[]>(new Rectangle(left, top, right, bottom), new[] { lowerLeft, upperRight });
         }
 
         /// <summary>Closes the window of the view (the last one cannot be closed).</summary>

@@ -7,15 +7,16 @@ namespace UIFramework
     /// <summary>The host's helpers for ribbon items.</summary>
     public static class ControlHelper
     {
-        /// <summary>The command id bound to the item; empty or null when it has none.</summary>
+        /// <summary>The command id bound to the item; null when it has none.</summary>
         public static string GetCommandId(RibbonItem item)
         {
-            throw new NotImplementedException("ControlHelper.GetCommandId");
+            return (item ?? throw new ArgumentNullException(nameof(item))).CommandId;
         }
 
+        /// <summary>Binds the item to the command id.</summary>
         public static void SetCommandId(RibbonItem item, string commandId)
         {
-            throw new NotImplementedException("ControlHelper.SetCommandId");
+            (item ?? throw new ArgumentNullException(nameof(item))).CommandId = commandId;
         }
     }
 }

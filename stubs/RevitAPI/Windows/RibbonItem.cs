@@ -7,5 +7,8 @@ namespace Autodesk.Windows
         public string Id { get; set; }
 
         public string Text { get; set; }
+
+        /// <summary>The id of the host command the item runs (see UIFramework.ControlHelper); null when it has none.</summary>
+        internal string CommandId { get; set; }
     }
 }

@@ -284,7 +284,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// with the door at most half its width (plus 0.5 ft) beside the axis and at most one width
         /// beyond its ends. A centre line is extended to a door beyond its end. Returns door line →
         /// connector from the door line's midpoint square to the axis (doors on the axis itself get
-        /// no connector).
+        /// no connector); a door across the axis that the axis runs through (a corridor's end door)
+        /// is entered along the axis: the axis reaches the door line and the connector is null.
         /// </summary>
         public static Dictionary<Line, Line> RepairDoorGroupData(ref List<GroupData> groups, List<Line> doorLines)
         {
@@ -311,6 +312,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 if (best == null)
                 { continue; }
                 Line axis = best.CenterLine;
+                XYZ through = Crossing(axis, doorLine, false);
+                if (through != null)
+                {
+                    best.CenterLine = ExtendTo(axis, through, Param(axis, through));
+                    result[doorLine] = null;
+                    continue;
+                }
                 double tm = Param(axis, m);
                 XYZ foot = At(axis, tm);
                 best.CenterLine = ExtendTo(axis, foot, tm);
@@ -325,7 +333,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// The route network: passages that meet (their axes cross within half the other's width of
         /// their ends) are extended to the crossing unless that crosses a boundary line; then the
         /// centre lines, the door connectors and, for a door with a public room on both sides, the
-        /// link through the wall between its two door lines. All at the elevation.
+        /// link through the wall between its two door lines (from their midpoints, or from where an
+        /// axis runs through them). All at the elevation.
         /// </summary>
         public static List<Line> RepairGroupData(ref List<GroupData> groups, double elevation, List<Line> roomLines, List<Line> doorLines, Dictionary<Line, Line> dicDoor)
         {
@@ -361,7 +370,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     double d = Math.Abs(Offset(a, Mid(b)));
                     double tb = Param(a, Mid(b));
                     if (d > Tol && d < 2 && tb > 0 && tb < PlanLength(a))
-                    { route.Add(NewLine(Mid(a), Mid(b))); }
+                    { route.Add(NewLine(DoorPoint(a, dicDoor, groups), DoorPoint(b, dicDoor, groups))); }
                 }
             }
             return route.Where(x => x != null).Select(x => FlatLine(x, elevation)).Where(x => x != null).ToList();
@@ -610,6 +619,32 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 { return true; }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Where the axis, bound or (unbound = true) made endless, crosses the door line between its
+        /// ends; null when it runs parallel to the door or passes beside the opening.
+        /// </summary>
+        private static XYZ Crossing(Line axis, Line doorLine, bool bound)
+        {
+            XYZ x = IntersectUnbound(doorLine, axis);
+            if (x == null)
+            { return null; }
+            double td = Param(doorLine, x), ta = Param(axis, x);
+            if (td <= Tol || td >= PlanLength(doorLine) - Tol)
+            { return null; }
+            return bound && (ta < -Tol || ta > PlanLength(axis) + Tol) ? null : x;
+        }
+
+        /// <summary>
+        /// The point a route enters the door line: where a passage axis runs through it when it has no
+        /// connector, else its midpoint.
+        /// </summary>
+        private static XYZ DoorPoint(Line doorLine, Dictionary<Line, Line> dicDoor, List<GroupData> groups)
+        {
+            if (dicDoor[doorLine] != null)
+            { return Mid(doorLine); }
+            return groups.Select(g => Crossing(g.CenterLine, doorLine, true)).FirstOrDefault(x => x != null) ?? Mid(doorLine);
         }
 
         /// <summary>

@@ -9,9 +9,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 {
     /// <summary>
     /// Grid (A*) route search. Boundary curves are rasterised into square cells `spacing` mm wide;
-    /// a cell that a curve touches is blocked. Routes move between cell centres in the 8 compass
-    /// directions (no corner cutting past a blocked cell) and come back as straight runs. State is
-    /// kept in static members, so calls must not overlap.
+    /// a cell that a curve touches is blocked. With a plan (the walkable area of a plan), the cells
+    /// outside the area the curves enclose are blocked too: those joined to the edge of the map
+    /// without crossing a blocked cell. Routes move between cell centres in the 8 compass
+    /// directions (no corner cutting past a blocked cell) and come back as straight runs; a point
+    /// is taken up at the walkable cells within two cells of it (of where it comes onto the map,
+    /// for a point off the map). State is kept in static members, so calls must not overlap.
     /// </summary>
     public static class AstaitCore
     {
@@ -47,8 +50,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         #region 地图
 
         /// <summary>
-        /// Rasterises the curves over their own plan extent, at the height of the first curve, and
-        /// makes the result the active map.
+        /// Rasterises the curves over their own plan extent, at the height of the first curve, keeps
+        /// only the area they enclose walkable, and makes the result the active map.
         /// </summary>
         public static MapDataInfo MapData(List<Curve> curves, ViewPlan plan, int spacing)
         {
@@ -61,7 +64,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             double z = points[0].Z;
             XYZ min = new XYZ(points.Min(x => x.X), points.Min(x => x.Y), z);
             XYZ max = new XYZ(points.Max(x => x.X), points.Max(x => x.Y), z);
-            return Rasterise(segments, spacing, min, max, z);
+            return Rasterise(segments, spacing, min, max, z, true);
         }
 
         /// <summary>
@@ -73,7 +76,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             List<XYZ[]> segments = GetSegments(curves);
             double z = segments.Count > 0 ? segments[0][0].Z : boundData.MIN.Z;
             XYZ max = new XYZ(boundData.MIN.X + boundData.WIDTH, boundData.MIN.Y + boundData.HEIGHT, z);
-            return Rasterise(segments, spacing, boundData.MIN, max, z);
+            return Rasterise(segments, spacing, boundData.MIN, max, z, false);
         }
 
         /// <summary>
@@ -93,9 +96,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 
         /// <summary>
         /// Builds the cells of the extent min..max row by row (V, then U); a cell is blocked when a
-        /// segment touches its closed square.
+        /// segment touches its closed square, and, when enclosedOnly, when it lies outside the area
+        /// the segments enclose.
         /// </summary>
-        private static MapDataInfo Rasterise(List<XYZ[]> segments, int spacing, XYZ min, XYZ max, double z)
+        private static MapDataInfo Rasterise(List<XYZ[]> segments, int spacing, XYZ min, XYZ max, double z, bool enclosedOnly)
         {
             if (spacing <= 0)
             {
@@ -125,6 +129,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 }
             }
 
+            if (enclosedOnly)
+            {
+                BlockOutside(blocked);
+            }
+
             MapDataInfo map = new MapDataInfo();
             map.Row = rows;
             map.Column = columns;
@@ -142,6 +151,40 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             }
             UpdateMapData(map);
             return map;
+        }
+
+        /// <summary>
+        /// Blocks the free cells joined to the edge of the map through free cells (side by side,
+        /// as a route moves past blocked corners only straight).
+        /// </summary>
+        private static void BlockOutside(bool[,] blocked)
+        {
+            int columns = blocked.GetLength(0), rows = blocked.GetLength(1);
+            Queue<int[]> queue = new Queue<int[]>();
+            for (int u = 0; u < columns; u++)
+            {
+                for (int v = 0; v < rows; v++)
+                {
+                    if ((u == 0 || v == 0 || u == columns - 1 || v == rows - 1) && !blocked[u, v])
+                    {
+                        blocked[u, v] = true;
+                        queue.Enqueue(new[] { u, v });
+                    }
+                }
+            }
+            while (queue.Count > 0)
+            {
+                int[] cell = queue.Dequeue();
+                for (int dir = 1; dir <= 8; dir += 2)
+                {
+                    int nu = cell[0] + StepU[dir], nv = cell[1] + StepV[dir];
+                    if (nu >= 0 && nv >= 0 && nu < columns && nv < rows && !blocked[nu, nv])
+                    {
+                        blocked[nu, nv] = true;
+                        queue.Enqueue(new[] { nu, nv });
+                    }
+                }
+            }
         }
 
         private static int Clamp(int value, int count)
@@ -233,9 +276,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             { return new List<AstirsLine>(); }
             PointGroup[,] grid = GetGrid(pointGroups);
             double s = unit / 304.8;
-            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint));
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint),
+                OffMap(grid, s, startPoint));
             Dictionary<PointGroup, double> targets = GetNearCells(grid, s,
-                p => pathSegments.Min(x => PlanDistance(p, ProjectOnSegment(p, x))));
+                p => pathSegments.Min(x => PlanDistance(p, ProjectOnSegment(p, x))),
+                pathSegments.SelectMany(x => x).Min(x => OffMap(grid, s, x)));
 
             List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
             if (cells == null)
@@ -267,8 +312,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             Doc = doc;
             PointGroup[,] grid = GetGrid(pointGroups);
             double s = unit / 304.8;
-            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint));
-            Dictionary<PointGroup, double> targets = GetNearCells(grid, s, p => PlanDistance(p, endPoint));
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint),
+                OffMap(grid, s, startPoint));
+            Dictionary<PointGroup, double> targets = GetNearCells(grid, s, p => PlanDistance(p, endPoint),
+                OffMap(grid, s, endPoint));
 
             List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
             return cells == null ? new List<AstirsLine>() : ToLines(cells);
@@ -276,7 +323,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 
         /// <summary>
         /// Map of the bounds over their extent and the given points, one cell wider on every side,
-        /// at height z; it becomes the active map.
+        /// at height z, walkable only inside the area the bounds enclose; it becomes the active map.
         /// </summary>
         private static MapDataInfo BuildSearchMap(List<Curve> bounds, List<XYZ> points, int unit, double z)
         {
@@ -289,7 +336,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             double s = unit / 304.8;
             XYZ min = new XYZ(all.Min(x => x.X) - s, all.Min(x => x.Y) - s, z);
             XYZ max = new XYZ(all.Max(x => x.X) + s, all.Max(x => x.Y) + s, z);
-            return Rasterise(segments, unit, min, max, z);
+            return Rasterise(segments, unit, min, max, z, true);
         }
 
         /// <summary>
@@ -319,9 +366,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 
         /// <summary>
         /// Walkable cells whose centres lie within max(d + s/2, s/√2) of the target, where d is the
-        /// distance of the nearest walkable centre; each with its distance.
+        /// distance of the nearest walkable centre; each with its distance. None when d is more than
+        /// two cells beyond offMap (how far the target lies off the map): the target is then cut off,
+        /// by walls or by a route laid before.
         /// </summary>
-        private static Dictionary<PointGroup, double> GetNearCells(PointGroup[,] grid, double s, Func<XYZ, double> distance)
+        private static Dictionary<PointGroup, double> GetNearCells(PointGroup[,] grid, double s, Func<XYZ, double> distance,
+            double offMap)
         {
             Dictionary<PointGroup, double> all = new Dictionary<PointGroup, double>();
             foreach (PointGroup pg in grid)
@@ -331,10 +381,23 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     all[pg] = distance(pg.Real);
                 }
             }
-            if (all.Count == 0)
-            { return all; }
+            if (all.Count == 0 || all.Values.Min() > offMap + 2 * s + Eps)
+            { return new Dictionary<PointGroup, double>(); }
             double radius = Math.Max(all.Values.Min() + s / 2, s / Math.Sqrt(2)) + Eps;
             return all.Where(x => x.Value <= radius).ToDictionary(x => x.Key, x => x.Value);
+        }
+
+        /// <summary>
+        /// Distance in plan from the point to the map's extent (the outer edges of its cells); 0 on it.
+        /// </summary>
+        private static double OffMap(PointGroup[,] grid, double s, XYZ point)
+        {
+            List<XYZ> centres = grid.Cast<PointGroup>().Where(x => x != null).Select(x => x.Real).ToList();
+            if (centres.Count == 0)
+            { return 0; }
+            double dx = Math.Max(0, Math.Max(centres.Min(x => x.X) - s / 2 - point.X, point.X - centres.Max(x => x.X) - s / 2));
+            double dy = Math.Max(0, Math.Max(centres.Min(x => x.Y) - s / 2 - point.Y, point.Y - centres.Max(x => x.Y) - s / 2));
+            return Math.Sqrt(dx * dx + dy * dy);
         }
 
         /// <summary>

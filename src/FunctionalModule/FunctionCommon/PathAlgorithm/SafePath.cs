@@ -670,7 +670,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     if (JtXYZ.IsContains(ver1, vers))
                     {
                         CorridorData lineE = results.Where(
-                            x => JtXYZ.IsVectorsEqual(x.Direction, ver1, false)).FirstOrDefault();
+                            x => JtXYZ.IsVectorsEqual(x.Direction, ver1, true)).FirstOrDefault();
                         // A boundary found later replaces the stored one only when it is strictly
                         // closer to the path.
                         if (lineE.Length > dis1)
@@ -688,7 +688,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     if (JtXYZ.IsContains(ver2, vers))
                     {
                         CorridorData lineE = results.Where(
-                            x => JtXYZ.IsVectorsEqual(x.Direction, ver2, false)).FirstOrDefault();
+                            x => JtXYZ.IsVectorsEqual(x.Direction, ver2, true)).FirstOrDefault();
                         if (lineE.Length > dis2)
                         {
                             results.Remove(lineE);

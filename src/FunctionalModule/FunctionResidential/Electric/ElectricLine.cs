@@ -106,7 +106,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                             // it shares more than a single point, joins the group. The shortest
                             // curve in the group is then dropped. That may be the current curve
                             // itself.
-                            if (kawee.Intersect(wowk) == SetComparisonResult.Overlap)
+                            if (kawee.Intersect(wowk) == SetComparisonResult.Overlap && JtLine.IsCollinear(kawee.GetLine(), wowk.GetLine()))
                                 tempList.Add(wowk);
                         }
                         if (tempList.Count > 1)
@@ -555,7 +555,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                         for (int S = A + 1; S < roomCurveList.Count; S++)
                         {
                             var w = roomCurveList[S];
-                            if (s.Intersect(w) == SetComparisonResult.Overlap)
+                            if (s.Intersect(w) == SetComparisonResult.Overlap && JtLine.IsCollinear(s.GetLine(), w.GetLine()))
                                 tempList.Add(w);
                         }
                         if (tempList.Count > 1)
@@ -1505,7 +1505,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                             {
                                                 ElementId elementId = keys[k];
                                                 Curve curveValue = wallAndCurves[elementId];
-                                                if (!JtLine.IsCollinear(aCurve.GetLine(), curveValue.GetLine()))
+                                                if (JtLine.IsCollinear(aCurve.GetLine(), curveValue.GetLine()))
                                                 {
                                                     XYZ newAEndPoint0 = null, newAEndPoint1 = null;
                                                     if ((aCurve as Line).Direction.X >= 0.9 && (aCurve as Line).Direction.X <= 1.0 ||
@@ -2120,7 +2120,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 foreach (Curve c11 in test)
                 {
                     if (JtLine.IsCollinear(c1.GetLine(), c11.GetLine())) continue;
-                    if (c11.Intersect(c1) == SetComparisonResult.Disjoint)
+                    if (c11.Intersect(c1) != SetComparisonResult.Disjoint)
                     {
                         var u = (c1 as Line).Direction.AngleTo((c11 as Line).Direction);
                         // Angles are compared after rounding to 5 decimal places. AngleTo returns
@@ -2139,7 +2139,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     // The second line is skipped by comparing midpoints instead of collinearity. A
                     // line in the same place as c2 is skipped too.
                     if (c22.GetEvaluate().IsAlmostEqualTo(c2.GetEvaluate())) continue;
-                    if (c22.Intersect(c2) == SetComparisonResult.Disjoint)
+                    if (c22.Intersect(c2) != SetComparisonResult.Disjoint)
                     {
                         var u = (c2 as Line).Direction.AngleTo((c22 as Line).Direction);
                         if (Math.Round(u, 5) == Math.Round(Math.PI / 2, 5) || Math.Round(u, 5) == Math.Round(Math.PI * 3 / 2, 5))

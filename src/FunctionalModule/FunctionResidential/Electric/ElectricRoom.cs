@@ -205,6 +205,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 curves[i] = Line.CreateBound(xyz, xyz1) as Curve;
             }
             var flag = curves.LineGroupSorting();
+            var houseTypeLines = curves.GetLinesByCurves();
+            JtLine.Merge(ref houseTypeLines);
+            curves = houseTypeLines.GetCurvesByLines();
             if (curves.Count > 0) //若有户型线
             {
                 houseTypeCurves = curves.OffsetCurves(JtUnitConversion.MmToFoot(200), InOutType.Inside); //获取户型内部边线

@@ -118,7 +118,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                         }
                                         else if (JtXYZ.IsEqual(curveEndEnd, curve.GetEndPoint(0), 0.001))
                                         {
-                                            XYZ pointItem = curveEndEnd + normalizeItem * distance;
+                                            XYZ pointItem = curveEndEnd - normalizeItem * distance;
                                             Curve curveLiTerms = Line.CreateBound(curveEndStart, pointItem);
                                             curves.Add(curveLiTerms);
                                             lastWall = elementItem as Wall;
@@ -150,7 +150,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                         }
                                         else if (JtXYZ.IsEqual(curveEndEnd, curve.GetEndPoint(1), 0.001))
                                         {
-                                            XYZ pointItem = curveEndEnd + normalizeItem * distance;
+                                            XYZ pointItem = curveEndEnd - normalizeItem * distance;
                                             Curve curveLiTerms = Line.CreateBound(curveEndStart, pointItem);
                                             curves.Add(curveLiTerms);
                                             lastWall = elementItem as Wall;
@@ -181,7 +181,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                         }
                                         else if (JtXYZ.IsEqual(curveEndEnd, curve.GetEndPoint(0), 0.001))
                                         {
-                                            XYZ pointItem = curveEndEnd + normalizeItem * distance;
+                                            XYZ pointItem = curveEndEnd - normalizeItem * distance;
                                             Curve curveLiTerms = Line.CreateBound(curveEndStart, pointItem);
                                             curves.Add(curveLiTerms);
                                             lastWall = elementItem as Wall;
@@ -211,7 +211,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                         }
                                         else if (JtXYZ.IsEqual(curveEndEnd, curve.GetEndPoint(1), 0.001))
                                         {
-                                            XYZ pointItem = curveEndEnd + normalizeItem * distance;
+                                            XYZ pointItem = curveEndEnd - normalizeItem * distance;
                                             Curve curveLiTerms = Line.CreateBound(curveEndStart, pointItem);
                                             curves.Add(curveLiTerms);
                                             lastWall = elementItem as Wall;

@@ -249,7 +249,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                         // pt1 takes X from the first point and Y from the last, forming the L
                         // corner between the two edge exits.
                         var pt1 = new XYZ(point1.X, point2.Y, point1.Z);
-                        if (pt1.IsAlmostEqualTo(pt1))
+                        if (pt1.IsAlmostEqualTo(xyz3))
                         {
                             pt1 = new XYZ(point2.X, point1.Y, point2.Z);
                         }

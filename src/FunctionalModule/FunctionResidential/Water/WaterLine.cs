@@ -271,9 +271,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
             XYZ point3 = line.GetEndPoint(0);
             XYZ point4 = null;
             XYZ point5 = null;
-            // When the drain already lies on the line there is no offset, and CreateBound would
-            // fail on a zero-length line, so the start point is kept as it is.
-            if (point1.IsEqual(placeXyz, 0.001))
+            // When the drain lies on the line (within about 1 mm) there is no offset, and CreateBound
+            // would fail on so short a line, so the start point is kept as it is.
+            if (point1.IsEqual(placeXyz, 0.003))
             {
                 point4 = point3;
                 point5 = placeXyz.UniteZ(point3.Z);
@@ -319,7 +319,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
             XYZ point3 = line.GetEndPoint(1);
             XYZ point5 = placeXyz.UniteZ(point3.Z);
             XYZ point4 = null;
-            if (point1.IsEqual(placeXyz, 0.001))
+            if (point1.IsEqual(placeXyz, 0.003))
             {
                 point4 = point3;
             }

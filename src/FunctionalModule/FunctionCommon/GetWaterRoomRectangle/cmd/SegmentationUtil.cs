@@ -2603,12 +2603,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                 XYZ direction0 = JtXYZ.GetRoteOration(direction, Math.PI / 2, false);
                 XYZ direction1 = direction0.Negate();
 
-                XYZ right = evaluate + direction0 * width / 2;
-                XYZ left = evaluate + direction1 * width / 2;
+                XYZ right = evaluate + direction0 * width;
+                XYZ left = evaluate + direction1 * width;
 
                 bool isUp = false;
 
-                // A shared wall is kept only if a point half its width to one side lies in room
+                // A shared wall is kept only if a point one wall width to one side lies in room
                 // and such a point also lies in some public room.
                 if (room.IsPointInRoom(right) || room.IsPointInRoom(left))
                 {

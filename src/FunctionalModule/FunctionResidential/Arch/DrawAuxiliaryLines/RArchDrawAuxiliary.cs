@@ -85,15 +85,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Arch.DrawAuxi
         }
 
         /// <summary>
-        /// Only newly added elements that are DetailCurve are kept. Other additions made during the
-        /// session are ignored.
+        /// Only newly added elements that are ModelCurve (what the posted command draws) are kept.
+        /// Other additions made during the session are ignored.
         /// </summary>
         private void App_DocumentChanged(object sender, DocumentChangedEventArgs e)
         {
             ICollection<ElementId> eles = e.GetAddedElementIds();
             foreach (ElementId id in eles)
             {
-                var mdcv = Doc.GetElement(id) as DetailCurve;
+                var mdcv = Doc.GetElement(id) as ModelCurve;
                 if (mdcv != null)
                     modelCurve_List.Add(mdcv);
             }

@@ -628,9 +628,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp
                         // stuck cell itself is set back only if it was added to the result just
                         // above.
                         CellReduction(result, cells);
-                        // The retry receives the saved copies, not the live cells. In it, a free
-                        // right cell is taken without the avoidance check.
-                        return ToRightDirectionPath(cells, startCellOne, endCellOne, forwardDirectionOne, true, true);
+                        // The retry starts again from the saved start, as the live cell of the grid
+                        // so that it is marked as used. In it, a free right cell is taken without
+                        // the avoidance check.
+                        return ToRightDirectionPath(cells, cells[startCellOne.Num], endCellOne, forwardDirectionOne, isA, true);
                     }
                     else
                     {
@@ -1034,9 +1035,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp
 
 
         /// <summary>
-        /// Mirror of ToRightDirectionPath that prefers left turns. Unlike the right version, the
-        /// retry restarts from the current stuck cell, not from the saved start. Its result is not
-        /// returned; this call returns the first pass's cells.
+        /// Mirror of ToRightDirectionPath that prefers left turns. As there, a stuck first pass is
+        /// set back and the retry, from the saved start, gives the result.
         /// </summary>
         public static Dictionary<string, Cell> ToLeftDirectionPath(Dictionary<string, Cell> cells, Cell startCell, Cell endCell, XYZ forwardDirection, bool isA = true, bool left = false)
         {
@@ -1072,7 +1072,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp
                     {
                         CellReduction(result, cells);
                         // The first pass's cells were already set back to Available just above.
-                        ToLeftDirectionPath(cells, startCell, endCell, forwardDirectionOne, true, true);
+                        return ToLeftDirectionPath(cells, cells[startCellOne.Num], endCellOne, forwardDirectionOne, isA, true);
                     }
                     forwardDirectionOne = null;
                     startCellOne = null;

@@ -32,9 +32,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                 c1.MakeUnbound();
                 c2.MakeUnbound();
                 var r = c1.Intersect(c2);
-                // Once the directions match, a Superset or Disjoint result returns true without
-                // checking the distance between the lines.
-                if (r == SetComparisonResult.Superset || r == SetComparisonResult.Disjoint)
+                // Once the directions match, infinite lines that coincide (Equal) return true;
+                // parallel ones apart (Disjoint) go on to the distance check.
+                if (r == SetComparisonResult.Equal)
                 {
                     return true;
                 }
@@ -76,8 +76,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             SetComparisonResult interRes = _curve1New.Intersect(_curve2New, out res);
 
 
-            // Any result other than Disjoint returns true.
-            if (interRes != SetComparisonResult.Disjoint)
+            // Lines on one infinite line (Equal) return true; crossing and parallel lines go on
+            // to the checks below.
+            if (interRes == SetComparisonResult.Equal)
                 return true;
             else
             {
@@ -142,9 +143,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             SetComparisonResult interRes = _curve1New.Intersect(_curve2New, out res);
 
 
-            // Any result other than Disjoint returns true; a Disjoint pair still counts when the
+            // Lines on one infinite line (Equal) are parallel; any other pair counts when the
             // directions agree within 0.1 either way round.
-            if (interRes != SetComparisonResult.Disjoint)
+            if (interRes == SetComparisonResult.Equal)
                 return true;
             else
             {
@@ -217,7 +218,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                 linesGroup.Add(new List<Line>() { line2 });
                             }
                             else
-                            { }
+                            {
+                                // Nothing else meets the gap, so the pair is bridged into one line.
+                                linesGroup.Add(linelist);
+                            }
                         }
                     }
                     else

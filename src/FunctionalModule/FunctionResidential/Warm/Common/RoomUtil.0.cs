@@ -513,14 +513,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                     continue;
                                 }
 
-                                // In the X-axis case only the largest Y is tracked for walls.
-                                // minYE can only be filled by a model curve below, so a room
-                                // bounded on the low Y side by walls alone returns nothing.
+                                // In the X-axis case the largest and the smallest Y are tracked.
                                 var point = curve.GetEndPoint(0);
                                 if (point.Y > maxY)
                                 {
                                     maxY = point.Y;
                                     maxYE = wall;
+                                }
+                                if (point.Y < minY)
+                                {
+                                    minY = point.Y;
+                                    minYE = wall;
                                 }
                             }
                         }
@@ -750,6 +753,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                                 {
                                                     maxY = point.Y;
                                                     maxYE = wall;
+                                                }
+                                                if (point.Y < minY)
+                                                {
+                                                    minY = point.Y;
+                                                    minYE = wall;
                                                 }
                                             }
                                         }

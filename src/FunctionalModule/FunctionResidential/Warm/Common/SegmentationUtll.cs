@@ -39,14 +39,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             // one exists.
             var heatRoom = roomlist.Where(x => x.Location != null && (x.Name.Contains("热表") || x.Name.Contains("热力"))).FirstOrDefault() as Room;
             bool isNoExist = false;
-            // When the chosen shaft is on another level, a shaft with unit info on the heat room's
-            // level is used instead. Failing that, the lowest one above that level is used, and
-            // the zones are later lifted to that level.
+            // When the chosen shaft is on another level, the shaft of the same name and unit on the
+            // heat room's level is used instead. Failing that, the lowest one above that level is
+            // used, and the zones are later lifted to that level.
             if (room.Level.Id != heatRoom.Level.Id)
             {
                 var sameTypeRoomName = room.LookupParameter("单元信息").AsString(); ;
                 var sameTypeRoomId = room.LookupParameter("单元信息").AsString(); ;
-                var sameRooms = roomlist.Cast<Room>().Where(item => item.Location != null &&
+                var sameRooms = roomlist.Cast<Room>().Where(item => item.Location != null && item.GetName() == room.GetName() && item.LookupParameter("单元信息").AsString() == sameTypeRoomName &&
                                        !string.IsNullOrEmpty(item.LookupParameter("单元信息").AsString()) && !string.IsNullOrEmpty(item.LookupParameter("单元ID").AsString())).
                                        OrderBy(x => x.Level.Elevation).ToList();
                 room = sameRooms.Find(x => x.Level.Id == heatRoom.Level.Id);
@@ -77,7 +77,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 
             //房间开始
             var roomRoom = new RoomFilter();
-            List<Room> roomLi = new FilteredElementCollector(Doc).WherePasses(roomRoom).Cast<Room>().ToList();
+            List<Room> roomLi = new FilteredElementCollector(Doc, view.Id).WherePasses(roomRoom).Cast<Room>().ToList();
             List<Room> roomLi1 = new List<Room>();
             //检索走廊开始创建多边形，创建管线
             //创建管线，排除排水管立管、卫生间、走廊、厨房等空间

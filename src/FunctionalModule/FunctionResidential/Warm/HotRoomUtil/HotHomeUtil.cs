@@ -279,6 +279,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                         qiuFamily = faFamily;
                         continue;
                     }
+                    if (nameStr.Equals("流量计-DF"))
+                    {
+                        lllFamily = faFamily;
+                        continue;
+                    }
                     if (nameStr.Equals("热计量表-DF"))
                     {
                         rlbFamily = faFamily;

@@ -24,7 +24,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
 {
     public class SmokeCommon
     {
-        private ExternalEventCommon externalEvent = null;
+        private ExternalEventCommon externalEvent = new ExternalEventCommon();
 
         private double sumArea = 0;
         private double elevation = 0;
@@ -340,13 +340,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
                             }
                             //生成完检查 分组选中 量体积
                             uIDocument.Selection.SetElementIds(outDetails);
+                            sumArea = 0;
                             foreach (var item in rooms)
                             {
                                 sumArea += item.Area;
                             }
                             // Area is converted from square feet to m² and rounded to 2 places.
-                            // sumArea is a field and is not reset here, so each pass of the loop
-                            // adds the rooms' area again to the previous total.
                             sumArea = Math.Round(UnitUtils.ConvertFromInternalUnits(sumArea, DisplayUnitType.DUT_SQUARE_METERS), 2);
 
                             //检查层高
@@ -561,13 +560,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
                 if (filledRegionType == null)
                 {
                     // A missing region type is made by duplicating whichever FilledRegionType the
-                    // collector returns first. It is then given a diagonal pattern, a random
-                    // colour and a transparent background, so each zone name gets its own look.
+                    // collector returns first. It is then given a diagonal pattern (when the model
+                    // has one; else it keeps the copied pattern), a random colour and a transparent
+                    // background, so each zone name gets its own look.
                     filledRegionType = ((cyType.FirstOrDefault() as FilledRegionType).Duplicate(filledRegionTypeName) as FilledRegionType);
                     var cyFill = new FilteredElementCollector(document);
                     var cyFillType = cyFill.OfClass(typeof(FillPatternElement));
                     var fillEle = cyFillType.Where(x => "Diagonal up".Equals(x.Name)).FirstOrDefault() as FillPatternElement;
-                    filledRegionType.FillPatternId = fillEle == null ? fillEle.Id : fillEle.Id;
+                    filledRegionType.FillPatternId = fillEle == null ? filledRegionType.FillPatternId : fillEle.Id;
                     filledRegionType.Color = GetRandomColor();
                     filledRegionType.Background = FilledRegionBackground.Transparent;
                 }
@@ -770,10 +770,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
                 //生成组
                 try
                 {
-                    // The outline lines are grouped only to get their combined bounding box, whose
-                    // centre anchors the label table. They are ungrouped right away so
-                    // DeleteDetail can still delete them by id.
-                    var group = document.Create.NewGroup(outDetails);
+                    // The outline lines (drawn from the loops when the caller drew none) are grouped
+                    // only to get their combined bounding box, whose centre anchors the label
+                    // table. They are ungrouped right away so DeleteDetail can still delete them
+                    // by id.
+                    var group = document.Create.NewGroup(outDetails ?? (outDetails = curveLoops.SelectMany(x => x).Select(x => document.Create.NewDetailCurve(view, x).Id).ToList()));
                     var pointGroup = group.get_BoundingBox(view);
                     document.Regenerate();
                     middle = (pointGroup.Max + pointGroup.Min) / 2;
@@ -1201,13 +1202,16 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
                             curveLoops.Add(curveLoop);
                         }
                         FilledRegionCreate(curveLoops, airVolume, viewPlan);
+                        DeleteDetail();
                         return;
                     }
                 }
                 #endregion
                 #region 第二次划分防火分区
 
-                List<BoundarySegment> boundarySegments = null;
+                // The boundary to cut is that of the compartment's area in the area plan: the area
+                // whose point lies in the picked region.
+                List<BoundarySegment> boundarySegments = GetAllFireZoneByView<Area>(fhViewPlan).FirstOrDefault(x => area.GetBoundaries().Any(b => IsInPolygon((x.Location as LocationPoint).Point, b.ToList())))?.GetBoundarySegments(new SpatialElementBoundaryOptions()).SelectMany(x => x).ToList();
                 var areaModelLineFilter = new AreaModelLineFilter();
                 areaModelLineFilter.appointAreaLineIds = boundarySegments.Where(x => x.ElementId != null && x.ElementId != ElementId.InvalidElementId && document.GetElement(x.ElementId) is ModelCurve).Select(x => x.ElementId).ToList();
                 areaModelLineFilter.boundarySegments = boundarySegments;
@@ -1454,8 +1458,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
                                     tran1.Commit();
                                 }
                                 FilledRegionCreate(item, airVolume, viewPlan);
-                                // After each region the name moves to the next free number, so the
-                                // two halves get consecutive names.
+                                DeleteDetail();
+                                // After each region (its temporary outline lines removed) the name
+                                // moves to the next free number, so the two halves get consecutive names.
                                 smokePreventionZoneCreateFormData.SmokeName = GetLastName();
                                 smokeBayName = smokePreventionZoneCreateFormData.SmokeName;
                             }

@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using Autodesk.Revit.DB.Electrical;
+using ObnoRex.RevitCommon.ExpansionModule;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric;
+using Xunit;
+using static ObnoRex.RevitCommon.Tests.Electric.ElectricModel;
+
+namespace ObnoRex.RevitCommon.Tests.Electric
+{
+    /// <summary>E5: wires between devices, round wet rooms, from the weak-current box; the devices on a wire's circuit (mm).</summary>
+    public class WiringTests
+    {
+        private static string TypeName(Document doc, Wire wire) => doc.GetElement(wire.GetTypeId()).Name;
+
+        [Fact]
+        public void SocketWiresGoRoundTheWetRoomOneBendLinesTurnInARoomAndTheCircuitNamesItsDevices()
+        {
+            Document doc = Open();
+            var plan = (ViewPlan)doc.ActiveView;
+            List<Room> rooms = Apartment(doc);
+            FamilyInstance box = Instances(doc, "家居配电箱-弱电箱").Single();
+            List<FamilyInstance> sockets = Instances(doc, "插座");
+            FamilyInstance east = sockets[0], north = sockets[2];
+
+            // From 客厅's north socket to 卧室's east one the straight line crosses 卫生间: the wire bends 700 mm clear of the
+            // wet room's corner (x 4050, y 3050), whichever socket it starts from. Its ends are the sockets' connectors.
+            Wire there = doc.CreateSocketWire(north, east, plan, "插座导线", rooms);
+            Assert.Equal("2000,5850@50 3350,2350 3350,2350 7850,1500@50", Path(there));
+            Assert.Equal(new[] { north.Id, east.Id }, Ends(there));
+            Assert.Equal("插座导线", TypeName(doc, there));
+            Wire back = doc.CreateSocketWire(east, north, plan, "插座导线", rooms);
+            Assert.Equal("7850,1500@50 3350,2350 3350,2350 2000,5850@50", Path(back));
+
+            // A line from the box to the east socket that crosses room edges turns once, at the corner lying in a room.
+            Wire line = doc.CreateWire(plan, rooms, box, east, "照明导线");
+            Assert.Equal("160,3000@250 160,1500 160,1500 7850,1500@50", Path(line));
+            Assert.Equal("照明导线", TypeName(doc, line));
+
+            // Walking the circuit from a wire through the devices and their other wires names every device once.
+            ElectricWire.excludeIds1.Clear();
+            var devices = new List<ElementId>();
+            doc.GetLampsByWire(there, ref devices);
+            Assert.Equal(new[] { north.Id, east.Id, box.Id }, devices);
+        }
+    
+        [Fact]
+        public void WithoutAWetRoomInTheWayAWireRunsStraightAndWithoutTypesOrAConnectorNoneIsDrawn()
+        {
+            Document doc = Open();
+            var plan = (ViewPlan)doc.ActiveView;
+            List<Room> rooms = Apartment(doc);
+            List<FamilyInstance> sockets = Instances(doc, "插座");
+            FamilyInstance east = sockets[0], south = sockets[1], north = sockets[2];
+            FamilyInstance marker = Instances(doc, "户型标记").Single();
+
+            // 客厅 to 卧室's south socket passes no wet room; a type name not found gives the first type.
+            Wire straight = doc.CreateSocketWire(north, south, plan, "动力导线", rooms);
+            Assert.Equal("2000,5850@50 5500,150@50", Path(straight));
+            Assert.Equal("插座导线", TypeName(doc, straight));
+            // The marker has no electrical connector.
+            Assert.Null(doc.CreateWire(plan, rooms, marker, east, "照明导线"));
+
+            using (var transaction = new Transaction(doc, "删除导线类型"))
+            {
+                transaction.Start();
+                doc.Delete(new FilteredElementCollector(doc).OfClass(typeof(WireType)).ToElementIds());
+                transaction.Commit();
+            }
+            Assert.Null(doc.CreateSocketWire(north, east, plan, "插座导线", rooms));
+            Assert.Null(doc.CreateWire(plan, rooms, north, east, "照明导线"));
+            // The straight wire went with its type.
+            Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(Wire)).ToElementIds());
+        }
+
+        [Fact]
+        public void FromTheBoxEachDeviceGetsASlotOnItsFrontABreak350mmOutPlus80mmAWireAndAPathToIt()
+        {
+            Document doc = Open();
+            var plan = (ViewPlan)doc.ActiveView;
+            FamilyInstance box = Instances(doc, "家居配电箱-弱电箱").Single();
+            List<FamilyInstance> sockets = Instances(doc, "插座");
+            FamilyInstance east = sockets[0], south = sockets[1], north = sockets[2];
+            var devices = sockets.ToDictionary(s => s.GetPoint());
+            int count = 0;
+
+            // Devices by Y upwards; slots 100 mm apart down the box's front (x 220) from its top end (y 3200).
+            List<Wire> wires = ElectricWire.CreateWire(plan, doc, true, false, false, true, devices, 100 * Mm,
+                new Dictionary<ElementId, ElementId> { [box.Room.Id] = box.Id }, Apartment(doc), ref count, out StringBuilder error);
+
+            Assert.Equal("", error.ToString());
+            Assert.Equal(3, count);
+            Assert.Equal(new[] { "220,3100 220,3100 220,3100 570,3100 570,3100", "220,3000 220,3000 220,3000 650,3000 650,3000",
+                "220,2900 220,2900 220,2900 730,2900 730,2900" }, wires.Select(w => string.Join(" ", w.Vertices.Take(5).Select(Mms))));
+            Assert.Equal(new[] { new[] { box.Id, south.Id }, new[] { box.Id, east.Id }, new[] { box.Id, north.Id } }, wires.Select(Ends));
+            Assert.Equal(new[] { "5500,150@50", "7850,1500@50", "2000,5850@50" }, wires.Select(w => Mms(w.Vertices.Last())));
+            Assert.All(wires, w => Assert.Equal("插座导线", TypeName(doc, w)));
+        }
+
+        [Fact]
+        public void WeakCurrentWiresLeaveTheBoxOneCallPerDeviceNearestFirstOnLengtheningStubs()
+        {
+            Document doc = Open();
+            var plan = (ViewPlan)doc.ActiveView;
+            FamilyInstance box = Instances(doc, "家居配电箱-弱电箱").Single();
+            List<FamilyInstance> sockets = Instances(doc, "插座");
+            var devices = sockets.ToDictionary(s => s.GetPoint());
+            double stub = 0, turn = 0;
+            int routed = 0;
+
+            // Runs along X: out of the box (facing +X) by the stub, along the box's Y to the device's X, then to the device.
+            var paths = new List<string>();
+            var stubs = new List<double>();
+            for (int call = 1; call <= 3; call++)
+            {
+                Wire wire = ElectricWire.CreateWire(Apartment(doc), box, box.GetPoint(), plan, ref devices, ref stub, ref turn, ref routed,
+                    false, true, false, call, doc, "插座导线").Single();
+                paths.Add(Path(wire));
+                stubs.Add(System.Math.Round(stub / Mm));
+                Assert.Equal(box.Id, Ends(wire)[0]);
+            }
+            Assert.Equal(new[] {
+                "160,3000@250 160,3000 410,3000 410,3000 2000,3000 2000,3000 2000,5850@50",
+                "160,3000@250 160,3000 470,3000 470,3000 5500,3000 5500,3000 5500,150@50",
+                "160,3000@250 160,3000 530,3000 530,3000 7850,3000 7850,3000 7850,1500@50" }, paths);
+            Assert.Equal(new[] { 310.0, 370, 430 }, stubs);
+            Assert.Equal(3, routed);
+            Assert.Empty(devices);
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using Newtonsoft.Json.Linq;
+using ObnoRex.RevitCommon.ExpansionModule;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common;
+using Xunit;
+
+namespace ObnoRex.RevitCommon.Tests.Shaft
+{
+    /// <summary>
+    /// H6 on example/shaft.json (see WaterRoomPolygonTests): the shaft 水井 (clear 1850..4350 × 5100..6200, door on the
+    /// corridor at (3100, 5000)), the heat room 热力间 east of it and the water wall west of it (the seventh wall, on
+    /// y = 5000 from 0 to 1750).
+    /// </summary>
+    public class ShaftSplitTests
+    {
+        private const double Mm = 1 / 304.8;
+
+        private static XYZ At(double x, double y) => new XYZ(x * Mm, y * Mm, 0);
+
+        private static void AssertRectangle(List<Curve> curves, double x0, double y0, double x1, double y1)
+        {
+            Assert.Equal(4, curves.Count);
+            var corners = new[] { At(x0, y0), At(x1, y0), At(x1, y1), At(x0, y1) };
+            for (int i = 0; i < 4; i++)
+            {
+                XYZ a = corners[i], b = corners[(i + 1) % 4];
+                Assert.Contains(curves, c => (c.GetEndPoint(0).IsAlmostEqualTo(a, 1e-6) && c.GetEndPoint(1).IsAlmostEqualTo(b, 1e-6)) ||
+                    (c.GetEndPoint(0).IsAlmostEqualTo(b, 1e-6) && c.GetEndPoint(1).IsAlmostEqualTo(a, 1e-6)));
+            }
+        }
+
+        /// <summary>Water keeps the two quadrants west of the shaft's middle (3100, 5650), heating the two east of it.</summary>
+        private static void AssertWaterWestHeatingEast(Dictionary<string, Dictionary<string, List<Curve>>> zones)
+        {
+            Assert.Equal(new[] { "给排水", "暖通" }, zones.Keys);
+            AssertRectangle(zones["给排水"]["左下"], 1850, 5100, 3100, 5650);
+            AssertRectangle(zones["给排水"]["左上"], 1850, 5650, 3100, 6200);
+            AssertRectangle(zones["暖通"]["右下"], 3100, 5100, 4350, 5650);
+            AssertRectangle(zones["暖通"]["右上"], 3100, 5650, 4350, 6200);
+        }
+
+        private static JObject ShaftModel([CallerFilePath] string thisFile = "") =>
+            JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "..", "example", "shaft.json")));
+
+        [Fact]
+        public void TheShaftSplitsIntoFourZonesAndEachDisciplineGetsTheTwoOnTheSideItsRouteLeaves()
+        {
+            Document doc = TestModel.Open(ShaftModel().ToString()).Document;
+            Room shaft = doc.GetRooms().Single(r => r.GetName() == "水井");
+            Wall waterWall = doc.Elements.OfType<Wall>().ElementAt(7);
+            int count = doc.Elements.Count;
+
+            Dictionary<string, Dictionary<string, List<Curve>>> zones = shaft.SplitRoomPolygon(doc, doc.ActiveView, waterWall.Id);
+
+            // The trial routes (west zones' middle to the water wall, east zones' middle to the heat room) leave the shaft
+            // door side by side and part without crossing, so each discipline keeps its side. The trial lines are gone.
+            AssertWaterWestHeatingEast(zones);
+            Assert.Equal(count, doc.Elements.Count);
+        }
+
+        [Fact]
+        public void AShaftPickedOnTheFloorAboveIsSplitAsTheShaftOfItsUnitOnTheHeatRoomsFloor()
+        {
+            // 2F above 1F: the same shaft (1单元) over the one on 1F; and on 1F, listed first, a shaft of 2单元 in the room
+            // south of the corridor (8000..9000 × 1000..2000).
+            JObject model = ShaftModel();
+            ((JArray)model["levels"]).Add(JObject.Parse(@"{ ""name"": ""2F"", ""elevation"": 3000 }"));
+            ((JArray)model["views"]).Add(JObject.Parse(@"{ ""name"": ""2F 建筑建模"", ""level"": ""2F"" }"));
+            var walls = (JArray)model["walls"];
+            foreach (string level in new[] { "2F", "1F" })
+            {
+                double[][] box = level == "2F"
+                    ? new[] { new double[] { 1750, 5000 }, new double[] { 4450, 5000 }, new double[] { 4450, 6300 }, new double[] { 1750, 6300 } }
+                    : new[] { new double[] { 8000, 1000 }, new double[] { 9000, 1000 }, new double[] { 9000, 2000 }, new double[] { 8000, 2000 } };
+                for (int i = 0; i < 4; i++)
+                {
+                    walls.Add(new JObject { ["start"] = new JArray(box[i]), ["end"] = new JArray(box[(i + 1) % 4]), ["level"] = level, ["width"] = 200 });
+                }
+            }
+            var rooms = (JArray)model["rooms"];
+            rooms.Insert(0, JObject.Parse(@"{ ""name"": ""水井"", ""number"": ""107"", ""level"": ""1F"", ""point"": [8500, 1500],
+                ""parameters"": { ""单元信息"": ""2单元"", ""单元ID"": ""2"" } }"));
+            rooms.Add(JObject.Parse(@"{ ""name"": ""水井"", ""number"": ""202"", ""level"": ""2F"", ""point"": [3100, 5650],
+                ""parameters"": { ""单元信息"": ""1单元"", ""单元ID"": ""1"" } }"));
+            Document doc = TestModel.Open(model.ToString()).Document;
+            Room upper = doc.GetRooms().Single(r => r.GetName() == "水井" && r.Level.Name == "2F");
+            var groundPlan = (ViewPlan)doc.ActiveView;
+
+            // The 1F shaft of 1单元 is split, in the 1F plan, with the rooms of that plan only (the 2F shaft, closed, lies
+            // over its door).
+            AssertWaterWestHeatingEast(upper.SplitRoomPolygon(doc, groundPlan, doc.Elements.OfType<Wall>().ElementAt(7).Id));
+        }
+    }
+}

@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using Newtonsoft.Json.Linq;
+using ObnoRex.RevitCommon.Entity.RevitProjectInfo;
+using ObnoRex.RevitCommon.ExpansionModule;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectangle.cmd;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectangle.pojo;
+using Xunit;
+
+namespace ObnoRex.RevitCommon.Tests.Shaft
+{
+    /// <summary>
+    /// F11 on example/shaft.json (1F at 0, mm): the corridor 走廊 (clear 100..11900 × 3100..4900); north of it the shaft
+    /// 水井 (clear 1850..4350 × 5100..6200) behind a 1300 mm door at (3100, 5000), and the heat room 热力间 (clear
+    /// 6100..8900 × 5100..7900) behind its door at (7500, 5000). The corridor wall west of the shaft (0..1750 on y = 5000,
+    /// the seventh wall) is where the water comes in.
+    /// </summary>
+    public class WaterRoomPolygonTests
+    {
+        private const double Mm = 1 / 304.8;
+
+        private static XYZ At(double x, double y) => new XYZ(x * Mm, y * Mm, 0);
+
+        /// <summary>The curves run round the rectangle x0..x1 × y0..y1 (four sides, any order and sense).</summary>
+        private static void AssertRectangle(List<Curve> curves, double x0, double y0, double x1, double y1)
+        {
+            Assert.Equal(4, curves.Count);
+            var corners = new[] { At(x0, y0), At(x1, y0), At(x1, y1), At(x0, y1) };
+            for (int i = 0; i < 4; i++)
+            {
+                XYZ a = corners[i], b = corners[(i + 1) % 4];
+                Assert.Contains(curves, c => (c.GetEndPoint(0).IsAlmostEqualTo(a, 1e-6) && c.GetEndPoint(1).IsAlmostEqualTo(b, 1e-6)) ||
+                    (c.GetEndPoint(0).IsAlmostEqualTo(b, 1e-6) && c.GetEndPoint(1).IsAlmostEqualTo(a, 1e-6)));
+            }
+        }
+
+        private static JObject ShaftModel([CallerFilePath] string thisFile = "") =>
+            JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "..", "example", "shaft.json")));
+
+        private static Room RoomNamed(Document doc, string name) => doc.GetRooms().Single(r => r.GetName() == name);
+
+        private static Wall Inlet(Document doc) => doc.Elements.OfType<Wall>().ElementAt(7);
+
+        /// <summary>Stores the shaft's one partition (town supply through the inlet wall) and its heat room, as the design data does.</summary>
+        private static void StorePartition(Document doc)
+        {
+            Room shaft = RoomNamed(doc, "水井");
+            Room hot = RoomNamed(doc, "热力间");
+            StoreDateInfoRepair.RevitDateSet(doc, new List<DFWaterRoomPartitionInfo>
+            {
+                new DFWaterRoomPartitionInfo { waterRoomId = shaft.Id.IntegerValue, waterRoomName = "水井", supplyMode = "市政给水",
+                    supplyInletWallId = Inlet(doc).Id.IntegerValue, supplyInletWallName = "进水墙", systemLevel = "1F", endElevation = 3000 },
+            });
+            StoreDateInfoRepair.RevitDateSet(doc, new List<DFWarmHotRoomInfo>
+            {
+                new DFWarmHotRoomInfo { hotRoomId = hot.Id.IntegerValue, hotRoomName = "热力间", waterRoomId = shaft.Id.IntegerValue,
+                    waterRoomName = "水井", enterWallName = string.Empty, thermalDevice = string.Empty },
+            });
+        }
+
+        [Fact]
+        public void TheShaftHalfTowardTheWaterInletIsTheWaterPartAndEachPartGetsItsRoute()
+        {
+            Document doc = TestModel.Open(ShaftModel().ToString()).Document;
+            StorePartition(doc);
+            int count = doc.Elements.Count;
+
+            // As the riser layout asks for it: the shaft's halves and routes from the stored design data, then water's part.
+            List<RouteGenerationInfo> infos = GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doc, out StringBuilder userMessage, out StringBuilder systemMessage);
+            infos = GetWaterRoomPolygons.GetWaterRoomPolygonsByMajor(infos, "水");
+
+            // The shaft is cut in two by the line in from the middle of its door wall. Water comes in from the west and the
+            // heat room lies east: the west half is water's, with its route west along the corridor to the riser line (the
+            // inlet wall's corridor face); the east half is heating's, routed east to the heat room's wall. The routes run
+            // on a grid of the narrowest wall (200 mm) and end in the cell nearest their point.
+            RouteGenerationInfo info = Assert.Single(infos);
+            AssertRectangle(info.resultCurve, 1850, 5100, 3100, 6200);
+            RouteGenerationResultInfo water = info.routeGenerationResultInfos.Single(r => r.major == "水");
+            RouteGenerationResultInfo heat = info.routeGenerationResultInfos.Single(r => r.major == "暖");
+            Assert.True(water.point.IsAlmostEqualTo(At(875, 4900), 1e-6));
+            Assert.True(heat.point.IsAlmostEqualTo(At(7500, 4900), 1e-6));
+            AssertRectangle(heat.curves, 3100, 5100, 4350, 6200);
+            Assert.True(water.routeCurves.First().GetEndPoint(0).IsAlmostEqualTo(At(2200, 4600), 1e-6));
+            Assert.True(water.routeCurves.Last().GetEndPoint(1).DistanceTo(water.point) < 400 * Mm);
+            Assert.True(heat.routeCurves.First().GetEndPoint(0).IsAlmostEqualTo(At(4000, 4600), 1e-6));
+            Assert.True(heat.routeCurves.Last().GetEndPoint(1).DistanceTo(heat.point) < 400 * Mm);
+            Assert.Equal(0, userMessage.Length + systemMessage.Length);
+            // The temporary rooms, boundary lines, detail lines and group are gone again.
+            Assert.Equal(count, doc.Elements.Count);
+        }
+
+        [Fact]
+        public void TheHalvesDoNotHangOnTheWayTheDoorWallIsDrawn()
+        {
+            // Drawn east to west, the door wall gives its halves the other way round: the west half is tried for heating
+            // first. Its route east would have to cross water's, which starts in the east half and runs west along the
+            // corridor; that order fails, and the next gives the halves as before.
+            JObject model = ShaftModel();
+            model["walls"][8]["start"] = new JArray(4450, 5000);
+            model["walls"][8]["end"] = new JArray(1750, 5000);
+            Document doc = TestModel.Open(model.ToString()).Document;
+            StorePartition(doc);
+
+            List<RouteGenerationInfo> infos = GetWaterRoomPolygons.GetWaterRoomPolygonsByMajor(
+                GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doc, out _, out _), "水");
+
+            AssertRectangle(Assert.Single(infos).resultCurve, 1850, 5100, 3100, 6200);
+        }
+
+        [Fact]
+        public void GivenItsSupplyWallTheShaftSplitsIntoQuadrantsTwoForEachDiscipline()
+        {
+            Document doc = TestModel.Open(ShaftModel().ToString()).Document;
+            Room shaft = RoomNamed(doc, "水井");
+            var specifications = new List<SpecificationInfo> { new SpecificationInfo(shaft, new List<SystemWall> { new SystemWall("J2", Inlet(doc)) }) };
+            int count = doc.Elements.Count;
+
+            // The quadrants meet at the shaft's middle (3100, 5650). The trial routes (west half to the J2 wall, east half to
+            // the heat room) do not cross, so water keeps the two on the west and heating the two on the east.
+            foreach (List<WaterRoomPolygon> polygons in new[]
+            {
+                GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doc, specifications, "建筑建模", out StringBuilder userMessage, out _),
+                GetWaterRoomPolygons.GetFirstWaterRoomPolygonsMethod(doc, specifications, "建筑建模", out _, out _),
+            })
+            {
+                WaterRoomPolygon polygon = Assert.Single(polygons);
+                Assert.Equal(shaft.Id, polygon.room.Id);
+                Dictionary<string, List<Curve>> water = polygon.typePolygon["给排水"];
+                Dictionary<string, List<Curve>> heating = polygon.typePolygon["暖通"];
+                AssertRectangle(water["左下"], 1850, 5100, 3100, 5650);
+                AssertRectangle(water["左上"], 1850, 5650, 3100, 6200);
+                AssertRectangle(heating["右下"], 3100, 5100, 4350, 5650);
+                AssertRectangle(heating["右上"], 3100, 5650, 4350, 6200);
+            }
+
+            // Split across the door's facing instead: the half at the door is 下, the far one 上.
+            Dictionary<string, List<Curve>> halves = GetWaterRoomPolygons.GetRoomPolygonsPosition(doc, JtRoom.GetCurve(shaft).SelectMany(x => x).ToList(), shaft);
+            AssertRectangle(halves["下"], 1850, 5100, 4350, 5650);
+            AssertRectangle(halves["上"], 1850, 5650, 4350, 6200);
+            Assert.Equal(count, doc.Elements.Count);
+        }
+
+        [Fact]
+        public void WithoutAHeatRoomOrAShaftDoorThereIsNothingToSplit()
+        {
+            JObject model = ShaftModel();
+            model["rooms"][2]["name"] = "设备间";
+            Document noHeatRoom = TestModel.Open(model.ToString()).Document;
+            Assert.Null(GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(noHeatRoom, out StringBuilder userMessage, out _));
+            Assert.Contains("该项目没有热表间", userMessage.ToString());
+
+            // A shaft without a door: no split, and the shaft is left out.
+            model = ShaftModel();
+            model["doors"][0].Remove();
+            Document doorless = TestModel.Open(model.ToString()).Document;
+            Room shaft = RoomNamed(doorless, "水井");
+            var specifications = new List<SpecificationInfo> { new SpecificationInfo(shaft, new List<SystemWall> { new SystemWall("J2", Inlet(doorless)) }) };
+            Assert.Empty(GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doorless, specifications, "建筑建模", out userMessage, out _));
+            Assert.Contains("水暖井房间缺少门", userMessage.ToString());
+        }
+    }
+}

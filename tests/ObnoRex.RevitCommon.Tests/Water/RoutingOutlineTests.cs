@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using ObnoRex.RevitCommon.ExpansionModule;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water;
+using Xunit;
+
+namespace ObnoRex.RevitCommon.Tests.Water
+{
+    /// <summary>
+    /// W3: the routing outline of rooms (the pipes keep a clearance from the walls). The model (mm): 客厅 inside a 6 m
+    /// square of 200 mm walls, round a 1 m shaft of 100 mm walls in its middle (the room 管井), with a door in the
+    /// south wall that leads nowhere selected.
+    /// </summary>
+    public class RoutingOutlineTests
+    {
+        private const double Mm = 1 / 304.8;
+
+        private static Line Leg(double x0, double y0, double x1, double y1) => Line.CreateBound(new XYZ(x0 * Mm, y0 * Mm, 0), new XYZ(x1 * Mm, y1 * Mm, 0));
+
+        /// <summary>A curve's end points in whole millimetres, "x,y-x,y".</summary>
+        private static string Ends(Curve c) => Mark(c.GetEndPoint(0)) + "-" + Mark(c.GetEndPoint(1));
+
+        private static string Mark(XYZ p) => System.Math.Round(p.X / Mm) + "," + System.Math.Round(p.Y / Mm);
+
+        private const string Shaft = @"{
+  ""levels"": [ { ""name"": ""1F"", ""elevation"": 0 } ],
+  ""views"": [ { ""name"": ""1F"", ""level"": ""1F"" } ],
+  ""walls"": [
+    { ""start"": [0, 0], ""end"": [6000, 0], ""level"": ""1F"" }, { ""start"": [6000, 0], ""end"": [6000, 6000], ""level"": ""1F"" },
+    { ""start"": [6000, 6000], ""end"": [0, 6000], ""level"": ""1F"" }, { ""start"": [0, 6000], ""end"": [0, 0], ""level"": ""1F"" },
+    { ""start"": [2500, 2500], ""end"": [3500, 2500], ""level"": ""1F"", ""width"": 100 },
+    { ""start"": [3500, 2500], ""end"": [3500, 3500], ""level"": ""1F"", ""width"": 100 },
+    { ""start"": [3500, 3500], ""end"": [2500, 3500], ""level"": ""1F"", ""width"": 100 },
+    { ""start"": [2500, 3500], ""end"": [2500, 2500], ""level"": ""1F"", ""width"": 100 } ],
+  ""rooms"": [ { ""name"": ""客厅"", ""level"": ""1F"", ""point"": [1000, 1000] }, { ""name"": ""管井"", ""level"": ""1F"", ""point"": [3000, 3000] } ],
+  ""doors"": [ { ""family"": ""入户门"", ""type"": ""1000"", ""wall"": 0, ""point"": [3000, 0], ""width"": 1000 } ]
+}";
+
+        [Fact]
+        public void ARoomRoundAShaftGivesARoutingOutlineThirtyMillimetresInFromItsWallsAndOutFromTheShaft()
+        {
+            Document doc = TestModel.Open(Shaft).Document;
+            List<Room> living = doc.GetRooms().Where(r => r.GetName() == "客厅").ToList();
+
+            // As the kitchen supply run asks for it: the room's loops (on a 0.01 ft grid) moved 30 mm into the room, at the
+            // height given. The shaft's loop moves out of the shaft, into the room.
+            List<Line> outline = doc.GetRoomLines(living, 500 * Mm, 30 * Mm, out StringBuilder catchMessage, out StringBuilder userMessage);
+            Assert.Equal(new[] { "131,131-131,5871", "131,5871-5871,5871", "5871,5871-5871,131", "5871,131-131,131",
+                "2421,2421-3581,2421", "3581,2421-3581,3581", "3581,3581-2421,3581", "2421,3581-2421,2421" }, outline.Select(Ends));
+            Assert.All(outline, l => Assert.Equal(500 * Mm, l.GetEndPoint(0).Z, 9));
+            Assert.Equal(0, catchMessage.Length + userMessage.Length);
+        }
+
+        [Fact]
+        public void TheOutlineRunsOnTheWallFacesLegsMovedApartAreMadeToMeetAndSmallGapsAreBridged()
+        {
+            Document doc = TestModel.Open(Shaft).Document;
+            List<Room> living = doc.GetRooms().Where(r => r.GetName() == "客厅").ToList();
+
+            // The outline before the clearance: the wall faces round the room and the shaft; the door, whose other side is
+            // no selected room, leaves its wall whole.
+            List<Curve> faces = living.GetRoomLineList(doc, 0, out StringBuilder catchMessage, out StringBuilder userMessage);
+            Assert.Equal(new[] { "100,100-5900,100", "5900,100-5900,5900", "5900,5900-100,5900", "100,5900-100,100",
+                "2450,2450-2450,3550", "2450,3550-3550,3550", "3550,3550-3550,2450", "3550,2450-2450,2450" }, faces.Select(Ends));
+            Assert.Equal(0, catchMessage.Length + userMessage.Length);
+
+            // A ring whose legs were moved by different amounts (the south wall's west half not at all): each leg is cut or
+            // stretched to where it meets the next; the step between the two halves is left for the gap bridging.
+            var ring = new List<Line> { Leg(3000, 30, 6000, 30), Leg(5970, 0, 5970, 3000), Leg(6000, 2970, 0, 2970), Leg(30, 3000, 30, 0), Leg(0, 0, 3000, 0) };
+            WaterGetRoomCurves.HandLineRemainsConnected(ref ring);
+            Assert.Equal(new[] { "3000,30-5970,30", "5970,30-5970,2970", "5970,2970-30,2970", "30,2970-30,0", "30,0-3000,0" }, ring.Select(Ends));
+
+            // Open ends less than 5 ft apart are joined by a new line; farther ones are left open.
+            var open = new List<Curve> { Leg(0, 0, 6000, 0), Leg(6000, 0, 6000, 3000), Leg(6000, 3000, 0, 3000), Leg(0, 3000, 0, 1000) };
+            Assert.Equal("0,0-0,1000", Ends(open.ClosedArea().First()));
+            open[3] = Leg(0, 3000, 0, 1600);
+            Assert.Equal(open, open.ClosedArea());
+        }
+    }
+}

@@ -100,7 +100,7 @@ namespace RevitHost
             {
                 Console.WriteLine("changed " + Describe(element));
             }
-            foreach (Element element in before.Values.Where(e => document.GetElement(e.Id) != e))
+            foreach (Element element in before.Values.Where(e => document.Lookup(e.Id) != e))
             {
                 Console.WriteLine("deleted " + Describe(element));
             }

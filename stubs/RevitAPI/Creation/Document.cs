@@ -40,7 +40,7 @@ namespace Autodesk.Revit.Creation
         public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
         {
             CheckBound(geometryCurve);
-            if (sketchPlane == null || OwnerDocument.GetElement(sketchPlane.Id) != sketchPlane)
+            if (!OwnerDocument.Holds(sketchPlane))
             {
                 throw new ArgumentException("The sketch plane is not in the document.", nameof(sketchPlane));
             }
@@ -66,7 +66,7 @@ namespace Autodesk.Revit.Creation
             {
                 throw new ArgumentNullException(sketchPlane == null ? nameof(sketchPlane) : curves == null ? nameof(curves) : nameof(view));
             }
-            if (OwnerDocument.GetElement(sketchPlane.Id) != sketchPlane)
+            if (!OwnerDocument.Holds(sketchPlane))
             {
                 throw new ArgumentException("The sketch plane is not in the document.", nameof(sketchPlane));
             }
@@ -77,7 +77,7 @@ namespace Autodesk.Revit.Creation
                 throw new ArgumentException("Room separation lines need a horizontal sketch plane.", nameof(sketchPlane));
             }
             ElementId levelId = sketchPlane.LevelId != ElementId.InvalidElementId ? sketchPlane.LevelId : view.LevelId;
-            if (!(OwnerDocument.GetElement(levelId) is Level))
+            if (!(OwnerDocument.Lookup(levelId) is Level))
             {
                 throw new ArgumentException("The view is not a plan of a level.", nameof(view));
             }
@@ -119,7 +119,7 @@ namespace Autodesk.Revit.Creation
             {
                 throw new ArgumentNullException(level == null ? nameof(level) : nameof(point));
             }
-            if (OwnerDocument.GetElement(level.Id) != level)
+            if (!OwnerDocument.Holds(level))
             {
                 throw new ArgumentException("The level is not in the document.", nameof(level));
             }
@@ -147,9 +147,9 @@ namespace Autodesk.Revit.Creation
             {
                 throw new ArgumentNullException(roomId == null ? nameof(roomId) : point == null ? nameof(point) : nameof(viewId));
             }
-            var room = OwnerDocument.GetElement(roomId.HostElementId) as Room
+            var room = OwnerDocument.Lookup(roomId.HostElementId) as Room
                 ?? throw new ArgumentException("The id is not a room of the document.", nameof(roomId));
-            var view = OwnerDocument.GetElement(viewId) as View;
+            var view = OwnerDocument.Lookup(viewId) as View;
             CheckView(view);
             if (view.GenLevel == null)
             {
@@ -184,11 +184,11 @@ namespace Autodesk.Revit.Creation
             {
                 throw new ArgumentNullException(nameof(location));
             }
-            if (host == null || OwnerDocument.GetElement(host.Id) != host)
+            if (!OwnerDocument.Holds(host))
             {
                 throw new ArgumentException("The host is not in the document.", nameof(host));
             }
-            level = level ?? OwnerDocument.GetElement(host.LevelId) as Level;
+            level = level ?? OwnerDocument.Lookup(host.LevelId) as Level;
             XYZ point = location;
             XYZ along = XYZ.BasisX;
             if (host.Location is LocationCurve hostCurve && hostCurve.Curve is Line line)
@@ -221,7 +221,7 @@ namespace Autodesk.Revit.Creation
             {
                 throw new ArgumentException("A group needs elements.", nameof(elementIds));
             }
-            List<Element> members = elementIds.Distinct().Select(id => OwnerDocument.GetElement(id)
+            List<Element> members = elementIds.Distinct().Select(id => OwnerDocument.Lookup(id)
                 ?? throw new ArgumentException("The element " + id + " does not exist in the document.", nameof(elementIds))).ToList();
             List<ElementId> views = members.Select(e => e.OwnerViewId).Distinct().ToList();
             if (views.Count > 1)
@@ -281,7 +281,7 @@ namespace Autodesk.Revit.Creation
             {
                 throw new ArgumentException("A dimension needs two references or more.", nameof(references));
             }
-            if (references.Cast<Reference>().Any(r => OwnerDocument.GetElement(r.ElementId) == null))
+            if (references.Cast<Reference>().Any(r => OwnerDocument.Lookup(r.ElementId) == null))
             {
                 throw new ArgumentException("A reference points to no element of the document.", nameof(references));
             }
@@ -377,7 +377,7 @@ namespace Autodesk.Revit.Creation
 
         private void CheckView(View view)
         {
-            if (view == null || OwnerDocument.GetElement(view.Id) != view)
+            if (!OwnerDocument.Holds(view))
             {
                 throw new ArgumentException("The view is not in the document.", nameof(view));
             }
@@ -412,7 +412,7 @@ namespace Autodesk.Revit.Creation
         /// <summary>An instance of the symbol (which must be active) with its family's instance parameters.</summary>
         private FamilyInstance MakeInstance(FamilySymbol symbol, Level level, Location location)
         {
-            if (symbol == null || OwnerDocument.GetElement(symbol.Id) != symbol)
+            if (!OwnerDocument.Holds(symbol))
             {
                 throw new ArgumentException("The symbol is not in the document.", nameof(symbol));
             }

@@ -73,7 +73,11 @@ namespace Autodesk.Revit.DB
         /// <summary>The kind of piping system the family made the connector for.</summary>
         public PipeSystemType PipeSystemType { get; internal set; }
 
-        public Element Owner => ConnectorManager.Owner;
+        /// <summary>The element the connector belongs to (a new object for it at each call, as Revit gives).</summary>
+        public Element Owner => Document.Wrap(OwnerElement);
+
+        /// <summary>The element the connector belongs to, as the document holds it.</summary>
+        internal Element OwnerElement => ConnectorManager.Owner;
 
         /// <summary>
         /// Where the connector is. Setting it moves the end of an MEP curve (its joints there break, as when the curve
@@ -83,7 +87,7 @@ namespace Autodesk.Revit.DB
         {
             get
             {
-                switch (Owner)
+                switch (OwnerElement)
                 {
                     case MEPCurve curve:
                         return curve.EndPoint(Id);
@@ -99,7 +103,7 @@ namespace Autodesk.Revit.DB
                 {
                     throw new ArgumentNullException(nameof(value));
                 }
-                if (!(Owner is MEPCurve curve))
+                if (!(OwnerElement is MEPCurve curve))
                 {
                     throw new InvalidOperationException("Only the origin of a connector of an MEP curve can be set.");
                 }
@@ -116,7 +120,7 @@ namespace Autodesk.Revit.DB
         {
             get
             {
-                if (Owner is MEPCurve curve)
+                if (OwnerElement is MEPCurve curve)
                 {
                     return curve.Diameter / 2;
                 }
@@ -137,7 +141,7 @@ namespace Autodesk.Revit.DB
                 {
                     throw new InvalidOperationException("The connector is not round.");
                 }
-                if (Owner is MEPCurve curve)
+                if (OwnerElement is MEPCurve curve)
                 {
                     curve.Diameter = value * 2;
                     return;
@@ -146,7 +150,7 @@ namespace Autodesk.Revit.DB
                 {
                     throw new InvalidOperationException("The size of the connector is driven by the family parameter " + sizeParameter + ".");
                 }
-                Owner?.Document?.EnsureModifiable();
+                OwnerElement?.Document?.EnsureModifiable();
                 radius = value;
             }
         }
@@ -173,7 +177,7 @@ namespace Autodesk.Revit.DB
         {
             get
             {
-                switch (Owner)
+                switch (OwnerElement)
                 {
                     case MEPCurve curve:
                         return curve.EndDirection(Id);
@@ -195,7 +199,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentNullException(nameof(connector));
             }
-            if (connector == this || connector.Owner == Owner)
+            if (connector == this || connector.OwnerElement == OwnerElement)
             {
                 throw new ArgumentException("A connector cannot be joined to a connector of its own element.", nameof(connector));
             }
@@ -203,11 +207,11 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("The connectors belong to different disciplines.", nameof(connector));
             }
-            if (Owner?.Document == null || connector.Owner?.Document != Owner.Document)
+            if (OwnerElement?.Document == null || connector.OwnerElement?.Document != OwnerElement.Document)
             {
                 throw new ArgumentException("The connectors are not in one document.", nameof(connector));
             }
-            Owner.Document.EnsureModifiable();
+            OwnerElement.Document.EnsureModifiable();
             List<Connector> mine = Partners().ToList();
             if (mine.Contains(connector))
             {
@@ -219,12 +223,12 @@ namespace Autodesk.Revit.DB
             }
             Prune();
             connector.Prune();
-            links.Add(new Link(connector.Owner.Id, connector.Id));
-            connector.links.Add(new Link(Owner.Id, Id));
+            links.Add(new Link(connector.OwnerElement.Id, connector.Id));
+            connector.links.Add(new Link(OwnerElement.Id, Id));
         }
 
         /// <summary>True for a family instance's electrical connector: several wires may end at it.</summary>
-        private bool TakesManyWires => Domain == Domain.DomainElectrical && Owner is FamilyInstance;
+        private bool TakesManyWires => Domain == Domain.DomainElectrical && OwnerElement is FamilyInstance;
 
         /// <summary>Breaks the joint with the other connector (nothing happens when they are not joined).</summary>
         public void DisconnectFrom(Connector connector)
@@ -233,9 +237,9 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentNullException(nameof(connector));
             }
-            Owner?.Document?.EnsureModifiable();
-            links.RemoveAll(l => connector.Owner != null && l.OwnerId == connector.Owner.Id && l.ConnectorId == connector.Id);
-            connector.links.RemoveAll(l => Owner != null && l.OwnerId == Owner.Id && l.ConnectorId == Id);
+            OwnerElement?.Document?.EnsureModifiable();
+            links.RemoveAll(l => connector.OwnerElement != null && l.OwnerId == connector.OwnerElement.Id && l.ConnectorId == connector.Id);
+            connector.links.RemoveAll(l => OwnerElement != null && l.OwnerId == OwnerElement.Id && l.ConnectorId == Id);
         }
 
         /// <summary>Breaks every joint of the connector.</summary>
@@ -250,8 +254,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The connectors joined to this one: those its links name that name it back (none once its element is deleted).</summary>
         internal IEnumerable<Connector> Partners()
         {
-            Element owner = Owner;
-            if (owner?.Document == null || owner.Document.GetElement(owner.Id) != owner)
+            Element owner = OwnerElement;
+            if (owner?.Document == null || !owner.Document.Holds(owner))
             {
                 yield break;
             }
@@ -301,8 +305,8 @@ namespace Autodesk.Revit.DB
         /// <summary>Drops the links that name a connector no longer there or no longer joined back.</summary>
         private void Prune()
         {
-            Element owner = Owner;
-            if (owner?.Document == null || owner.Document.GetElement(owner.Id) != owner)
+            Element owner = OwnerElement;
+            if (owner?.Document == null || !owner.Document.Holds(owner))
             {
                 return;
             }
@@ -315,15 +319,15 @@ namespace Autodesk.Revit.DB
 
         private static Connector Resolve(Document document, Link link)
         {
-            return ManagerOf(document.GetElement(link.OwnerId))?.Lookup(link.ConnectorId);
+            return ManagerOf(document.Lookup(link.OwnerId))?.Lookup(link.ConnectorId);
         }
 
         /// <summary>The value of the length parameter that drives the size: the instance's, else its type's.</summary>
         private double ParameterSize()
         {
-            Element owner = Owner;
+            Element owner = OwnerElement;
             Parameter parameter = owner?.LookupParameter(sizeParameter);
-            if (parameter == null && owner != null && owner.Document?.GetElement(owner.GetTypeId()) is Element type)
+            if (parameter == null && owner != null && owner.Document?.Lookup(owner.GetTypeId()) is Element type)
             {
                 parameter = type.LookupParameter(sizeParameter);
             }

@@ -24,10 +24,10 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        internal ElementId LineStyleId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId LineStyleId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
         /// <summary>The sketch plane a model curve lies on; InvalidElementId for a detail curve.</summary>
-        internal ElementId SketchPlaneId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId SketchPlaneId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
         internal override bool DependsOn(ElementId id)
         {

@@ -12,10 +12,10 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The references the dimension measures between.</summary>
-        public ReferenceArray References { get; internal set; }
+        public ReferenceArray References { get => Get<ReferenceArray>(); internal set => Set(value); }
 
         /// <summary>The line the dimension is drawn along.</summary>
-        internal Curve Line { get; set; }
+        internal Curve Line { get => Get<Curve>(); set => Set(value); }
 
         internal override void TransformBy(Transform transform)
         {

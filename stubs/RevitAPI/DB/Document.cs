@@ -93,14 +93,35 @@ namespace Autodesk.Revit.DB
             set => loading = value;
         }
 
-        /// <summary>The element with this id, or null.</summary>
+        /// <summary>
+        /// The element with this id, or null. As in Revit, each call gives a new object for the element (see
+        /// <see cref="Element.Wrap"/>): it shows the element's current state but is equal only to itself.
+        /// </summary>
         public Element GetElement(ElementId id)
+        {
+            return Wrap(Lookup(id));
+        }
+
+        /// <summary>The element with this id as the document holds it (the stand-in's own look-up), or null.</summary>
+        internal Element Lookup(ElementId id)
         {
             if (id == null)
             {
                 throw new ArgumentNullException(nameof(id));
             }
             return elementsById.TryGetValue(id, out Element element) ? element : null;
+        }
+
+        /// <summary>A new object for the element, as the API gives it out (see <see cref="Element.Wrap"/>); null for null.</summary>
+        internal static T Wrap<T>(T element) where T : Element
+        {
+            return (T)element?.Wrap();
+        }
+
+        /// <summary>True when the element (or the one it wraps) is the one the document holds under its id.</summary>
+        internal bool Holds(Element element)
+        {
+            return element != null && Lookup(element.Id) == element.Self;
         }
 
         /// <summary>The element the reference points to, or null.</summary>
@@ -134,7 +155,7 @@ namespace Autodesk.Revit.DB
             var doomedSet = new HashSet<ElementId>();
             foreach (ElementId id in elementIds)
             {
-                if (GetElement(id) == null)
+                if (Lookup(id) == null)
                 {
                     throw new ArgumentException("The element " + id + " does not exist in the document.", nameof(elementIds));
                 }
@@ -174,7 +195,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The id of the type used by default for new elements of the group; InvalidElementId when the document has none.</summary>
         public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId)
         {
-            if (defaultTypeIds.TryGetValue(defaultTypeId, out ElementId id) && GetElement(id) != null)
+            if (defaultTypeIds.TryGetValue(defaultTypeId, out ElementId id) && Lookup(id) != null)
             {
                 return id;
             }
@@ -260,7 +281,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Makes the view the active one (the host's window shows it).</summary>
         internal void SetActiveView(View view)
         {
-            if (view == null || GetElement(view.Id) != view)
+            if (!Holds(view))
             {
                 throw new ArgumentException("The view is not a view of this document.", nameof(view));
             }
@@ -295,7 +316,7 @@ namespace Autodesk.Revit.DB
         internal void TransformElements(IEnumerable<Element> moved, Transform transform)
         {
             EnsureModifiable();
-            var all = new List<Element>(moved.Distinct());
+            var all = new List<Element>(moved.Select(e => e.Self).Distinct());
             for (int i = 0; i < all.Count; i++)
             {
                 if (all[i] is Group group)

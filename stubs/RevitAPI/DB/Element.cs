@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace Autodesk.Revit.DB
@@ -10,31 +11,40 @@ namespace Autodesk.Revit.DB
     /// An element of a document: it has an id in its document, a category, a type, a level, an owner view, a
     /// location and parameters. The document that holds the element sets these; the element's class adds its
     /// built-in parameters as it is made.
+    /// As in Revit, <see cref="DB.Document.GetElement(ElementId)"/> and the collectors give a new object for the element
+    /// at each call (a wrapper, see <see cref="Wrap"/>): the wrappers and the element the document holds share its
+    /// state, but each is equal only to itself. So every value of the element that changes after it is made lives
+    /// in one store that they share (<see cref="Get{T}"/>, <see cref="Set{T}"/>); the collections and objects it
+    /// holds (parameters, stored entities, connectors) are shared as they are.
     /// </summary>
     public class Element
     {
         private readonly List<Parameter> parameters = new List<Parameter>();
         private readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
-        private string name = string.Empty;
-        private Location location;
+
+        /// <summary>The element's values by the name of the property that holds each; shared with its wrappers.</summary>
+        private readonly Dictionary<string, object> state = new Dictionary<string, object>();
+
+        /// <summary>For a wrapper, the element the document holds; null for that element itself.</summary>
+        private Element wrapped;
 
         protected internal Element()
         {
         }
 
         /// <summary>The document that holds the element.</summary>
-        public Document Document { get; internal set; }
+        public Document Document { get => Get<Document>(); internal set => Set(value); }
 
-        public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
+        public ElementId Id { get => Get(ElementId.InvalidElementId); internal set => Set(value); }
 
         /// <summary>The category; null for elements without one.</summary>
-        public Category Category { get; internal set; }
+        public Category Category { get => Get<Category>(); internal set => Set(value); }
 
         /// <summary>The level the element belongs to; InvalidElementId when it has none.</summary>
-        public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+        public ElementId LevelId { get => Get(ElementId.InvalidElementId); internal set => Set(value); }
 
         /// <summary>The view that owns a view-specific element; InvalidElementId for a model element.</summary>
-        public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
+        public ElementId OwnerViewId { get => Get(ElementId.InvalidElementId); internal set => Set(value); }
 
         /// <summary>True when the element is drawn in one view only (it has an owner view).</summary>
         public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
@@ -42,13 +52,13 @@ namespace Autodesk.Revit.DB
         /// <summary>Where the element stands: a point or a curve; null when it has no such location.</summary>
         public Location Location
         {
-            get => location;
+            get => Get<Location>();
             internal set
             {
-                location = value;
+                Set(value);
                 if (value != null)
                 {
-                    value.Owner = this;
+                    value.Owner = Self;
                 }
             }
         }
@@ -59,16 +69,46 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public virtual string Name
         {
-            get => name.Length == 0 && TypeId != ElementId.InvalidElementId ? Document?.GetElement(TypeId)?.Name ?? name : name;
+            get
+            {
+                string name = Get(string.Empty);
+                return name.Length == 0 && TypeId != ElementId.InvalidElementId ? Document?.Lookup(TypeId)?.Name ?? name : name;
+            }
             set
             {
                 Document?.EnsureModifiable();
-                name = value ?? throw new ArgumentNullException(nameof(value));
+                Set(value ?? throw new ArgumentNullException(nameof(value)));
             }
         }
 
         /// <summary>The id of the element's type; InvalidElementId when it has none.</summary>
-        internal ElementId TypeId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId TypeId { get => Get(ElementId.InvalidElementId); set => Set(value); }
+
+        /// <summary>The element the document holds: this one, or the one this wraps.</summary>
+        internal Element Self => wrapped ?? this;
+
+        /// <summary>
+        /// A new object for the element, as Revit gives at each look-up: it shares the element's state (the store and
+        /// the collections, which a shallow copy shares) but is equal only to itself.
+        /// </summary>
+        internal Element Wrap()
+        {
+            var wrapper = (Element)MemberwiseClone();
+            wrapper.wrapped = Self;
+            return wrapper;
+        }
+
+        /// <summary>The value stored under the key (the calling property's name); the fallback when none is.</summary>
+        internal T Get<T>(T fallback = default, [CallerMemberName] string key = null)
+        {
+            return state.TryGetValue(key, out object value) ? (T)value : fallback;
+        }
+
+        /// <summary>Stores the value under the key (the calling property's name), for the element and its wrappers.</summary>
+        internal void Set<T>(T value, [CallerMemberName] string key = null)
+        {
+            state[key] = value;
+        }
 
         /// <summary>The element's parameters, built-in and added.</summary>
         internal List<Parameter> ParameterList => parameters;
@@ -190,7 +230,7 @@ namespace Autodesk.Revit.DB
             if (parameter == null)
             {
                 InternalDefinition definition = BuiltInParameterTable.Definition(parameterId);
-                parameter = new Parameter(this, definition, BuiltInParameterTable.StorageOf(definition.ParameterType),
+                parameter = new Parameter(Self, definition, BuiltInParameterTable.StorageOf(definition.ParameterType),
                     new ElementId(parameterId));
                 parameters.Add(parameter);
             }
@@ -202,7 +242,7 @@ namespace Autodesk.Revit.DB
         internal Parameter AddParameter(BuiltInParameter parameterId, Func<Element, object> read, Action<Element, object> write)
         {
             InternalDefinition definition = BuiltInParameterTable.Definition(parameterId);
-            var parameter = new Parameter(this, definition, BuiltInParameterTable.StorageOf(definition.ParameterType),
+            var parameter = new Parameter(Self, definition, BuiltInParameterTable.StorageOf(definition.ParameterType),
                 new ElementId(parameterId), read, write);
             parameters.RemoveAll(p => p.Id == parameter.Id);
             parameters.Add(parameter);
@@ -215,7 +255,7 @@ namespace Autodesk.Revit.DB
             Parameter parameter = LookupParameter(parameterName);
             if (parameter == null || parameter.Definition.ParameterType != parameterType)
             {
-                parameter = new Parameter(this, new InternalDefinition(parameterName, parameterType, null),
+                parameter = new Parameter(Self, new InternalDefinition(parameterName, parameterType, null),
                     BuiltInParameterTable.StorageOf(parameterType), ElementId.InvalidElementId, false, isShared);
                 parameters.Add(parameter);
             }
@@ -227,7 +267,7 @@ namespace Autodesk.Revit.DB
         internal Parameter AddParameter(string parameterName, ParameterType parameterType, Func<Element, object> read,
             Action<Element, object> write)
         {
-            var parameter = new Parameter(this, new InternalDefinition(parameterName, parameterType, null),
+            var parameter = new Parameter(Self, new InternalDefinition(parameterName, parameterType, null),
                 BuiltInParameterTable.StorageOf(parameterType), ElementId.InvalidElementId, read, write);
             parameters.Add(parameter);
             return parameter;
@@ -254,13 +294,13 @@ namespace Autodesk.Revit.DB
         /// <summary>Maps the element by the transform (a move, a copy's offset, a rotation).</summary>
         internal virtual void TransformBy(Transform transform)
         {
-            location?.Transform(transform);
+            Location?.Transform(transform);
         }
 
         /// <summary>The points the element's box encloses: its location point, or its curve's tessellation.</summary>
         internal virtual IEnumerable<XYZ> BoxPoints()
         {
-            switch (location)
+            switch (Location)
             {
                 case LocationPoint point:
                     return new[] { point.Point };

@@ -8,10 +8,10 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Element> elements = new List<Element>();
 
-        /// <summary>Adds the element; false when it is in the set already.</summary>
+        /// <summary>Adds the element; false when it is in the set already (through any object for it).</summary>
         public bool Insert(Element element)
         {
-            if (elements.Contains(element))
+            if (elements.Exists(e => e?.Self == element?.Self))
             {
                 return false;
             }

@@ -85,7 +85,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("No elements are given.", nameof(ids));
             }
-            return ids.Distinct().Select(id => document.GetElement(id)
+            return ids.Distinct().Select(id => document.Lookup(id)
                 ?? throw new ArgumentException("The element " + id + " does not exist in the document.", nameof(ids))).ToList();
         }
 

@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The name of the family the type belongs to (for system types, the kind of type).</summary>
-        public virtual string FamilyName { get; internal set; } = string.Empty;
+        public virtual string FamilyName { get => Get(string.Empty); internal set => Set(value); }
 
         /// <summary>
         /// A copy of the type under a new name, added to the document (in an open transaction): the same class,

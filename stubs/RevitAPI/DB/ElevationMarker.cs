@@ -38,7 +38,7 @@ namespace Autodesk.Revit.DB
             base.TransformBy(transform);
             foreach (ElementId id in ViewIds)
             {
-                if (id != ElementId.InvalidElementId && Document?.GetElement(id) is View view)
+                if (id != ElementId.InvalidElementId && Document?.Lookup(id) is View view)
                 {
                     view.Origin = transform.OfPoint(view.Origin);
                     view.ViewDirection = transform.OfVector(view.ViewDirection);

@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The category of the family's instances.</summary>
-        internal Category FamilyCategory { get; set; }
+        internal Category FamilyCategory { get => Get<Category>(); set => Set(value); }
 
         /// <summary>The ids of the family's types.</summary>
         public ISet<ElementId> GetFamilySymbolIds()

@@ -20,6 +20,8 @@ namespace Autodesk.Revit.DB
             AddTypeParameter();
             AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, string.Empty);
             MEPModel = new MEPModel(null);
+            FacingOrientation = XYZ.BasisY;
+            HandOrientation = XYZ.BasisX;
         }
 
         /// <summary>The family type of the instance.</summary>
@@ -34,13 +36,13 @@ namespace Autodesk.Revit.DB
             get { return Document?.GetElement(HostId); }
         }
 
-        internal ElementId HostId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId HostId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
         /// <summary>The unit vector the instance faces (for a door, its outward side).</summary>
-        public XYZ FacingOrientation { get; internal set; } = XYZ.BasisY;
+        public XYZ FacingOrientation { get => Get<XYZ>(); internal set => Set(value); }
 
         /// <summary>The unit vector of the instance's hand side.</summary>
-        public XYZ HandOrientation { get; internal set; } = XYZ.BasisX;
+        public XYZ HandOrientation { get => Get<XYZ>(); internal set => Set(value); }
 
         /// <summary>
         /// The room a door or window leads out of: the one beyond its wall's face on the side opposite its facing
@@ -48,13 +50,13 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public Room FromRoom
         {
-            get { return RoomBeside(-1); }
+            get { return Document.Wrap(RoomBeside(-1)); }
         }
 
         /// <summary>The room a door or window leads into: the one beyond its wall's face on its facing side; null when none.</summary>
         public Room ToRoom
         {
-            get { return RoomBeside(1); }
+            get { return Document.Wrap(RoomBeside(1)); }
         }
 
         /// <summary>
@@ -69,16 +71,16 @@ namespace Autodesk.Revit.DB
                 {
                     return null;
                 }
-                if (Host is Wall)
+                if (Document.Lookup(HostId) is Wall)
                 {
                     return ToRoom;
                 }
-                return Document.Elements.OfType<Room>().FirstOrDefault(r => r.IsPointInRoom(location.Point));
+                return Document.Wrap(Document.Elements.OfType<Room>().FirstOrDefault(r => r.IsPointInRoom(location.Point)));
             }
         }
 
         /// <summary>The MEP side of the instance: its connectors (a null manager when the family has none).</summary>
-        public MEPModel MEPModel { get; internal set; }
+        public MEPModel MEPModel { get => Get<MEPModel>(); internal set => Set(value); }
 
         /// <summary>The offset of an unhosted instance above its level (INSTANCE_ELEVATION_PARAM), which moves its point.</summary>
         internal void AddElevationParameter()
@@ -140,8 +142,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The room just beyond the host wall's face on the facing side (1) or the other (-1).</summary>
         private Room RoomBeside(int side)
         {
-            if (Document == null || !(Host is Wall wall) || !(Location is LocationPoint location)
-                || !(Document.GetElement(LevelId) is Level level))
+            if (Document == null || !(Document.Lookup(HostId) is Wall wall) || !(Location is LocationPoint location)
+                || !(Document.Lookup(LevelId) is Level level))
             {
                 return null;
             }
@@ -195,7 +197,7 @@ namespace Autodesk.Revit.DB
 
         private static double LevelElevation(Element element)
         {
-            return (element.Document?.GetElement(element.LevelId) as Level)?.Elevation ?? 0;
+            return (element.Document?.Lookup(element.LevelId) as Level)?.Elevation ?? 0;
         }
     }
 }

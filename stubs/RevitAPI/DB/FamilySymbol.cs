@@ -19,7 +19,7 @@ namespace Autodesk.Revit.DB
             get { return Document?.GetElement(FamilyId) as Family; }
         }
 
-        internal ElementId FamilyId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId FamilyId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
         /// <summary>The instance parameters of the family, with the values new instances start with.</summary>
         internal List<Parameter> InstanceParameters { get; } = new List<Parameter>();
@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The connectors the family puts on each new instance (see <see cref="MEPModel.For"/>).</summary>
         internal List<ConnectorDefinition> ConnectorDefinitions { get; } = new List<ConnectorDefinition>();
 
-        public bool IsActive { get; private set; }
+        public bool IsActive { get => Get<bool>(); private set => Set(value); }
 
         public void Activate()
         {

@@ -29,11 +29,11 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentNullException(nameof(document));
             }
-            if (!(document.GetElement(typeId ?? throw new ArgumentNullException(nameof(typeId))) is FilledRegionType))
+            if (!(document.Lookup(typeId ?? throw new ArgumentNullException(nameof(typeId))) is FilledRegionType))
             {
                 throw new ArgumentException("The id " + typeId + " is not a filled region type of the document.", nameof(typeId));
             }
-            var view = document.GetElement(viewId ?? throw new ArgumentNullException(nameof(viewId))) as View
+            var view = document.Lookup(viewId ?? throw new ArgumentNullException(nameof(viewId))) as View
                 ?? throw new ArgumentException("The id " + viewId + " is not a view of the document.", nameof(viewId));
             if (boundaries == null || boundaries.Count == 0 || boundaries.Any(loop => loop == null || loop.IsOpen()))
             {

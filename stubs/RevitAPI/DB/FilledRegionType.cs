@@ -8,12 +8,12 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public FilledRegionBackground Background { get; set; }
+        public FilledRegionBackground Background { get => Get<FilledRegionBackground>(); set => Set(value); }
 
         /// <summary>The colour of the pattern lines.</summary>
-        public Color Color { get; set; }
+        public Color Color { get => Get<Color>(); set => Set(value); }
 
         /// <summary>The id of the fill pattern element.</summary>
-        public ElementId FillPatternId { get; set; }
+        public ElementId FillPatternId { get => Get<ElementId>(); set => Set(value); }
     }
 }

@@ -8,7 +8,8 @@ namespace Autodesk.Revit.DB
 {
     /// <summary>
     /// Finds the elements of a document (or those a view shows) that pass the filters added to it. The
-    /// filter methods add to this collector and return it.
+    /// filter methods add to this collector and return it. As in Revit, the elements it gives are new objects at
+    /// each call (see <see cref="Element.Wrap"/>).
     /// </summary>
     public class FilteredElementCollector : IEnumerable<Element>
     {
@@ -27,7 +28,7 @@ namespace Autodesk.Revit.DB
             : this(document)
         {
             this.viewId = viewId ?? throw new ArgumentNullException(nameof(viewId));
-            if (!(document.GetElement(viewId) is View))
+            if (!(document.Lookup(viewId) is View))
             {
                 throw new ArgumentException("The id " + viewId + " is not a view of the document.", nameof(viewId));
             }
@@ -63,7 +64,7 @@ namespace Autodesk.Revit.DB
 
         public IList<Element> ToElements()
         {
-            return Collect();
+            return Collect().Select(Document.Wrap).ToList();
         }
 
         public ICollection<ElementId> ToElementIds()
@@ -73,12 +74,12 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementIterator GetElementIterator()
         {
-            return new FilteredElementIterator(Collect());
+            return new FilteredElementIterator(Collect().Select(Document.Wrap));
         }
 
         public IEnumerator<Element> GetEnumerator()
         {
-            return Collect().GetEnumerator();
+            return Collect().Select(Document.Wrap).GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -99,7 +100,7 @@ namespace Autodesk.Revit.DB
             {
                 return all;
             }
-            var view = document.GetElement(viewId) as View
+            var view = document.Lookup(viewId) as View
                 ?? throw new ArgumentException("The id " + viewId + " is not a view of the document.", nameof(viewId));
             return all.Where(view.Shows);
         }

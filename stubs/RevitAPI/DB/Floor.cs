@@ -21,10 +21,10 @@ namespace Autodesk.Revit.DB
         internal List<Curve> Profile { get; } = new List<Curve>();
 
         /// <summary>The thickness of the floor's type (its layers); 0 when the type has none.</summary>
-        internal double Thickness => (Document?.GetElement(TypeId) as FloorType)?.GetCompoundStructure()?.GetWidth() ?? 0;
+        internal double Thickness => (Document?.Lookup(TypeId) as FloorType)?.GetCompoundStructure()?.GetWidth() ?? 0;
 
         /// <summary>The elevation of the floor's top: its level's.</summary>
-        internal double TopElevation => (Document?.GetElement(LevelId) as Level)?.Elevation ?? 0;
+        internal double TopElevation => (Document?.Lookup(LevelId) as Level)?.Elevation ?? 0;
 
         /// <summary>The floor's solid: the outline extruded down from the top by the thickness (none when 0 thick).</summary>
         public override GeometryElement get_Geometry(Options options)

@@ -9,6 +9,6 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The category or subcategory the style belongs to.</summary>
-        public Category GraphicsStyleCategory { get; internal set; }
+        public Category GraphicsStyleCategory { get => Get<Category>(); internal set => Set(value); }
     }
 }

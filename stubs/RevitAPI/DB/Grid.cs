@@ -8,6 +8,6 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public Curve Curve { get; internal set; }
+        public Curve Curve { get => Get<Curve>(); internal set => Set(value); }
     }
 }

@@ -27,12 +27,12 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> MemberIds => memberIds;
 
         /// <summary>The members still in the document.</summary>
-        internal IEnumerable<Element> Members => memberIds.Select(id => Document?.GetElement(id)).Where(e => e != null);
+        internal IEnumerable<Element> Members => memberIds.Select(id => Document?.Lookup(id)).Where(e => e != null);
 
         /// <summary>Dissolves the group (the members stay) and returns the ids of its former members.</summary>
         public ICollection<ElementId> UngroupMembers()
         {
-            if (Document == null || Document.GetElement(Id) != this)
+            if (Document == null || !Document.Holds(this))
             {
                 throw new InvalidOperationException("The group is not in a document.");
             }

@@ -8,17 +8,18 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        private CompoundStructure structure;
+        /// <summary>The type's layers.</summary>
+        private CompoundStructure Structure { get => Get<CompoundStructure>(); set => Set(value); }
 
         /// <summary>A copy of the type's layers; changes take effect through <see cref="SetCompoundStructure"/>.</summary>
         public CompoundStructure GetCompoundStructure()
         {
-            return structure?.Copy();
+            return Structure?.Copy();
         }
 
         public void SetCompoundStructure(CompoundStructure structure)
         {
-            this.structure = structure?.Copy();
+            Structure = structure?.Copy();
         }
     }
 }

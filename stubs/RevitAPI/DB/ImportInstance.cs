@@ -12,10 +12,11 @@ namespace Autodesk.Revit.DB
     {
         internal ImportInstance()
         {
+            Placement = Transform.Identity;
         }
 
         /// <summary>From the drawing's coordinates to the model's (where it was placed, how it was turned).</summary>
-        internal Transform Placement { get; set; } = Transform.Identity;
+        internal Transform Placement { get => Get<Transform>(); set => Set(value); }
 
         /// <summary>The drawing's lines, in its own coordinates.</summary>
         internal List<Curve> Curves { get; } = new List<Curve>();

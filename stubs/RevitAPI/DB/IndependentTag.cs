@@ -9,7 +9,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The id of the tagged element.</summary>
-        public ElementId TaggedLocalElementId { get; internal set; } = ElementId.InvalidElementId;
+        public ElementId TaggedLocalElementId { get => Get(ElementId.InvalidElementId); internal set => Set(value); }
 
         internal override bool DependsOn(ElementId id)
         {

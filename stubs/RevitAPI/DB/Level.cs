@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public double Elevation { get; internal set; }
+        public double Elevation { get => Get<double>(); internal set => Set(value); }
 
         /// <summary>The id of a floor plan view of this level; InvalidElementId when there is none.</summary>
         public ElementId FindAssociatedPlanViewId()

@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The pattern.</summary>
-        internal LinePattern Pattern { get; set; }
+        internal LinePattern Pattern { get => Get<LinePattern>(); set => Set(value); }
 
         /// <summary>A new line pattern element holding the pattern; its name must not be taken.</summary>
         public static LinePatternElement Create(Document document, LinePattern linePattern)

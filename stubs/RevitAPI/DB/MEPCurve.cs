@@ -33,7 +33,7 @@ namespace Autodesk.Revit.DB
             get
             {
                 ElementId typeId = get_Parameter(BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM)?.AsElementId();
-                if (typeId == null || !(Document?.GetElement(typeId) is MEPSystemType))
+                if (typeId == null || !(Document?.Lookup(typeId) is MEPSystemType))
                 {
                     return null;
                 }

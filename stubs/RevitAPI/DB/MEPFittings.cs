@@ -36,7 +36,7 @@ namespace Autodesk.Revit.DB
             var lines = new Line[connectors.Length];
             for (int i = 0; i < connectors.Length; i++)
             {
-                pipes[i] = connectors[i].Owner as MEPCurve;
+                pipes[i] = connectors[i].OwnerElement as MEPCurve;
                 if (pipes[i] == null || pipes[i].Document != document || connectors[i].Id > 1)
                 {
                     throw new ArgumentException("Connector " + (i + 1) + " is not an end of a pipe of the document.", nameof(connectors));
@@ -101,9 +101,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The family type the pipe's type prefers for the kind of fitting.</summary>
         private static FamilySymbol FittingOf(Document document, MEPCurve pipe, RoutingPreferenceRuleGroupType group)
         {
-            RoutingPreferenceManager preferences = (document.GetElement(pipe.GetTypeId()) as PipeType)?.RoutingPreferenceManager;
+            RoutingPreferenceManager preferences = (document.Lookup(pipe.GetTypeId()) as PipeType)?.RoutingPreferenceManager;
             if (preferences == null || preferences.GetNumberOfRules(group) == 0
-                || !(document.GetElement(preferences.GetRule(group, 0).MEPPartId) is FamilySymbol symbol))
+                || !(document.Lookup(preferences.GetRule(group, 0).MEPPartId) is FamilySymbol symbol))
             {
                 throw new InvalidOperationException("The pipe type has no fitting of the group " + group + " in its routing preferences.");
             }

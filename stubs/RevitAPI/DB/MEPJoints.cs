@@ -21,7 +21,7 @@ namespace Autodesk.Revit.DB
                 {
                     foreach (Connector other in connector.Partners())
                     {
-                        if (other.Owner is FamilyInstance part && IsInline(part) && !moved.Contains(part))
+                        if (other.OwnerElement is FamilyInstance part && IsInline(part) && !moved.Contains(part))
                         {
                             moved.Add(part);
                         }
@@ -41,11 +41,11 @@ namespace Autodesk.Revit.DB
                 {
                     foreach (Connector other in connector.Partners().ToList())
                     {
-                        if (moved.Contains(other.Owner))
+                        if (moved.Contains(other.OwnerElement))
                         {
                             continue;
                         }
-                        if (other.Owner is MEPCurve curve && other.Id < 2)
+                        if (other.OwnerElement is MEPCurve curve && other.Id < 2)
                         {
                             if (!targets.ContainsKey(curve))
                             {

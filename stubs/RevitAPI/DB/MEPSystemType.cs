@@ -12,9 +12,9 @@ namespace Autodesk.Revit.DB
             AddParameter(BuiltInParameter.RBS_SYSTEM_CLASSIFICATION_PARAM, e => ClassificationName(((MEPSystemType)e).SystemClassification), null);
         }
 
-        public string Abbreviation { get; internal set; }
+        public string Abbreviation { get => Get<string>(); internal set => Set(value); }
 
-        public MEPSystemClassification SystemClassification { get; internal set; }
+        public MEPSystemClassification SystemClassification { get => Get<MEPSystemClassification>(); internal set => Set(value); }
 
         private static string ClassificationName(MEPSystemClassification classification)
         {

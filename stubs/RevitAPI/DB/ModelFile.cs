@@ -347,7 +347,7 @@ namespace Autodesk.Revit.DB
         private void ReadOpening(JObject entry, BuiltInCategory category)
         {
             Wall wall = WallOf(entry) ?? throw new InvalidDataException("A door or window needs its wall (an index in walls).");
-            var level = (Level)document.GetElement(wall.LevelId);
+            var level = (Level)document.Lookup(wall.LevelId);
             FamilySymbol symbol = Symbol(category, Text(entry, "family"), Text(entry, "type"));
             if (symbol.get_Parameter(BuiltInParameter.DOOR_WIDTH) == null)
             {
@@ -547,7 +547,7 @@ namespace Autodesk.Revit.DB
             {
                 for (int j = i + 1; j < all.Count && !all[i].IsConnected; j++)
                 {
-                    if (all[j].Owner != all[i].Owner && all[j].Domain == all[i].Domain && !all[j].IsConnected
+                    if (all[j].OwnerElement != all[i].OwnerElement && all[j].Domain == all[i].Domain && !all[j].IsConnected
                         && all[i].Origin.DistanceTo(all[j].Origin) <= 0.001)
                     {
                         all[i].ConnectTo(all[j]);

@@ -155,13 +155,15 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// A copy of the element and of the objects it owns (parameters, location, stored entities, ...). Other
-        /// elements, the document, categories, definitions and leaves are shared; ids found in the map are replaced.
+        /// A copy of the element (of the one the document holds, when given a wrapper) and of the objects it owns
+        /// (its store of values, parameters, location, stored entities, ...). Other elements, the document, categories,
+        /// definitions and leaves are shared; ids found in the map are replaced.
         /// </summary>
         internal static T CopyElement<T>(T element, IDictionary<ElementId, ElementId> idMap) where T : Element
         {
             var copies = new Dictionary<object, object>(ReferenceComparer.Instance);
-            return (T)CopyValue(element, element, copies, idMap);
+            Element original = element.Self;
+            return (T)CopyValue(original, original, copies, idMap);
         }
 
         private static object CopyValue(object value, Element root, Dictionary<object, object> copies,

@@ -73,7 +73,7 @@ namespace Autodesk.Revit.DB
             {
                 Element owner = owners[pair.Key];
                 if (owner == null || changed.Contains(owner.Id) || !elementIds.Contains(owner.Id)
-                    || document.GetElement(owner.Id) != owner)
+                    || document.Lookup(owner.Id) != owner)
                 {
                     continue;
                 }

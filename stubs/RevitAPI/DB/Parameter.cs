@@ -112,7 +112,7 @@ namespace Autodesk.Revit.DB
                     }
                     return i.ToString(CultureInfo.InvariantCulture);
                 case StorageType.ElementId:
-                    return Element?.Document?.GetElement((ElementId)current)?.Name ?? string.Empty;
+                    return Element?.Document?.Lookup((ElementId)current)?.Name ?? string.Empty;
                 default:
                     return (string)current;
             }

@@ -10,9 +10,9 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        internal XYZ BubbleEnd { get; set; }
+        internal XYZ BubbleEnd { get => Get<XYZ>(); set => Set(value); }
 
-        internal XYZ FreeEnd { get; set; }
+        internal XYZ FreeEnd { get => Get<XYZ>(); set => Set(value); }
 
         internal override void TransformBy(Transform transform)
         {

@@ -9,9 +9,9 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The thickness of the roof's type; 0 when the type has no layers.</summary>
-        internal double Thickness => (Document?.GetElement(TypeId) as HostObjAttributes)?.GetCompoundStructure()?.GetWidth() ?? 0;
+        internal double Thickness => (Document?.Lookup(TypeId) as HostObjAttributes)?.GetCompoundStructure()?.GetWidth() ?? 0;
 
         /// <summary>The elevation of the roof's base: its level's.</summary>
-        internal double BaseElevation => (Document?.GetElement(LevelId) as Level)?.Elevation ?? 0;
+        internal double BaseElevation => (Document?.Lookup(LevelId) as Level)?.Elevation ?? 0;
     }
 }

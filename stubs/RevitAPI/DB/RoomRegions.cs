@@ -79,7 +79,7 @@ namespace Autodesk.Revit.DB
         internal static Region RegionOf(SpatialElement element, SpatialElementBoundaryLocation location)
         {
             Document document = element.Document;
-            Level level = element.Level;
+            Level level = document?.Lookup(element.LevelId) as Level;
             XYZ point = (element.Location as LocationPoint)?.Point;
             if (document == null || level == null || point == null)
             {
@@ -94,7 +94,7 @@ namespace Autodesk.Revit.DB
             }
             foreach (SpatialElement other in Placed(document, level, areas))
             {
-                if (other.Id.IntegerValue < element.Id.IntegerValue && !ReferenceEquals(other, element))
+                if (other.Id.IntegerValue < element.Id.IntegerValue && !ReferenceEquals(other, element.Self))
                 {
                     XYZ p = ((LocationPoint)other.Location).Point;
                     if (plan.Locate(p.X, p.Y) == region)

@@ -43,7 +43,7 @@ namespace Autodesk.Revit.DB
             {
                 return BuiltInParameterTable.Definition((BuiltInParameter)ParameterId.IntegerValue).Name;
             }
-            return document?.GetElement(ParameterId)?.Name ?? string.Empty;
+            return document?.Lookup(ParameterId)?.Name ?? string.Empty;
         }
 
         /// <summary>Whether the field is this one of a schedule's list: the same kind and id (and name, when it has one).</summary>

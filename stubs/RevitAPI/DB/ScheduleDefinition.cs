@@ -32,7 +32,7 @@ namespace Autodesk.Revit.DB
             foreach (Element element in schedule.Rows())
             {
                 AddFields(fields, ScheduleFieldType.Instance, element);
-                AddFields(fields, ScheduleFieldType.ElementType, schedule.Document.GetElement(element.TypeId));
+                AddFields(fields, ScheduleFieldType.ElementType, schedule.Document.Lookup(element.TypeId));
             }
             fields.Add(new SchedulableField(ScheduleFieldType.Count, ElementId.InvalidElementId)
             {

@@ -28,7 +28,7 @@ namespace Autodesk.Revit.DB
             {
                 return "1";
             }
-            Element owner = source.FieldType == ScheduleFieldType.ElementType ? element.Document.GetElement(element.TypeId) : element;
+            Element owner = source.FieldType == ScheduleFieldType.ElementType ? element.Document.Lookup(element.TypeId) : element;
             Parameter parameter = owner?.ParameterList.Find(p => p.Id == source.ParameterId && p.Definition.Name == source.Name);
             return parameter?.AsValueString() ?? string.Empty;
         }

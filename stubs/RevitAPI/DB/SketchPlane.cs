@@ -11,7 +11,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The plane.</summary>
-        internal Plane Plane { get; set; }
+        internal Plane Plane { get => Get<Plane>(); set => Set(value); }
 
         /// <summary>A new sketch plane on the plane.</summary>
         public static SketchPlane Create(Document document, Plane plane)
@@ -30,7 +30,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentNullException(nameof(document));
             }
-            var level = document.GetElement(datumId ?? throw new ArgumentNullException(nameof(datumId))) as Level
+            var level = document.Lookup(datumId ?? throw new ArgumentNullException(nameof(datumId))) as Level
                 ?? throw new ArgumentException("The id " + datumId + " is not a level of the document.", nameof(datumId));
             var sketchPlane = new SketchPlane
             {

@@ -29,7 +29,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The elevation of the element's base (its level's).</summary>
-        internal double BaseElevation => Level?.Elevation ?? 0;
+        internal double BaseElevation => (Document?.Lookup(LevelId) as Level)?.Elevation ?? 0;
 
         /// <summary>How high the element reaches above its base (feet).</summary>
         internal virtual double Height => 0;

@@ -8,6 +8,6 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public string Text { get; internal set; }
+        public string Text { get => Get<string>(); internal set => Set(value); }
     }
 }

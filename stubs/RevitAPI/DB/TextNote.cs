@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>How the text lines up about its point.</summary>
-        internal HorizontalTextAlignment HorizontalAlignment { get; set; }
+        internal HorizontalTextAlignment HorizontalAlignment { get => Get<HorizontalTextAlignment>(); set => Set(value); }
 
         /// <summary>A new text note of the type in the view, placed at the point.</summary>
         public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentNullException(nameof(document));
             }
-            if (!(document.GetElement(viewId ?? throw new ArgumentNullException(nameof(viewId))) is View))
+            if (!(document.Lookup(viewId ?? throw new ArgumentNullException(nameof(viewId))) is View))
             {
                 throw new ArgumentException("The id " + viewId + " is not a view of the document.", nameof(viewId));
             }
@@ -35,7 +35,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("The text is empty.", nameof(text));
             }
-            if (!(document.GetElement(options?.TypeId ?? ElementId.InvalidElementId) is TextNoteType))
+            if (!(document.Lookup(options?.TypeId ?? ElementId.InvalidElementId) is TextNoteType))
             {
                 throw new ArgumentException("The type is not a text note type of the document.", nameof(options));
             }

@@ -24,7 +24,7 @@ namespace Autodesk.Revit.DB
             AddParameter(BuiltInParameter.VIEW_TEMPLATE, ElementId.InvalidElementId);
         }
 
-        public ViewType ViewType { get; internal set; }
+        public ViewType ViewType { get => Get<ViewType>(); internal set => Set(value); }
 
         /// <summary>The level a plan view belongs to; null for views without one.</summary>
         public Level GenLevel
@@ -36,16 +36,16 @@ namespace Autodesk.Revit.DB
         public string Title => (ViewKindNames.TryGetValue(ViewType, out string kind) ? kind + ": " : string.Empty) + Name;
 
         /// <summary>The unit vector from the screen toward the viewer.</summary>
-        public XYZ ViewDirection { get; internal set; }
+        public XYZ ViewDirection { get => Get<XYZ>(); internal set => Set(value); }
 
         /// <summary>The unit vector pointing right on the screen.</summary>
-        public XYZ RightDirection { get; internal set; }
+        public XYZ RightDirection { get => Get<XYZ>(); internal set => Set(value); }
 
         /// <summary>The unit vector pointing up on the screen.</summary>
-        public XYZ UpDirection { get; internal set; }
+        public XYZ UpDirection { get => Get<XYZ>(); internal set => Set(value); }
 
         /// <summary>The origin of the view's plane.</summary>
-        public XYZ Origin { get; internal set; }
+        public XYZ Origin { get => Get<XYZ>(); internal set => Set(value); }
 
         /// <summary>The work plane of the view.</summary>
         public SketchPlane SketchPlane
@@ -58,11 +58,11 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        internal ElementId SketchPlaneId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId SketchPlaneId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
-        public bool IsTemplate { get; internal set; }
+        public bool IsTemplate { get => Get<bool>(); internal set => Set(value); }
 
-        public bool CanBePrinted { get; internal set; }
+        public bool CanBePrinted { get => Get<bool>(); internal set => Set(value); }
 
         /// <summary>A copy of the graphic overrides of the element in this view (empty when none).</summary>
         public OverrideGraphicSettings GetElementOverrides(ElementId elementId)

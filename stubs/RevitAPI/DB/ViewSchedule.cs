@@ -39,7 +39,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The fields (columns) of the schedule.</summary>
-        public ScheduleDefinition Definition { get; internal set; }
+        public ScheduleDefinition Definition { get => Get<ScheduleDefinition>(); internal set => Set(value); }
 
         /// <summary>The sections of the table.</summary>
         public TableData GetTableData()

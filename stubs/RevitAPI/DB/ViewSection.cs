@@ -9,7 +9,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The elevation marker that holds the view; InvalidElementId for a section.</summary>
-        internal ElementId MarkerId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId MarkerId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
         internal override bool DependsOn(ElementId id)
         {

@@ -37,7 +37,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentException("The wall needs a bound curve.", nameof(curve));
             }
-            var level = document.GetElement(levelId ?? throw new ArgumentNullException(nameof(levelId))) as Level
+            var level = document.Lookup(levelId ?? throw new ArgumentNullException(nameof(levelId))) as Level
                 ?? throw new ArgumentException("The id " + levelId + " is not a level of the document.", nameof(levelId));
             WallType type = document.Elements.OfType<WallType>().FirstOrDefault()
                 ?? throw new InvalidOperationException("The document has no wall type.");
@@ -84,7 +84,7 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The elevation of the wall's base in feet.</summary>
         internal double BaseElevation =>
-            ((Document?.GetElement(LevelId) as Level)?.Elevation ?? 0) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+            ((Document?.Lookup(LevelId) as Level)?.Elevation ?? 0) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
 
         /// <summary>
         /// The wall's solid: its footprint (the location line ± half the width; arcs for a curved wall) extruded from

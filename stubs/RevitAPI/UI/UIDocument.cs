@@ -54,7 +54,7 @@ namespace Autodesk.Revit.UI
         /// <summary>The windows of the views open (the active one and those made active before).</summary>
         public IList<UIView> GetOpenUIViews()
         {
-            openViewIds.RemoveAll(id => !(Document.GetElement(id) is View));
+            openViewIds.RemoveAll(id => !(Document.Lookup(id) is View));
             return openViewIds.Select(id => new UIView(this, id)).ToList();
         }
 
@@ -67,7 +67,7 @@ namespace Autodesk.Revit.UI
         /// <summary>Zooms to the elements (the stand-in has no window: it checks they exist).</summary>
         public void ShowElements(ICollection<ElementId> elementIds)
         {
-            if (elementIds == null || elementIds.Count == 0 || elementIds.Any(id => Document.GetElement(id) == null))
+            if (elementIds == null || elementIds.Count == 0 || elementIds.Any(id => Document.Lookup(id) == null))
             {
                 throw new ArgumentException("The elements to show must be elements of the document.", nameof(elementIds));
             }
@@ -92,7 +92,7 @@ namespace Autodesk.Revit.UI
             }
             if (Document.ActiveView?.Id == viewId)
             {
-                Document.SetActiveView((View)Document.GetElement(openViewIds[0]));
+                Document.SetActiveView((View)Document.Lookup(openViewIds[0]));
             }
             return true;
         }

@@ -44,7 +44,7 @@ namespace Autodesk.Revit.UI
         public void ZoomToFit()
         {
             Document document = uiDocument.Document;
-            var view = (View)document.GetElement(ViewId);
+            var view = (View)document.Lookup(ViewId);
             List<BoundingBoxXYZ> boxes = document.Elements.Where(view.Shows).Select(e => e.get_BoundingBox(view)).Where(b => b != null).ToList();
             if (boxes.Count == 0 || !uiDocument.Windows.TryGetValue(ViewId, out KeyValuePair<Rectangle, XYZ[]> window))
             {

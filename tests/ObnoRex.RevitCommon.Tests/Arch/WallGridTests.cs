@@ -63,16 +63,16 @@ namespace ObnoRex.RevitCommon.Tests.Arch
             WallType cleaned = RArchWallUtil.CleanupPractices(walls[0], doc);
 
             Assert.Equal("删除做法 - 200mm", cleaned.Name);
-            Assert.Same(cleaned, walls[0].WallType);
+            Assert.Equal(cleaned.Id, walls[0].WallType.Id);
             Assert.Equal(200 / 304.8, cleaned.GetCompoundStructure().GetLayers().Single().Width, 9);
             Assert.Equal(240 / 304.8, layered.GetCompoundStructure().GetLayers().Sum(layer => layer.Width), 9);
             // The next wall of the same thickness reuses the type.
-            Assert.Same(cleaned, RArchWallUtil.CleanupPractices(walls[1], doc));
+            Assert.Equal(cleaned.Id, RArchWallUtil.CleanupPractices(walls[1], doc).Id);
             Assert.Equal(3, doc.Elements.OfType<WallType>().Count());
             // A type without a structure layer throws, and the wall keeps its type.
             WallType curtain = walls[2].WallType;
             Assert.Throws<InvalidOperationException>(() => RArchWallUtil.CleanupPractices(walls[2], doc));
-            Assert.Same(curtain, walls[2].WallType);
+            Assert.Equal(curtain.Id, walls[2].WallType.Id);
         }
     }
 }

@@ -52,10 +52,10 @@ namespace ObnoRex.RevitCommon.Tests.Draw
 
             // Asked again, each comes back as it is: nothing new in the model.
             int count = doc.Elements.Count;
-            Assert.Same(diagonal, JtDimension.DFDimensionType(doc, out _));
-            Assert.Same(spot, JtSpotDimension.DFSpotDimension(doc, out _, arrow));
-            Assert.Same(small, JtText.DFTextNode(doc, out _));
-            Assert.Same(named, JtText.GetTextNoteType(doc, "房间名称"));
+            Assert.Equal(diagonal.Id, JtDimension.DFDimensionType(doc, out _).Id);
+            Assert.Equal(spot.Id, JtSpotDimension.DFSpotDimension(doc, out _, arrow).Id);
+            Assert.Equal(small.Id, JtText.DFTextNode(doc, out _).Id);
+            Assert.Equal(named.Id, JtText.GetTextNoteType(doc, "房间名称").Id);
             Assert.Equal(count, doc.Elements.Count);
 
             // Centred text: half the text height x 100 above the point (3.5 mm text: 175 mm); empty text is a space.

@@ -42,8 +42,9 @@ namespace ObnoRex.RevitCommon.Tests.Draw
                 Assert.NotNull(doc.GetElement(line.Id));
                 group.RollBack();
             }
-            Assert.Same(wall, doc.GetElement(wall.Id));
-            Assert.Same(door, doc.GetElement(door.Id));
+            // Each look-up gives a new object, as in Revit: the deleted wall and door are back under their ids.
+            Assert.IsType<Wall>(doc.GetElement(wall.Id));
+            Assert.IsType<FamilyInstance>(doc.GetElement(door.Id));
             Assert.Equal(wall.Id, door.Host.Id);
             Assert.True(((LocationCurve)inner.Location).Curve.GetEndPoint(0).IsAlmostEqualTo(start));
             Assert.Null(view.GetElementOverrides(inner.Id).ProjectionLineColor);
@@ -58,8 +59,8 @@ namespace ObnoRex.RevitCommon.Tests.Draw
                 wall.Name = "改名";
                 transaction.RollBack();
             }
-            Assert.Same(inner, doc.GetElement(inner.Id));
-            Assert.Equal("外墙 200", wall.Name);
+            Assert.IsType<Wall>(doc.GetElement(inner.Id));
+            Assert.Equal("外墙 200", doc.GetElement(wall.Id).Name);
         }
     }
 }

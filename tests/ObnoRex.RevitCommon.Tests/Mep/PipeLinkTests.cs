@@ -52,7 +52,7 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             List<Pipe> pipes = Pipes(doc);
             MEPCurve run = pipes[0], north = pipes[1], branch = pipes[2];
             // The file joins the run's end to the north pipe's start directly.
-            Assert.Same(north, JoinedTo(run, 1));
+            Assert.Equal(north.Id, JoinedTo(run, 1).Id);
             var level = (Level)doc.GetElement(run.LevelId);
             var valveType = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().Single(s => s.FamilyName == "截止阀-DF");
 
@@ -76,13 +76,13 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.True(north.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(4000, 50, 3000)));
             Assert.True(after.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(2060, 0, 3000)));
             Assert.True(after.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(3950, 0, 3000)));
-            Assert.Same(valve, JoinedTo(after, 0));
-            Assert.Same(elbow, JoinedTo(after, 1));
+            Assert.Equal(valve.Id, JoinedTo(after, 0).Id);
+            Assert.Equal(elbow.Id, JoinedTo(after, 1).Id);
             Assert.Equal("三通", tee.Symbol.FamilyName);
             Assert.True(run.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(960, 0, 3000)));
             Assert.True(branch.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(1000, 40, 3000)));
-            Assert.Same(tee, JoinedTo(run, 1));
-            Assert.Same(tee, JoinedTo(branch, 1));
+            Assert.Equal(tee.Id, JoinedTo(run, 1).Id);
+            Assert.Equal(tee.Id, JoinedTo(branch, 1).Id);
 
             // From the branch's free end the network reaches every pipe and fitting: 5 pipes, the tee, valve and elbow.
             List<ElementId> network = PipeUtils.GetConnectorIds(branch.ConnectorManager.Connectors);
@@ -118,11 +118,11 @@ namespace ObnoRex.RevitCommon.Tests.Mep
                 merged = first.ElowOrMerge(second);
                 transaction.Commit();
             }
-            Assert.Same(first, merged);
+            Assert.Equal(first.Id, merged.Id);
             Assert.Null(doc.GetElement(second.Id));
             Assert.True(first.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(0, 0, 3000)));
             Assert.True(first.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(3950, 0, 3000)));
-            Assert.Same(JoinedTo(north, 0), JoinedTo(first, 1));
+            Assert.Equal(JoinedTo(north, 0).Id, JoinedTo(first, 1).Id);
 
             // 600 mm apart, a pipe is drawn across from the first run's end, elbowed onto both runs.
             doc = TestModel.Open(TwoRuns(600)).Document;
@@ -141,8 +141,8 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.True(bridge.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(2000, 550, 3000)));
             Assert.True(first.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(1950, 0, 3000)));
             Assert.True(second.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(2050, 600, 3000)));
-            Assert.Same(JoinedTo(first, 1), JoinedTo(bridge, 0));
-            Assert.Same(JoinedTo(second, 0), JoinedTo(bridge, 1));
+            Assert.Equal(JoinedTo(first, 1).Id, JoinedTo(bridge, 0).Id);
+            Assert.Equal(JoinedTo(second, 0).Id, JoinedTo(bridge, 1).Id);
         }
 
         [Fact]
@@ -239,9 +239,9 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.True(riser.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(0, 0, 2060)));
             Assert.True(lower.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(0, 0, 1940)));
             Assert.True(lower.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(0, 0, 1050)));
-            Assert.Same(valve, JoinedTo(riser, 1));
-            Assert.Same(valve, JoinedTo(lower, 0));
-            Assert.Same(JoinedTo(run, 0), JoinedTo(lower, 1));
+            Assert.Equal(valve.Id, JoinedTo(riser, 1).Id);
+            Assert.Equal(valve.Id, JoinedTo(lower, 0).Id);
+            Assert.Equal(JoinedTo(run, 0).Id, JoinedTo(lower, 1).Id);
             Assert.Equal(25 * Mm, valve.GetDiameter(), 9);
         }
 
@@ -271,7 +271,7 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.True(run.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(3950, 500, 3000)));
             Assert.True(north.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(4000, 550, 3000)));
             Assert.True(north.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(4000, 3000, 3000)));
-            Assert.Same(JoinedTo(run, 1), JoinedTo(north, 0));
+            Assert.Equal(JoinedTo(run, 1).Id, JoinedTo(north, 0).Id);
             Assert.True(((JoinedTo(run, 1) as FamilyInstance).Location as LocationPoint).Point.IsAlmostEqualTo(At(4000, 500, 3000)));
         }
 
@@ -318,7 +318,7 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             // The nearest ends of two pipes, and the pipe end the run's end is joined to.
             List<Connector> nearest = run.GetMinCon(branch);
             Assert.Equal(new[] { 0, 1 }, nearest.Select(c => c.Id));
-            Assert.Same(north, ConnectorUtil.GetConnecredCon(End(run, 1)).Owner);
+            Assert.Equal(north.Id, ConnectorUtil.GetConnecredCon(End(run, 1)).Owner.Id);
             Assert.Null(ConnectorUtil.GetConnecredCon(End(run, 0)));
         }
     }

@@ -71,7 +71,7 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.True(run.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(100, 3000, 3000)));
             FamilyInstance elbow = Joined(riser, 1);
             Assert.Equal("弯头", elbow.Symbol.FamilyName);
-            Assert.Same(elbow, Joined(run, 0));
+            Assert.Equal(elbow.Id, Joined(run, 0).Id);
 
             // The tee split the main at 3 m: both halves and the branch end 80 mm from its centre, all three joined to it.
             FamilyInstance tee = Joined(branch, 1);
@@ -83,8 +83,8 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.Equal(2, mains.Count);
             Assert.True(mains[0].GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(2920, 0, 3000)));
             Assert.True(mains[1].GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(3080, 0, 3000)));
-            Assert.Same(tee, Joined(mains[0], 1));
-            Assert.Same(tee, Joined(mains[1], 0));
+            Assert.Equal(tee.Id, Joined(mains[0], 1).Id);
+            Assert.Equal(tee.Id, Joined(mains[1], 0).Id);
             Assert.Equal(50 * Mm, mains[1].get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble(), 9);
             Assert.Equal("J4", mains[1].GetMepSystemAbbreviate(doc));
         }
@@ -159,9 +159,9 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.True(right.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(2280, 2000, 2800)));
             Assert.True(branch.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(2200, 4000, 2800)));
             Assert.True(branch.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(2200, 2080, 2800)));
-            Assert.Same(tee, Joined(left, 1));
-            Assert.Same(tee, Joined(right, 0));
-            Assert.Same(tee, Joined(branch, 1));
+            Assert.Equal(tee.Id, Joined(left, 1).Id);
+            Assert.Equal(tee.Id, Joined(right, 0).Id);
+            Assert.Equal(tee.Id, Joined(branch, 1).Id);
 
             // Of the pipes, the first one a room boundary line crosses in plan (at any height) is the right piece;
             // the line stops short of the main, and the branch stays west of it.

@@ -17,7 +17,7 @@ namespace ObnoRex.RevitCommon.Tests.Query
             Level first = doc.GetLevels().Cast<Level>().Single(l => l.Name == "1F");
             Level second = first.GetTopLevel(doc);
             Assert.Equal("2F", second.Name);
-            Assert.Same(first, second.GetBottomLevel(doc));
+            Assert.Equal(first.Id, second.GetBottomLevel(doc).Id);
             Assert.Null(second.GetTopLevel(doc));
 
             ViewPlan plan = first.GetViewPlan(doc);
@@ -27,7 +27,7 @@ namespace ObnoRex.RevitCommon.Tests.Query
             Assert.Empty(doc.GetElementsByClassAndCategory<Wall>(viewId: second.GetViewPlan(doc).Id));
 
             FamilyInstance door = doors.First();
-            Assert.Same(plan, door.GetViewPlan(doc));
+            Assert.Equal(plan.Id, door.GetViewPlan(doc).Id);
             Assert.True(door.GetPoint().IsAlmostEqualTo(new XYZ(2000 / 304.8, 0, 0)));
             Wall host = (Wall)door.Host;
             Assert.True(host.GetCurve().GetEndPoint(1).IsAlmostEqualTo(new XYZ(9000 / 304.8, 0, 0)));
@@ -78,13 +78,13 @@ namespace ObnoRex.RevitCommon.Tests.Query
 
             List<ElementId> upstairs = JtFilter.GetElementIdsByClassAndCategory<Wall>(doc)
                 .GetSubtractionIds(JtFilter.GetElementIdsByClassAndCategory<Wall>(doc, viewId: first.Id));
-            Assert.Same(second, doc.GetElement(upstairs.Single()).GetViewPlan(doc));
+            Assert.Equal(second.Id, doc.GetElement(upstairs.Single()).GetViewPlan(doc).Id);
 
             Room room = doc.GetElementsByClassAndCategory<Room>().Single();
             Assert.True(JtElement.IsVisble(room, doc, first));
             Assert.False(JtElement.IsVisble(room, doc, second));
-            Assert.Same(second, doc.GetElementsByClassAndCategory<DetailLine>(viewId: second.Id).Single().GetViewPlan(doc));
-            Assert.Same(second, doc.GetElementsByClassAndCategory<Autodesk.Revit.DB.Plumbing.Pipe>().Single().GetViewPlan(doc));
+            Assert.Equal(second.Id, doc.GetElementsByClassAndCategory<DetailLine>(viewId: second.Id).Single().GetViewPlan(doc).Id);
+            Assert.Equal(second.Id, doc.GetElementsByClassAndCategory<Autodesk.Revit.DB.Plumbing.Pipe>().Single().GetViewPlan(doc).Id);
             Assert.Null(doc.GetElementsByClassAndCategory<ReferencePlane>().Single().GetViewPlan(doc));
         }
     }

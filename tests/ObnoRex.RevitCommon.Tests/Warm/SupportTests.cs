@@ -50,7 +50,7 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             {
                 tran.Start();
                 GraphicsStyle style = TagHelp.GetOrCreateGraphicsStyle(doc, "DF_Heat", new Color(255, 0, 0));
-                Assert.Same(style, TagHelp.GetOrCreateGraphicsStyle(doc, "DF_Heat", new Color(0, 0, 255)));
+                Assert.Equal(style.Id, TagHelp.GetOrCreateGraphicsStyle(doc, "DF_Heat", new Color(0, 0, 255)).Id);
                 Assert.Equal(255, style.GraphicsStyleCategory.LineColor.Red);
                 textType = TagHelp.GetOrCreateTextNoteType(doc, "DF_Heat_Text", 3.5, new Color(0, 0, 255));
                 // The living room's inner faces, drawn in the plan in that style.

@@ -70,7 +70,7 @@ namespace ObnoRex.RevitCommon.Tests.Water
             Assert.Equal(new[] { "3100,100-5950,100", "5950,100-5950,2900", "5950,2900-3100,2900", "3100,2900-3100,100" }, faces.Values.Select(Ends));
 
             // The normal of a boundary line that points into the room, whichever way the line runs.
-            Line partitionFace = (Line)faces[walls[8]];
+            Line partitionFace = (Line)faces.Single(face => face.Key.Id == walls[8].Id).Value;
             Assert.True(partitionFace.GetVectorByRoom(dining).IsAlmostEqualTo(XYZ.BasisX));
             Assert.True(((Line)partitionFace.CreateReversed()).GetVectorByRoom(dining).IsAlmostEqualTo(XYZ.BasisX));
             Assert.True(partitionFace.GetVectorByRoom(kitchen).IsAlmostEqualTo(-XYZ.BasisX));

@@ -79,5 +79,49 @@ namespace ObnoRex.RevitCommon.Tests.Water
             open[3] = Leg(0, 3000, 0, 1600);
             Assert.Equal(open, open.ClosedArea());
         }
+
+        /// <summary>
+        /// Three rooms in a row (mm): 厨房, 餐厅 and 卫生间 in a 9 m by 3 m box of 200 mm walls, parted at 3 m and 6 m by
+        /// walls with a door each. The south and north walls run the whole length, so every room lists them.
+        /// </summary>
+        private const string Suite = @"{
+  ""levels"": [ { ""name"": ""1F"", ""elevation"": 0 } ],
+  ""views"": [ { ""name"": ""1F"", ""level"": ""1F"" } ],
+  ""walls"": [
+    { ""start"": [0, 0], ""end"": [9000, 0], ""level"": ""1F"" }, { ""start"": [9000, 0], ""end"": [9000, 3000], ""level"": ""1F"" },
+    { ""start"": [9000, 3000], ""end"": [0, 3000], ""level"": ""1F"" }, { ""start"": [0, 3000], ""end"": [0, 0], ""level"": ""1F"" },
+    { ""start"": [3000, 0], ""end"": [3000, 3000], ""level"": ""1F"" }, { ""start"": [6000, 0], ""end"": [6000, 3000], ""level"": ""1F"" } ],
+  ""rooms"": [ { ""name"": ""厨房"", ""level"": ""1F"", ""point"": [1500, 1500] }, { ""name"": ""餐厅"", ""level"": ""1F"", ""point"": [4500, 1500] },
+    { ""name"": ""卫生间"", ""level"": ""1F"", ""point"": [7500, 1500] } ],
+  ""doors"": [ { ""family"": ""单扇门"", ""type"": ""900"", ""wall"": 4, ""point"": [3000, 1500], ""width"": 900 },
+    { ""family"": ""单扇门"", ""type"": ""700"", ""wall"": 5, ""point"": [6000, 1000], ""width"": 700 } ]
+}";
+
+        [Fact]
+        public void RoomsJoinedByDoorsMergeIntoOneOutlineThatPassesThroughTheDoorways()
+        {
+            Document doc = TestModel.Open(Suite).Document;
+            List<Room> rooms = doc.GetRooms().ToList();
+
+            // The wall faces of the three rooms, a wall met once per room side (the long walls three times): the partitions'
+            // faces are cut at the doors and the door openings are crossed, so the rooms make one outline.
+            List<Curve> faces = rooms.GetRoomLineList(doc, 0, out StringBuilder catchMessage, out StringBuilder userMessage);
+            Assert.Equal(new[] { "2900,1050-2900,100", "2900,1950-2900,2900", "3100,1950-3100,2900", "3100,1050-3100,100",
+                "5900,650-5900,100", "5900,1350-5900,2900", "6100,1350-6100,2900", "6100,650-6100,100",
+                "100,100-2900,100", "2900,2900-100,2900", "100,2900-100,100", "3100,100-5900,100", "5900,2900-3100,2900",
+                "6100,100-8900,100", "8900,100-8900,2900", "8900,2900-6100,2900",
+                "2900,1950-3100,1950", "2900,1050-3100,1050", "5900,1350-6100,1350", "5900,650-6100,650" }, faces.Select(Ends));
+            Assert.Equal(0, catchMessage.Length + userMessage.Length);
+
+            // The routing outline: the same ring 30 mm in from the walls (on the 0.01 ft grid), closed at every corner.
+            List<Line> outline = doc.GetRoomLines(rooms, 500 * Mm, 30 * Mm, out catchMessage, out userMessage);
+            Assert.Equal(new[] { "2869,1951-2869,2869", "2869,2869-131,2869", "131,2869-131,131", "131,131-2869,131",
+                "2869,131-2869,1049", "3130,1049-3130,131", "3130,131-5871,131", "5871,131-5871,649", "6129,649-6129,131",
+                "6129,131-8870,131", "8870,131-8870,2869", "8870,2869-6129,2869", "6129,2869-6129,1350", "5871,1350-5871,2869",
+                "5871,2869-3130,2869", "3130,2869-3130,1951", "2869,1049-3130,1049", "5871,649-6129,649", "6129,1350-5871,1350",
+                "3130,1951-2869,1951" }, outline.Select(Ends));
+            Assert.All(outline, l => Assert.Single(outline, m => m.GetEndPoint(0).IsAlmostEqualTo(l.GetEndPoint(1))));
+            Assert.Equal(0, catchMessage.Length + userMessage.Length);
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
 
                 List<Curve> currentRoomCurveLists = new List<Curve>();
                 List<WaterGetRoomCurveEntity> waterGetRoomCurveEntityList = new List<WaterGetRoomCurveEntity>();
-                Dictionary<Autodesk.Revit.DB.Element, Curve> allDictionary = new Dictionary<Autodesk.Revit.DB.Element, Curve>(new BoundaryEntryComparer());//存储问题中所有的 墙线号
+                Dictionary<Autodesk.Revit.DB.Element, Curve> allDictionary = new Dictionary<Autodesk.Revit.DB.Element, Curve>();//存储问题中所有的 墙线号
                 foreach (Room room in roomsAnd)
                 {
                     Dictionary<Autodesk.Revit.DB.Element, Curve> diction1 = GetBoundsIsWallAndCurve2(room, Doc);
@@ -36,8 +36,6 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     {
                         foreach (var curveItem in diction1)
                         {
-                            // Each boundary segment is its own entry, so a wall that bounds two
-                            // selected rooms is listed twice.
                             allDictionary.Add(curveItem.Key, curveItem.Value);
                         }
 
@@ -561,7 +559,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
         /// <returns></returns>
         public static Dictionary<Autodesk.Revit.DB.Element, Curve> GetBoundsIsWallAndCurve2(Room room, Document Doc)
         {
-            Dictionary<Autodesk.Revit.DB.Element, Curve> elementAndCurve = new Dictionary<Autodesk.Revit.DB.Element, Curve>(new BoundaryEntryComparer());
+            Dictionary<Autodesk.Revit.DB.Element, Curve> elementAndCurve = new Dictionary<Autodesk.Revit.DB.Element, Curve>();
             if (room != null)
             {
                 SpatialElementBoundaryOptions options = new SpatialElementBoundaryOptions();
@@ -1017,7 +1015,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
             try
             {
                 List<WaterGetRoomCurveEntity> waterGetRoomCurveEntityList = new List<WaterGetRoomCurveEntity>();
-                Dictionary<Autodesk.Revit.DB.Element, Curve> allDictionary = new Dictionary<Autodesk.Revit.DB.Element, Curve>(new BoundaryEntryComparer());//存储问题中所有的 墙线号
+                Dictionary<Autodesk.Revit.DB.Element, Curve> allDictionary = new Dictionary<Autodesk.Revit.DB.Element, Curve>();//存储问题中所有的 墙线号
                 List<Wall> walls = new List<Wall>();
                 foreach (Room room in roomsAnd)
                 {
@@ -1038,8 +1036,6 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     {
                         foreach (var curveItem in diction1)
                         {
-                            // Each boundary segment is its own entry, so a wall that bounds two
-                            // selected rooms is listed twice.
                             allDictionary.Add(curveItem.Key, curveItem.Value);
                         }
                     }

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB.Architecture
         }
 
         /// <summary>The id of the tagged room.</summary>
-        internal ElementId RoomId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId RoomId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
         internal override bool DependsOn(ElementId id)
         {

@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB.Architecture
         internal List<ElementId> LandingIds { get; } = new List<ElementId>();
 
         /// <summary>The elevation of the stair's base in feet (its level's elevation and its base offset).</summary>
-        public double BaseElevation { get; internal set; }
+        public double BaseElevation { get => Get<double>(); internal set => Set(value); }
 
         public ICollection<ElementId> GetStairsRuns()
         {

@@ -9,12 +9,12 @@ namespace Autodesk.Revit.DB.Architecture
         }
 
         /// <summary>The stair the landing belongs to.</summary>
-        internal ElementId StairsId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId StairsId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
-        internal CurveLoop FootprintBoundary { get; set; }
+        internal CurveLoop FootprintBoundary { get => Get<CurveLoop>(); set => Set(value); }
 
         /// <summary>The elevation of the landing's base above the stair's base, in feet.</summary>
-        public double BaseElevation { get; internal set; }
+        public double BaseElevation { get => Get<double>(); internal set => Set(value); }
 
         /// <summary>The outline of the landing in plan, at the stair's base elevation.</summary>
         public CurveLoop GetFootprintBoundary()

@@ -9,10 +9,10 @@ namespace Autodesk.Revit.DB.Architecture
         }
 
         /// <summary>The stair the run belongs to.</summary>
-        internal ElementId StairsId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId StairsId { get => Get(ElementId.InvalidElementId); set => Set(value); }
 
         /// <summary>The walking path of the run, at the stair's base elevation.</summary>
-        internal CurveLoop StairsPath { get; set; }
+        internal CurveLoop StairsPath { get => Get<CurveLoop>(); set => Set(value); }
 
         /// <summary>The walking path of the run (its line or lines, in walking order) at the stair's base elevation.</summary>
         public CurveLoop GetStairsPath()

@@ -36,17 +36,17 @@ namespace Autodesk.Revit.DB.Electrical
             {
                 throw new ArgumentNullException(document == null ? nameof(document) : nameof(vertexPoints));
             }
-            if (!(document.GetElement(wireTypeId ?? ElementId.InvalidElementId) is WireType))
+            if (!(document.Lookup(wireTypeId ?? ElementId.InvalidElementId) is WireType))
             {
                 throw new ArgumentException("The id is not a wire type of the document.", nameof(wireTypeId));
             }
-            if (!(document.GetElement(viewId ?? ElementId.InvalidElementId) is ViewPlan view))
+            if (!(document.Lookup(viewId ?? ElementId.InvalidElementId) is ViewPlan view))
             {
                 throw new ArgumentException("The id is not a plan view of the document.", nameof(viewId));
             }
             foreach (Connector connector in new[] { startConnectorTo, endConnectorTo }.Where(c => c != null))
             {
-                if (connector.Owner?.Document != document || connector.Domain != Domain.DomainElectrical)
+                if (connector.OwnerElement?.Document != document || connector.Domain != Domain.DomainElectrical)
                 {
                     throw new ArgumentException("The connector is not an electrical connector of the document.");
                 }

@@ -45,7 +45,7 @@ namespace Autodesk.Revit.DB.Plumbing
             get
             {
                 double diameter = get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble();
-                PipeType pipeType = Document?.GetElement(TypeId) as PipeType;
+                PipeType pipeType = Document?.Lookup(TypeId) as PipeType;
                 foreach (System.Collections.Generic.KeyValuePair<double, double> size in pipeType?.OuterDiameters ?? new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<double, double>>())
                 {
                     if (Math.Abs(size.Key - diameter) < 1e-6)
@@ -68,7 +68,7 @@ namespace Autodesk.Revit.DB.Plumbing
             {
                 throw new ArgumentNullException(document == null ? nameof(document) : startPoint == null ? nameof(startPoint) : nameof(endPoint));
             }
-            if (!(document.GetElement(systemTypeId ?? ElementId.InvalidElementId) is PipingSystemType))
+            if (!(document.Lookup(systemTypeId ?? ElementId.InvalidElementId) is PipingSystemType))
             {
                 throw new ArgumentException("The id is not a piping system type of the document.", nameof(systemTypeId));
             }
@@ -86,7 +86,7 @@ namespace Autodesk.Revit.DB.Plumbing
             {
                 throw new ArgumentNullException(document == null ? nameof(document) : startConnector == null ? nameof(startConnector) : nameof(endPoint));
             }
-            if (startConnector.Owner?.Document != document || startConnector.Domain != Domain.DomainPiping)
+            if (startConnector.OwnerElement?.Document != document || startConnector.Domain != Domain.DomainPiping)
             {
                 throw new ArgumentException("The connector is not a piping connector of the document.", nameof(startConnector));
             }
@@ -106,15 +106,15 @@ namespace Autodesk.Revit.DB.Plumbing
         /// </summary>
         private static ElementId SystemTypeAt(Document document, Connector connector)
         {
-            if (connector.Owner is MEPCurve curve && curve.MEPSystem != null)
+            if (connector.OwnerElement is MEPCurve curve && curve.MEPSystem != null)
             {
                 return curve.MEPSystem.GetTypeId();
             }
-            foreach (Connector own in Connector.ManagerOf(connector.Owner)?.Connectors ?? new ConnectorSet())
+            foreach (Connector own in Connector.ManagerOf(connector.OwnerElement)?.Connectors ?? new ConnectorSet())
             {
                 foreach (Connector joined in own.AllRefs)
                 {
-                    if (joined.Owner is MEPCurve other && other.MEPSystem != null)
+                    if (joined.OwnerElement is MEPCurve other && other.MEPSystem != null)
                     {
                         return other.MEPSystem.GetTypeId();
                     }
@@ -133,9 +133,9 @@ namespace Autodesk.Revit.DB.Plumbing
         private static Pipe Make(Document document, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint,
             ElementId systemTypeId, double? diameter)
         {
-            var pipeType = document.GetElement(pipeTypeId ?? ElementId.InvalidElementId) as PipeType
+            var pipeType = document.Lookup(pipeTypeId ?? ElementId.InvalidElementId) as PipeType
                 ?? throw new ArgumentException("The id is not a pipe type of the document.", nameof(pipeTypeId));
-            if (!(document.GetElement(levelId ?? ElementId.InvalidElementId) is Level))
+            if (!(document.Lookup(levelId ?? ElementId.InvalidElementId) is Level))
             {
                 throw new ArgumentException("The id is not a level of the document.", nameof(levelId));
             }

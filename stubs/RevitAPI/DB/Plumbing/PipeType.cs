@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB.Plumbing
         public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
 
         /// <summary>The diameter (ft) of a pipe drawn between two points (<see cref="Pipe.Create(Document, ElementId, ElementId, ElementId, XYZ, XYZ)"/>).</summary>
-        internal double DefaultDiameter { get; set; }
+        internal double DefaultDiameter { get => Get<double>(); set => Set(value); }
 
         /// <summary>The outside diameter of each listed size: (diameter, outside diameter), in ft.</summary>
         internal System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<double, double>> OuterDiameters { get; } =

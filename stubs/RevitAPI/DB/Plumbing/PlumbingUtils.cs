@@ -17,7 +17,7 @@ namespace Autodesk.Revit.DB.Plumbing
             {
                 throw new ArgumentNullException(document == null ? nameof(document) : pipeId == null ? nameof(pipeId) : nameof(ptBreak));
             }
-            var pipe = document.GetElement(pipeId) as MEPCurve;
+            var pipe = document.Lookup(pipeId) as MEPCurve;
             if (!(pipe?.Location is LocationCurve location) || !(location.Curve is Line line))
             {
                 throw new ArgumentException("The id is not a straight pipe of the document.", nameof(pipeId));
@@ -33,7 +33,7 @@ namespace Autodesk.Revit.DB.Plumbing
             XYZ point = line.Project(ptBreak).XYZPoint;
             Connector endJoint = pipe.ConnectorManager.Lookup(1).AllRefs.Cast<Connector>().FirstOrDefault();
             ElementId copyId = ElementTransformUtils.CopyElement(document, pipeId, XYZ.Zero).First();
-            var rest = (MEPCurve)document.GetElement(copyId);
+            var rest = (MEPCurve)document.Lookup(copyId);
             pipe.Reshape(start, point);
             rest.Reshape(point, end);
             if (endJoint != null)

@@ -30,7 +30,7 @@ namespace Autodesk.Revit.UI.Selection
         /// <summary>The selected elements still in the document (deleting an element drops it from the selection).</summary>
         public ICollection<ElementId> GetElementIds()
         {
-            ids.RemoveAll(id => UIDocument.Document.GetElement(id) == null);
+            ids.RemoveAll(id => UIDocument.Document.Lookup(id) == null);
             return new List<ElementId>(ids);
         }
 

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
@@ -7,15 +9,17 @@ using Newtonsoft.Json.Linq;
 using ObnoRex.RevitCommon.Entity.RevitEnum;
 using ObnoRex.RevitCommon.ExpansionModule;
 using ObnoRex.RevitCommon.Entity.RevitProjectInfo;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWellPipes;
 using Xunit;
 
 namespace ObnoRex.RevitCommon.Tests.Water
 {
     /// <summary>
-    /// W1: the riser points in a shaft. The shaft 水井 (mm): 1800 by 1200 inside 200 mm walls (faces at x 100..1900,
-    /// y 100..1300), its door in the south wall at (1000, 0). The project has the galvanised steel pipe type (a DN70
-    /// pipe is 76 mm outside) and the zone-4 supply system the riser size is measured with.
+    /// W1: the riser points in a shaft. The project has the galvanised steel pipe type (a DN70 pipe is 76 mm outside) and
+    /// the zone-4 supply system the riser size is measured with. The job runs on example/shaft.json; the small shaft
+    /// 水井 (mm): 1800 by 1200 inside 200 mm walls (faces at x 100..1900, y 100..1300), its door in the south wall at
+    /// (1000, 0), shows the door side that is longer than the next.
     /// </summary>
     public class RiserPointTests
     {
@@ -23,13 +27,15 @@ namespace ObnoRex.RevitCommon.Tests.Water
 
         private static string Mark(XYZ p) => System.Math.Round(p.X / Mm) + "," + System.Math.Round(p.Y / Mm);
 
+        private const string Types = @"[ { ""class"": ""PipeType"", ""name"": ""镀锌钢管"", ""diameter"": 25, ""sizes"": [ [70, 76] ] },
+    { ""class"": ""PipeType"", ""name"": ""PPR"", ""diameter"": 25 },
+    { ""class"": ""PipingSystemType"", ""name"": ""J4区给水"" }, { ""class"": ""PipingSystemType"", ""name"": ""FS废水"" },
+    { ""class"": ""PipingSystemType"", ""name"": ""XHS消火栓"" } ]";
+
         private const string Shaft = @"{
   ""levels"": [ { ""name"": ""1F"", ""elevation"": 0 } ],
   ""views"": [ { ""name"": ""1F 建筑建模"", ""level"": ""1F"" } ],
-  ""types"": [ { ""class"": ""PipeType"", ""name"": ""镀锌钢管"", ""diameter"": 25, ""sizes"": [ [70, 76] ] },
-    { ""class"": ""PipeType"", ""name"": ""PPR"", ""diameter"": 25 },
-    { ""class"": ""PipingSystemType"", ""name"": ""J4区给水"" }, { ""class"": ""PipingSystemType"", ""name"": ""FS废水"" },
-    { ""class"": ""PipingSystemType"", ""name"": ""XHS消火栓"" } ],
+  ""types"": " + Types + @",
   ""walls"": [
     { ""start"": [0, 0], ""end"": [2000, 0], ""level"": ""1F"" }, { ""start"": [2000, 0], ""end"": [2000, 1400], ""level"": ""1F"" },
     { ""start"": [2000, 1400], ""end"": [0, 1400], ""level"": ""1F"" }, { ""start"": [0, 1400], ""end"": [0, 0], ""level"": ""1F"" } ],
@@ -49,24 +55,70 @@ namespace ObnoRex.RevitCommon.Tests.Water
             return points;
         }
 
-        [Fact]
-        public void TheRiserPointsRunRoundTheShaftFromTheDoorsCornerOnePipeAndEightyMillimetresApart()
+        private static JObject ShaftExample([CallerFilePath] string thisFile = "") =>
+            JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "..", "example", "shaft.json")));
+
+        /// <summary>The four sides of the rectangle x0..x1 × y0..y1 (mm), at Z 0.</summary>
+        private static List<Curve> Rectangle(double x0, double y0, double x1, double y1)
         {
-            Document doc = TestModel.Open(Shaft).Document;
+            var corners = new[] { new XYZ(x0 * Mm, y0 * Mm, 0), new XYZ(x1 * Mm, y0 * Mm, 0), new XYZ(x1 * Mm, y1 * Mm, 0), new XYZ(x0 * Mm, y1 * Mm, 0) };
+            return corners.Select((c, i) => (Curve)Line.CreateBound(c, corners[(i + 1) % 4])).ToList();
+        }
+
+        [Fact]
+        public void TheShaftsWaterPartGetsASupplyRiserForEachZoneOfItsStackThenTheWastewaterRiserOnePipeAndEightyMillimetresApart()
+        {
+            // example/shaft.json: the shaft 水井 (clear 1850..4350 × 5100..6200) behind its door at (3100, 5000), the heat room
+            // 热力间 east of it, the corridor wall west of the shaft (the eighth wall) where the water comes in. Its stack has
+            // two zones, town supply up to 3 m and boosted supply above, stored as the design data stores them.
+            JObject model = ShaftExample();
+            model["types"] = JArray.Parse(Types);
+            Document doc = TestModel.Open(model.ToString()).Document;
+            Room shaft = doc.GetRooms().Single(r => r.GetName() == "水井");
+            Room hot = doc.GetRooms().Single(r => r.GetName() == "热力间");
+            int inlet = doc.Elements.OfType<Wall>().ElementAt(7).Id.IntegerValue;
+            var zones = new List<DFWaterRoomPartitionInfo>
+            {
+                new DFWaterRoomPartitionInfo { waterRoomId = shaft.Id.IntegerValue, waterRoomName = "水井", supplyMode = "市政给水",
+                    supplyInletWallId = inlet, supplyInletWallName = "进水墙", systemLevel = "1F", endElevation = 3000 },
+                new DFWaterRoomPartitionInfo { waterRoomId = shaft.Id.IntegerValue, waterRoomName = "水井", supplyMode = "加压给水",
+                    supplyInletWallId = inlet, supplyInletWallName = "进水墙", systemLevel = "1F", endElevation = 9000 },
+            };
+            StoreDateInfoRepair.RevitDateSet(doc, zones);
+            StoreDateInfoRepair.RevitDateSet(doc, new List<DFWarmHotRoomInfo>
+            {
+                new DFWarmHotRoomInfo { hotRoomId = hot.Id.IntegerValue, hotRoomName = "热力间", waterRoomId = shaft.Id.IntegerValue,
+                    waterRoomName = "水井", enterWallName = string.Empty, thermalDevice = string.Empty },
+            });
             int count = doc.Elements.Count;
 
-            Dictionary<int, XYZ> points = LayOut(doc, out StringBuilder problem);
+            // The zones picked, and one of a room outside the shaft's stack, which does not count.
+            List<DFWaterRoomPartitionInfo> picked = zones.Concat(new[] { new DFWaterRoomPartitionInfo { waterRoomId = hot.Id.IntegerValue,
+                supplyMode = "加压给水", supplyInletWallId = inlet, endElevation = 6000 } }).ToList();
+            List<List<PointRelatedInformation>> risers = TubePipes.ReturnToRiserPointEntity(doc, picked, out StringBuilder errorMessage, out StringBuilder userMessage);
 
-            // The pitch is the DN70 pipe's outside diameter and 80 mm: 156 mm. Up the west wall from the door's corner,
-            // one pitch off the walls, along the north wall and down the east wall, each row stopping short of the
-            // next wall; the slots are numbered in that order.
-            Assert.Equal(Enumerable.Range(1, 21), points.Keys);
-            Assert.Equal(new[] { "256,256", "256,412", "256,568", "256,724", "256,880", "256,1036" }, points.Values.Take(6).Select(Mark));
-            Assert.Equal(new[] { "256,1144", "412,1144", "1504,1144", "1744,1144", "1744,988", "1744,364" },
-                new[] { 7, 8, 15, 16, 17, 21 }.Select(k => Mark(points[k])));
-            // The pipe drawn to measure the size is gone again.
+            // Water's part is the shaft's west half (1850..3100). From its door corner (1850, 5100) the slots run up the west
+            // wall one pitch (76 mm + 80 mm) off it, a pitch apart; the first two zones' supply risers J1, J2 (DN70) take the
+            // first slots, the wastewater riser (DN75) the next.
+            PointRelatedInformation[] shaftRisers = Assert.Single(risers).ToArray();
+            Assert.Equal(new[] { "J1区给水", "J2区给水", "FS废水" }, shaftRisers.Select(r => r.systemType));
+            Assert.Equal(new[] { "2006,5256", "2006,5412", "2006,5568" }, shaftRisers.Select(r => Mark(r.pipePoint)));
+            Assert.Equal(new[] { 70.0, 70, 75 }, shaftRisers.Select(r => System.Math.Round(r.pipeDistance / Mm, 6)));
+            Assert.All(shaftRisers, r => Assert.Equal(shaft.Id, r.tubeWellId));
+            Assert.Equal(0, errorMessage.Length + userMessage.Length);
+            // The pipe drawn to measure the size, the temporary rooms and lines of the split are gone again.
             Assert.Equal(count, doc.Elements.Count);
-            Assert.Equal(0, problem.Length);
+
+            // The slots the job leaves unused run on round the whole shaft: the west row stops a pitch and 150 mm short of
+            // the north wall, the north row likewise short of the east wall, the last (east) row only a pitch short of the
+            // door wall; a slot whose foot is within 100 mm of a row's start is skipped.
+            var problem = new StringBuilder();
+            bool isOK = true;
+            Dictionary<int, XYZ> slots = TubePipes.NoAndLine(doc, shaft.GetDoors(doc).First(), Rectangle(1850, 5100, 3100, 6200),
+                JtElementId.MergeCollection(JtRoom.GetCurve(shaft)), null, ref problem, ref isOK);
+            Assert.Equal(Enumerable.Range(1, 25), slots.Keys);
+            Assert.Equal(new[] { "2006,5880", "2006,6044", "4034,6044", "4194,6044", "4194,5264" }, new[] { 5, 6, 19, 20, 25 }.Select(k => Mark(slots[k])));
+            Assert.True(isOK);
         }
 
         [Fact]

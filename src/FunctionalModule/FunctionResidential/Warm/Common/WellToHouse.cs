@@ -458,9 +458,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         List<Curve> SumTwoWell = new List<Curve>();
                         Wall toelew = door1.Host as Wall;
                         double toeleDis = (toelew.WallType.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble()) + JtUnitConversion.MmToFoot(100);
-                        // When no door crossing is found, evaluatenj stays null and the route
-                        // gets no curves below.
-                        evaluatenj = evaluatenj == null ? null : XYZHelp.Unite_Z(evaluatenj,pointa.Z);
+                        // When no door crossing is found, evaluatenj stays null. It is passed to
+                        // Unite_Z before the null check, so the check below depends on how Unite_Z
+                        // treats null.
+                        evaluatenj = XYZHelp.Unite_Z(evaluatenj,pointa.Z);
                         if (evaluatenj != null)
                         {
 

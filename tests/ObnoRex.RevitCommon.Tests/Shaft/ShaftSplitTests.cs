@@ -18,30 +18,14 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
     /// </summary>
     public class ShaftSplitTests
     {
-        private const double Mm = 1 / 304.8;
-
-        private static XYZ At(double x, double y) => new XYZ(x * Mm, y * Mm, 0);
-
-        private static void AssertRectangle(List<Curve> curves, double x0, double y0, double x1, double y1)
-        {
-            Assert.Equal(4, curves.Count);
-            var corners = new[] { At(x0, y0), At(x1, y0), At(x1, y1), At(x0, y1) };
-            for (int i = 0; i < 4; i++)
-            {
-                XYZ a = corners[i], b = corners[(i + 1) % 4];
-                Assert.Contains(curves, c => (c.GetEndPoint(0).IsAlmostEqualTo(a, 1e-6) && c.GetEndPoint(1).IsAlmostEqualTo(b, 1e-6)) ||
-                    (c.GetEndPoint(0).IsAlmostEqualTo(b, 1e-6) && c.GetEndPoint(1).IsAlmostEqualTo(a, 1e-6)));
-            }
-        }
-
         /// <summary>Water keeps the two quadrants west of the shaft's middle (3100, 5650), heating the two east of it.</summary>
         private static void AssertWaterWestHeatingEast(Dictionary<string, Dictionary<string, List<Curve>>> zones)
         {
             Assert.Equal(new[] { "给排水", "暖通" }, zones.Keys);
-            AssertRectangle(zones["给排水"]["左下"], 1850, 5100, 3100, 5650);
-            AssertRectangle(zones["给排水"]["左上"], 1850, 5650, 3100, 6200);
-            AssertRectangle(zones["暖通"]["右下"], 3100, 5100, 4350, 5650);
-            AssertRectangle(zones["暖通"]["右上"], 3100, 5650, 4350, 6200);
+            WaterRoomPolygonTests.AssertRectangle(zones["给排水"]["左下"], 1850, 5100, 3100, 5650);
+            WaterRoomPolygonTests.AssertRectangle(zones["给排水"]["左上"], 1850, 5650, 3100, 6200);
+            WaterRoomPolygonTests.AssertRectangle(zones["暖通"]["右下"], 3100, 5100, 4350, 5650);
+            WaterRoomPolygonTests.AssertRectangle(zones["暖通"]["右上"], 3100, 5650, 4350, 6200);
         }
 
         private static JObject ShaftModel([CallerFilePath] string thisFile = "") =>

@@ -25,10 +25,10 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
     {
         private const double Mm = 1 / 304.8;
 
-        private static XYZ At(double x, double y) => new XYZ(x * Mm, y * Mm, 0);
+        internal static XYZ At(double x, double y) => new XYZ(x * Mm, y * Mm, 0);
 
         /// <summary>The curves run round the rectangle x0..x1 × y0..y1 (four sides, any order and sense).</summary>
-        private static void AssertRectangle(List<Curve> curves, double x0, double y0, double x1, double y1)
+        internal static void AssertRectangle(List<Curve> curves, double x0, double y0, double x1, double y1)
         {
             Assert.Equal(4, curves.Count);
             var corners = new[] { At(x0, y0), At(x1, y0), At(x1, y1), At(x0, y1) };

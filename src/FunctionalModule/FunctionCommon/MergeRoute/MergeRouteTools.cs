@@ -708,7 +708,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// <summary>
         /// The intervals with a..b taken out.
         /// </summary>
-        private static List<double[]> Subtract(List<double[]> parts, double a, double b)
+        internal static List<double[]> Subtract(List<double[]> parts, double a, double b)
         {
             List<double[]> rest = new List<double[]>();
             foreach (double[] part in parts)

@@ -114,21 +114,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
                 { continue; }
                 double t0 = (d0.X - p0.X) * dx + (d0.Y - p0.Y) * dy;
                 double t1 = (d1.X - p0.X) * dx + (d1.Y - p0.Y) * dy;
-                double a = Math.Min(t0, t1), b = Math.Max(t0, t1);
-                List<double[]> rest = new List<double[]>();
-                foreach (double[] part in parts)
-                {
-                    if (b <= part[0] || a >= part[1])
-                    {
-                        rest.Add(part);
-                        continue;
-                    }
-                    if (a > part[0])
-                    { rest.Add(new[] { part[0], a }); }
-                    if (b < part[1])
-                    { rest.Add(new[] { b, part[1] }); }
-                }
-                parts = rest;
+                parts = MergeRoute.MergeRouteTools.Subtract(parts, Math.Min(t0, t1), Math.Max(t0, t1));
             }
 
             List<Curve> curves = new List<Curve>();

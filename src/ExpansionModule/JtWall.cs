@@ -185,26 +185,24 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             // The side face is the one whose bottom edge runs along the offset line in plan.
             Face bestFace = null;
             double bestDistance = 0.01;
-            foreach (Solid solid in GetSolids(wall, commandData))
+            Solid solid = wall.GetSolid(commandData, out _);
+            foreach (Face face in solid.Faces)
             {
-                foreach (Face face in solid.Faces)
+                if (!IsSideFace(face))
                 {
-                    if (!IsSideFace(face))
-                    {
-                        continue;
-                    }
-                    Curve bottom = face.GetCurve();
-                    if (bottom == null)
-                    {
-                        continue;
-                    }
-                    XYZ probe = new XYZ(mid.X, mid.Y, bottom.GetEndPoint(0).Z);
-                    double distance = bottom.Distance(probe);
-                    if (distance < bestDistance)
-                    {
-                        bestDistance = distance;
-                        bestFace = face;
-                    }
+                    continue;
+                }
+                Curve bottom = face.GetCurve();
+                if (bottom == null)
+                {
+                    continue;
+                }
+                XYZ probe = new XYZ(mid.X, mid.Y, bottom.GetEndPoint(0).Z);
+                double distance = bottom.Distance(probe);
+                if (distance < bestDistance)
+                {
+                    bestDistance = distance;
+                    bestFace = face;
                 }
             }
             return bestFace;
@@ -359,45 +357,6 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 }
             }
             return false;
-        }
-
-        /// <summary>
-        /// The wall's solids with volume, with the command's geometry options when given.
-        /// </summary>
-        private static List<Solid> GetSolids(Wall wall, ExternalCommandData commandData)
-        {
-            List<Solid> solids = new List<Solid>();
-            Options options = commandData != null
-                ? JtGeometry.SetGeometryOption(commandData.Application.Application)
-                : new Options();
-            GeometryElement geometry = wall.get_Geometry(options);
-            if (geometry == null)
-            {
-                return solids;
-            }
-            foreach (GeometryObject obj in geometry)
-            {
-                if (obj is Solid && (obj as Solid).Volume > 0)
-                {
-                    solids.Add(obj as Solid);
-                }
-                else if (obj is GeometryInstance)
-                {
-                    GeometryElement instanceGeometry = (obj as GeometryInstance).GetInstanceGeometry();
-                    if (instanceGeometry == null)
-                    {
-                        continue;
-                    }
-                    foreach (GeometryObject sub in instanceGeometry)
-                    {
-                        if (sub is Solid && (sub as Solid).Volume > 0)
-                        {
-                            solids.Add(sub as Solid);
-                        }
-                    }
-                }
-            }
-            return solids;
         }
     }
 }

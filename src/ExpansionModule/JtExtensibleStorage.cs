@@ -10,14 +10,10 @@ using ObnoRex.RevitCommon.Entity.RevitProjectInfo;
 namespace ObnoRex.RevitCommon.ExpansionModule
 {
     /// <summary>
-    /// 扩展存储：把 ModelData 数据树存到图元上（实体名即架构名），再按实体名读回
+    /// 扩展存储：把 ModelData 数据树存到图元上（实体名即架构名），再按实体名读回。
+    /// 每个实体名一个架构，布局固定：节点按深度优先顺序存为几列（名称、值、类型、父节点序号、标志），
+    /// 新写入替换图元上原有的整个实体
     /// </summary>
-    /// <remarks>
-    /// One schema per entity name, with a fixed layout that holds any tree: the nodes in
-    /// depth-first order as parallel arrays (name, value, type, parent index, flags). A schema
-    /// cannot change once made, so the layout does not depend on what is stored; a new write
-    /// replaces the element's whole entity.
-    /// </remarks>
     public static class JtExtensibleStorage
     {
         private const string FieldNames = "ParameterNames";
@@ -26,7 +22,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         private const string FieldParents = "Parents";
         private const string FieldFlags = "Flags";
 
-        // Flags per node, so that null is read back as null rather than as an empty text or list.
+        // 每个节点的标志：null读回仍为null，而不是空文本或空集合
         private const int HasName = 1;
         private const int HasValue = 2;
         private const int HasSubList = 4;
@@ -41,14 +37,6 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <param name="storeDataSetting">实体名称、读写权限、厂商标识、说明</param>
         public static void SetStoreDataEnitys(Document doc, Element element, List<ModelData> modelDatas, StoreDataSetting storeDataSetting)
         {
-            if (element == null)
-            {
-                throw new ArgumentNullException(nameof(element), "没有存储数据的图元");
-            }
-            if (storeDataSetting == null || string.IsNullOrEmpty(storeDataSetting.EntityName))
-            {
-                throw new ArgumentException("没有实体名称", nameof(storeDataSetting));
-            }
             Schema schema = GetOrCreateSchema(storeDataSetting);
 
             List<string> names = new List<string>();
@@ -160,15 +148,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <returns>按顺序的分块；空集合得到空字典</returns>
         public static Dictionary<string, List<T>> SplitList<T>(List<T> list, int chunkSize, string keyPrefix)
         {
-            if (chunkSize <= 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(chunkSize), "每块的元素个数必须大于0");
-            }
             Dictionary<string, List<T>> chunks = new Dictionary<string, List<T>>();
-            if (list == null)
-            {
-                return chunks;
-            }
             int index = 0;
             for (int start = 0; start < list.Count; start += chunkSize)
             {
@@ -180,7 +160,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// Adds the node and then its children, depth first.
+        /// 深度优先加入节点及其子节点
         /// </summary>
         private static void Flatten(ModelData node, int parent, List<string> names, List<string> values, List<int> types, List<int> parents, List<int> flags)
         {
@@ -208,8 +188,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// The schema of the entity name: found by its GUID (derived from the name), or made with
-        /// the setting's access levels.
+        /// 实体名的架构：按由名称得到的GUID查找，没有时按设置的读写权限创建
         /// </summary>
         private static Schema GetOrCreateSchema(StoreDataSetting setting)
         {
@@ -244,8 +223,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// Vendor access needs a vendor id and application access an application GUID (which the
-        /// setting does not carry); anything that cannot be granted, or is unset, becomes public.
+        /// 厂商权限须有厂商标识，应用权限须有应用GUID（设置中没有）；不能授予或未设置的权限为公开
         /// </summary>
         private static AccessLevel GetAccessLevel(AccessLevel level, bool hasVendor)
         {
@@ -257,8 +235,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// A fixed GUID per entity name (name-based, from an MD5 of the layout tag and the name),
-        /// so the same name finds the same schema in every session.
+        /// 每个实体名固定的GUID（由布局标记和名称的MD5得到），同名在每次会话中找到同一架构
         /// </summary>
         private static Guid GetSchemaGuid(string entityName)
         {

@@ -9,7 +9,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
     public static class JtGeometrical
     {
         /// <summary>
-        /// Tolerance on the cosine of the angle between two vectors (about 0.06 degrees).
+        /// 两向量夹角余弦的容差（约0.06度）
         /// </summary>
         private const double AngleCosineTolerance = 0.001;
 
@@ -18,16 +18,11 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// </summary>
         /// <param name="v">第一个向量</param>
         /// <param name="w">第二个向量</param>
-        /// <returns>垂直返回true，否则（含零向量、null）返回false</returns>
+        /// <returns>垂直返回true，否则（含零向量）返回false</returns>
         public static bool IsPerpendicular(XYZ v, XYZ w)
         {
-            if (v == null || w == null)
-            {
-                return false;
-            }
             double lengthV = v.GetLength();
             double lengthW = w.GetLength();
-            // A zero vector has no direction, so it is perpendicular to nothing.
             if (lengthV < 1e-9 || lengthW < 1e-9)
             {
                 return false;

@@ -5,7 +5,7 @@ using Autodesk.Revit.UI.Selection;
 namespace ObnoRex.RevitCommon.ExpansionModule
 {
     /// <summary>
-    /// 组合选择过滤器：元素与引用分别交给两个判断函数，函数为 null 时不作限制
+    /// 组合选择过滤器：元素与引用分别交给两个判断函数，引用判断为 null 时不限制引用
     /// </summary>
     public class MultiSelectionFilter : ISelectionFilter
     {
@@ -15,7 +15,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <summary>
         /// 创建过滤器
         /// </summary>
-        /// <param name="elementFunc">元素判断（null 表示允许所有元素）</param>
+        /// <param name="elementFunc">元素判断</param>
         /// <param name="referenceFunc">引用判断（null 表示允许所有引用）</param>
         public MultiSelectionFilter(Func<Element, bool> elementFunc, Func<Reference, bool> referenceFunc = null)
         {
@@ -28,10 +28,6 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            if (elementFunc == null)
-            {
-                return true;
-            }
             return elementFunc(elem);
         }
 

@@ -17,17 +17,11 @@ namespace ObnoRex.RevitCommon.ExternalEventHelper
 
         public ExternalEventHandlerBase(Document doc) : this()
         {
-            Doc = doc;
         }
 
         public ExternalEventHandlerBase(Document doc, BimTempData tempData) : this(doc)
         {
-            TempData = tempData;
         }
-
-        protected Document Doc { get; }
-
-        protected BimTempData TempData { get; }
 
         public UIApplication UiApp { get; private set; }
 

@@ -7,10 +7,8 @@ using Autodesk.Revit.UI;
 namespace ObnoRex.RevitCommon.Hook
 {
     /// <summary>
-    /// Watches Revit's UI thread for left double-clicks and raises DoubleClickElement with the
-    /// element that was clicked: the first click of a double-click selects it, so the single
-    /// selected element of the active document is taken, or null when the selection is not
-    /// exactly one element.
+    /// 监视Revit界面线程的左键双击并引发DoubleClickElement：双击的第一下已选中元素，
+    /// 故取活动文档中唯一选中的元素，选中的不是一个元素时为null
     /// </summary>
     public class ElementMonitor
     {
@@ -58,7 +56,7 @@ namespace ObnoRex.RevitCommon.Hook
 
         private int OnMouseDoubleClick(object sender, MouseEventArgs e)
         {
-            if (e.Button != MouseButtons.Left || DoubleClickElement == null)
+            if (DoubleClickElement == null)
             {
                 return 0;
             }
@@ -66,7 +64,7 @@ namespace ObnoRex.RevitCommon.Hook
         }
 
         /// <summary>
-        /// The single selected element of the active document, or null.
+        /// 活动文档中唯一选中的元素，否则为null
         /// </summary>
         private Element GetSelectedElement()
         {

@@ -6,9 +6,8 @@ using System.Runtime.InteropServices;
 namespace ObnoRex.RevitCommon.Hook
 {
     /// <summary>
-    /// Installs one Windows hook whose messages go to HookProc. The processId constructor makes a
-    /// low-level (global) hook hosted by that process's main module; the threadId constructor
-    /// makes a hook on that thread, 0 meaning the thread that calls Install.
+    /// 安装一个Windows钩子，消息交给HookProc处理：按进程创建时为该进程主模块的低级（全局）钩子，
+    /// 按线程创建时为该线程的钩子（0为调用Install的线程）
     /// </summary>
     public abstract class HookBase : IHook
     {
@@ -28,7 +27,7 @@ namespace ObnoRex.RevitCommon.Hook
         private readonly bool m_Global;
 
         /// <summary>
-        /// Keeps the delegate handed to Windows alive while the hook is installed.
+        /// 安装期间保持交给Windows的委托不被回收
         /// </summary>
         private HookProc m_HookProc;
 
@@ -57,14 +56,6 @@ namespace ObnoRex.RevitCommon.Hook
         }
 
         #endregion
-
-        /// <summary>
-        /// 是否已安装
-        /// </summary>
-        public bool IsInstalled
-        {
-            get { return m_HookId != 0; }
-        }
 
         /// <summary>
         /// 安装钩子；已安装时不重复安装

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace ObnoRex.RevitCommon.Hook
 {
     /// <summary>
-    /// Win32 hook functions (user32, kernel32).
+    /// Win32钩子函数（user32、kernel32）
     /// </summary>
     public static class HookHelper
     {

@@ -5,21 +5,14 @@ using System.Windows.Forms;
 namespace ObnoRex.RevitCommon.Hook
 {
     /// <summary>
-    /// Thread mouse hook (WH_MOUSE) that raises MouseDoubleClick for the double-click messages. A
-    /// nonzero handler result keeps the message from the window; otherwise it is passed on.
+    /// 线程鼠标钩子（WH_MOUSE）：左键双击时引发MouseDoubleClick，处理结果非0时拦截该消息，否则交给下一个钩子
     /// </summary>
     public abstract class MouseHookBase : HookBase
     {
         /// <summary>
-        /// HC_ACTION: the message is being removed from the queue. Other codes (HC_NOREMOVE) see
-        /// the same message again later and are only passed on.
+        /// HC_ACTION：消息正从队列中取出；其他代码（HC_NOREMOVE）只交给下一个钩子
         /// </summary>
         private const int HC_ACTION = 0;
-
-        /// <summary>
-        /// XBUTTON1 in the high word of mouseData.
-        /// </summary>
-        private const int XBUTTON1 = 0x0001;
 
         #region 构造函数
 
@@ -35,7 +28,7 @@ namespace ObnoRex.RevitCommon.Hook
         #endregion
 
         /// <summary>
-        /// 鼠标双击事件
+        /// 鼠标左键双击事件
         /// </summary>
         public event HookHandler<MouseEventArgs> MouseDoubleClick;
 
@@ -44,41 +37,16 @@ namespace ObnoRex.RevitCommon.Hook
         /// </summary>
         protected override int HookProc(int nCode, IntPtr wParam, IntPtr lParam)
         {
-            if (nCode == HC_ACTION && MouseDoubleClick != null)
+            if (nCode == HC_ACTION && MouseDoubleClick != null && (MouseMessage)(int)wParam == MouseMessage.WM_LBUTTONDBLCLK)
             {
-                MouseButtons button = GetDoubleClickButton((MouseMessage)(int)wParam, lParam);
-                if (button != MouseButtons.None)
+                MouseHookStruct mouse = ((AppMouseStruct)Marshal.PtrToStructure(lParam, typeof(AppMouseStruct))).ToMouseStruct();
+                int result = MouseDoubleClick(this, new MouseEventArgs(MouseButtons.Left, 2, mouse.pt.X, mouse.pt.Y, 0));
+                if (result != 0)
                 {
-                    MouseHookStruct mouse = ((AppMouseStruct)Marshal.PtrToStructure(lParam, typeof(AppMouseStruct))).ToMouseStruct();
-                    int result = MouseDoubleClick(this, new MouseEventArgs(button, 2, mouse.pt.X, mouse.pt.Y, 0));
-                    if (result != 0)
-                    {
-                        return result;
-                    }
+                    return result;
                 }
             }
             return HookHelper.CallNextHookEx(m_HookId, nCode, wParam, lParam);
-        }
-
-        /// <summary>
-        /// The button of a double-click message, or None for any other message.
-        /// </summary>
-        private static MouseButtons GetDoubleClickButton(MouseMessage message, IntPtr lParam)
-        {
-            switch (message)
-            {
-                case MouseMessage.WM_LBUTTONDBLCLK:
-                    return MouseButtons.Left;
-                case MouseMessage.WM_RBUTTONDBLCLK:
-                    return MouseButtons.Right;
-                case MouseMessage.WM_MBUTTONDBLCLK:
-                    return MouseButtons.Middle;
-                case MouseMessage.WM_XBUTTONDBLCLK:
-                    MouseHookStruct mouse = ((AppMouseStruct)Marshal.PtrToStructure(lParam, typeof(AppMouseStruct))).ToMouseStruct();
-                    return mouse.mouseData == XBUTTON1 ? MouseButtons.XButton1 : MouseButtons.XButton2;
-                default:
-                    return MouseButtons.None;
-            }
         }
     }
 }

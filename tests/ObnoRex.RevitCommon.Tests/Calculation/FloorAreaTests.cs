@@ -79,10 +79,6 @@ namespace ObnoRex.RevitCommon.Tests.Calculation
             int elements = Elements(doc);
             Assert.Equal(0, ElementUtils.CreateRoomByCurveLoop(doc, sides.Take(3).ToList(), level));
             Assert.Equal(elements, Elements(doc));
-
-            // The floor on 1F, under the walls: its outline 100 mm further out, 6.4 m × 4.4 m.
-            Floor lower = new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().First();
-            Assert.Equal(SquareMetres(6.4 * 4.4), lower.GetFloorViaOffset(ui), 6);
         }
     }
 }

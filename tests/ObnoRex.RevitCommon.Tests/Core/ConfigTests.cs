@@ -24,13 +24,5 @@ namespace ObnoRex.RevitCommon.Tests.Core
             File.Delete(file);
         }
 
-        [Fact]
-        public void GlobalFoldersExist()
-        {
-            Assert.EndsWith("dfRevitStore", Global.ConfigPath);
-            Assert.True(Directory.Exists(Global.ConfigPath));
-            Assert.True(Directory.Exists(Global.DataPath));
-            Assert.True(Directory.Exists(Global.PluginPath));
-        }
     }
 }

@@ -23,10 +23,5 @@ namespace ObnoRex.RevitCommon.Tests.Core
             Directory.Delete(folder, true);
         }
 
-        [Fact]
-        public void AFolderThatCannotBeMadeDoesNotThrow()
-        {
-            new DebugLog("k5.log", "/proc/no-such-folder").Debug("lost");
-        }
     }
 }

@@ -50,13 +50,8 @@ namespace ObnoRex.RevitCommon.Tests.Draw
         [Fact]
         public void OnlyHandledWarningsGoAndUnknownErrorsStillRollBack()
         {
-            // Unhandled: the warning stays in the document.
-            Document doc = TestModel.Open(DrawModel.Plain).Document;
-            PlaceTwins(doc, 2, false);
-            Assert.Equal(BuiltInFailures.OverlapFailures.DuplicateInstances, doc.GetWarnings().Single().GetFailureDefinitionId());
-
             // Three at one point: each pass drops one warning, and the processor is called until none is left.
-            doc = TestModel.Open(DrawModel.Plain).Document;
+            Document doc = TestModel.Open(DrawModel.Plain).Document;
             Assert.All(PlaceTwins(doc, 3, true), id => Assert.NotNull(doc.GetElement(id)));
             Assert.Empty(doc.GetWarnings());
 

@@ -23,7 +23,7 @@ namespace ObnoRex.RevitCommon.Tests.Hook
   ""walls"": [ { ""start"": [0, 0], ""end"": [6000, 0], ""level"": ""1F"" }, { ""start"": [0, 0], ""end"": [0, 6000], ""level"": ""1F"" } ]
 }";
 
-        /// <summary>MOUSEHOOKSTRUCTEX, as Windows lays it out (the button of an X-button message in the high word of MouseData).</summary>
+        /// <summary>MOUSEHOOKSTRUCTEX, as Windows lays it out.</summary>
         [StructLayout(LayoutKind.Sequential)]
         private struct MouseHookStructEx
         {
@@ -35,39 +35,15 @@ namespace ObnoRex.RevitCommon.Tests.Hook
             public int MouseData;
         }
 
-        /// <summary>
-        /// The double-clicks a hook raised (button, clicks, point), answered with <see cref="Answer"/>. (The test
-        /// project does not reference System.Windows.Forms, so the event and its MouseEventArgs are reached by name.)
-        /// </summary>
-        private sealed class DoubleClicks : List<string>
-        {
-            public int Answer { get; set; } = 1;
-
-            public DoubleClicks(MouseHookBase hook)
-            {
-                EventInfo doubleClick = typeof(MouseHookBase).GetEvent("MouseDoubleClick");
-                doubleClick.AddEventHandler(hook, Delegate.CreateDelegate(doubleClick.EventHandlerType, this,
-                    typeof(DoubleClicks).GetMethod(nameof(Raised), BindingFlags.Instance | BindingFlags.NonPublic)));
-            }
-
-            private int Raised(object sender, EventArgs e)
-            {
-                Add(string.Format("{0} {1} {2},{3}", Read(e, "Button"), Read(e, "Clicks"), Read(e, "X"), Read(e, "Y")));
-                return Answer;
-            }
-
-            private static object Read(EventArgs e, string property) => e.GetType().GetProperty(property).GetValue(e);
-        }
-
         /// <summary>A mouse hook never installed, whose hook procedure the test calls.</summary>
         private sealed class UninstalledMouseHook : MouseHook
         {
-            public int Send(MouseMessage message, int x = 0, int y = 0, int xButton = 0, int code = 0)
+            public int Send(MouseMessage message, int x = 0, int y = 0)
             {
-                IntPtr lParam = Win32.Pointer(new MouseHookStructEx { X = x, Y = y, MouseData = xButton << 16 });
+                IntPtr lParam = Win32.Pointer(new MouseHookStructEx { X = x, Y = y });
                 try
                 {
-                    return HookProc(code, (IntPtr)(int)message, lParam);
+                    return HookProc(0, (IntPtr)(int)message, lParam);
                 }
                 finally
                 {
@@ -161,28 +137,6 @@ namespace ObnoRex.RevitCommon.Tests.Hook
             {
                 Unregister();
             }
-        }
-
-        [Fact]
-        public void OnlyDoubleClicksBeingTakenFromTheQueueAreRaisedWithTheirButtonAndPoint()
-        {
-            if (!Win32.Missing)
-            {
-                return;
-            }
-            var hook = new UninstalledMouseHook();
-            var seen = new DoubleClicks(hook);
-
-            Assert.Equal(1, hook.Send(MouseMessage.WM_LBUTTONDBLCLK, 15, -4));
-            Assert.Equal(1, hook.Send(MouseMessage.WM_MBUTTONDBLCLK, 1, 2));
-            Assert.Equal(1, hook.Send(MouseMessage.WM_XBUTTONDBLCLK, 3, 4, xButton: 1));
-            Assert.Equal(1, hook.Send(MouseMessage.WM_XBUTTONDBLCLK, 5, 6, xButton: 2));
-            Assert.Equal("CallNextHookEx", Win32.Reached(() => hook.Send(MouseMessage.WM_LBUTTONDOWN)));
-            Assert.Equal("CallNextHookEx", Win32.Reached(() => hook.Send(MouseMessage.WM_LBUTTONDBLCLK, code: 3)));
-            seen.Answer = 0;
-            Assert.Equal("CallNextHookEx", Win32.Reached(() => hook.Send(MouseMessage.WM_RBUTTONDBLCLK, 7, 8)));
-
-            Assert.Equal(new[] { "Left 2 15,-4", "Middle 2 1,2", "XButton1 2 3,4", "XButton2 2 5,6", "Right 2 7,8" }, seen);
         }
     }
 }

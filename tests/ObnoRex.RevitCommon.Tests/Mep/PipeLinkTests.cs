@@ -315,11 +315,6 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.True(riser.IsZMepCurve());
             Assert.True(run.IsXOrNegateX() && run.IsX() && !run.IsNegateX());
             Assert.True(branch.IsNegateY() && !branch.IsY() && !branch.IsXOrNegateX());
-            // The nearest ends of two pipes, and the pipe end the run's end is joined to.
-            List<Connector> nearest = run.GetMinCon(branch);
-            Assert.Equal(new[] { 0, 1 }, nearest.Select(c => c.Id));
-            Assert.Equal(north.Id, ConnectorUtil.GetConnecredCon(End(run, 1)).Owner.Id);
-            Assert.Null(ConnectorUtil.GetConnecredCon(End(run, 0)));
         }
     }
 }

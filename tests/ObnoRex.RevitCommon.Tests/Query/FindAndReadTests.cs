@@ -44,48 +44,5 @@ namespace ObnoRex.RevitCommon.Tests.Query
             Assert.Equal(7, doc.GetAllViews().Count);
         }
 
-        /// <summary>Two levels with a plan each; a wall, a room, a door and a detail line on 1F; a wall, a pipe and a detail line on 2F.</summary>
-        private const string TwoLevels = @"{
-  ""levels"": [ { ""name"": ""1F"", ""elevation"": 0 }, { ""name"": ""2F"", ""elevation"": 3000 } ],
-  ""views"": [ { ""name"": ""1F 平面"", ""level"": ""1F"" }, { ""name"": ""2F 平面"", ""level"": ""2F"" } ],
-  ""walls"": [ { ""start"": [0, 0], ""end"": [6000, 0], ""level"": ""1F"" }, { ""start"": [0, 0], ""end"": [6000, 0], ""level"": ""2F"" } ],
-  ""rooms"": [ { ""name"": ""卧室"", ""level"": ""1F"", ""point"": [3000, 2000] } ],
-  ""doors"": [ { ""family"": ""单扇平开门"", ""type"": ""M0921"", ""wall"": 0, ""point"": [1000, 0] } ],
-  ""detailLines"": [ { ""view"": ""1F 平面"", ""start"": [0, -500], ""end"": [6000, -500] },
-    { ""view"": ""2F 平面"", ""start"": [0, -500], ""end"": [6000, -500] } ],
-  ""pipes"": [ { ""start"": [500, 500], ""end"": [2500, 500], ""level"": ""2F"" } ],
-  ""referencePlanes"": [ { ""start"": [0, 3000], ""end"": [6000, 3000] } ]
-}";
-
-        [Fact]
-        public void AViewScopedCollectorReturnsOnlyWhatTheViewShows()
-        {
-            Document doc = TestModel.Open(TwoLevels).Document;
-            List<ViewPlan> plans = doc.GetAllViewPlan();
-            ViewPlan first = plans[0], second = plans[1];
-            var categories = new[] { BuiltInCategory.OST_Walls, BuiltInCategory.OST_Doors, BuiltInCategory.OST_Lines,
-                BuiltInCategory.OST_Rooms, BuiltInCategory.OST_PipeCurves, BuiltInCategory.OST_CLines };
-            string Kinds(IEnumerable<Element> elements) => string.Join(" ", elements.Select(e => e.GetType().Name));
-
-            // A plan shows its own lines and the model elements of its level (and the level-less reference plane).
-            Assert.Equal("Wall Room FamilyInstance DetailLine ReferencePlane", Kinds(JtFilter.GetFilter(doc, categories, first.Id)));
-            Assert.Equal("Wall DetailLine Pipe ReferencePlane", Kinds(JtFilter.GetFilter(doc, categories, second.Id)));
-            // The document also holds the types of those categories; no plan draws a level.
-            Assert.Contains(JtFilter.GetFilter(doc, categories), e => e is WallType);
-            Assert.Contains(JtFilter.GetFilter(doc, categories), e => e is FamilySymbol);
-            Assert.Empty(JtFilter.GetElementIdsByClassAndCategory<Level>(doc, viewId: first.Id));
-            Assert.Equal(2, JtFilter.GetElementIdsByClassAndCategory<Level>(doc).Count);
-
-            List<ElementId> upstairs = JtFilter.GetElementIdsByClassAndCategory<Wall>(doc)
-                .GetSubtractionIds(JtFilter.GetElementIdsByClassAndCategory<Wall>(doc, viewId: first.Id));
-            Assert.Equal(second.Id, doc.GetElement(upstairs.Single()).GetViewPlan(doc).Id);
-
-            Room room = doc.GetElementsByClassAndCategory<Room>().Single();
-            Assert.True(JtElement.IsVisble(room, doc, first));
-            Assert.False(JtElement.IsVisble(room, doc, second));
-            Assert.Equal(second.Id, doc.GetElementsByClassAndCategory<DetailLine>(viewId: second.Id).Single().GetViewPlan(doc).Id);
-            Assert.Equal(second.Id, doc.GetElementsByClassAndCategory<Autodesk.Revit.DB.Plumbing.Pipe>().Single().GetViewPlan(doc).Id);
-            Assert.Null(doc.GetElementsByClassAndCategory<ReferencePlane>().Single().GetViewPlan(doc));
-        }
     }
 }

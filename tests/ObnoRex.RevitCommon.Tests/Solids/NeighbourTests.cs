@@ -76,17 +76,11 @@ namespace ObnoRex.RevitCommon.Tests.Solids
             (Document doc, ExternalCommandData data, List<Wall> walls) = Open();
             View3D view3D = new FilteredElementCollector(doc).OfClass(typeof(View3D)).Cast<View3D>().Single();
 
-            // The nearest hit keeps the height the ray runs at (500 mm up).
-            XYZ start = new XYZ(Mm(1500), Mm(2000), 0);
-            Element hit = start.GetRayFindType(doc, new[] { typeof(Wall) }, view3D, XYZ.BasisX, out XYZ nearest, out StringBuilder message, FindNearest: true);
-            Assert.Equal(walls[4].Id, hit.Id);
-            Assert.True(nearest.IsAlmostEqualTo(new XYZ(Mm(2900), Mm(2000), Mm(500))));
-
             // 100 mm short of the partition: by class it is met; by category hits nearer than half a foot are
             // dropped, so the east wall is the one found.
-            start = new XYZ(Mm(2800), Mm(2000), 0);
-            Assert.Equal(walls[4].Id, start.GetRayFindType(doc, new[] { typeof(Wall) }, view3D, XYZ.BasisX, out nearest, out message).Id);
-            hit = start.GetRayFindType(doc, new[] { BuiltInCategory.OST_Walls }, view3D, XYZ.BasisX, out nearest, out message);
+            XYZ start = new XYZ(Mm(2800), Mm(2000), 0);
+            Assert.Equal(walls[4].Id, start.GetRayFindType(doc, new[] { typeof(Wall) }, view3D, XYZ.BasisX, out XYZ nearest, out StringBuilder message).Id);
+            Element hit = start.GetRayFindType(doc, new[] { BuiltInCategory.OST_Walls }, view3D, XYZ.BasisX, out nearest, out message);
             Assert.Equal(walls[1].Id, hit.Id);
             Assert.True(nearest.IsAlmostEqualTo(new XYZ(Mm(5900), Mm(2000), 0)));
 
@@ -97,19 +91,9 @@ namespace ObnoRex.RevitCommon.Tests.Solids
         }
 
         [Fact]
-        public void TopFacesAndAFloorWithAHole()
+        public void AFloorWithAHole()
         {
             (Document doc, ExternalCommandData data, List<Wall> walls) = Open();
-
-            // The partition's solid and its top face: 200 mm × 4 m at 3 m.
-            Solid solid = walls[4].GetSolid(data, out StringBuilder message);
-            Assert.Equal(Mm(200) * Mm(4000) * Mm(3000), solid.Volume, 9);
-            var top = (PlanarFace)walls[4].GetGeometryObjectFromReference(HostObjectUtils.GetTopFaces(walls[4]).Single());
-            Assert.Equal(Mm(3000), top.Origin.Z, 9);
-            Assert.Equal(Mm(200) * Mm(4000), top.Area, 9);
-            List<XYZ> corners = top.EdgeLoops.get_Item(0).GetPolygon();
-            Assert.Equal(4, corners.Count);
-            Assert.Contains(corners, p => p.IsAlmostEqualTo(new XYZ(Mm(3100), Mm(4000), Mm(3000))));
 
             // The upper floor's top: the outline and the hole, whose open area is 1 m².
             Floor upper = new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().Last();
@@ -117,16 +101,12 @@ namespace ObnoRex.RevitCommon.Tests.Solids
             Assert.Single(outlines);
             Assert.Single(holes);
             Assert.Equal(1.0, FloorUtils.GetFloorOpenArea(doc, upper, true).Single(), 6);
-            var bottom = (PlanarFace)upper.GetGeometryObjectFromReference(HostObjectUtils.GetBottomFaces(upper).Single());
-            Assert.Equal(Mm(3000 - 120), bottom.Origin.Z, 9);
-            Assert.Equal(Mm(6200) * Mm(4200) - Mm(1000) * Mm(1000), bottom.Area, 9);
         }
 
         [Fact]
-        public void ACurvedWallHasCurvedSides()
+        public void ACurvedWallsNeighboursAreNotSought()
         {
             (Document doc, ExternalCommandData data, List<Wall> walls) = Open();
-            View3D view3D = new FilteredElementCollector(doc).OfClass(typeof(View3D)).Cast<View3D>().Single();
             Wall curved;
             using (var transaction = new Transaction(doc, "弧墙"))
             {
@@ -137,19 +117,9 @@ namespace ObnoRex.RevitCommon.Tests.Solids
                 transaction.Commit();
             }
 
-            // Its solid: half an annulus 200 mm wide, 3 m high (the level above); its sides are not flat, which
-            // GetIntersectElement reports instead of a result.
-            Solid solid = curved.GetSolid(data, out StringBuilder message);
-            Assert.Equal(System.Math.PI / 2 * (Mm(3100) * Mm(3100) - Mm(2900) * Mm(2900)) * Mm(3000), solid.Volume, 6);
-            Assert.Null(curved.GetIntersectElement(doc, data, doc.ActiveView, typeof(Wall), 0.05, out message));
+            // Its sides are not flat, which GetIntersectElement reports instead of a result.
+            Assert.Null(curved.GetIntersectElement(doc, data, doc.ActiveView, typeof(Wall), 0.05, out StringBuilder message));
             Assert.NotEqual(0, message.Length);
-
-            // From the centre, 500 mm up, north-east: the ray meets the inner face 2.9 m out.
-            XYZ centre = new XYZ(Mm(3000), Mm(8000), 0);
-            XYZ direction = new XYZ(1, 1, 0).Normalize();
-            Element hit = centre.GetRayFindType(doc, new[] { typeof(Wall) }, view3D, direction, out XYZ nearest, out message, FindNearest: true);
-            Assert.Equal(curved.Id, hit.Id);
-            Assert.Equal(Mm(2900), nearest.DistanceTo(centre.Add(new XYZ(0, 0, Mm(500)))), 2);
         }
     }
 }

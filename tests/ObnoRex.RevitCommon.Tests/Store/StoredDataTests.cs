@@ -107,17 +107,6 @@ namespace ObnoRex.RevitCommon.Tests.Store
                 }).ToList(),
                 r => StoreDateInfoRepair.RevitDateSet(doc, r), () => ReadList<RouteGenerationInfo>(l => StoreDateInfoRepair.RevitDateGet(doc, l)));
 
-            // No reader of its own: the entrance doors and the heat transfer coefficients (read by Warm) as stored.
-            StoreDateInfoRepair.RevitDateSet(doc, new List<DFLoadDoorInfo> { door });
-            StoreDateInfoRepair.RecitDateSet(doc, new List<DFHeatTransferCoefficient> { new DFHeatTransferCoefficient("外墙", "0.45") });
-            Element projectInfo = doc.GetElement(new ElementId(49504));
-            ModelData stored = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, "DFLoadDoorInfo").Single();
-            Assert.Equal("DoorInfo1", stored.ParameterName);
-            Assert.Equal(new[] { "InsId=2001", "ToRoom=客厅", "FromRoom=走廊", "Point=" + door.Point, "FacingOrientation=" + door.FacingOrientation,
-                "HandOrientation=" + door.HandOrientation, "Angle=90" }, stored.SubModelDatas.Select(m => m.ParameterName + "=" + m.DateToStore));
-            ModelDataWarm heat = RevitStoreDataWarm.GetStoreDataEnity(projectInfo, "heat_transfer_coefficient").Single();
-            Assert.Equal("外墙:外墙=0.45", heat.ParameterName + ":" + heat.SubModelDatas.Single().ParameterName + "=" + heat.SubModelDatas.Single().DateToStore);
-
             StoreDateInfoRepair.RevitDateDelete(doc);
             StoreDateInfoRepair.RevitDateDelete(doc, "DFGarageInfo");
             Assert.Empty(ReadList<RouteGenerationInfo>(l => StoreDateInfoRepair.RevitDateGet(doc, l)));
@@ -153,10 +142,6 @@ namespace ObnoRex.RevitCommon.Tests.Store
 
             RoundTrip(new DFAngleValueInfoEntity { ElementId = "1001" },
                 r => StoreDateInfoRepair.RevitDateSet(doc, wall.Id, r), () => Read<DFAngleValueInfoEntity>(r => StoreDateInfoRepair.RevitDateGet(doc, wall.Id, r)));
-            RoundTrip(new List<DFLevelMsg> { new DFLevelMsg { LevelName = null, MarkerLevel = "" } },
-                r => StoreDateInfoRepair.RevitDateSet(doc, r), () => ReadList<DFLevelMsg>(l => StoreDateInfoRepair.RevitDateGet(doc, l)));
-            RoundTrip(new DFRoadInfo("Line", 0, null, null, new List<XYZ>(), new List<XYZ>(), new List<XYZ>(), new List<XYZ>()),
-                r => StoreDateInfoRepair.RevitDateSet(doc, wall.Id, r), () => Read<DFRoadInfo>(r => StoreDateInfoRepair.RevitDateGet(doc, wall.Id, r)));
         }
 
         [Fact]

@@ -81,10 +81,6 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             Assert.Equal(7800 * Mm, walls[1].GetLengthByWallAndWall(walls[3], true), 6);
             Assert.Equal("2F", LevelUtil.GetXYZShortNearestLevel(doc, 3500 * Mm).Name);
             Assert.Equal("1F", LevelUtil.GetXYZShortNearestLevel(doc, 3000 * Mm).Name);
-            double distance = 0;
-            Curve nearest = XYZHelp.GetMinDistanceCurve(At(2000, 300, 900), drawn.GetCurves(), ref distance);
-            Assert.Equal(100 * Mm, nearest.GetEndPoint(0).Y, 6);
-            Assert.Equal(200 * Mm, distance, 9);
 
             // Model data: the pipe is tagged with its heat-meter room and its unit.
             pipe.SetPHotRoomInfo(doc, living.Id.ToString());

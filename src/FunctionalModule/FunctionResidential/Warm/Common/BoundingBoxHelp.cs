@@ -1,5 +1,7 @@
 using Autodesk.Revit.DB;
+using ObnoRex.RevitCommon.ExpansionModule;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 {
@@ -9,10 +11,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
     public static class BoundingBoxHelp
     {
         /// <summary>
-        /// 获取与图元包围盒相交的图元
-        /// The box is the element's box in the view (its model box when the view gives none);
-        /// min and max, when given, replace its corners. With a view only the elements that view
-        /// shows are searched. INVALID searches every category.
+        /// 获取与图元包围盒相交的图元：包围盒取图元在视图中的包围盒（视图中没有时取模型包围盒），
+        /// 给定min、max时以其为角点；给定视图时只查该视图显示的图元
         /// </summary>
         /// <param name="element">图元</param>
         /// <param name="doc">文档</param>
@@ -57,9 +57,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         }
 
         /// <summary>
-        /// 获取图元包围盒的四条边线
-        /// The plan outline of the element's box in the view, as four lines at height z running
-        /// counter-clockwise from the min corner. No box gives an empty list.
+        /// 获取图元包围盒的四条边线（高度为z），无包围盒时为空
         /// </summary>
         /// <typeparam name="T">Curve或Line</typeparam>
         /// <param name="element">图元</param>
@@ -74,22 +72,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             {
                 return result;
             }
-            List<XYZ> points = new List<XYZ>
-            {
-                new XYZ(box.Min.X, box.Min.Y, z),
-                new XYZ(box.Max.X, box.Min.Y, z),
-                new XYZ(box.Max.X, box.Max.Y, z),
-                new XYZ(box.Min.X, box.Max.Y, z)
-            };
-            for (int i = 0; i < points.Count; i++)
-            {
-                result.Add(Line.CreateBound(points[i], points[(i + 1) % points.Count]) as T);
-            }
+            result.AddRange(box.GetBoxBounds(z).Cast<T>());
             return result;
         }
 
         /// <summary>
-        /// The element's box in the view, or its model box when the view gives none.
+        /// 图元在视图中的包围盒，视图中没有时取模型包围盒
         /// </summary>
         private static BoundingBoxXYZ GetBoundingBox(Element element, View view)
         {

@@ -14,31 +14,24 @@ namespace ObnoRex.RevitCommon.ExpansionModule
     public static class JtWall
     {
         /// <summary>
-        /// How far beyond a wall face a probe point is placed to ask which room lies there (ft).
+        /// 探测点在墙面外的距离（英尺），用来判断该处属于哪个房间
         /// </summary>
         private const double ProbeOffset = 0.1;
 
         /// <summary>
-        /// Height of a probe point above the level (ft); rooms hold a point only within their
-        /// height.
+        /// 探测点高出标高的距离（英尺）：房间只包含其高度范围内的点
         /// </summary>
         private const double ProbeHeight = 1.0;
 
         /// <summary>
-        /// How far the frame of GetGroupLine lies beyond the walls (ft): 50 m, more than the 40 m its caller moves
-        /// its working copies.
+        /// GetGroupLine的矩形框在墙外的距离（英尺）：50米，大于调用者移动工作副本的40米
         /// </summary>
         private const double FrameMargin = 50000 / 304.8;
 
         /// <summary>
-        /// 视图中墙体外围画矩形框（四条详图线）并成组
+        /// 视图中墙体外围画矩形框（四条详图线）并成组：框在四周墙外FrameMargin处，也框住调用者
+        /// （JtRoom.GetMergeRoomCurve）放在平面以北40米的工作副本；前两条线起于左下角，后两条起于右上角
         /// </summary>
-        /// <remarks>
-        /// The frame lies FrameMargin beyond the view's walls on every side, so that it also holds the working copies
-        /// that its caller (JtRoom.GetMergeRoomCurve) lays 40 m north of the plan; a room placed just inside a corner
-        /// of the frame then fills the ring between the frame and what it holds. The first two lines both start at
-        /// the lower-left corner, the other two at the upper-right one.
-        /// </remarks>
         /// <param name="Doc">文档</param>
         /// <param name="viewPlan">平面视图</param>
         /// <param name="group">新建的详图线组（视图中没有墙时为null）</param>
@@ -242,9 +235,8 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// The location line moved half the wall's width toward (Inside) or away from (Outer) the
-        /// room. The room's side is the one where a point just beyond that face lies in the room;
-        /// when that does not decide it, the side facing the room's location point.
+        /// 定位线向房间一侧（Inside）或背向房间一侧（Outer）偏移半个墙厚：墙面外一点在房间内的一侧为房间一侧，
+        /// 不能判断时取朝向房间定位点的一侧
         /// </summary>
         private static Curve GetSideCurve(Wall wall, Room room, InOutType type)
         {
@@ -313,8 +305,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// Unit plan vector across the curve at the point: square to a line's direction, or radial
-        /// for an arc.
+        /// 曲线在该点处的平面单位法向：直线为垂直于方向，圆弧为径向
         /// </summary>
         private static XYZ GetPlanNormal(Curve curve, XYZ point)
         {
@@ -337,8 +328,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// A side face stands up: a planar face with a level normal, or a curved face with an edge
-        /// that rises.
+        /// 是否为侧面：法向水平的平面，或有竖向边的曲面
         /// </summary>
         private static bool IsSideFace(Face face)
         {

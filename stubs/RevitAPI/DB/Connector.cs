@@ -172,23 +172,6 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        /// <summary>The unit vector pointing out of the element at the connector.</summary>
-        internal XYZ OutwardDirection
-        {
-            get
-            {
-                switch (OwnerElement)
-                {
-                    case MEPCurve curve:
-                        return curve.EndDirection(Id);
-                    case FamilyInstance instance:
-                        return PlacementOf(instance).OfVector(localDirection).Normalize();
-                    default:
-                        return localDirection;
-                }
-            }
-        }
-
         /// <summary>
         /// Joins the connector to another of another element, in the same discipline. An end connector takes one
         /// joint: one that is joined already (to another) throws; a device's electrical connector takes many wires.

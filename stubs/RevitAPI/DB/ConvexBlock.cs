@@ -67,25 +67,6 @@ namespace Autodesk.Revit.DB
 
         internal XYZ Max { get; }
 
-        internal double Volume
-        {
-            get
-            {
-                XYZ turn = XYZ.Zero;
-                for (int i = 1; i + 1 < bottom.Length; i++)
-                {
-                    turn = turn.Add(bottom[i].Subtract(bottom[0]).CrossProduct(bottom[i + 1].Subtract(bottom[0])));
-                }
-                return Math.Abs(turn.DotProduct(shift)) / 2;
-            }
-        }
-
-        /// <summary>True when the point lies in the block or within the tolerance of it.</summary>
-        internal bool Contains(XYZ point, double tolerance)
-        {
-            return planes.All(plane => plane.Key.DotProduct(point) - plane.Value <= tolerance);
-        }
-
         /// <summary>True when the insides of the two blocks share a volume (no plane of the separating-axis test parts them).</summary>
         internal bool Overlaps(ConvexBlock other)
         {

@@ -10,10 +10,5 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The id of the tagged element.</summary>
         public ElementId TaggedLocalElementId { get => Get(ElementId.InvalidElementId); internal set => Set(value); }
-
-        internal override bool DependsOn(ElementId id)
-        {
-            return base.DependsOn(id) || TaggedLocalElementId == id;
-        }
     }
 }

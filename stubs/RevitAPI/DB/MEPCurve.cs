@@ -68,18 +68,6 @@ namespace Autodesk.Revit.DB
             return (Location as LocationCurve)?.Curve.GetEndPoint(index);
         }
 
-        /// <summary>The unit vector pointing out of the element at the end: back along the curve at its start, on at its end.</summary>
-        internal virtual XYZ EndDirection(int index)
-        {
-            Curve curve = (Location as LocationCurve)?.Curve;
-            if (curve == null)
-            {
-                return null;
-            }
-            IList<XYZ> points = curve is Line ? new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) } : curve.Tessellate();
-            return index == 0 ? (points[0] - points[1]).Normalize() : (points[points.Count - 1] - points[points.Count - 2]).Normalize();
-        }
-
         /// <summary>Moves the end to the point: the curve becomes a line between its ends; the joints of the end break.</summary>
         internal void MoveEnd(int index, XYZ point)
         {

@@ -13,14 +13,6 @@ namespace Autodesk.Revit.DB
         public XYZ MinimumPoint { get; }
         public XYZ MaximumPoint { get; }
 
-        /// <summary>True when the point lies in the box grown by the tolerance.</summary>
-        public bool Contains(XYZ point, double tolerance)
-        {
-            return point.X >= MinimumPoint.X - tolerance && point.X <= MaximumPoint.X + tolerance
-                && point.Y >= MinimumPoint.Y - tolerance && point.Y <= MaximumPoint.Y + tolerance
-                && point.Z >= MinimumPoint.Z - tolerance && point.Z <= MaximumPoint.Z + tolerance;
-        }
-
         /// <summary>True when the two boxes, grown by the tolerance, share a point.</summary>
         public bool Intersects(Outline outline, double tolerance)
         {

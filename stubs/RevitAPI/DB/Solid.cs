@@ -37,12 +37,6 @@ namespace Autodesk.Revit.DB
 
         public double Volume { get; }
 
-        /// <summary>True when the point lies inside the solid or on its boundary.</summary>
-        internal bool Contains(XYZ point)
-        {
-            return blocks.Any(block => block.Contains(point, Curve.VertexTolerance));
-        }
-
         /// <summary>True when the insides of the two solids share a volume (touching faces do not count).</summary>
         internal bool Meets(Solid other)
         {

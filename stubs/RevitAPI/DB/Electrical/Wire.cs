@@ -117,15 +117,6 @@ namespace Autodesk.Revit.DB.Electrical
             return Vertices.Count == 0 ? null : index == 0 ? Vertices[0] : Vertices[Vertices.Count - 1];
         }
 
-        internal override XYZ EndDirection(int index)
-        {
-            if (Vertices.Count < 2)
-            {
-                return null;
-            }
-            return index == 0 ? (Vertices[0] - Vertices[1]).Normalize() : (Vertices[Vertices.Count - 1] - Vertices[Vertices.Count - 2]).Normalize();
-        }
-
         internal override IEnumerable<XYZ> BoxPoints()
         {
             return Vertices;

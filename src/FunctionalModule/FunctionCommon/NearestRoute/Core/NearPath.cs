@@ -633,7 +633,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
                     Room eaRoom = item.Key;
                     foreach (Curve eaLine in item.Value)
                     {
-                        XYZ Point = eaLine is Line ? pathLine.GetInterPoint((Line)eaLine, false) : pathLine.Intersect(eaLine, out IntersectionResultArray crossings) == SetComparisonResult.Overlap ? crossings.get_Item(0).XYZPoint : null;
+                        XYZ Point = null;
+                        if (eaLine is Line)
+                        {
+                            Point = pathLine.GetInterPoint((Line)eaLine, false);
+                        }
+                        else if (pathLine.Intersect(eaLine, out IntersectionResultArray crossings) == SetComparisonResult.Overlap)
+                        {
+                            Point = crossings.get_Item(0).XYZPoint;
+                        }
                         if (Point != null)
                         {
                             interPoint.Add(Point, item.Key);

@@ -9,9 +9,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
     public static class ConnectorUtil
     {
         /// <summary>
-        /// 获取两根管线距离最近的一对端点连接件
-        /// Returns [connector of mEPCurve, connector of mEPCurve2], the closest pair of end
-        /// connectors; empty when either curve is null or has no end connector.
+        /// 获取两根管线距离最近的一对端点连接件：[mEPCurve的连接件, mEPCurve2的连接件]，
+        /// 任一管线为null或没有端点连接件时为空
         /// </summary>
         /// <param name="mEPCurve"></param>
         /// <param name="mEPCurve2"></param>
@@ -48,8 +47,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         }
 
         /// <summary>
-        /// 获取与连接件相连的另一图元的连接件
-        /// Logical links (to the MEP system) are skipped; null when nothing is joined.
+        /// 获取与连接件相连的另一图元的连接件（跳过与系统的逻辑连接），未连接时为null
         /// </summary>
         /// <param name="connector"></param>
         /// <returns></returns>
@@ -70,8 +68,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         }
 
         /// <summary>
-        /// 是否为物理连接件（端点或曲线连接件）
-        /// False for logical and reference connectors.
+        /// 是否为物理连接件（端点或曲线连接件），逻辑连接件和参照连接件为false
         /// </summary>
         /// <param name="connector"></param>
         /// <returns></returns>

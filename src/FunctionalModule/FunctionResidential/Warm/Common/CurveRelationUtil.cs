@@ -1154,9 +1154,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         }
 
         /// <summary>
-        /// 曲线移至指定高度
-        /// Returns copies of the curves moved vertically so that each starts at height z; the
-        /// given curves are left unchanged. Lines and arcs are supported.
+        /// 曲线移至指定高度：返回竖向移动后起点位于高度z的曲线副本（直线和圆弧），原曲线不变
         /// </summary>
         /// <param name="curves">曲线</param>
         /// <param name="z">目标高度（绝对标高）</param>

@@ -9,9 +9,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
     public static class ViewUtil
     {
         /// <summary>
-        /// 按标高获取名称包含指定文字的平面视图
-        /// Keyed by the view's level id; where a level has several such views the first found is
-        /// kept. Views without a level (templates) are skipped.
+        /// 按标高获取名称包含指定文字的平面视图：键为视图的标高id，同一标高有多个时取找到的第一个，
+        /// 跳过没有标高的视图（样板）
         /// </summary>
         /// <param name="doc"></param>
         /// <param name="name">视图名称包含的文字</param>

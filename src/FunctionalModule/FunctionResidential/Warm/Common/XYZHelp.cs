@@ -299,10 +299,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             return nearPoint;
         }
         /// <summary>
-        /// 获取离该点最近的线
-        /// Distances are measured in plan: the point is taken to each curve's start height. On
-        /// equal distances the first curve is kept; an empty list gives null and
-        /// double.MaxValue.
+        /// 获取离该点最近的线：点移至各曲线起点高度后量距离，距离相等取前者；
+        /// 集合为空时返回null，距离为double.MaxValue
         /// </summary>
         /// <param name="point"></param>
         /// <param name="curves"></param>

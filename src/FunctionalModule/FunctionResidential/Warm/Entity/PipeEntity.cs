@@ -1,8 +1,7 @@
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Entity
 {
     /// <summary>
-    /// 管道属性
-    /// A value of 0 leaves that attribute of the pipe unchanged.
+    /// 管道属性（值为0时不修改管道的该属性）
     /// </summary>
     public class PipeEntity
     {

@@ -1211,7 +1211,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
 
                 // The boundary to cut is that of the compartment's area in the area plan: the area
                 // whose point lies in the picked region.
-                List<BoundarySegment> boundarySegments = GetAllFireZoneByView<Area>(fhViewPlan).FirstOrDefault(x => area.GetBoundaries().Any(b => IsInPolygon((x.Location as LocationPoint).Point, b.ToList())))?.GetBoundarySegments(new SpatialElementBoundaryOptions()).SelectMany(x => x).ToList();
+                Area fireZone = GetAllFireZoneByView<Area>(fhViewPlan).FirstOrDefault(x => area.GetBoundaries().Any(b => IsInPolygon((x.Location as LocationPoint).Point, b.ToList())));
+                List<BoundarySegment> boundarySegments = fireZone.GetBoundarySegments(new SpatialElementBoundaryOptions()).SelectMany(x => x).ToList();
                 var areaModelLineFilter = new AreaModelLineFilter();
                 areaModelLineFilter.appointAreaLineIds = boundarySegments.Where(x => x.ElementId != null && x.ElementId != ElementId.InvalidElementId && document.GetElement(x.ElementId) is ModelCurve).Select(x => x.ElementId).ToList();
                 areaModelLineFilter.boundarySegments = boundarySegments;

@@ -12,8 +12,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common.e
     public static class GetModelData
     {
         /// <summary>
-        /// 获取管道的热表间id
-        /// Reads the id written by SetPHotRoomInfo; empty when the pipe has none.
+        /// 获取管道的热表间id（SetPHotRoomInfo写入的），没有时为空
         /// </summary>
         /// <param name="pipe"></param>
         /// <param name="document"></param>
@@ -25,8 +24,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common.e
         }
 
         /// <summary>
-        /// 获取热表间供应管井信息
-        /// The heat-meter rooms with their supplying shafts stored on the project (DFWarmHotRoomInfo).
+        /// 获取热表间供应管井信息：项目上存储的热表间及其供应管井（DFWarmHotRoomInfo）
         /// </summary>
         /// <param name="document"></param>
         /// <returns></returns>
@@ -38,7 +36,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common.e
         }
 
         /// <summary>
-        /// The first entry named parameterName that holds a value, searched depth-first.
+        /// 深度优先查找名为parameterName且有值的第一项
         /// </summary>
         private static ModelDataWarm Find(List<ModelDataWarm> modelDatas, string parameterName)
         {

@@ -7,15 +7,12 @@ using RevitSimpleType = ObnoRex.RevitCommon.Entity.RevitEnum.SimpleType;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common.entity
 {
     /// <summary>
-    /// 暖通扩展存储
-    /// Stores through JtExtensibleStorage, so the data is shared with the project's other
-    /// readers and writers of the same entity names.
+    /// 暖通扩展存储：通过JtExtensibleStorage存取，与项目中同名实体的其他读写共用数据
     /// </summary>
     public static class RevitStoreDataWarm
     {
         /// <summary>
-        /// 设置图元的存储数据
-        /// A new write replaces the entity stored under the same name; opens its own transaction.
+        /// 设置图元的存储数据：替换同名实体中原有的数据，自行开启事务
         /// </summary>
         /// <param name="doc"></param>
         /// <param name="element"></param>
@@ -35,8 +32,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common.e
         }
 
         /// <summary>
-        /// 获取图元的存储数据
-        /// The stored tree in order; empty, never null, when nothing is stored.
+        /// 获取图元的存储数据：按存储顺序的数据树，没有数据时为空集合（不为null）
         /// </summary>
         /// <param name="element"></param>
         /// <param name="entityName">实体名称</param>

@@ -130,10 +130,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     {
                         Curve curve = seg.GetCurve();
                         IList<XYZ> ps = curve is Line ? new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) } : curve.Tessellate();
-                        foreach (XYZ p in ps)
+                        foreach (XYZ p in ps.Select(x => x.UniteZ(elevation)))
                         {
-                            if (points.Count == 0 || PlanLength(points.Last(), p) > ShortCurve)
-                            { points.Add(Flat(p, elevation)); }
+                            if (points.Count == 0 || points.Last().DistanceTo(p) > ShortCurve)
+                            { points.Add(p); }
                         }
                     }
                     if (points.Count > 2)
@@ -177,13 +177,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 double halfWall = door.Host is Wall wall ? wall.Width / 2 : 0.5;
                 foreach (Line line in roomLines.OfType<Line>())
                 {
-                    if (!IsParallel(opening, line) || Math.Abs(Offset(line, Mid(opening))) > halfWall + 0.1)
+                    if (!IsParallel(opening, line) || Math.Abs(Offset(line, opening.GetEvaluate())) > halfWall + 0.1)
                     { continue; }
-                    double length = PlanLength(line);
+                    double length = line.Length;
                     double t0 = Param(line, opening.GetEndPoint(0)), t1 = Param(line, opening.GetEndPoint(1));
                     double a = Math.Max(0, Math.Min(t0, t1)), b = Math.Min(length, Math.Max(t0, t1));
                     if (b - a > Tol)
-                    { result.Add(Line.CreateBound(At(line, a), At(line, b))); }
+                    { result.Add(Line.CreateBound(line.Evaluate(a, false), line.Evaluate(b, false))); }
                 }
             }
             return result;
@@ -202,7 +202,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         public static List<GroupData> RepairOffectLines(List<Curve> roomLines)
         {
-            List<Line> lines = roomLines.OfType<Line>().Where(x => PlanLength(x) > Tol).ToList();
+            List<Line> lines = roomLines.OfType<Line>().Where(x => x.Length > Tol).ToList();
             List<GroupData> groups = new List<GroupData>();
             for (int i = 0; i < lines.Count; i++)
             {
@@ -212,24 +212,25 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     if (!IsParallel(a, b))
                     { continue; }
                     // Each line keeps its room on the left; the lines face when each sees the other there.
-                    double d = Offset(a, Mid(b));
-                    if (d < MinWidth || d > MaxWidth || Offset(b, Mid(a)) < MinWidth)
+                    double d = Offset(a, b.GetEvaluate());
+                    if (d < MinWidth || d > MaxWidth || Offset(b, a.GetEvaluate()) < MinWidth)
                     { continue; }
                     double b0 = Param(a, b.GetEndPoint(0)), b1 = Param(a, b.GetEndPoint(1));
-                    List<double[]> parts = Subtract(new List<double[]> { new[] { 0, PlanLength(a) } }, double.MinValue, Math.Min(b0, b1));
+                    List<double[]> parts = Subtract(new List<double[]> { new[] { 0, a.Length } }, double.MinValue, Math.Min(b0, b1));
                     parts = Subtract(parts, Math.Max(b0, b1), double.MaxValue);
                     for (int k = 0; k < lines.Count; k++)
                     {
                         Line c = lines[k];
                         if (k == i || k == j || !IsParallel(a, c))
                         { continue; }
-                        double dc = Offset(a, Mid(c));
+                        double dc = Offset(a, c.GetEvaluate());
                         if (dc > Tol && dc < d - Tol)
                         {
                             double c0 = Param(a, c.GetEndPoint(0)), c1 = Param(a, c.GetEndPoint(1));
                             parts = Subtract(parts, Math.Min(c0, c1), Math.Max(c0, c1));
                         }
                     }
+                    XYZ left = a.Direction.GetVertical()[0];
                     foreach (double[] part in parts)
                     {
                         double length = part[1] - part[0];
@@ -237,10 +238,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                         { continue; }
                         List<Line> sides = new List<Line>
                         {
-                            Line.CreateBound(At(a, part[0]), At(a, part[1])),
-                            Line.CreateBound(At(a, part[0], d), At(a, part[1], d))
+                            Line.CreateBound(a.Evaluate(part[0], false), a.Evaluate(part[1], false)),
+                            Line.CreateBound(a.Evaluate(part[0], false).GetExtendPoint(left, d), a.Evaluate(part[1], false).GetExtendPoint(left, d))
                         };
-                        groups.Add(new GroupData(sides, Line.CreateBound(At(a, part[0], d / 2), At(a, part[1], d / 2)), d));
+                        groups.Add(new GroupData(sides, Line.CreateBound(a.Evaluate(part[0], false).GetExtendPoint(left, d / 2), a.Evaluate(part[1], false).GetExtendPoint(left, d / 2)), d));
                     }
                 }
             }
@@ -257,18 +258,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                         if (!IsParallel(ci, cj) || Math.Abs(Offset(ci, cj.GetEndPoint(0))) > CollinearTol ||
                             Math.Abs(Offset(ci, cj.GetEndPoint(1))) > CollinearTol)
                         { continue; }
-                        double li = PlanLength(ci);
+                        double li = ci.Length;
                         double t0 = Param(ci, cj.GetEndPoint(0)), t1 = Param(ci, cj.GetEndPoint(1));
                         double gap = Math.Max(Math.Min(t0, t1) - li, -Math.Max(t0, t1));
                         if (gap > Math.Max(groups[i].Width, groups[j].Width) + Tol)
                         { continue; }
                         // The longer passage keeps its axis.
-                        GroupData keep = li >= PlanLength(cj) ? groups[i] : groups[j];
+                        GroupData keep = li >= cj.Length ? groups[i] : groups[j];
                         GroupData drop = keep == groups[i] ? groups[j] : groups[i];
                         Line axis = keep.CenterLine;
                         double u0 = Math.Min(0, Math.Min(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
-                        double u1 = Math.Max(PlanLength(axis), Math.Max(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
-                        keep.CenterLine = Line.CreateBound(At(axis, u0), At(axis, u1));
+                        double u1 = Math.Max(axis.Length, Math.Max(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
+                        keep.CenterLine = Line.CreateBound(axis.Evaluate(u0, false), axis.Evaluate(u1, false));
                         keep.Lines.AddRange(drop.Lines);
                         keep.Width = Math.Max(keep.Width, drop.Width);
                         groups.Remove(drop);
@@ -292,13 +293,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             Dictionary<Line, Line> result = new Dictionary<Line, Line>();
             foreach (Line doorLine in doorLines)
             {
-                XYZ m = Mid(doorLine);
+                XYZ m = doorLine.GetEvaluate();
                 GroupData best = null;
                 double bestDistance = double.MaxValue;
                 foreach (GroupData group in groups)
                 {
                     Line c = group.CenterLine;
-                    double t = Param(c, m), length = PlanLength(c);
+                    double t = Param(c, m), length = c.Length;
                     double beside = Math.Abs(Offset(c, m));
                     double beyond = t < 0 ? -t : t > length ? t - length : 0;
                     if (beside > group.Width / 2 + 0.5 || beyond > group.Width)
@@ -320,7 +321,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     continue;
                 }
                 double tm = Param(axis, m);
-                XYZ foot = At(axis, tm);
+                XYZ foot = axis.Evaluate(tm, false);
                 best.CenterLine = ExtendTo(axis, foot, tm);
                 Line connector = NewLine(m, foot);
                 if (connector != null)
@@ -348,7 +349,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     { continue; }
                     double ti = Param(ci, x), tj = Param(cj, x);
                     double ri = groups[j].Width / 2 + 0.5, rj = groups[i].Width / 2 + 0.5;
-                    if (ti < -ri || ti > PlanLength(ci) + ri || tj < -rj || tj > PlanLength(cj) + rj)
+                    if (ti < -ri || ti > ci.Length + ri || tj < -rj || tj > cj.Length + rj)
                     { continue; }
                     Line ei = ExtendTo(ci, x, ti), ej = ExtendTo(cj, x, tj);
                     if (CrossesAny(ci, ei, roomLines) || CrossesAny(cj, ej, roomLines))
@@ -367,13 +368,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     Line a = doorLines[i], b = doorLines[j];
                     if (!dicDoor.ContainsKey(a) || !dicDoor.ContainsKey(b) || !IsParallel(a, b))
                     { continue; }
-                    double d = Math.Abs(Offset(a, Mid(b)));
-                    double tb = Param(a, Mid(b));
-                    if (d > Tol && d < 2 && tb > 0 && tb < PlanLength(a))
+                    double d = Math.Abs(Offset(a, b.GetEvaluate()));
+                    double tb = Param(a, b.GetEvaluate());
+                    if (d > Tol && d < 2 && tb > 0 && tb < a.Length)
                     { route.Add(NewLine(DoorPoint(a, dicDoor, groups), DoorPoint(b, dicDoor, groups))); }
                 }
             }
-            return route.Where(x => x != null).Select(x => FlatLine(x, elevation)).Where(x => x != null).ToList();
+            return route.Where(x => x != null).Select(x => x.UniteZ(elevation)).ToList();
         }
 
         #endregion 通道
@@ -436,7 +437,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         public static void DealWithLines(ref List<Line> allRoute, List<Line> roomLines, double elevation)
         {
-            List<Line> lines = allRoute.Select(x => FlatLine(x, elevation)).Where(x => x != null)
+            List<Line> lines = allRoute.Select(x => x.UniteZ(elevation))
                 .Where(x => !roomLines.Any(r => r != null && IsParallel(r, x) && Math.Abs(Offset(r, x.GetEndPoint(0))) < Tol &&
                     Math.Abs(Offset(r, x.GetEndPoint(1))) < Tol && Overlap(r, x) > Tol))
                 .ToList();
@@ -453,7 +454,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                             Overlap(a, b) < -Tol)
                         { continue; }
                         double t0 = Param(a, b.GetEndPoint(0)), t1 = Param(a, b.GetEndPoint(1));
-                        lines[i] = Line.CreateBound(At(a, Math.Min(0, Math.Min(t0, t1))), At(a, Math.Max(PlanLength(a), Math.Max(t0, t1))));
+                        lines[i] = Line.CreateBound(a.Evaluate(Math.Min(0, Math.Min(t0, t1)), false), a.Evaluate(Math.Max(a.Length, Math.Max(t0, t1)), false));
                         lines.RemoveAt(j);
                         merged = true;
                     }
@@ -471,34 +472,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             return room.GetBoundarySegments(new SpatialElementBoundaryOptions()) ?? new List<IList<BoundarySegment>>();
         }
 
-        private static double PlanLength(XYZ a, XYZ b)
-        {
-            return Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
-        }
-
-        private static double PlanLength(Line line)
-        {
-            return PlanLength(line.GetEndPoint(0), line.GetEndPoint(1));
-        }
-
-        /// <summary>
-        /// Unit direction of the line in plan.
-        /// </summary>
-        private static double[] Dir(Line line)
-        {
-            XYZ a = line.GetEndPoint(0), b = line.GetEndPoint(1);
-            double length = PlanLength(a, b);
-            return new[] { (b.X - a.X) / length, (b.Y - a.Y) / length };
-        }
-
         /// <summary>
         /// Position of p's foot along the line, from its start.
         /// </summary>
         private static double Param(Line line, XYZ p)
         {
-            XYZ a = line.GetEndPoint(0);
-            double[] d = Dir(line);
-            return (p.X - a.X) * d[0] + (p.Y - a.Y) * d[1];
+            return (p - line.GetEndPoint(0)).DotProduct(line.Direction);
         }
 
         /// <summary>
@@ -506,36 +485,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static double Offset(Line line, XYZ p)
         {
-            XYZ a = line.GetEndPoint(0);
-            double[] d = Dir(line);
-            return d[0] * (p.Y - a.Y) - d[1] * (p.X - a.X);
-        }
-
-        /// <summary>
-        /// The point t along the line and offset to its left, at the line's start height.
-        /// </summary>
-        private static XYZ At(Line line, double t, double offset = 0)
-        {
-            XYZ a = line.GetEndPoint(0);
-            double[] d = Dir(line);
-            return new XYZ(a.X + d[0] * t - d[1] * offset, a.Y + d[1] * t + d[0] * offset, a.Z);
-        }
-
-        private static XYZ Mid(Line line)
-        {
-            XYZ a = line.GetEndPoint(0), b = line.GetEndPoint(1);
-            return new XYZ((a.X + b.X) / 2, (a.Y + b.Y) / 2, (a.Z + b.Z) / 2);
-        }
-
-        private static XYZ Flat(XYZ p, double z)
-        {
-            return new XYZ(p.X, p.Y, z);
+            return line.Direction.CrossProduct(p - line.GetEndPoint(0)).Z;
         }
 
         private static bool IsParallel(Line a, Line b)
         {
-            double[] da = Dir(a), db = Dir(b);
-            return Math.Abs(da[0] * db[1] - da[1] * db[0]) < 1e-3;
+            return Math.Abs(a.Direction.CrossProduct(b.Direction).Z) < 1e-3;
         }
 
         /// <summary>
@@ -544,17 +499,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static double Overlap(Line a, Line b)
         {
             double t0 = Param(a, b.GetEndPoint(0)), t1 = Param(a, b.GetEndPoint(1));
-            return Math.Min(PlanLength(a), Math.Max(t0, t1)) - Math.Max(0, Math.Min(t0, t1));
+            return Math.Min(a.Length, Math.Max(t0, t1)) - Math.Max(0, Math.Min(t0, t1));
         }
 
         private static Line NewLine(XYZ a, XYZ b)
         {
-            return PlanLength(a, b) > ShortCurve ? Line.CreateBound(a, b) : null;
-        }
-
-        private static Line FlatLine(Line line, double z)
-        {
-            return NewLine(Flat(line.GetEndPoint(0), z), Flat(line.GetEndPoint(1), z));
+            return a.DistanceTo(b) > ShortCurve ? Line.CreateBound(a, b) : null;
         }
 
         /// <summary>
@@ -576,12 +526,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static XYZ IntersectUnbound(Line a, Line b)
         {
-            if (IsParallel(a, b))
-            { return null; }
-            double[] da = Dir(a), db = Dir(b);
-            XYZ a0 = a.GetEndPoint(0), b0 = b.GetEndPoint(0);
-            double t = ((b0.X - a0.X) * db[1] - (b0.Y - a0.Y) * db[0]) / (da[0] * db[1] - da[1] * db[0]);
-            return At(a, t);
+            return IsParallel(a, b) ? null : a.GetIntersectionPoint(b, a.GetEndPoint(0).Z, true);
         }
 
         /// <summary>
@@ -591,7 +536,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             if (t < -Tol)
             { return Line.CreateBound(p, line.GetEndPoint(1)); }
-            if (t > PlanLength(line) + Tol)
+            if (t > line.Length + Tol)
             { return Line.CreateBound(line.GetEndPoint(0), p); }
             return line;
         }
@@ -604,7 +549,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             if (extended == line)
             { return false; }
-            Line piece = PlanLength(extended.GetEndPoint(0), line.GetEndPoint(0)) > Tol
+            Line piece = extended.GetEndPoint(0).DistanceTo(line.GetEndPoint(0)) > Tol
                 ? NewLine(extended.GetEndPoint(0), line.GetEndPoint(0))
                 : NewLine(line.GetEndPoint(1), extended.GetEndPoint(1));
             if (piece == null)
@@ -615,7 +560,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 if (x == null)
                 { continue; }
                 double tp = Param(piece, x), tw = Param(wall, x);
-                if (tp > Tol && tp < PlanLength(piece) - Tol && tw > Tol && tw < PlanLength(wall) - Tol)
+                if (tp > Tol && tp < piece.Length - Tol && tw > Tol && tw < wall.Length - Tol)
                 { return true; }
             }
             return false;
@@ -631,9 +576,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             if (x == null)
             { return null; }
             double td = Param(doorLine, x), ta = Param(axis, x);
-            if (td <= Tol || td >= PlanLength(doorLine) - Tol)
+            if (td <= Tol || td >= doorLine.Length - Tol)
             { return null; }
-            return bound && (ta < -Tol || ta > PlanLength(axis) + Tol) ? null : x;
+            return bound && (ta < -Tol || ta > axis.Length + Tol) ? null : x;
         }
 
         /// <summary>
@@ -643,8 +588,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static XYZ DoorPoint(Line doorLine, Dictionary<Line, Line> dicDoor, List<GroupData> groups)
         {
             if (dicDoor[doorLine] != null)
-            { return Mid(doorLine); }
-            return groups.Select(g => Crossing(g.CenterLine, doorLine, true)).FirstOrDefault(x => x != null) ?? Mid(doorLine);
+            { return doorLine.GetEvaluate(); }
+            return groups.Select(g => Crossing(g.CenterLine, doorLine, true)).FirstOrDefault(x => x != null) ?? doorLine.GetEvaluate();
         }
 
         /// <summary>
@@ -655,7 +600,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             List<Line> result = new List<Line>();
             foreach (Line line in lines)
             {
-                double length = PlanLength(line);
+                double length = line.Length;
                 List<double> cuts = new List<double> { 0, length };
                 foreach (Line other in lines)
                 {
@@ -663,7 +608,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     { continue; }
                     List<XYZ> candidates = new List<XYZ> { other.GetEndPoint(0), other.GetEndPoint(1) };
                     XYZ x = IntersectUnbound(line, other);
-                    if (x != null && Param(other, x) > -Tol && Param(other, x) < PlanLength(other) + Tol)
+                    if (x != null && Param(other, x) > -Tol && Param(other, x) < other.Length + Tol)
                     { candidates.Add(x); }
                     foreach (XYZ p in candidates)
                     {
@@ -676,7 +621,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 for (int i = 0; i + 1 < cuts.Count; i++)
                 {
                     if (cuts[i + 1] - cuts[i] > Tol)
-                    { result.Add(Line.CreateBound(At(line, cuts[i]), At(line, cuts[i + 1]))); }
+                    { result.Add(Line.CreateBound(line.Evaluate(cuts[i], false), line.Evaluate(cuts[i + 1], false))); }
                 }
             }
             return result;
@@ -686,7 +631,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             for (int i = 0; i < nodes.Count; i++)
             {
-                if (PlanLength(nodes[i], p) < Tol)
+                if (nodes[i].DistanceTo(p) < Tol)
                 { return i; }
             }
             nodes.Add(p);
@@ -702,7 +647,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             Line opening = door.GetWinDoorLine();
             double halfWall = door.Host is Wall wall ? wall.Width / 2 : 0.5;
             double t = Param(opening, p);
-            return t > -Tol && t < PlanLength(opening) + Tol && Math.Abs(Offset(opening, p)) < halfWall + 0.5;
+            return t > -Tol && t < opening.Length + Tol && Math.Abs(Offset(opening, p)) < halfWall + 0.5;
         }
 
         /// <summary>

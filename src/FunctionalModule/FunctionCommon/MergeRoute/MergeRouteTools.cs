@@ -230,18 +230,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                             parts = Subtract(parts, Math.Min(c0, c1), Math.Max(c0, c1));
                         }
                     }
-                    XYZ left = a.Direction.GetVertical()[0];
+                    // Half the width to the left of a, towards b.
+                    XYZ across = a.Direction.GetVertical()[0] * (d / 2);
                     foreach (double[] part in parts)
                     {
                         double length = part[1] - part[0];
                         if (length < MinLength || length < d / 2)
                         { continue; }
-                        List<Line> sides = new List<Line>
-                        {
-                            Line.CreateBound(a.Evaluate(part[0], false), a.Evaluate(part[1], false)),
-                            Line.CreateBound(a.Evaluate(part[0], false).GetExtendPoint(left, d), a.Evaluate(part[1], false).GetExtendPoint(left, d))
-                        };
-                        groups.Add(new GroupData(sides, Line.CreateBound(a.Evaluate(part[0], false).GetExtendPoint(left, d / 2), a.Evaluate(part[1], false).GetExtendPoint(left, d / 2)), d));
+                        groups.Add(new GroupData(Line.CreateBound(a.Evaluate(part[0], false) + across, a.Evaluate(part[1], false) + across), d));
                     }
                 }
             }
@@ -270,7 +266,6 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                         double u0 = Math.Min(0, Math.Min(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
                         double u1 = Math.Max(axis.Length, Math.Max(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
                         keep.CenterLine = Line.CreateBound(axis.Evaluate(u0, false), axis.Evaluate(u1, false));
-                        keep.Lines.AddRange(drop.Lines);
                         keep.Width = Math.Max(keep.Width, drop.Width);
                         groups.Remove(drop);
                         merged = true;

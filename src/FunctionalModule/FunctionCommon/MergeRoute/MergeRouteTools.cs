@@ -22,7 +22,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// <summary>
         /// Distance under which two points are one (feet).
         /// </summary>
-        private const double Tol = 0.01;
+        private const double Tolerance = 0.01;
         /// <summary>
         /// Revit refuses lines shorter than about this (feet).
         /// </summary>
@@ -30,10 +30,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static readonly double MinWidth = 800 / 304.8;
         private static readonly double MaxWidth = 10000 / 304.8;
         private static readonly double MinLength = 300 / 304.8;
-        private static readonly double CollinearTol = 150 / 304.8;
+        private static readonly double CollinearTolerance = 150 / 304.8;
 
         /// <summary>
-        /// 调试用文档
+        /// The document of the last run, for debugging.
         /// </summary>
         public static Document DebugDoc { get; set; }
 
@@ -41,7 +41,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
 
         /// <summary>
         /// The rooms a route may run through: corridors, aisles, lobbies, lift halls and front
-        /// rooms that are placed; staircases and shafts (names with "井") are not.
+        /// rooms that are placed; staircases and shafts are not.
         /// </summary>
         public static List<Room> GetNeedRooms(List<Room> rooms)
         {
@@ -89,7 +89,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             {
                 Room to = x.ToRoom, from = x.FromRoom;
                 if (IsStair(to) != IsStair(from))
-                { return true; }
+                {
+                    return true;
+                }
                 return model == 0 && (to == null) != (from == null) && IsNeedRoom(to ?? from);
             }).ToList();
         }
@@ -105,7 +107,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             {
                 Room to = x.ToRoom, from = x.FromRoom;
                 if (to == null || from == null || IsStair(to) || IsStair(from) || IsNeedRoom(to) == IsNeedRoom(from))
-                { return false; }
+                {
+                    return false;
+                }
                 Room other = IsNeedRoom(to) ? from : to;
                 return ids.Contains(other.Id);
             }).ToList();
@@ -133,11 +137,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                         foreach (XYZ p in ps.Select(x => x.UniteZ(elevation)))
                         {
                             if (points.Count == 0 || points.Last().DistanceTo(p) > ShortCurve)
-                            { points.Add(p); }
+                            {
+                                points.Add(p);
+                            }
                         }
                     }
                     if (points.Count > 2)
-                    { loops.Add(points); }
+                    {
+                        loops.Add(points);
+                    }
                 }
                 if (room.Area <= 0 || loops.Count == 0)
                 {
@@ -149,12 +157,16 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 {
                     double area = SignedArea(points);
                     if ((Math.Abs(area) == outer) != (area > 0))
-                    { points.Reverse(); }
+                    {
+                        points.Reverse();
+                    }
                     for (int i = 0; i < points.Count; i++)
                     {
                         Line line = NewLine(points[i], points[(i + 1) % points.Count]);
                         if (line != null)
-                        { result.Add(line); }
+                        {
+                            result.Add(line);
+                        }
                     }
                 }
             }
@@ -172,18 +184,24 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             foreach (FamilyInstance door in doors)
             {
                 if (!((door.ToRoom != null && ids.Contains(door.ToRoom.Id)) || (door.FromRoom != null && ids.Contains(door.FromRoom.Id))))
-                { continue; }
+                {
+                    continue;
+                }
                 Line opening = door.GetWinDoorLine();
                 double halfWall = door.Host is Wall wall ? wall.Width / 2 : 0.5;
                 foreach (Line line in roomLines.OfType<Line>())
                 {
                     if (!IsParallel(opening, line) || Math.Abs(Offset(line, opening.GetEvaluate())) > halfWall + 0.1)
-                    { continue; }
+                    {
+                        continue;
+                    }
                     double length = line.Length;
-                    double t0 = Param(line, opening.GetEndPoint(0)), t1 = Param(line, opening.GetEndPoint(1));
+                    double t0 = ParameterOf(line, opening.GetEndPoint(0)), t1 = ParameterOf(line, opening.GetEndPoint(1));
                     double a = Math.Max(0, Math.Min(t0, t1)), b = Math.Min(length, Math.Max(t0, t1));
-                    if (b - a > Tol)
-                    { result.Add(Line.CreateBound(line.Evaluate(a, false), line.Evaluate(b, false))); }
+                    if (b - a > Tolerance)
+                    {
+                        result.Add(Line.CreateBound(line.Evaluate(a, false), line.Evaluate(b, false)));
+                    }
                 }
             }
             return result;
@@ -202,7 +220,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         public static List<GroupData> RepairOffectLines(List<Curve> roomLines)
         {
-            List<Line> lines = roomLines.OfType<Line>().Where(x => x.Length > Tol).ToList();
+            List<Line> lines = roomLines.OfType<Line>().Where(x => x.Length > Tolerance).ToList();
             List<GroupData> groups = new List<GroupData>();
             for (int i = 0; i < lines.Count; i++)
             {
@@ -210,23 +228,29 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 {
                     Line a = lines[i], b = lines[j];
                     if (!IsParallel(a, b))
-                    { continue; }
+                    {
+                        continue;
+                    }
                     // Each line keeps its room on the left; the lines face when each sees the other there.
                     double d = Offset(a, b.GetEvaluate());
                     if (d < MinWidth || d > MaxWidth || Offset(b, a.GetEvaluate()) < MinWidth)
-                    { continue; }
-                    double b0 = Param(a, b.GetEndPoint(0)), b1 = Param(a, b.GetEndPoint(1));
+                    {
+                        continue;
+                    }
+                    double b0 = ParameterOf(a, b.GetEndPoint(0)), b1 = ParameterOf(a, b.GetEndPoint(1));
                     List<double[]> parts = Subtract(new List<double[]> { new[] { 0, a.Length } }, double.MinValue, Math.Min(b0, b1));
                     parts = Subtract(parts, Math.Max(b0, b1), double.MaxValue);
                     for (int k = 0; k < lines.Count; k++)
                     {
                         Line c = lines[k];
                         if (k == i || k == j || !IsParallel(a, c))
-                        { continue; }
-                        double dc = Offset(a, c.GetEvaluate());
-                        if (dc > Tol && dc < d - Tol)
                         {
-                            double c0 = Param(a, c.GetEndPoint(0)), c1 = Param(a, c.GetEndPoint(1));
+                            continue;
+                        }
+                        double dc = Offset(a, c.GetEvaluate());
+                        if (dc > Tolerance && dc < d - Tolerance)
+                        {
+                            double c0 = ParameterOf(a, c.GetEndPoint(0)), c1 = ParameterOf(a, c.GetEndPoint(1));
                             parts = Subtract(parts, Math.Min(c0, c1), Math.Max(c0, c1));
                         }
                     }
@@ -236,7 +260,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     {
                         double length = part[1] - part[0];
                         if (length < MinLength || length < d / 2)
-                        { continue; }
+                        {
+                            continue;
+                        }
                         groups.Add(new GroupData(Line.CreateBound(a.Evaluate(part[0], false) + across, a.Evaluate(part[1], false) + across), d));
                     }
                 }
@@ -251,20 +277,24 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     for (int j = i + 1; j < groups.Count && !merged; j++)
                     {
                         Line ci = groups[i].CenterLine, cj = groups[j].CenterLine;
-                        if (!IsParallel(ci, cj) || Math.Abs(Offset(ci, cj.GetEndPoint(0))) > CollinearTol ||
-                            Math.Abs(Offset(ci, cj.GetEndPoint(1))) > CollinearTol)
-                        { continue; }
+                        if (!IsParallel(ci, cj) || Math.Abs(Offset(ci, cj.GetEndPoint(0))) > CollinearTolerance ||
+                            Math.Abs(Offset(ci, cj.GetEndPoint(1))) > CollinearTolerance)
+                        {
+                            continue;
+                        }
                         double li = ci.Length;
-                        double t0 = Param(ci, cj.GetEndPoint(0)), t1 = Param(ci, cj.GetEndPoint(1));
+                        double t0 = ParameterOf(ci, cj.GetEndPoint(0)), t1 = ParameterOf(ci, cj.GetEndPoint(1));
                         double gap = Math.Max(Math.Min(t0, t1) - li, -Math.Max(t0, t1));
-                        if (gap > Math.Max(groups[i].Width, groups[j].Width) + Tol)
-                        { continue; }
+                        if (gap > Math.Max(groups[i].Width, groups[j].Width) + Tolerance)
+                        {
+                            continue;
+                        }
                         // The longer passage keeps its axis.
                         GroupData keep = li >= cj.Length ? groups[i] : groups[j];
                         GroupData drop = keep == groups[i] ? groups[j] : groups[i];
                         Line axis = keep.CenterLine;
-                        double u0 = Math.Min(0, Math.Min(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
-                        double u1 = Math.Max(axis.Length, Math.Max(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
+                        double u0 = Math.Min(0, Math.Min(ParameterOf(axis, drop.CenterLine.GetEndPoint(0)), ParameterOf(axis, drop.CenterLine.GetEndPoint(1))));
+                        double u1 = Math.Max(axis.Length, Math.Max(ParameterOf(axis, drop.CenterLine.GetEndPoint(0)), ParameterOf(axis, drop.CenterLine.GetEndPoint(1))));
                         keep.CenterLine = Line.CreateBound(axis.Evaluate(u0, false), axis.Evaluate(u1, false));
                         keep.Width = Math.Max(keep.Width, drop.Width);
                         groups.Remove(drop);
@@ -294,11 +324,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 foreach (GroupData group in groups)
                 {
                     Line c = group.CenterLine;
-                    double t = Param(c, m), length = c.Length;
+                    double t = ParameterOf(c, m), length = c.Length;
                     double beside = Math.Abs(Offset(c, m));
                     double beyond = t < 0 ? -t : t > length ? t - length : 0;
                     if (beside > group.Width / 2 + 0.5 || beyond > group.Width)
-                    { continue; }
+                    {
+                        continue;
+                    }
                     if (beside + beyond < bestDistance)
                     {
                         bestDistance = beside + beyond;
@@ -306,21 +338,25 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     }
                 }
                 if (best == null)
-                { continue; }
+                {
+                    continue;
+                }
                 Line axis = best.CenterLine;
                 XYZ through = Crossing(axis, doorLine, false);
                 if (through != null)
                 {
-                    best.CenterLine = ExtendTo(axis, through, Param(axis, through));
+                    best.CenterLine = ExtendTo(axis, through, ParameterOf(axis, through));
                     result[doorLine] = null;
                     continue;
                 }
-                double tm = Param(axis, m);
+                double tm = ParameterOf(axis, m);
                 XYZ foot = axis.Evaluate(tm, false);
                 best.CenterLine = ExtendTo(axis, foot, tm);
                 Line connector = NewLine(m, foot);
                 if (connector != null)
-                { result[doorLine] = connector; }
+                {
+                    result[doorLine] = connector;
+                }
             }
             return result;
         }
@@ -341,14 +377,20 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     Line ci = groups[i].CenterLine, cj = groups[j].CenterLine;
                     XYZ x = IntersectUnbound(ci, cj);
                     if (x == null)
-                    { continue; }
-                    double ti = Param(ci, x), tj = Param(cj, x);
+                    {
+                        continue;
+                    }
+                    double ti = ParameterOf(ci, x), tj = ParameterOf(cj, x);
                     double ri = groups[j].Width / 2 + 0.5, rj = groups[i].Width / 2 + 0.5;
                     if (ti < -ri || ti > ci.Length + ri || tj < -rj || tj > cj.Length + rj)
-                    { continue; }
+                    {
+                        continue;
+                    }
                     Line ei = ExtendTo(ci, x, ti), ej = ExtendTo(cj, x, tj);
                     if (CrossesAny(ci, ei, roomLines) || CrossesAny(cj, ej, roomLines))
-                    { continue; }
+                    {
+                        continue;
+                    }
                     groups[i].CenterLine = ei;
                     groups[j].CenterLine = ej;
                 }
@@ -362,11 +404,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 {
                     Line a = doorLines[i], b = doorLines[j];
                     if (!dicDoor.ContainsKey(a) || !dicDoor.ContainsKey(b) || !IsParallel(a, b))
-                    { continue; }
+                    {
+                        continue;
+                    }
                     double d = Math.Abs(Offset(a, b.GetEvaluate()));
-                    double tb = Param(a, b.GetEvaluate());
-                    if (d > Tol && d < 2 && tb > 0 && tb < a.Length)
-                    { route.Add(NewLine(DoorPoint(a, dicDoor, groups), DoorPoint(b, dicDoor, groups))); }
+                    double tb = ParameterOf(a, b.GetEvaluate());
+                    if (d > Tolerance && d < 2 && tb > 0 && tb < a.Length)
+                    {
+                        route.Add(NewLine(DoorPoint(a, dicDoor, groups), DoorPoint(b, dicDoor, groups)));
+                    }
                 }
             }
             return route.Where(x => x != null).Select(x => x.UniteZ(elevation)).ToList();
@@ -398,7 +444,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             while (removed)
             {
                 int[] degree = new int[nodes.Count];
-                alive.ForEach(e => { degree[edges[e][0]]++; degree[edges[e][1]]++; });
+                foreach (int e in alive)
+                {
+                    degree[edges[e][0]]++;
+                    degree[edges[e][1]]++;
+                }
                 int before = alive.Count;
                 alive = alive.Where(e => edges[e].All(n => degree[n] > 1 || terminals.Contains(n))).ToList();
                 removed = alive.Count < before;
@@ -433,8 +483,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         public static void DealWithLines(ref List<Line> allRoute, List<Line> roomLines, double elevation)
         {
             List<Line> lines = allRoute.Select(x => x.UniteZ(elevation))
-                .Where(x => !roomLines.Any(r => r != null && IsParallel(r, x) && Math.Abs(Offset(r, x.GetEndPoint(0))) < Tol &&
-                    Math.Abs(Offset(r, x.GetEndPoint(1))) < Tol && Overlap(r, x) > Tol))
+                .Where(x => !roomLines.Any(r => r != null && IsParallel(r, x) && Math.Abs(Offset(r, x.GetEndPoint(0))) < Tolerance &&
+                    Math.Abs(Offset(r, x.GetEndPoint(1))) < Tolerance && Overlap(r, x) > Tolerance))
                 .ToList();
             bool merged = true;
             while (merged)
@@ -445,10 +495,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     for (int j = i + 1; j < lines.Count && !merged; j++)
                     {
                         Line a = lines[i], b = lines[j];
-                        if (!IsParallel(a, b) || Math.Abs(Offset(a, b.GetEndPoint(0))) > Tol || Math.Abs(Offset(a, b.GetEndPoint(1))) > Tol ||
-                            Overlap(a, b) < -Tol)
-                        { continue; }
-                        double t0 = Param(a, b.GetEndPoint(0)), t1 = Param(a, b.GetEndPoint(1));
+                        if (!IsParallel(a, b) || Math.Abs(Offset(a, b.GetEndPoint(0))) > Tolerance || Math.Abs(Offset(a, b.GetEndPoint(1))) > Tolerance ||
+                            Overlap(a, b) < -Tolerance)
+                        {
+                            continue;
+                        }
+                        double t0 = ParameterOf(a, b.GetEndPoint(0)), t1 = ParameterOf(a, b.GetEndPoint(1));
                         lines[i] = Line.CreateBound(a.Evaluate(Math.Min(0, Math.Min(t0, t1)), false), a.Evaluate(Math.Max(a.Length, Math.Max(t0, t1)), false));
                         lines.RemoveAt(j);
                         merged = true;
@@ -468,9 +520,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         }
 
         /// <summary>
-        /// Position of p's foot along the line, from its start.
+        /// Raw parameter of p's foot on the line: its distance along the line from the start.
         /// </summary>
-        private static double Param(Line line, XYZ p)
+        private static double ParameterOf(Line line, XYZ p)
         {
             return (p - line.GetEndPoint(0)).DotProduct(line.Direction);
         }
@@ -483,6 +535,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             return line.Direction.CrossProduct(p - line.GetEndPoint(0)).Z;
         }
 
+        /// <summary>
+        /// Parallel either way round, to within 0.001 rad (JtLine.IsParallel allows 0.01).
+        /// </summary>
         private static bool IsParallel(Line a, Line b)
         {
             return Math.Abs(a.Direction.CrossProduct(b.Direction).Z) < 1e-3;
@@ -493,7 +548,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static double Overlap(Line a, Line b)
         {
-            double t0 = Param(a, b.GetEndPoint(0)), t1 = Param(a, b.GetEndPoint(1));
+            double t0 = ParameterOf(a, b.GetEndPoint(0)), t1 = ParameterOf(a, b.GetEndPoint(1));
             return Math.Min(a.Length, Math.Max(t0, t1)) - Math.Max(0, Math.Min(t0, t1));
         }
 
@@ -529,10 +584,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static Line ExtendTo(Line line, XYZ p, double t)
         {
-            if (t < -Tol)
-            { return Line.CreateBound(p, line.GetEndPoint(1)); }
-            if (t > line.Length + Tol)
-            { return Line.CreateBound(line.GetEndPoint(0), p); }
+            if (t < -Tolerance)
+            {
+                return Line.CreateBound(p, line.GetEndPoint(1));
+            }
+            if (t > line.Length + Tolerance)
+            {
+                return Line.CreateBound(line.GetEndPoint(0), p);
+            }
             return line;
         }
 
@@ -543,20 +602,28 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static bool CrossesAny(Line line, Line extended, List<Line> walls)
         {
             if (extended == line)
-            { return false; }
-            Line piece = extended.GetEndPoint(0).DistanceTo(line.GetEndPoint(0)) > Tol
+            {
+                return false;
+            }
+            Line piece = extended.GetEndPoint(0).DistanceTo(line.GetEndPoint(0)) > Tolerance
                 ? NewLine(extended.GetEndPoint(0), line.GetEndPoint(0))
                 : NewLine(line.GetEndPoint(1), extended.GetEndPoint(1));
             if (piece == null)
-            { return false; }
+            {
+                return false;
+            }
             foreach (Line wall in walls.Where(x => x != null))
             {
                 XYZ x = IntersectUnbound(piece, wall);
                 if (x == null)
-                { continue; }
-                double tp = Param(piece, x), tw = Param(wall, x);
-                if (tp > Tol && tp < piece.Length - Tol && tw > Tol && tw < wall.Length - Tol)
-                { return true; }
+                {
+                    continue;
+                }
+                double tp = ParameterOf(piece, x), tw = ParameterOf(wall, x);
+                if (tp > Tolerance && tp < piece.Length - Tolerance && tw > Tolerance && tw < wall.Length - Tolerance)
+                {
+                    return true;
+                }
             }
             return false;
         }
@@ -569,11 +636,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             XYZ x = IntersectUnbound(doorLine, axis);
             if (x == null)
-            { return null; }
-            double td = Param(doorLine, x), ta = Param(axis, x);
-            if (td <= Tol || td >= doorLine.Length - Tol)
-            { return null; }
-            return bound && (ta < -Tol || ta > axis.Length + Tol) ? null : x;
+            {
+                return null;
+            }
+            double td = ParameterOf(doorLine, x), ta = ParameterOf(axis, x);
+            if (td <= Tolerance || td >= doorLine.Length - Tolerance)
+            {
+                return null;
+            }
+            return bound && (ta < -Tolerance || ta > axis.Length + Tolerance) ? null : x;
         }
 
         /// <summary>
@@ -583,7 +654,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static XYZ DoorPoint(Line doorLine, Dictionary<Line, Line> dicDoor, List<GroupData> groups)
         {
             if (dicDoor[doorLine] != null)
-            { return doorLine.GetEvaluate(); }
+            {
+                return doorLine.GetEvaluate();
+            }
             return groups.Select(g => Crossing(g.CenterLine, doorLine, true)).FirstOrDefault(x => x != null) ?? doorLine.GetEvaluate();
         }
 
@@ -600,23 +673,31 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 foreach (Line other in lines)
                 {
                     if (other == line)
-                    { continue; }
+                    {
+                        continue;
+                    }
                     List<XYZ> candidates = new List<XYZ> { other.GetEndPoint(0), other.GetEndPoint(1) };
                     XYZ x = IntersectUnbound(line, other);
-                    if (x != null && Param(other, x) > -Tol && Param(other, x) < other.Length + Tol)
-                    { candidates.Add(x); }
+                    if (x != null && ParameterOf(other, x) > -Tolerance && ParameterOf(other, x) < other.Length + Tolerance)
+                    {
+                        candidates.Add(x);
+                    }
                     foreach (XYZ p in candidates)
                     {
-                        double t = Param(line, p);
-                        if (Math.Abs(Offset(line, p)) < Tol && t > Tol && t < length - Tol)
-                        { cuts.Add(t); }
+                        double t = ParameterOf(line, p);
+                        if (Math.Abs(Offset(line, p)) < Tolerance && t > Tolerance && t < length - Tolerance)
+                        {
+                            cuts.Add(t);
+                        }
                     }
                 }
                 cuts.Sort();
                 for (int i = 0; i + 1 < cuts.Count; i++)
                 {
-                    if (cuts[i + 1] - cuts[i] > Tol)
-                    { result.Add(Line.CreateBound(line.Evaluate(cuts[i], false), line.Evaluate(cuts[i + 1], false))); }
+                    if (cuts[i + 1] - cuts[i] > Tolerance)
+                    {
+                        result.Add(Line.CreateBound(line.Evaluate(cuts[i], false), line.Evaluate(cuts[i + 1], false)));
+                    }
                 }
             }
             return result;
@@ -626,8 +707,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             for (int i = 0; i < nodes.Count; i++)
             {
-                if (nodes[i].DistanceTo(p) < Tol)
-                { return i; }
+                if (nodes[i].DistanceTo(p) < Tolerance)
+                {
+                    return i;
+                }
             }
             nodes.Add(p);
             return nodes.Count - 1;
@@ -641,8 +724,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             Line opening = door.GetWinDoorLine();
             double halfWall = door.Host is Wall wall ? wall.Width / 2 : 0.5;
-            double t = Param(opening, p);
-            return t > -Tol && t < opening.Length + Tol && Math.Abs(Offset(opening, p)) < halfWall + 0.5;
+            double t = ParameterOf(opening, p);
+            return t > -Tolerance && t < opening.Length + Tolerance && Math.Abs(Offset(opening, p)) < halfWall + 0.5;
         }
 
         /// <summary>
@@ -659,9 +742,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     continue;
                 }
                 if (a > part[0])
-                { rest.Add(new[] { part[0], a }); }
+                {
+                    rest.Add(new[] { part[0], a });
+                }
                 if (b < part[1])
-                { rest.Add(new[] { b, part[1] }); }
+                {
+                    rest.Add(new[] { b, part[1] });
+                }
             }
             return rest;
         }

@@ -132,9 +132,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     List<XYZ> points = new List<XYZ>();
                     foreach (BoundarySegment seg in loop)
                     {
-                        Curve curve = seg.GetCurve();
-                        IList<XYZ> ps = curve is Line ? new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) } : curve.Tessellate();
-                        foreach (XYZ p in ps.Select(x => x.UniteZ(elevation)))
+                        foreach (XYZ p in seg.GetCurve().Tessellate().Select(x => x.UniteZ(elevation)))
                         {
                             if (points.Count == 0 || points.Last().DistanceTo(p) > ShortCurve)
                             {
@@ -292,10 +290,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                         // The longer passage keeps its axis.
                         GroupData keep = li >= cj.Length ? groups[i] : groups[j];
                         GroupData drop = keep == groups[i] ? groups[j] : groups[i];
-                        Line axis = keep.CenterLine;
-                        double u0 = Math.Min(0, Math.Min(ParameterOf(axis, drop.CenterLine.GetEndPoint(0)), ParameterOf(axis, drop.CenterLine.GetEndPoint(1))));
-                        double u1 = Math.Max(axis.Length, Math.Max(ParameterOf(axis, drop.CenterLine.GetEndPoint(0)), ParameterOf(axis, drop.CenterLine.GetEndPoint(1))));
-                        keep.CenterLine = Line.CreateBound(axis.Evaluate(u0, false), axis.Evaluate(u1, false));
+                        keep.CenterLine = Cover(keep.CenterLine, drop.CenterLine);
                         keep.Width = Math.Max(keep.Width, drop.Width);
                         groups.Remove(drop);
                         merged = true;
@@ -500,8 +495,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                         {
                             continue;
                         }
-                        double t0 = ParameterOf(a, b.GetEndPoint(0)), t1 = ParameterOf(a, b.GetEndPoint(1));
-                        lines[i] = Line.CreateBound(a.Evaluate(Math.Min(0, Math.Min(t0, t1)), false), a.Evaluate(Math.Max(a.Length, Math.Max(t0, t1)), false));
+                        lines[i] = Cover(a, b);
                         lines.RemoveAt(j);
                         merged = true;
                     }
@@ -550,6 +544,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             double t0 = ParameterOf(a, b.GetEndPoint(0)), t1 = ParameterOf(a, b.GetEndPoint(1));
             return Math.Min(a.Length, Math.Max(t0, t1)) - Math.Max(0, Math.Min(t0, t1));
+        }
+
+        /// <summary>
+        /// The stretch of a's line that covers a and the foot of b on it.
+        /// </summary>
+        private static Line Cover(Line a, Line b)
+        {
+            double t0 = ParameterOf(a, b.GetEndPoint(0)), t1 = ParameterOf(a, b.GetEndPoint(1));
+            return Line.CreateBound(a.Evaluate(Math.Min(0, Math.Min(t0, t1)), false), a.Evaluate(Math.Max(a.Length, Math.Max(t0, t1)), false));
         }
 
         private static Line NewLine(XYZ a, XYZ b)

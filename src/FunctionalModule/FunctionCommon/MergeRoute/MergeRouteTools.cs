@@ -22,7 +22,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// <summary>
         /// Distance under which two points are one (feet).
         /// </summary>
-        private const double Tol = 0.01;
+        private const double Tolerance = 0.01;
         /// <summary>
         /// Revit refuses lines shorter than about this (feet).
         /// </summary>
@@ -30,10 +30,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static readonly double MinWidth = 800 / 304.8;
         private static readonly double MaxWidth = 10000 / 304.8;
         private static readonly double MinLength = 300 / 304.8;
-        private static readonly double CollinearTol = 150 / 304.8;
+        private static readonly double CollinearTolerance = 150 / 304.8;
 
         /// <summary>
-        /// 调试用文档
+        /// The document of the last run, for debugging.
         /// </summary>
         public static Document DebugDoc { get; set; }
 
@@ -41,7 +41,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
 
         /// <summary>
         /// The rooms a route may run through: corridors, aisles, lobbies, lift halls and front
-        /// rooms that are placed; staircases and shafts (names with "井") are not.
+        /// rooms that are placed; staircases and shafts are not.
         /// </summary>
         public static List<Room> GetNeedRooms(List<Room> rooms)
         {
@@ -89,7 +89,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             {
                 Room to = x.ToRoom, from = x.FromRoom;
                 if (IsStair(to) != IsStair(from))
-                { return true; }
+                {
+                    return true;
+                }
                 return model == 0 && (to == null) != (from == null) && IsNeedRoom(to ?? from);
             }).ToList();
         }
@@ -105,7 +107,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             {
                 Room to = x.ToRoom, from = x.FromRoom;
                 if (to == null || from == null || IsStair(to) || IsStair(from) || IsNeedRoom(to) == IsNeedRoom(from))
-                { return false; }
+                {
+                    return false;
+                }
                 Room other = IsNeedRoom(to) ? from : to;
                 return ids.Contains(other.Id);
             }).ToList();
@@ -128,16 +132,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     List<XYZ> points = new List<XYZ>();
                     foreach (BoundarySegment seg in loop)
                     {
-                        Curve curve = seg.GetCurve();
-                        IList<XYZ> ps = curve is Line ? new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) } : curve.Tessellate();
-                        foreach (XYZ p in ps)
+                        foreach (XYZ p in seg.GetCurve().Tessellate().Select(x => x.UniteZ(elevation)))
                         {
-                            if (points.Count == 0 || PlanLength(points.Last(), p) > ShortCurve)
-                            { points.Add(Flat(p, elevation)); }
+                            if (points.Count == 0 || points.Last().DistanceTo(p) > ShortCurve)
+                            {
+                                points.Add(p);
+                            }
                         }
                     }
                     if (points.Count > 2)
-                    { loops.Add(points); }
+                    {
+                        loops.Add(points);
+                    }
                 }
                 if (room.Area <= 0 || loops.Count == 0)
                 {
@@ -149,12 +155,16 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 {
                     double area = SignedArea(points);
                     if ((Math.Abs(area) == outer) != (area > 0))
-                    { points.Reverse(); }
+                    {
+                        points.Reverse();
+                    }
                     for (int i = 0; i < points.Count; i++)
                     {
                         Line line = NewLine(points[i], points[(i + 1) % points.Count]);
                         if (line != null)
-                        { result.Add(line); }
+                        {
+                            result.Add(line);
+                        }
                     }
                 }
             }
@@ -172,18 +182,24 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             foreach (FamilyInstance door in doors)
             {
                 if (!((door.ToRoom != null && ids.Contains(door.ToRoom.Id)) || (door.FromRoom != null && ids.Contains(door.FromRoom.Id))))
-                { continue; }
+                {
+                    continue;
+                }
                 Line opening = door.GetWinDoorLine();
                 double halfWall = door.Host is Wall wall ? wall.Width / 2 : 0.5;
                 foreach (Line line in roomLines.OfType<Line>())
                 {
-                    if (!IsParallel(opening, line) || Math.Abs(Offset(line, Mid(opening))) > halfWall + 0.1)
-                    { continue; }
-                    double length = PlanLength(line);
-                    double t0 = Param(line, opening.GetEndPoint(0)), t1 = Param(line, opening.GetEndPoint(1));
+                    if (!IsParallel(opening, line) || Math.Abs(Offset(line, opening.GetEvaluate())) > halfWall + 0.1)
+                    {
+                        continue;
+                    }
+                    double length = line.Length;
+                    double t0 = ParameterOf(line, opening.GetEndPoint(0)), t1 = ParameterOf(line, opening.GetEndPoint(1));
                     double a = Math.Max(0, Math.Min(t0, t1)), b = Math.Min(length, Math.Max(t0, t1));
-                    if (b - a > Tol)
-                    { result.Add(Line.CreateBound(At(line, a), At(line, b))); }
+                    if (b - a > Tolerance)
+                    {
+                        result.Add(Line.CreateBound(line.Evaluate(a, false), line.Evaluate(b, false)));
+                    }
                 }
             }
             return result;
@@ -202,7 +218,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         public static List<GroupData> RepairOffectLines(List<Curve> roomLines)
         {
-            List<Line> lines = roomLines.OfType<Line>().Where(x => PlanLength(x) > Tol).ToList();
+            List<Line> lines = roomLines.OfType<Line>().Where(x => x.Length > Tolerance).ToList();
             List<GroupData> groups = new List<GroupData>();
             for (int i = 0; i < lines.Count; i++)
             {
@@ -210,37 +226,42 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 {
                     Line a = lines[i], b = lines[j];
                     if (!IsParallel(a, b))
-                    { continue; }
+                    {
+                        continue;
+                    }
                     // Each line keeps its room on the left; the lines face when each sees the other there.
-                    double d = Offset(a, Mid(b));
-                    if (d < MinWidth || d > MaxWidth || Offset(b, Mid(a)) < MinWidth)
-                    { continue; }
-                    double b0 = Param(a, b.GetEndPoint(0)), b1 = Param(a, b.GetEndPoint(1));
-                    List<double[]> parts = Subtract(new List<double[]> { new[] { 0, PlanLength(a) } }, double.MinValue, Math.Min(b0, b1));
+                    double d = Offset(a, b.GetEvaluate());
+                    if (d < MinWidth || d > MaxWidth || Offset(b, a.GetEvaluate()) < MinWidth)
+                    {
+                        continue;
+                    }
+                    double b0 = ParameterOf(a, b.GetEndPoint(0)), b1 = ParameterOf(a, b.GetEndPoint(1));
+                    List<double[]> parts = Subtract(new List<double[]> { new[] { 0, a.Length } }, double.MinValue, Math.Min(b0, b1));
                     parts = Subtract(parts, Math.Max(b0, b1), double.MaxValue);
                     for (int k = 0; k < lines.Count; k++)
                     {
                         Line c = lines[k];
                         if (k == i || k == j || !IsParallel(a, c))
-                        { continue; }
-                        double dc = Offset(a, Mid(c));
-                        if (dc > Tol && dc < d - Tol)
                         {
-                            double c0 = Param(a, c.GetEndPoint(0)), c1 = Param(a, c.GetEndPoint(1));
+                            continue;
+                        }
+                        double dc = Offset(a, c.GetEvaluate());
+                        if (dc > Tolerance && dc < d - Tolerance)
+                        {
+                            double c0 = ParameterOf(a, c.GetEndPoint(0)), c1 = ParameterOf(a, c.GetEndPoint(1));
                             parts = Subtract(parts, Math.Min(c0, c1), Math.Max(c0, c1));
                         }
                     }
+                    // Half the width to the left of a, towards b.
+                    XYZ across = a.Direction.GetVertical()[0] * (d / 2);
                     foreach (double[] part in parts)
                     {
                         double length = part[1] - part[0];
                         if (length < MinLength || length < d / 2)
-                        { continue; }
-                        List<Line> sides = new List<Line>
                         {
-                            Line.CreateBound(At(a, part[0]), At(a, part[1])),
-                            Line.CreateBound(At(a, part[0], d), At(a, part[1], d))
-                        };
-                        groups.Add(new GroupData(sides, Line.CreateBound(At(a, part[0], d / 2), At(a, part[1], d / 2)), d));
+                            continue;
+                        }
+                        groups.Add(new GroupData(Line.CreateBound(a.Evaluate(part[0], false) + across, a.Evaluate(part[1], false) + across), d));
                     }
                 }
             }
@@ -254,22 +275,22 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     for (int j = i + 1; j < groups.Count && !merged; j++)
                     {
                         Line ci = groups[i].CenterLine, cj = groups[j].CenterLine;
-                        if (!IsParallel(ci, cj) || Math.Abs(Offset(ci, cj.GetEndPoint(0))) > CollinearTol ||
-                            Math.Abs(Offset(ci, cj.GetEndPoint(1))) > CollinearTol)
-                        { continue; }
-                        double li = PlanLength(ci);
-                        double t0 = Param(ci, cj.GetEndPoint(0)), t1 = Param(ci, cj.GetEndPoint(1));
+                        if (!IsParallel(ci, cj) || Math.Abs(Offset(ci, cj.GetEndPoint(0))) > CollinearTolerance ||
+                            Math.Abs(Offset(ci, cj.GetEndPoint(1))) > CollinearTolerance)
+                        {
+                            continue;
+                        }
+                        double li = ci.Length;
+                        double t0 = ParameterOf(ci, cj.GetEndPoint(0)), t1 = ParameterOf(ci, cj.GetEndPoint(1));
                         double gap = Math.Max(Math.Min(t0, t1) - li, -Math.Max(t0, t1));
-                        if (gap > Math.Max(groups[i].Width, groups[j].Width) + Tol)
-                        { continue; }
+                        if (gap > Math.Max(groups[i].Width, groups[j].Width) + Tolerance)
+                        {
+                            continue;
+                        }
                         // The longer passage keeps its axis.
-                        GroupData keep = li >= PlanLength(cj) ? groups[i] : groups[j];
+                        GroupData keep = li >= cj.Length ? groups[i] : groups[j];
                         GroupData drop = keep == groups[i] ? groups[j] : groups[i];
-                        Line axis = keep.CenterLine;
-                        double u0 = Math.Min(0, Math.Min(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
-                        double u1 = Math.Max(PlanLength(axis), Math.Max(Param(axis, drop.CenterLine.GetEndPoint(0)), Param(axis, drop.CenterLine.GetEndPoint(1))));
-                        keep.CenterLine = Line.CreateBound(At(axis, u0), At(axis, u1));
-                        keep.Lines.AddRange(drop.Lines);
+                        keep.CenterLine = Cover(keep.CenterLine, drop.CenterLine);
                         keep.Width = Math.Max(keep.Width, drop.Width);
                         groups.Remove(drop);
                         merged = true;
@@ -292,17 +313,19 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             Dictionary<Line, Line> result = new Dictionary<Line, Line>();
             foreach (Line doorLine in doorLines)
             {
-                XYZ m = Mid(doorLine);
+                XYZ m = doorLine.GetEvaluate();
                 GroupData best = null;
                 double bestDistance = double.MaxValue;
                 foreach (GroupData group in groups)
                 {
                     Line c = group.CenterLine;
-                    double t = Param(c, m), length = PlanLength(c);
+                    double t = ParameterOf(c, m), length = c.Length;
                     double beside = Math.Abs(Offset(c, m));
                     double beyond = t < 0 ? -t : t > length ? t - length : 0;
                     if (beside > group.Width / 2 + 0.5 || beyond > group.Width)
-                    { continue; }
+                    {
+                        continue;
+                    }
                     if (beside + beyond < bestDistance)
                     {
                         bestDistance = beside + beyond;
@@ -310,21 +333,25 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     }
                 }
                 if (best == null)
-                { continue; }
+                {
+                    continue;
+                }
                 Line axis = best.CenterLine;
                 XYZ through = Crossing(axis, doorLine, false);
                 if (through != null)
                 {
-                    best.CenterLine = ExtendTo(axis, through, Param(axis, through));
+                    best.CenterLine = ExtendTo(axis, through, ParameterOf(axis, through));
                     result[doorLine] = null;
                     continue;
                 }
-                double tm = Param(axis, m);
-                XYZ foot = At(axis, tm);
+                double tm = ParameterOf(axis, m);
+                XYZ foot = axis.Evaluate(tm, false);
                 best.CenterLine = ExtendTo(axis, foot, tm);
                 Line connector = NewLine(m, foot);
                 if (connector != null)
-                { result[doorLine] = connector; }
+                {
+                    result[doorLine] = connector;
+                }
             }
             return result;
         }
@@ -345,14 +372,20 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     Line ci = groups[i].CenterLine, cj = groups[j].CenterLine;
                     XYZ x = IntersectUnbound(ci, cj);
                     if (x == null)
-                    { continue; }
-                    double ti = Param(ci, x), tj = Param(cj, x);
+                    {
+                        continue;
+                    }
+                    double ti = ParameterOf(ci, x), tj = ParameterOf(cj, x);
                     double ri = groups[j].Width / 2 + 0.5, rj = groups[i].Width / 2 + 0.5;
-                    if (ti < -ri || ti > PlanLength(ci) + ri || tj < -rj || tj > PlanLength(cj) + rj)
-                    { continue; }
+                    if (ti < -ri || ti > ci.Length + ri || tj < -rj || tj > cj.Length + rj)
+                    {
+                        continue;
+                    }
                     Line ei = ExtendTo(ci, x, ti), ej = ExtendTo(cj, x, tj);
                     if (CrossesAny(ci, ei, roomLines) || CrossesAny(cj, ej, roomLines))
-                    { continue; }
+                    {
+                        continue;
+                    }
                     groups[i].CenterLine = ei;
                     groups[j].CenterLine = ej;
                 }
@@ -366,14 +399,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                 {
                     Line a = doorLines[i], b = doorLines[j];
                     if (!dicDoor.ContainsKey(a) || !dicDoor.ContainsKey(b) || !IsParallel(a, b))
-                    { continue; }
-                    double d = Math.Abs(Offset(a, Mid(b)));
-                    double tb = Param(a, Mid(b));
-                    if (d > Tol && d < 2 && tb > 0 && tb < PlanLength(a))
-                    { route.Add(NewLine(DoorPoint(a, dicDoor, groups), DoorPoint(b, dicDoor, groups))); }
+                    {
+                        continue;
+                    }
+                    double d = Math.Abs(Offset(a, b.GetEvaluate()));
+                    double tb = ParameterOf(a, b.GetEvaluate());
+                    if (d > Tolerance && d < 2 && tb > 0 && tb < a.Length)
+                    {
+                        route.Add(NewLine(DoorPoint(a, dicDoor, groups), DoorPoint(b, dicDoor, groups)));
+                    }
                 }
             }
-            return route.Where(x => x != null).Select(x => FlatLine(x, elevation)).Where(x => x != null).ToList();
+            return route.Where(x => x != null).Select(x => x.UniteZ(elevation)).ToList();
         }
 
         #endregion 通道
@@ -402,7 +439,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             while (removed)
             {
                 int[] degree = new int[nodes.Count];
-                alive.ForEach(e => { degree[edges[e][0]]++; degree[edges[e][1]]++; });
+                foreach (int e in alive)
+                {
+                    degree[edges[e][0]]++;
+                    degree[edges[e][1]]++;
+                }
                 int before = alive.Count;
                 alive = alive.Where(e => edges[e].All(n => degree[n] > 1 || terminals.Contains(n))).ToList();
                 removed = alive.Count < before;
@@ -436,9 +477,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         public static void DealWithLines(ref List<Line> allRoute, List<Line> roomLines, double elevation)
         {
-            List<Line> lines = allRoute.Select(x => FlatLine(x, elevation)).Where(x => x != null)
-                .Where(x => !roomLines.Any(r => r != null && IsParallel(r, x) && Math.Abs(Offset(r, x.GetEndPoint(0))) < Tol &&
-                    Math.Abs(Offset(r, x.GetEndPoint(1))) < Tol && Overlap(r, x) > Tol))
+            List<Line> lines = allRoute.Select(x => x.UniteZ(elevation))
+                .Where(x => !roomLines.Any(r => r != null && IsParallel(r, x) && Math.Abs(Offset(r, x.GetEndPoint(0))) < Tolerance &&
+                    Math.Abs(Offset(r, x.GetEndPoint(1))) < Tolerance && Overlap(r, x) > Tolerance))
                 .ToList();
             bool merged = true;
             while (merged)
@@ -449,11 +490,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     for (int j = i + 1; j < lines.Count && !merged; j++)
                     {
                         Line a = lines[i], b = lines[j];
-                        if (!IsParallel(a, b) || Math.Abs(Offset(a, b.GetEndPoint(0))) > Tol || Math.Abs(Offset(a, b.GetEndPoint(1))) > Tol ||
-                            Overlap(a, b) < -Tol)
-                        { continue; }
-                        double t0 = Param(a, b.GetEndPoint(0)), t1 = Param(a, b.GetEndPoint(1));
-                        lines[i] = Line.CreateBound(At(a, Math.Min(0, Math.Min(t0, t1))), At(a, Math.Max(PlanLength(a), Math.Max(t0, t1))));
+                        if (!IsParallel(a, b) || Math.Abs(Offset(a, b.GetEndPoint(0))) > Tolerance || Math.Abs(Offset(a, b.GetEndPoint(1))) > Tolerance ||
+                            Overlap(a, b) < -Tolerance)
+                        {
+                            continue;
+                        }
+                        lines[i] = Cover(a, b);
                         lines.RemoveAt(j);
                         merged = true;
                     }
@@ -471,34 +513,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             return room.GetBoundarySegments(new SpatialElementBoundaryOptions()) ?? new List<IList<BoundarySegment>>();
         }
 
-        private static double PlanLength(XYZ a, XYZ b)
-        {
-            return Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
-        }
-
-        private static double PlanLength(Line line)
-        {
-            return PlanLength(line.GetEndPoint(0), line.GetEndPoint(1));
-        }
-
         /// <summary>
-        /// Unit direction of the line in plan.
+        /// Raw parameter of p's foot on the line: its distance along the line from the start.
         /// </summary>
-        private static double[] Dir(Line line)
+        private static double ParameterOf(Line line, XYZ p)
         {
-            XYZ a = line.GetEndPoint(0), b = line.GetEndPoint(1);
-            double length = PlanLength(a, b);
-            return new[] { (b.X - a.X) / length, (b.Y - a.Y) / length };
-        }
-
-        /// <summary>
-        /// Position of p's foot along the line, from its start.
-        /// </summary>
-        private static double Param(Line line, XYZ p)
-        {
-            XYZ a = line.GetEndPoint(0);
-            double[] d = Dir(line);
-            return (p.X - a.X) * d[0] + (p.Y - a.Y) * d[1];
+            return (p - line.GetEndPoint(0)).DotProduct(line.Direction);
         }
 
         /// <summary>
@@ -506,36 +526,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static double Offset(Line line, XYZ p)
         {
-            XYZ a = line.GetEndPoint(0);
-            double[] d = Dir(line);
-            return d[0] * (p.Y - a.Y) - d[1] * (p.X - a.X);
+            return line.Direction.CrossProduct(p - line.GetEndPoint(0)).Z;
         }
 
         /// <summary>
-        /// The point t along the line and offset to its left, at the line's start height.
+        /// Parallel either way round, to within 0.001 rad (JtLine.IsParallel allows 0.01).
         /// </summary>
-        private static XYZ At(Line line, double t, double offset = 0)
-        {
-            XYZ a = line.GetEndPoint(0);
-            double[] d = Dir(line);
-            return new XYZ(a.X + d[0] * t - d[1] * offset, a.Y + d[1] * t + d[0] * offset, a.Z);
-        }
-
-        private static XYZ Mid(Line line)
-        {
-            XYZ a = line.GetEndPoint(0), b = line.GetEndPoint(1);
-            return new XYZ((a.X + b.X) / 2, (a.Y + b.Y) / 2, (a.Z + b.Z) / 2);
-        }
-
-        private static XYZ Flat(XYZ p, double z)
-        {
-            return new XYZ(p.X, p.Y, z);
-        }
-
         private static bool IsParallel(Line a, Line b)
         {
-            double[] da = Dir(a), db = Dir(b);
-            return Math.Abs(da[0] * db[1] - da[1] * db[0]) < 1e-3;
+            return Math.Abs(a.Direction.CrossProduct(b.Direction).Z) < 1e-3;
         }
 
         /// <summary>
@@ -543,18 +542,22 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static double Overlap(Line a, Line b)
         {
-            double t0 = Param(a, b.GetEndPoint(0)), t1 = Param(a, b.GetEndPoint(1));
-            return Math.Min(PlanLength(a), Math.Max(t0, t1)) - Math.Max(0, Math.Min(t0, t1));
+            double t0 = ParameterOf(a, b.GetEndPoint(0)), t1 = ParameterOf(a, b.GetEndPoint(1));
+            return Math.Min(a.Length, Math.Max(t0, t1)) - Math.Max(0, Math.Min(t0, t1));
+        }
+
+        /// <summary>
+        /// The stretch of a's line that covers a and the foot of b on it.
+        /// </summary>
+        private static Line Cover(Line a, Line b)
+        {
+            double t0 = ParameterOf(a, b.GetEndPoint(0)), t1 = ParameterOf(a, b.GetEndPoint(1));
+            return Line.CreateBound(a.Evaluate(Math.Min(0, Math.Min(t0, t1)), false), a.Evaluate(Math.Max(a.Length, Math.Max(t0, t1)), false));
         }
 
         private static Line NewLine(XYZ a, XYZ b)
         {
-            return PlanLength(a, b) > ShortCurve ? Line.CreateBound(a, b) : null;
-        }
-
-        private static Line FlatLine(Line line, double z)
-        {
-            return NewLine(Flat(line.GetEndPoint(0), z), Flat(line.GetEndPoint(1), z));
+            return a.DistanceTo(b) > ShortCurve ? Line.CreateBound(a, b) : null;
         }
 
         /// <summary>
@@ -576,12 +579,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static XYZ IntersectUnbound(Line a, Line b)
         {
-            if (IsParallel(a, b))
-            { return null; }
-            double[] da = Dir(a), db = Dir(b);
-            XYZ a0 = a.GetEndPoint(0), b0 = b.GetEndPoint(0);
-            double t = ((b0.X - a0.X) * db[1] - (b0.Y - a0.Y) * db[0]) / (da[0] * db[1] - da[1] * db[0]);
-            return At(a, t);
+            return IsParallel(a, b) ? null : a.GetIntersectionPoint(b, a.GetEndPoint(0).Z, true);
         }
 
         /// <summary>
@@ -589,10 +587,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         /// </summary>
         private static Line ExtendTo(Line line, XYZ p, double t)
         {
-            if (t < -Tol)
-            { return Line.CreateBound(p, line.GetEndPoint(1)); }
-            if (t > PlanLength(line) + Tol)
-            { return Line.CreateBound(line.GetEndPoint(0), p); }
+            if (t < -Tolerance)
+            {
+                return Line.CreateBound(p, line.GetEndPoint(1));
+            }
+            if (t > line.Length + Tolerance)
+            {
+                return Line.CreateBound(line.GetEndPoint(0), p);
+            }
             return line;
         }
 
@@ -603,20 +605,28 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static bool CrossesAny(Line line, Line extended, List<Line> walls)
         {
             if (extended == line)
-            { return false; }
-            Line piece = PlanLength(extended.GetEndPoint(0), line.GetEndPoint(0)) > Tol
+            {
+                return false;
+            }
+            Line piece = extended.GetEndPoint(0).DistanceTo(line.GetEndPoint(0)) > Tolerance
                 ? NewLine(extended.GetEndPoint(0), line.GetEndPoint(0))
                 : NewLine(line.GetEndPoint(1), extended.GetEndPoint(1));
             if (piece == null)
-            { return false; }
+            {
+                return false;
+            }
             foreach (Line wall in walls.Where(x => x != null))
             {
                 XYZ x = IntersectUnbound(piece, wall);
                 if (x == null)
-                { continue; }
-                double tp = Param(piece, x), tw = Param(wall, x);
-                if (tp > Tol && tp < PlanLength(piece) - Tol && tw > Tol && tw < PlanLength(wall) - Tol)
-                { return true; }
+                {
+                    continue;
+                }
+                double tp = ParameterOf(piece, x), tw = ParameterOf(wall, x);
+                if (tp > Tolerance && tp < piece.Length - Tolerance && tw > Tolerance && tw < wall.Length - Tolerance)
+                {
+                    return true;
+                }
             }
             return false;
         }
@@ -629,11 +639,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             XYZ x = IntersectUnbound(doorLine, axis);
             if (x == null)
-            { return null; }
-            double td = Param(doorLine, x), ta = Param(axis, x);
-            if (td <= Tol || td >= PlanLength(doorLine) - Tol)
-            { return null; }
-            return bound && (ta < -Tol || ta > PlanLength(axis) + Tol) ? null : x;
+            {
+                return null;
+            }
+            double td = ParameterOf(doorLine, x), ta = ParameterOf(axis, x);
+            if (td <= Tolerance || td >= doorLine.Length - Tolerance)
+            {
+                return null;
+            }
+            return bound && (ta < -Tolerance || ta > axis.Length + Tolerance) ? null : x;
         }
 
         /// <summary>
@@ -643,8 +657,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         private static XYZ DoorPoint(Line doorLine, Dictionary<Line, Line> dicDoor, List<GroupData> groups)
         {
             if (dicDoor[doorLine] != null)
-            { return Mid(doorLine); }
-            return groups.Select(g => Crossing(g.CenterLine, doorLine, true)).FirstOrDefault(x => x != null) ?? Mid(doorLine);
+            {
+                return doorLine.GetEvaluate();
+            }
+            return groups.Select(g => Crossing(g.CenterLine, doorLine, true)).FirstOrDefault(x => x != null) ?? doorLine.GetEvaluate();
         }
 
         /// <summary>
@@ -655,28 +671,36 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
             List<Line> result = new List<Line>();
             foreach (Line line in lines)
             {
-                double length = PlanLength(line);
+                double length = line.Length;
                 List<double> cuts = new List<double> { 0, length };
                 foreach (Line other in lines)
                 {
                     if (other == line)
-                    { continue; }
+                    {
+                        continue;
+                    }
                     List<XYZ> candidates = new List<XYZ> { other.GetEndPoint(0), other.GetEndPoint(1) };
                     XYZ x = IntersectUnbound(line, other);
-                    if (x != null && Param(other, x) > -Tol && Param(other, x) < PlanLength(other) + Tol)
-                    { candidates.Add(x); }
+                    if (x != null && ParameterOf(other, x) > -Tolerance && ParameterOf(other, x) < other.Length + Tolerance)
+                    {
+                        candidates.Add(x);
+                    }
                     foreach (XYZ p in candidates)
                     {
-                        double t = Param(line, p);
-                        if (Math.Abs(Offset(line, p)) < Tol && t > Tol && t < length - Tol)
-                        { cuts.Add(t); }
+                        double t = ParameterOf(line, p);
+                        if (Math.Abs(Offset(line, p)) < Tolerance && t > Tolerance && t < length - Tolerance)
+                        {
+                            cuts.Add(t);
+                        }
                     }
                 }
                 cuts.Sort();
                 for (int i = 0; i + 1 < cuts.Count; i++)
                 {
-                    if (cuts[i + 1] - cuts[i] > Tol)
-                    { result.Add(Line.CreateBound(At(line, cuts[i]), At(line, cuts[i + 1]))); }
+                    if (cuts[i + 1] - cuts[i] > Tolerance)
+                    {
+                        result.Add(Line.CreateBound(line.Evaluate(cuts[i], false), line.Evaluate(cuts[i + 1], false)));
+                    }
                 }
             }
             return result;
@@ -686,8 +710,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             for (int i = 0; i < nodes.Count; i++)
             {
-                if (PlanLength(nodes[i], p) < Tol)
-                { return i; }
+                if (nodes[i].DistanceTo(p) < Tolerance)
+                {
+                    return i;
+                }
             }
             nodes.Add(p);
             return nodes.Count - 1;
@@ -701,8 +727,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
         {
             Line opening = door.GetWinDoorLine();
             double halfWall = door.Host is Wall wall ? wall.Width / 2 : 0.5;
-            double t = Param(opening, p);
-            return t > -Tol && t < PlanLength(opening) + Tol && Math.Abs(Offset(opening, p)) < halfWall + 0.5;
+            double t = ParameterOf(opening, p);
+            return t > -Tolerance && t < opening.Length + Tolerance && Math.Abs(Offset(opening, p)) < halfWall + 0.5;
         }
 
         /// <summary>
@@ -719,9 +745,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                     continue;
                 }
                 if (a > part[0])
-                { rest.Add(new[] { part[0], a }); }
+                {
+                    rest.Add(new[] { part[0], a });
+                }
                 if (b < part[1])
-                { rest.Add(new[] { b, part[1] }); }
+                {
+                    rest.Add(new[] { b, part[1] });
+                }
             }
             return rest;
         }

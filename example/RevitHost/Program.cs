@@ -133,7 +133,8 @@ namespace RevitHost
                 case LocationCurve location:
                     Curve curve = location.Curve;
                     text += curve is Arc arc
-                        ? " arc centre " + Format(arc.Center) + " radius " + arc.Radius.ToString("0.###") + " from " + Format(curve.GetEndPoint(0)) + " to " + Format(curve.GetEndPoint(1))
+                        ? " arc centre " + Format(arc.Center) + " radius " + arc.Radius.ToString("0.###")
+                            + (arc.IsBound ? " from " + Format(curve.GetEndPoint(0)) + " to " + Format(curve.GetEndPoint(1)) : " full circle")
                         : " line " + Format(curve.GetEndPoint(0)) + " to " + Format(curve.GetEndPoint(1));
                     break;
             }

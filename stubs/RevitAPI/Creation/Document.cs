@@ -20,13 +20,16 @@ namespace Autodesk.Revit.Creation
         internal DB.Document OwnerDocument { get; }
 
         /// <summary>
-        /// A line (or arc) drawn in the view only, in the thin-lines style (细线). The curve must be bound and lie in
-        /// a plane parallel to the view.
+        /// A line (or arc, or full circle) drawn in the view only, in the thin-lines style (细线). A line must be bound;
+        /// the curve must lie in a plane parallel to the view.
         /// </summary>
         public DetailCurve NewDetailCurve(View view, Curve geometryCurve)
         {
             CheckView(view);
-            CheckBound(geometryCurve);
+            if (!(geometryCurve is Arc))
+            {
+                CheckBound(geometryCurve);
+            }
             if (view is View3D || !IsParallelToView(geometryCurve, view))
             {
                 throw new ArgumentException("The curve is not in a plane parallel to the view.", nameof(geometryCurve));

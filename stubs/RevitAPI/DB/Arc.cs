@@ -59,7 +59,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// The arc about <paramref name="center"/> from <paramref name="startAngle"/> to <paramref name="endAngle"/>
-        /// (radians, measured from <paramref name="xAxis"/> towards <paramref name="yAxis"/>); 0..2π is a full circle.
+        /// (radians, measured from <paramref name="xAxis"/> towards <paramref name="yAxis"/>); a sweep of 2π or more
+        /// gives the unbound full circle.
         /// </summary>
         public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
         {
@@ -79,8 +80,8 @@ namespace Autodesk.Revit.DB
             {
                 throw new ArgumentsInconsistentException("Curve length is too small for Revit's tolerance.");
             }
-            endAngle = Math.Min(endAngle, startAngle + 2 * Math.PI);
-            return new Arc(center, radius, xAxis.Normalize(), yAxis.Normalize(), startAngle, endAngle, true);
+            bool isBound = endAngle - startAngle < 2 * Math.PI;
+            return new Arc(center, radius, xAxis.Normalize(), yAxis.Normalize(), isBound ? startAngle : 0, isBound ? endAngle : 2 * Math.PI, isBound);
         }
 
         public XYZ Center => center;

@@ -71,7 +71,7 @@ namespace ObnoRex.RevitCommon.Tests.FireCoverage
             var arc = (Arc)drawn.GetCurve();
             Assert.True(arc.Center.IsAlmostEqualTo(centre), arc.Center.ToString());
             Assert.Equal(radiusMm, arc.Radius / Mm, 3);
-            Assert.True(arc.GetEndPoint(0).IsAlmostEqualTo(arc.GetEndPoint(1)));
+            Assert.False(arc.IsBound);
             Assert.Equal("line", drawn.LineStyle.Name);
         }
 

@@ -422,6 +422,12 @@ namespace Autodesk.Revit.DB
                 return side * arcSide > 0 ? Math.Sign(S) : 0;
             }
 
+            /// <summary>True when the point lies on the chord of the arc, within its circle.</summary>
+            internal bool IsOnChord(double x, double y)
+            {
+                return IsArc && Sq(x - Cx) + Sq(y - Cy) < R * R && Cross(X1 - X0, Y1 - Y0, x - X0, y - Y0) == 0;
+            }
+
             internal void Bounds(out double minX, out double minY, out double maxX, out double maxY)
             {
                 if (IsArc)
@@ -511,6 +517,16 @@ namespace Autodesk.Revit.DB
 
             internal int Winding(double x, double y)
             {
+                // A point on an arc edge's chord, within its circle, lies on the arc's side: it is taken a hair
+                // (well within the tolerance) towards the arc's middle.
+                Edge chord = Edges.FirstOrDefault(e => e.IsOnChord(x, y));
+                if (chord != null)
+                {
+                    chord.At(0.5, out double mx, out double my);
+                    double length = Math.Sqrt(Sq(mx - x) + Sq(my - y));
+                    x += (mx - x) / length * Tolerance / 10;
+                    y += (my - y) / length * Tolerance / 10;
+                }
                 int winding = 0;
                 foreach (Edge edge in Edges)
                 {

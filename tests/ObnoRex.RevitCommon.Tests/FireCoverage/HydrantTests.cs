@@ -149,6 +149,23 @@ namespace ObnoRex.RevitCommon.Tests.FireCoverage
         }
 
         [Fact]
+        public void AReachCircleWhollyInTheCompartmentComesBackWhole()
+        {
+            // A 20 m by 15 m compartment on a level at 3 m; the temporary room is placed at the circle's centre, on the
+            // chord of its two halves.
+            Document doc = TestModel.Open(@"{ ""levels"": [ { ""name"": ""2F"", ""elevation"": 3000 } ], ""views"": [ { ""name"": ""2F"", ""level"": ""2F"" } ] }").Document;
+            XYZ Point(double x, double y) => new XYZ(x * Mm, y * Mm, 3000 * Mm);
+            var corners = new[] { Point(0, 0), Point(20000, 0), Point(20000, 15000), Point(0, 15000) };
+            List<Curve> outline = corners.Select((c, i) => (Curve)Line.CreateBound(c, corners[(i + 1) % 4])).ToList();
+            XYZ centre = Point(10000, 7500);
+
+            List<Curve> clipped = FireHydrantLayoutTest.GetIntersectionEffectiveRound(doc, centre.CreateRound(3000 * Mm), outline, centre, (ViewPlan)doc.ActiveView);
+
+            Assert.All(clipped, c => Assert.IsType<Arc>(c));
+            Assert.Equal(2 * Math.PI * 3000, clipped.Sum(c => c.Length) / Mm, 6);
+        }
+
+        [Fact]
         public void TheReachTreeGoesThroughTheDoorAndRoundTheOfficesOwnWalls()
         {
             // A wall stub in the office, from its north wall down to y = 5 m, hides the reflex corner from the door.

@@ -22,6 +22,8 @@ namespace Autodesk.Revit.DB
         OST_Viewers = -2000279,
         OST_RoomTags = -2000480,
         OST_CLines = -2000530,
+        /// <summary>Elevation markers (the stand-in's own number: src names no raw id for it).</summary>
+        OST_ElevationMarks = -2000536,
         OST_ElectricalEquipment = -2001040,
         OST_Areas = -2003200,
         /// <summary>Detail items (filled regions, detail components).</summary>

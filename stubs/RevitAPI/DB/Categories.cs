@@ -28,6 +28,7 @@ namespace Autodesk.Revit.DB
             [BuiltInCategory.OST_Grids] = "轴网",
             [BuiltInCategory.OST_Levels] = "标高",
             [BuiltInCategory.OST_Viewers] = "视图",
+            [BuiltInCategory.OST_ElevationMarks] = "立面",
             [BuiltInCategory.OST_RoomTags] = "房间标记",
             [BuiltInCategory.OST_CLines] = "参照平面",
             [BuiltInCategory.OST_ElectricalEquipment] = "电气设备",
@@ -43,7 +44,8 @@ namespace Autodesk.Revit.DB
 
         private static readonly BuiltInCategory[] AnnotationCategories =
         {
-            BuiltInCategory.OST_RoomTags, BuiltInCategory.OST_Viewers, BuiltInCategory.OST_Levels, BuiltInCategory.OST_Grids,
+            BuiltInCategory.OST_RoomTags, BuiltInCategory.OST_Viewers, BuiltInCategory.OST_ElevationMarks, BuiltInCategory.OST_Levels,
+            BuiltInCategory.OST_Grids,
         };
 
         /// <summary>The name of the default line style of new detail and model lines.</summary>

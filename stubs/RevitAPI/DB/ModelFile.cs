@@ -249,7 +249,11 @@ namespace Autodesk.Revit.DB
                 throw new InvalidDataException("An elevation faces East, South, West or North, not " + facing + ".");
             }
             XYZ viewDirection = new[] { XYZ.BasisX, XYZ.BasisY.Negate(), XYZ.BasisX.Negate(), XYZ.BasisY }[index];
-            var marker = document.AddElement(new ElevationMarker { Location = new LocationPoint(point, 0) });
+            var marker = document.AddElement(new ElevationMarker
+            {
+                Category = CategoryOf(BuiltInCategory.OST_ElevationMarks),
+                Location = new LocationPoint(point, 0),
+            });
             var view = new ViewSection
             {
                 Name = Text(entry, "name"),

@@ -54,9 +54,8 @@ namespace ObnoRex.RevitCommon.Tests.Query
                 doc.Create.NewFloor(profile, doc.GetElementsByClassAndCategory<FloorType>().Single(), level, false, XYZ.BasisZ);
                 transaction.Commit();
             }
-            // What the user can click in the plan (the elevation's viewer, not its marker), and the level in an elevation.
-            List<ElementId> all = new FilteredElementCollector(doc, doc.ActiveView.Id).Where(e => !(e is ElevationMarker))
-                .Select(e => e.Id).Append(level.Id).ToList();
+            // What the user can click in the plan (the elevation's marker and viewer among them), and the level in an elevation.
+            List<ElementId> all = new FilteredElementCollector(doc, doc.ActiveView.Id).Select(e => e.Id).Append(level.Id).ToList();
 
             var expected = new Dictionary<FilterType, string>
             {

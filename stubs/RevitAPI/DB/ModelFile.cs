@@ -161,7 +161,7 @@ namespace Autodesk.Revit.DB
             }
             foreach (JObject entry in Entries(root, "views3d"))
             {
-                document.AddElement(new View3D { Name = Text(entry, "name") });
+                document.AddElement(new View3D { Name = Text(entry, "name"), CanBePrinted = true });
             }
             foreach (ViewPlan plan in views.Values.OfType<ViewPlan>())
             {

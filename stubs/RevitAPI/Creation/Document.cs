@@ -179,7 +179,8 @@ namespace Autodesk.Revit.Creation
 
         /// <summary>
         /// An instance of the symbol in the host (a door or window in a wall): its point goes onto the wall's
-        /// location line (at the height given); it hands along the wall and faces the wall's exterior side.
+        /// location line (at the height given); it hands along the wall and faces the wall's exterior side. One that is
+        /// no door or window has its offset above the level (FAMILY_BASE_LEVEL_OFFSET_PARAM).
         /// </summary>
         public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
         {
@@ -204,6 +205,11 @@ namespace Autodesk.Revit.Creation
             instance.HostId = host.Id;
             instance.HandOrientation = along;
             instance.FacingOrientation = XYZ.BasisZ.CrossProduct(along);
+            int category = symbol.Category?.Id.IntegerValue ?? 0;
+            if (category != (int)BuiltInCategory.OST_Doors && category != (int)BuiltInCategory.OST_Windows)
+            {
+                instance.AddElevationParameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM);
+            }
             return AddInstance(instance);
         }
 

@@ -82,10 +82,13 @@ namespace Autodesk.Revit.DB
         /// <summary>The MEP side of the instance: its connectors (a null manager when the family has none).</summary>
         public MEPModel MEPModel { get => Get<MEPModel>(); internal set => Set(value); }
 
-        /// <summary>The offset of an unhosted instance above its level (INSTANCE_ELEVATION_PARAM), which moves its point.</summary>
-        internal void AddElevationParameter()
+        /// <summary>
+        /// The offset of the instance above its level, which moves its point: INSTANCE_ELEVATION_PARAM of an unhosted
+        /// instance, FAMILY_BASE_LEVEL_OFFSET_PARAM of one in a wall.
+        /// </summary>
+        internal void AddElevationParameter(BuiltInParameter parameterId = BuiltInParameter.INSTANCE_ELEVATION_PARAM)
         {
-            AddParameter(BuiltInParameter.INSTANCE_ELEVATION_PARAM,
+            AddParameter(parameterId,
                 e => e.Location is LocationPoint p ? p.Point.Z - LevelElevation(e) : (object)null,
                 (e, v) =>
                 {

@@ -69,6 +69,27 @@ namespace ObnoRex.RevitCommon.Tests.Mep
         }
 
         [Fact]
+        public void ABasinOnTheWallTakesItsOffsetAboveTheLevel()
+        {
+            Document doc = TestModel.Open(Model).Document;
+            Level level = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().Single();
+            Wall wall = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().Single();
+            FamilySymbol basinType = WaterFamilySymbol.GetSymbolByCategory(doc, BuiltInCategory.OST_PlumbingFixtures, "洗脸");
+
+            FamilyInstance basin;
+            using (var transaction = new Transaction(doc, "洗脸盆"))
+            {
+                transaction.Start();
+                basinType.Activate();
+                basin = WaterFamilyInstance.CreateFamilyInstance(doc, At(1000, 0, 3000), basinType, wall, level, 900 * Mm);
+                transaction.Commit();
+            }
+
+            Assert.Equal(wall.Id, basin.Host.Id);
+            Assert.Equal(900 * Mm, basin.GetElementOffset(), 9);
+        }
+
+        [Fact]
         public void ConnectorLookUpsFollowSystemFlowAndSize()
         {
             Document doc = TestModel.Open(Model).Document;

@@ -161,7 +161,7 @@ namespace Autodesk.Revit.DB
             }
             foreach (JObject entry in Entries(root, "views3d"))
             {
-                document.AddElement(new View3D { Name = Text(entry, "name") });
+                document.AddElement(new View3D { Name = Text(entry, "name"), CanBePrinted = true });
             }
             foreach (ViewPlan plan in views.Values.OfType<ViewPlan>())
             {
@@ -249,7 +249,11 @@ namespace Autodesk.Revit.DB
                 throw new InvalidDataException("An elevation faces East, South, West or North, not " + facing + ".");
             }
             XYZ viewDirection = new[] { XYZ.BasisX, XYZ.BasisY.Negate(), XYZ.BasisX.Negate(), XYZ.BasisY }[index];
-            var marker = document.AddElement(new ElevationMarker { Location = new LocationPoint(point, 0) });
+            var marker = document.AddElement(new ElevationMarker
+            {
+                Category = CategoryOf(BuiltInCategory.OST_ElevationMarks),
+                Location = new LocationPoint(point, 0),
+            });
             var view = new ViewSection
             {
                 Name = Text(entry, "name"),

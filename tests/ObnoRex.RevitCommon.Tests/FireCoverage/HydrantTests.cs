@@ -71,7 +71,7 @@ namespace ObnoRex.RevitCommon.Tests.FireCoverage
             var arc = (Arc)drawn.GetCurve();
             Assert.True(arc.Center.IsAlmostEqualTo(centre), arc.Center.ToString());
             Assert.Equal(radiusMm, arc.Radius / Mm, 3);
-            Assert.True(arc.GetEndPoint(0).IsAlmostEqualTo(arc.GetEndPoint(1)));
+            Assert.False(arc.IsBound);
             Assert.Equal("line", drawn.LineStyle.Name);
         }
 
@@ -146,6 +146,23 @@ namespace ObnoRex.RevitCommon.Tests.FireCoverage
             Assert.Equal(2, added.Count);
             Assert.Equal(206.061, region.get_Parameter(BuiltInParameter.HOST_AREA_COMPUTED).AsDouble() * 0.3048 * 0.3048, 3);
             Assert.Equal(3, doc.GetRooms().Count);
+        }
+
+        [Fact]
+        public void AReachCircleWhollyInTheCompartmentComesBackWhole()
+        {
+            // A 20 m by 15 m compartment on a level at 3 m; the temporary room is placed at the circle's centre, on the
+            // chord of its two halves.
+            Document doc = TestModel.Open(@"{ ""levels"": [ { ""name"": ""2F"", ""elevation"": 3000 } ], ""views"": [ { ""name"": ""2F"", ""level"": ""2F"" } ] }").Document;
+            XYZ Point(double x, double y) => new XYZ(x * Mm, y * Mm, 3000 * Mm);
+            var corners = new[] { Point(0, 0), Point(20000, 0), Point(20000, 15000), Point(0, 15000) };
+            List<Curve> outline = corners.Select((c, i) => (Curve)Line.CreateBound(c, corners[(i + 1) % 4])).ToList();
+            XYZ centre = Point(10000, 7500);
+
+            List<Curve> clipped = FireHydrantLayoutTest.GetIntersectionEffectiveRound(doc, centre.CreateRound(3000 * Mm), outline, centre, (ViewPlan)doc.ActiveView);
+
+            Assert.All(clipped, c => Assert.IsType<Arc>(c));
+            Assert.Equal(2 * Math.PI * 3000, clipped.Sum(c => c.Length) / Mm, 6);
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
     public static class JtFilledRegion
     {
         /// <summary>
-        /// End points closer than this (ft) are taken as joined when curves are chained into loops.
+        /// 端点距离小于此值（英尺）时视为相接
         /// </summary>
         private const double JoinTolerance = 0.001;
 
@@ -77,7 +77,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// 在视图中按闭合轮廓创建填充区域；曲线可无序、可反向，可组成多个闭合环
+        /// 在视图中按闭合轮廓创建填充区域；曲线按顺序首尾相接，可组成多个闭合环
         /// </summary>
         /// <param name="doc">文档</param>
         /// <param name="view">视图（平面）</param>
@@ -135,73 +135,31 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         }
 
         /// <summary>
-        /// Chains the curves end to end into closed loops. Curves are reversed where needed, and a
-        /// line is rebuilt to start exactly where the previous curve ended. Chains that do not
-        /// close are reported in info and left out.
+        /// 把按顺序首尾相接的轮廓线分成闭合环，未闭合的曲线写入info并跳过
         /// </summary>
         private static List<CurveLoop> GetCurveLoops(List<Curve> curves, StringBuilder info)
         {
             List<CurveLoop> loops = new List<CurveLoop>();
-            List<Curve> rest = curves.Where(x => x != null).ToList();
-            while (rest.Count > 0)
+            List<Curve> loop = new List<Curve>();
+            foreach (Curve curve in curves)
             {
-                Curve first = rest[0];
-                rest.RemoveAt(0);
-                List<Curve> chain = new List<Curve>() { first };
-                XYZ start = first.GetEndPoint(0);
-                XYZ end = first.GetEndPoint(1);
-                bool closed = start.DistanceTo(end) < JoinTolerance;
-                while (!closed)
+                loop.Add(curve);
+                if (curve.GetEndPoint(1).DistanceTo(loop[0].GetEndPoint(0)) < JoinTolerance)
                 {
-                    int index = -1;
-                    bool reversed = false;
-                    for (int i = 0; i < rest.Count; i++)
+                    try
                     {
-                        if (rest[i].GetEndPoint(0).DistanceTo(end) < JoinTolerance)
-                        {
-                            index = i;
-                            break;
-                        }
-                        if (rest[i].GetEndPoint(1).DistanceTo(end) < JoinTolerance)
-                        {
-                            index = i;
-                            reversed = true;
-                            break;
-                        }
+                        loops.Add(CurveLoop.Create(loop));
                     }
-                    if (index < 0)
+                    catch (Exception e)
                     {
-                        break;
+                        info.AppendLine("曲线环创建失败：" + e.Message);
                     }
-                    Curve next = reversed ? rest[index].CreateReversed() : rest[index];
-                    rest.RemoveAt(index);
-                    if (next is Line)
-                    {
-                        XYZ nextEnd = next.GetEndPoint(1);
-                        // The last side of a loop also ends exactly on the loop's start.
-                        if (nextEnd.DistanceTo(start) < JoinTolerance)
-                        {
-                            nextEnd = start;
-                        }
-                        next = Line.CreateBound(end, nextEnd);
-                    }
-                    chain.Add(next);
-                    end = next.GetEndPoint(1);
-                    closed = end.DistanceTo(start) < JoinTolerance;
+                    loop = new List<Curve>();
                 }
-                if (!closed)
-                {
-                    info.AppendLine("有" + chain.Count + "条曲线未闭合，已跳过");
-                    continue;
-                }
-                try
-                {
-                    loops.Add(CurveLoop.Create(chain));
-                }
-                catch (Exception e)
-                {
-                    info.AppendLine("曲线环创建失败：" + e.Message);
-                }
+            }
+            if (loop.Count > 0)
+            {
+                info.AppendLine("有" + loop.Count + "条曲线未闭合，已跳过");
             }
             return loops;
         }

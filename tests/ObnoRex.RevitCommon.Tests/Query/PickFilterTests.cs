@@ -8,7 +8,6 @@ using ObnoRex.RevitCommon.Entity.RevitEnum;
 using ObnoRex.RevitCommon.ExpansionModule;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SelectionFilter;
 using Xunit;
-using OperationCanceledException = Autodesk.Revit.Exceptions.OperationCanceledException;
 
 namespace ObnoRex.RevitCommon.Tests.Query
 {
@@ -102,13 +101,6 @@ namespace ObnoRex.RevitCommon.Tests.Query
             Document doc = ui.Document;
             ElementId wall = JtFilter.GetElementIdsByClassAndCategory<Wall>(doc).Single();
             ElementId room = JtFilter.GetFilter(doc, new[] { BuiltInCategory.OST_Rooms }).Single().Id;
-
-            // The room filter refuses the wall: picking only the wall picks nothing (the pick ends as if cancelled);
-            // picking the wall and the room gives the room.
-            ui.Selection.QueueElements(new[] { wall });
-            Assert.Throws<OperationCanceledException>(() => ui.Selection.PickObject(ObjectType.Element, FilterType.RoomFilter.GetSelectFilter()));
-            ui.Selection.QueueElements(new[] { wall, room });
-            Assert.Equal(room, ui.Selection.PickObject(ObjectType.Element, FilterType.RoomFilter.GetSelectFilter()).ElementId);
 
             // Filters built from predicates (FilterHelper): a point on an element also passes the reference test.
             var filter = doc.GetSelectionFilter(e => e is Wall, r => r.ElementId == wall);

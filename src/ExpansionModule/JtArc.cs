@@ -233,9 +233,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             XYZ basisZ = transform.BasisZ;
             XYZ origin = transform.Origin;
 
-            XYZ zMidPointDir = new XYZ(zDir.X * basisX.X + zDir.Y * basisY.X + zDir.X * basisZ.X + origin.X,
-                zDir.X * basisX.Y + zDir.Y * basisY.Y + zDir.X * basisZ.Y + origin.Y,
-                zDir.X * basisX.Z + zDir.Y * basisY.Z + zDir.X * basisZ.Z + origin.Z).Normalize();
+            XYZ zMidPointDir = new XYZ(zDir.X * basisX.X + zDir.Y * basisY.X + zDir.Z * basisZ.X + origin.X,
+                zDir.X * basisX.Y + zDir.Y * basisY.Y + zDir.Z * basisZ.Y + origin.Y,
+                zDir.X * basisX.Z + zDir.Y * basisY.Z + zDir.Z * basisZ.Z + origin.Z).Normalize();
             return ptCenter + zMidPointDir * zRadius;
         }
 
@@ -343,7 +343,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     XYZ vector2 = center.GetVector(xyz0);
                     // The third point is placed on the circle, in the direction GetEvaluateVector
                     // derives from the two end directions, so Arc.Create bends the right way.
-                    XYZ evaluateVector = vector2.GetEvaluateVector(vector1);
+                    XYZ evaluateVector = vector1.GetEvaluateVector(vector2);
                     XYZ newXyz = center.GetExtendPoint(evaluateVector, radius);
                     Arc newArc = Arc.Create(xyz1, xyz0, newXyz);
                     arcs.Add(newArc);
@@ -354,7 +354,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     XYZ xyz0 = insters[i + 1];
                     XYZ vector1 = center.GetVector(xyz1);
                     XYZ vector2 = center.GetVector(xyz0);
-                    XYZ evaluateVector = vector2.GetEvaluateVector(vector1);
+                    XYZ evaluateVector = vector1.GetEvaluateVector(vector2);
                     XYZ newXyz = center.GetExtendPoint(evaluateVector, radius);
                     Arc newArc = Arc.Create(xyz1, xyz0, newXyz);
                     arcs.Add(newArc);
@@ -384,7 +384,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             // The sorted order is restarted at the arc start point. The last point has no
             // successor, so k inner points give k + 1 arcs.
             int indef = JtXYZ.GetIndexf(r, insters);
-            insters.SortByIndexf(indef);
+            insters = insters.SortByIndexf(indef);
 
             List<Arc> arcs = new List<Arc>();
             for (int i = 0; i < insters.Count; i++)
@@ -399,7 +399,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     XYZ xyz0 = insters[i + 1];
                     XYZ vector1 = center.GetVector(xyz1);
                     XYZ vector2 = center.GetVector(xyz0);
-                    XYZ evaluateVector = vector2.GetEvaluateVector(vector1);
+                    XYZ evaluateVector = vector1.GetEvaluateVector(vector2);
                     XYZ newXyz = center.GetExtendPoint(evaluateVector, radius);
                     Arc newArc = Arc.Create(xyz1, xyz0, newXyz);
                     arcs.Add(newArc);

@@ -11,7 +11,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         {
             foreach (char c in str)
             {
-                if (Char.IsNumber(c))
+                if (!Char.IsNumber(c))
                 {
                     return false;
                 }

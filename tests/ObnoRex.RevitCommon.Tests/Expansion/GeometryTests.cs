@@ -86,6 +86,13 @@ namespace ObnoRex.RevitCommon.Tests.Expansion
             List<XYZ> hits = JtCurve.GetInsterPoint(circle, Line.CreateBound(P(-10, 0), P(10, 0)));
             Assert.Equal(2, hits.Count);
             Assert.All(hits, h => Assert.Equal(5, h.GetLength(), 6));
+
+            // A quarter arc's mid-point; the circle cut at 30°, 150° and 270° into arcs of 120°; a half circle across 0°
+            // cut at 30° into 120° and 60°.
+            XYZ At(double degrees) => P(5 * Math.Cos(degrees * Math.PI / 180), 5 * Math.Sin(degrees * Math.PI / 180));
+            Assert.True(JtArc.GetMidPoint(P(5, 0), P(0, 5), P(0, 0), XYZ.BasisZ).IsAlmostEqualTo(At(45), 1e-9));
+            Assert.All(circle.SplitRound(new List<XYZ> { At(30), At(150), At(270) }), a => Assert.Equal(10.472, a.Length, 3));
+            Assert.Equal(new[] { 10.472, 5.236 }, Arc.Create(At(270), At(90), At(0)).SplitArc(new List<XYZ> { At(30) }).Select(a => Math.Round(a.Length, 3)));
         }
 
         [Fact]
@@ -166,6 +173,7 @@ namespace ObnoRex.RevitCommon.Tests.Expansion
             Assert.Equal(12, JtMath.GetPolygonArea(new List<XYZ> { P(0, 0), P(4, 0), P(4, 3), P(0, 3) }), 9);
             Assert.Equal("Wall", FilterType.WallFilter.GetDescription());
             Assert.True(new List<string> { "客厅", "卧室" }.IsContains("卧室"));
+            Assert.Equal(new[] { true, false }, new[] { "12345", "-" }.Select(RevitExtMethod.IsNumeric));
         }
     }
 }

@@ -323,7 +323,8 @@ namespace ObnoRex.RevitCommon.Tests.FireCoverage
         {
             Arc round = XYZ.Zero.CreateRound(10);
             var outside = new XYZ(20, 0, 0);
-            var points = new List<XYZ> { outside, new XYZ(20, 0, 0), new XYZ(1, 1, 0), new XYZ(-20, 5, 0) };
+            // The last point lies below the circle: the ray up from it crosses the circle twice.
+            var points = new List<XYZ> { outside, new XYZ(20, 0, 0), new XYZ(1, 1, 0), new XYZ(-20, 5, 0), new XYZ(0, -20, 0) };
             FireUtil.CheckPoints(round, ref points);
             Assert.True(Assert.Single(points).IsAlmostEqualTo(new XYZ(1, 1, 0)));
 

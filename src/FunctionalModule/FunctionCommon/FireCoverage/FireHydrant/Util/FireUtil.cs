@@ -52,19 +52,19 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.FireH
         /// <returns></returns>
         public static bool IsInArc(XYZ point, List<Curve> curves)
         {
-            // A vertical ray of length 999999 towards +Y; an odd number of curves it touches means
-            // the point is inside.
+            // A vertical ray of length 999999 towards +Y; an odd number of crossings means the
+            // point is inside.
             var ray = Line.CreateBound(point,point + new XYZ(0, 1, 0) * 999999);
             int count = 0;
             foreach (var curve in curves)
             {
-                // Each curve counts once however many intersection results it returns, so a single
-                // closed circle yields 0 or 1.
+                // Each curve counts every point where the ray crosses it, so a closed circle gives
+                // two for a point below it.
                 var intersect = ray.Intersect(curve, out var val);
 
                 if (val != null)
                 {
-                    count++;
+                    count += val.Size;
                 }
             }
 

@@ -120,6 +120,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             catch (Exception ex)
             {
                 JtString.AddLine(cathMessage, JtException.ExceptionMessage(ex));
+                spotDTyep = null;
             }
             // Returns null when duplication or property setting fails; check cathMessage for the
             // reason.

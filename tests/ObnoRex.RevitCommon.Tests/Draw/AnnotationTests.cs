@@ -75,9 +75,9 @@ namespace ObnoRex.RevitCommon.Tests.Draw
             int count = doc.Elements.Count;
 
             // No arrow head: the copy of 高程点 is made, then setting its arrow fails; the group is undone, and
-            // what comes back is no type of the model.
+            // no type comes back.
             SpotDimensionType failed = JtSpotDimension.DFSpotDimension(doc, out StringBuilder spotMessage, null);
-            Assert.True(failed == null || doc.GetElement(failed.Id) != failed);
+            Assert.Null(failed);
             Assert.NotEqual(0, spotMessage.Length);
             Assert.Equal(count, doc.Elements.Count);
 

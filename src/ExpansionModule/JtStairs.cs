@@ -74,14 +74,14 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
             List<StairsLanding> stairsLandings = stairs.GetStairsLandings().Select<ElementId, StairsLanding>((x) => Doc.GetElement(x) as StairsLanding).ToList();
 
-            // With exactly three landings, any landing whose base elevation equals the stair's
-            // base elevation is dropped. RemoveAt inside a forward loop skips the element that
-            // moves into index i.
+            // With exactly three landings, any landing at the stair's base elevation (a landing's
+            // own is relative to that base) is dropped. RemoveAt inside a forward loop skips the
+            // element that moves into index i.
             if (stairsLandings.Count == 3)
             {
                 for (int i = 0; i < stairsLandings.Count; i++)
                 {
-                    if (stairsLandings[i].BaseElevation.Equals(stairsRunBaseTopElevation))
+                    if ((stairs.BaseElevation + stairsLandings[i].BaseElevation).Equals(stairsRunBaseTopElevation))
                     {
                         stairsLandings.RemoveAt(i);
                     }
@@ -367,13 +367,13 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
             List<StairsLanding> stairsLandings = stairs.GetStairsLandings().Select<ElementId, StairsLanding>((x) => Doc.GetElement(x) as StairsLanding).ToList();
 
-            // With three landings, those at the stair's base elevation are removed. Removing
-            // during a forward index loop skips the next element.
+            // With three landings, those at the stair's base elevation (a landing's own is relative
+            // to that base) are removed. Removing during a forward index loop skips the next element.
             if (stairsLandings.Count == 3)
             {
                 for (int i = 0; i < stairsLandings.Count; i++)
                 {
-                    if (stairsLandings[i].BaseElevation.Equals(stairsRunBaseTopElevation))
+                    if ((stairs.BaseElevation + stairsLandings[i].BaseElevation).Equals(stairsRunBaseTopElevation))
                     {
                         stairsLandings.RemoveAt(i);
                     }

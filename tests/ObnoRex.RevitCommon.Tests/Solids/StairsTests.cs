@@ -84,6 +84,23 @@ namespace ObnoRex.RevitCommon.Tests.Solids
         }
 
         [Fact]
+        public void OnAnUpperLevelTheFloorLandingAtTheStairsBaseIsLeftOutAsOnTheGroundFloor()
+        {
+            // The stair on 2F (3000 mm) with a third landing at its base (elevation 0, y 700 → 1500): the line across
+            // the floor landing at the top is the same as on 1F.
+            string model = Model.Replace(@"""level"": ""1F"",
+    ""runs""", @"""level"": ""2F"",
+    ""runs""").Replace(@"""landings"": [", @"""landings"": [
+      { ""outline"": [[0, 700], [2400, 700], [2400, 1500], [0, 1500]], ""elevation"": 0 },");
+            Document doc = TestModel.Open(model).Document;
+            Stairs stairs = new FilteredElementCollector(doc).OfClass(typeof(Stairs)).Cast<Stairs>().Single();
+            var floor = new List<StairsLineType> { StairsLineType.InterlayerPlatformLine };
+
+            Assert.Equal("(600,900)-(1800,900)", Show(stairs.GetPathLines(doc, null, floor).Single()));
+            Assert.Equal("(600,900)-(1800,900)", Show(stairs.GetPathTypeLines(doc, null, floor)[StairsLineType.InterlayerPlatformLine].Single()));
+        }
+
+        [Fact]
         public void WithoutALandingAtTheFootThereAreNoLandingLines()
         {
             // The floor landing left out: the rays back from the paths meet no landing edge.

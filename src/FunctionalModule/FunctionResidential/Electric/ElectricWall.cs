@@ -84,7 +84,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                             Line lineExceptDoor = Line.CreateBound(pp1, pp2);//门在墙上截取的那段线
 
                             //把剩余的线截取之后添加入集合
-                            if (pp1.DistanceTo(curve.GetEndPoint(0)) < pp1.DistanceTo(curve.GetEndPoint(1)))
+                            if (pp2.DistanceTo(curve.GetEndPoint(0)) < pp1.DistanceTo(curve.GetEndPoint(1)))
                             {
                                 Curve curve1 = Line.CreateBound(curve.GetEndPoint(1), pp1);
                                 curves.Add(curve1);
@@ -128,7 +128,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                     }
                                 }
                             }
-                            else if (pp1.DistanceTo(curve.GetEndPoint(0)) > pp1.DistanceTo(curve.GetEndPoint(1)))
+                            else if (pp2.DistanceTo(curve.GetEndPoint(0)) > pp1.DistanceTo(curve.GetEndPoint(1)))
                             {
                                 Curve curve1 = Line.CreateBound(curve.GetEndPoint(0), pp2);
                                 curves.Add(curve1);

@@ -47,6 +47,43 @@ namespace ObnoRex.RevitCommon.Tests.Electric
             Assert.Equal(new[] { north.Id, east.Id, box.Id }, devices);
         }
     
+        /// <summary>
+        /// 10 m × 7 m: 卫生间 (x 4000..7000, y 3000..7000) on the north wall, 客厅 west and south of it, 卧室 east of a partition
+        /// at x = 8000; sockets in 客厅 by the north wall east and west of 卫生间, on its south wall, and on 卧室's east wall.
+        /// </summary>
+        private const string Flat = @"{
+  levels: [{name: '1F', elevation: 0}], views: [{name: '1F', level: '1F'}],
+  types: [{class: 'WireType', name: '插座导线', family: '导线类型', category: 'OST_Wire'}],
+  walls: [{start: [0, 0], end: [10000, 0], level: '1F'}, {start: [10000, 0], end: [10000, 7000], level: '1F'},
+          {start: [10000, 7000], end: [0, 7000], level: '1F'}, {start: [0, 7000], end: [0, 0], level: '1F'},
+          {start: [4000, 3000], end: [4000, 7000], level: '1F', width: 100}, {start: [4000, 3000], end: [7000, 3000], level: '1F', width: 100},
+          {start: [7000, 3000], end: [7000, 7000], level: '1F', width: 100}, {start: [8000, 0], end: [8000, 7000], level: '1F', width: 100}],
+  symbols: [{category: 'OST_ElectricalEquipment', family: '插座', type: '五孔插座', parameters: {宽度: 200, 深度: 100, 高度: 100},
+             connectors: [{point: [0, 0, 50], direction: [0, 1, 0], domain: 'Electrical'}]}],
+  rooms: [{name: '客厅', level: '1F', point: [2000, 1500]}, {name: '卫生间', level: '1F', point: [5500, 5000]}, {name: '卧室', level: '1F', point: [9000, 3500]}],
+  instances: [{category: 'OST_ElectricalEquipment', family: '插座', type: '五孔插座', point: [7500, 6850], level: '1F', rotation: 180},
+              {category: 'OST_ElectricalEquipment', family: '插座', type: '五孔插座', point: [5500, 150], level: '1F'},
+              {category: 'OST_ElectricalEquipment', family: '插座', type: '五孔插座', point: [2000, 6850], level: '1F', rotation: 180},
+              {category: 'OST_ElectricalEquipment', family: '插座', type: '五孔插座', point: [9850, 2000], level: '1F', rotation: 90}]
+}";
+
+        [Fact]
+        public void RoundAWetRoomsCornerAWireBendsClearOfItAndWhereItFindsNoWayRoundItAddsNoBend()
+        {
+            Document doc = TestModel.Open(Flat).Document;
+            List<FamilyInstance> sockets = Instances(doc, "插座");
+
+            // Round 卫生间's south-east corner (7050, 2950), 700 mm clear of it, whichever socket the wire starts from.
+            Assert.Equal("7500,6850@50 7750,2250 7750,2250 5500,150@50", Path(doc.CreateSocketWire(sockets[0], sockets[1], (ViewPlan)doc.ActiveView, "插座导线", Apartment(doc))));
+            Assert.Equal("5500,150@50 7750,2250 7750,2250 7500,6850@50", Path(doc.CreateSocketWire(sockets[1], sockets[0], (ViewPlan)doc.ActiveView, "插座导线", Apartment(doc))));
+
+            // 卫生间's east wall run on to the south wall: the wire to 卧室 finds no way round that wall, and bends only round
+            // 卫生间's south-west corner.
+            doc = TestModel.Open(Flat.Replace("[7000, 3000], end: [7000, 7000]", "[7000, 0], end: [7000, 7000]")).Document;
+            sockets = Instances(doc, "插座");
+            Assert.Equal("2000,6850@50 3950,2250 3950,2250 9850,2000@50", Path(doc.CreateSocketWire(sockets[2], sockets[3], (ViewPlan)doc.ActiveView, "插座导线", Apartment(doc))));
+        }
+
         [Fact]
         public void WithoutAWetRoomInTheWayAWireRunsStraightAndWithoutTypesOrAConnectorNoneIsDrawn()
         {

@@ -232,7 +232,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     curve1.Intersect(curve2, out IntersectionResultArray _IntersectionResultArray);
                     if (_IntersectionResultArray != null)
                     {
-                        XYZ xyz3 = new XYZ();
+                        // Both detours go round the corner the two edges share.
+                        XYZ xyz3 = _IntersectionResultArray[0].XYZPoint;
                         var linePoint1 = GetXYZs(roomCurves, curve1, xyz1, ref xyz3);
                         SplitList.Add(linePoint1);
                         // Each bend vertex is followed by a twin offset 0.001 ft along X.
@@ -261,13 +262,20 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     }
                     else
                     {
+                        // A crossing for which GetXYZs finds no way round ((0,0,0)) adds no vertex.
                         XYZ xyz3 = new XYZ();
                         var linePoint1 = GetXYZs(roomCurves, curve1, xyz1, ref xyz3);
-                        SplitList.Add(linePoint1);
-                        SplitList.Add(new XYZ(linePoint1.X + 0.001, linePoint1.Y, linePoint1.Z));
+                        if (!linePoint1.IsZeroLength())
+                        {
+                            SplitList.Add(linePoint1);
+                            SplitList.Add(new XYZ(linePoint1.X + 0.001, linePoint1.Y, linePoint1.Z));
+                        }
                         var linePoint2 = GetXYZs(roomCurves, curve2, xyz2, ref xyz3);
-                        SplitList.Add(linePoint2);
-                        SplitList.Add(new XYZ(linePoint2.X + 0.001, linePoint2.Y, linePoint2.Z));
+                        if (!linePoint2.IsZeroLength())
+                        {
+                            SplitList.Add(linePoint2);
+                            SplitList.Add(new XYZ(linePoint2.X + 0.001, linePoint2.Y, linePoint2.Z));
+                        }
 
                     }
                 }
@@ -302,7 +310,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 var z = roomCurves.FirstOrDefault().GetEndPoint(0).Z;
                 // Probe points lie just beyond each end of the crossed edge, with a 100 mm margin
                 // (100 / 304.8 ≈ 0.328 ft). The probe that lands inside the outlines decides which
-                // way the wire detours.
+                // way the wire detours; when both do, towards end 0 only if resultPoint comes in as
+                // that end (the corner shared with the other crossed edge). When neither does,
+                // (0,0,0) comes back.
                 var pointMax = pointFirst + direction * (distance2 + 100 / 304.8);
                 pointMax = pointMax.UniteZ(z);
                 var pointMin = pointFirst + direction.Negate() * (distance1 + 100 / 304.8);
@@ -311,7 +321,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 var line = Line.CreateBound(pointMin, pointFirst);
                 XYZ xyz = new XYZ();
                 //判断延长后的点是否在轮廓线内
-                if (pointMax.IsInPolygon(roomCurves, false))
+                if (pointMax.IsInPolygon(roomCurves, false) && !(pointMin.IsInPolygon(roomCurves, false) && resultPoint.IsEqual(curveFirst.GetEndPoint(0))))
                 {
                     xyz = direction;
                 }
@@ -323,8 +333,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 var curveEnd = curveFirst.GetEndPoint(1);
                 var lineStart = Line.CreateBound(pointFirst, curveStart);
                 var lineEnd = Line.CreateBound(pointFirst, curveEnd);
-                // resultPoint is a ref output. Callers get the bare edge end, before the 700 mm
-                // push.
+                // resultPoint is a ref: it comes in as the corner above, if any, and callers get the
+                // bare edge end, before the 700 mm push.
                 resultPoint = new XYZ();
                 // The edge end lying in the chosen direction becomes the corner. A 0.001 tolerance
                 // absorbs rounding in the normalised directions.

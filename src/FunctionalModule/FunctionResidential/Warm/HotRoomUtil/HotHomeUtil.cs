@@ -377,8 +377,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                     foreach (Pipe eachHotPipe in pipes)
                     {
                         double diam = UnitConversion.ToMm(eachHotPipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble());
-                        // A new list is built only while the previous one is empty; otherwise the
-                        // current list is placed on this pipe as it stands.
+                        // A new list is built only while the previous one is empty; otherwise what is
+                        // left of it is placed on this pipe, until every fitting is placed.
                         if (familySymbols.Count() == 0)
                         {
                             PipingSystemType mEPSystem = Doc.GetElement(eachHotPipe.MEPSystem.GetTypeId()) as PipingSystemType;
@@ -428,7 +428,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                             // Rc is the index of the first fitting that could not be placed. It is
                             // int.MaxValue when every fitting was placed.
                             int Rc = CreateFaJian(familySymbols, eachHotPipe, doorPoint);
-                            if (Rc == familySymbols.Count - 1)
+                            if (Rc == familySymbols.Count - 1 || Rc == int.MaxValue)
                             {
                                 break;
                             }
@@ -445,7 +445,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                         }
                         else
                         {
-                            CreateFaJian(familySymbols, eachHotPipe, doorPoint);
+                            int rest = CreateFaJian(familySymbols, eachHotPipe, doorPoint);
+                            if (rest == int.MaxValue)
+                            {
+                                break;
+                            }
+                            familySymbols = familySymbols.Skip(rest).ToList();
                         }
                     }
                 }

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using Newtonsoft.Json.Linq;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity;
 using Xunit;
@@ -38,9 +35,6 @@ namespace ObnoRex.RevitCommon.Tests.Evacuation
             }
         }
 
-        private static string Evacuation([CallerFilePath] string thisFile = "") =>
-            File.ReadAllText(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "..", "example", "evacuation.json"));
-
         [Fact]
         public void EachFlatDoorGetsItsRouteThroughTheDoorCentresIntoTheNearerStaircase()
         {
@@ -57,24 +51,38 @@ namespace ObnoRex.RevitCommon.Tests.Evacuation
             AssertRoute(routes[3], At(6300, 5200), At(6300, 6300), At(1700, 6300), At(1700, 5200));
         }
 
+        /// <summary>
+        /// 3F at 6000 mm: the corridor 走廊 (y 4000..6400 between wall centres) with a staircase 楼梯间 south of each end
+        /// behind the doors at (1500, 4000) and (11500, 4000), flat doors at (2500, 6400), (9500, 6400) and (5500, 4000);
+        /// all 1000 mm wide, none on the 600 mm grid.
+        /// </summary>
+        private const string OffTheGrid = @"{ levels: [ { name: '3F', elevation: 6000 } ], views: [ { name: '3F 建筑建模', level: '3F' } ],
+  walls: [ { start: [0, 0], end: [13000, 0], level: '3F' }, { start: [13000, 0], end: [13000, 10000], level: '3F' },
+    { start: [13000, 10000], end: [0, 10000], level: '3F' }, { start: [0, 10000], end: [0, 0], level: '3F' },
+    { start: [0, 4000], end: [13000, 4000], level: '3F' }, { start: [0, 6400], end: [13000, 6400], level: '3F' },
+    { start: [3000, 0], end: [3000, 4000], level: '3F' }, { start: [10000, 0], end: [10000, 4000], level: '3F' },
+    { start: [6500, 6400], end: [6500, 10000], level: '3F' } ],
+  rooms: [ { name: '走廊', level: '3F', point: [6500, 5200] }, { name: '楼梯间', level: '3F', point: [1500, 2000] },
+    { name: '楼梯间', level: '3F', point: [11500, 2000] }, { name: '住宅', level: '3F', point: [3000, 8000] },
+    { name: '住宅', level: '3F', point: [10000, 8000] }, { name: '住宅', level: '3F', point: [6500, 2000] } ],
+  doors: [ { family: '防火门', type: 'FM1021', wall: 4, point: [1500, 4000], width: 1000, parameters: { 安全出口: '是', 疏散门: null } },
+    { family: '防火门', type: 'FM1021', wall: 4, point: [11500, 4000], width: 1000, parameters: { 安全出口: '是', 疏散门: null } },
+    { family: '入户门', type: 'M1021', wall: 5, point: [2500, 6400], width: 1000, parameters: { 安全出口: null, 疏散门: '是' } },
+    { family: '入户门', type: 'M1021', wall: 5, point: [9500, 6400], width: 1000, parameters: { 安全出口: null, 疏散门: '是' } },
+    { family: '入户门', type: 'M1021', wall: 4, point: [5500, 4000], width: 1000, parameters: { 安全出口: null, 疏散门: '是' } } ] }";
+
         [Fact]
-        public void ALegAlongTheCorridorThatMeetsNoDoorIsMovedOntoTheCorridorCentre()
+        public void DoorsOffTheGridGetRoutesFromDoorToDoorWithTheLegAlongTheCorridorOnItsCentre()
         {
-            // The east staircase's wall moved to x = 15000: the routes stop in the corridor's last grid cell (centre
-            // 14800) before its door at (15000, 6300), on a leg that passes no door.
-            JObject model = JObject.Parse(Evacuation());
-            model["walls"][7]["start"] = new JArray(15000, 5200);
-            model["walls"][7]["end"] = new JArray(15000, 7000);
-            model["doors"][1]["point"] = new JArray(15000, 6300);
-            Document doc = TestModel.Open(model.ToString()).Document;
+            Document doc = TestModel.Open(OffTheGrid).Document;
 
             List<List<AstirsLine>> routes = SafePath.GetPath(doc, (ViewPlan)doc.ActiveView, (List<Room>)null, SearchType.LeastInflection);
 
-            // Walls 5300 and 6900 on either side: the leg runs at 6100, half way (the grid put it at 6400).
-            AssertRoute(routes[1], At(8700, 7000), At(8700, 6100), At(14800, 6100));
-            AssertRoute(routes[2], At(13500, 7000), At(13500, 6100), At(14800, 6100));
-            // The west routes still run through the doors.
-            AssertRoute(routes[0], At(4500, 7000), At(4500, 6300), At(1700, 6300), At(1700, 5200));
+            // Each route begins at its flat door and ends at the staircase door, its legs through the doors on their
+            // centres, and the leg along the corridor, which meets no door, on the corridor's centre line (y 5200).
+            AssertRoute(routes[0], At(2500, 6400, 6000), At(2500, 5200, 6000), At(1500, 5200, 6000), At(1500, 4000, 6000));
+            AssertRoute(routes[1], At(9500, 6400, 6000), At(9500, 5200, 6000), At(11500, 5200, 6000), At(11500, 4000, 6000));
+            AssertRoute(routes[2], At(5500, 4000, 6000), At(5500, 5200, 6000), At(1500, 5200, 6000), At(1500, 4000, 6000));
         }
 
         [Fact]
@@ -93,7 +101,7 @@ namespace ObnoRex.RevitCommon.Tests.Evacuation
             int walkable = map.PointGroups.Count(x => x.IsWalk);
 
             List<AstirsLine> route = SafePath.GetPath(doc, At(1500, 1500, 0), At(4500, 1500, 0), map, 500);
-            Assert.True(route.First().Start.DistanceTo(At(1500, 1500, 0)) < 400 * Mm && route.Last().End.DistanceTo(At(4500, 1500, 0)) < 400 * Mm);
+            Assert.True(route.First().Start.IsAlmostEqualTo(At(1500, 1500, 0), 1e-6) && route.Last().End.IsAlmostEqualTo(At(4500, 1500, 0), 1e-6));
             // It crosses x = 3000 only above the wall's end, in the first row of cells clear of it.
             AstirsLine crossing = route.Single(l => (l.Start.X - 3000 * Mm) * (l.End.X - 3000 * Mm) < 0);
             Assert.Equal(4750 * Mm, crossing.Start.Y, 6);
@@ -110,18 +118,17 @@ namespace ObnoRex.RevitCommon.Tests.Evacuation
             Assert.Equal(walkable, map.PointGroups.Count(x => x.IsWalk));
             Assert.Equal(route.Count, SafePath.GetPath(doc, At(1500, 1500, 0), At(4500, 1500, 0), map, 500).Count);
 
-            // A point 150 mm out from the square's east side (in its wall, say): the route keeps to the square and ends in
-            // one of the cells inside nearest to it (centres at x = 5250; those beyond the side's cells are nearer, but
-            // outside).
+            // A point 150 mm out from the square's east side (in its wall, say): the route runs in the square on the row
+            // of its start (moved onto it within its cells) out to the point's line, and square to it onto the point.
             List<AstirsLine> toSide = SafePath.GetPath(doc, plan, At(4500, 1500, 0), At(6150, 1600, 0), bounds, 500);
-            Assert.Equal(5250 * Mm, toSide.Last().End.X, 6);
+            AssertRoute(toSide, At(4500, 1500, 0), At(6150, 1500, 0), At(6150, 1600, 0));
 
-            // Toward an existing route (x = 4500): the search stops at the first cell beside it and gives the point
-            // of the route it joins.
+            // Toward an existing route (x = 4500): the search stops at the first cell beside it and the route ends at
+            // the point of the route it joins.
             List<AstirsLine> toRoute = SafePath.GetPath(doc, At(1500, 1500, 0), new List<Curve> { Line.CreateBound(At(4500, 500, 0), At(4500, 5500, 0)) },
                 map, out XYZ joined, 500);
-            Assert.True(toRoute.Last().End.IsAlmostEqualTo(At(4250, 4750, 0), 1e-6));
             Assert.True(joined.IsAlmostEqualTo(At(4500, 4750, 0), 1e-6));
+            AssertRoute(toRoute, At(1500, 1500, 0), At(1500, 4750, 0), joined);
         }
     }
 }

@@ -47,6 +47,10 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
 
         private static Wall Inlet(Document doc) => doc.Elements.OfType<Wall>().ElementAt(7);
 
+        /// <summary>The route's points in whole millimetres, "x,y x,y ...".</summary>
+        private static string Route(RouteGenerationResultInfo info) => string.Join(" ", info.routeCurves.Select(c => c.GetEndPoint(0))
+            .Concat(new[] { info.routeCurves.Last().GetEndPoint(1) }).Select(p => System.Math.Round(p.X / Mm) + "," + System.Math.Round(p.Y / Mm)));
+
         /// <summary>Stores the shaft's one partition (town supply through the inlet wall) and its heat room, as the design data does.</summary>
         private static void StorePartition(Document doc)
         {
@@ -78,7 +82,8 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
             // The shaft is cut in two by the line in from the middle of its door wall. Water comes in from the west and the
             // heat room lies east: the west half is water's, with its route west along the corridor to the riser line (the
             // inlet wall's corridor face); the east half is heating's, routed east to the heat room's wall. The routes run
-            // on a grid of the narrowest wall (200 mm) and end in the cell nearest their point.
+            // on a grid of the narrowest wall (200 mm), square to the walls, from the middle of their half's door side
+            // (stepped out into the corridor) to their point.
             RouteGenerationInfo info = Assert.Single(infos);
             AssertRectangle(info.resultCurve, 1850, 5100, 3100, 6200);
             RouteGenerationResultInfo water = info.routeGenerationResultInfos.Single(r => r.major == "水");
@@ -86,10 +91,8 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
             Assert.True(water.point.IsAlmostEqualTo(At(875, 4900), 1e-6));
             Assert.True(heat.point.IsAlmostEqualTo(At(7500, 4900), 1e-6));
             AssertRectangle(heat.curves, 3100, 5100, 4350, 6200);
-            Assert.True(water.routeCurves.First().GetEndPoint(0).IsAlmostEqualTo(At(2200, 4600), 1e-6));
-            Assert.True(water.routeCurves.Last().GetEndPoint(1).DistanceTo(water.point) < 400 * Mm);
-            Assert.True(heat.routeCurves.First().GetEndPoint(0).IsAlmostEqualTo(At(4000, 4600), 1e-6));
-            Assert.True(heat.routeCurves.Last().GetEndPoint(1).DistanceTo(heat.point) < 400 * Mm);
+            Assert.Equal("2475,4900 2475,4600 875,4600 875,4900", Route(water));
+            Assert.Equal("3725,4900 3725,4600 7500,4600 7500,4900", Route(heat));
             Assert.Equal(0, userMessage.Length + systemMessage.Length);
             // The temporary rooms, boundary lines, detail lines and group are gone again.
             Assert.Equal(count, doc.Elements.Count);
@@ -111,6 +114,28 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
                 GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doc, out _, out _), "水");
 
             AssertRectangle(Assert.Single(infos).resultCurve, 1850, 5100, 3100, 6200);
+        }
+
+        [Fact]
+        public void TurnedRoundWithTheInletEastTheEastHalfIsWatersAndTheRoutesKeepToTheCorridor()
+        {
+            // The model turned round (x, y to 12000 - x, 8000 - y): the corridor south of the shaft (clear 7650..10150 ×
+            // 1800..2900, door at (8900, 3000)), the inlet wall east of the shaft, the heat room west (door at (4500, 3000)).
+            JObject model = ShaftModel();
+            foreach (JToken point in model.SelectTokens("$..start").Concat(model.SelectTokens("$..end")).Concat(model.SelectTokens("$..point")).ToList())
+            {
+                point.Replace(new JArray(12000 - (double)point[0], 8000 - (double)point[1]));
+            }
+            Document doc = TestModel.Open(model.ToString()).Document;
+            StorePartition(doc);
+
+            RouteGenerationInfo info = Assert.Single(GetWaterRoomPolygons.GetWaterRoomPolygonsByMajor(
+                GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doc, out _, out _), "水"));
+
+            // Each route leaves its half's door side into the corridor, runs along it and turns into its point.
+            AssertRectangle(info.resultCurve, 8900, 1800, 10150, 2900);
+            Assert.Equal("9525,3100 9525,3400 11125,3400 11125,3100", Route(info.routeGenerationResultInfos.Single(r => r.major == "水")));
+            Assert.Equal("8275,3100 8275,3400 4500,3400 4500,3100", Route(info.routeGenerationResultInfos.Single(r => r.major == "暖")));
         }
 
         [Fact]

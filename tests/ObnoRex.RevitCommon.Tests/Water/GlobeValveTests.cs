@@ -64,11 +64,12 @@ namespace ObnoRex.RevitCommon.Tests.Water
 
             // Of the four spots (each end of the sink's wall-side edge, on the inlet-drain line 20 mm past the sink or
             // 120 mm off the wall) the one with the shortest route from the door: west of the sink, at inlet height,
-            // turned to face west. The route runs on the 100 mm grid from the cell next to the door, its last leg moved
-            // onto the spot, at the level.
+            // turned to face west. The route runs on the 100 mm grid square to the walls from the door to the spot, at the
+            // level.
             Assert.True(valve.PlaceXyz.IsAlmostEqualTo(At(1580, 2250, 500), 1e-6), valve.PlaceXyz.ToString());
             Assert.Equal(180, valve.RotationAngle, 6);
-            Assert.Equal(new[] { "281,681,0-1581,1981,0", "1581,1981,0-1580,2250,0" }, valve.RouteLines.Select(Ends));
+            Assert.Equal(new[] { "0,600,0-281,600,0", "281,600,0-281,2181,0", "281,2181,0-1580,2181,0", "1580,2181,0-1580,2250,0" },
+                valve.RouteLines.Select(Ends));
             Assert.Equal(valve.RouteLines.Sum(l => l.Length), valve.LinesLength, 9);
             Assert.Equal(0, catchMessage.Length + userMessage.Length);
         }

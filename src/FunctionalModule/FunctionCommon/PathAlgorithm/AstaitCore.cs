@@ -8,13 +8,11 @@ using System.Linq;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 {
     /// <summary>
-    /// Grid (A*) route search. Boundary curves are rasterised into square cells `spacing` mm wide;
-    /// a cell that a curve touches is blocked. With a plan (the walkable area of a plan), the cells
-    /// outside the area the curves enclose are blocked too: those joined to the edge of the map
-    /// without crossing a blocked cell. Routes move between cell centres in the 8 compass
-    /// directions (no corner cutting past a blocked cell) and come back as straight runs; a point
-    /// is taken up at the walkable cells within two cells of it (of where it comes onto the map,
-    /// for a point off the map). State is kept in static members, so calls must not overlap.
+    /// 网格（A*）寻路：边界线按 spacing 毫米见方的格子栅格化，碰到边界线的格子不可走，
+    /// 边界线围合区域以外的格子（不越过不可走格子即与地图边缘相连的格子）也不可走。
+    /// 路线在格子中心之间只作横竖移动，以直段返回，各段平行于X轴或Y轴；起点、终点由其附近两格内的
+    /// 可走格子接入（在地图外时取其进入地图处），路线始于起点、止于终点。
+    /// 状态存于静态成员，调用不可重叠。
     /// </summary>
     public static class AstaitCore
     {
@@ -23,13 +21,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         /// </summary>
         private const int StraightCost = 10;
         /// <summary>
-        /// 斜行一格的代价
-        /// </summary>
-        private const int DiagonalCost = 14;
-        /// <summary>
         /// Tolerance (feet) of the cell/curve touch test and of the point snapping.
         /// </summary>
         private const double Eps = 1e-6;
+        /// <summary>
+        /// 最短线长度（英尺），比 Revit 的最短线长度略长
+        /// </summary>
+        private const double ShortLength = 0.003;
 
         /// <summary>
         /// U and V steps of the 8 directions, indexed by CompassDirections (0 = NotSet).
@@ -68,15 +66,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         /// <summary>
-        /// Rasterises the curves over the given extent (MIN to MIN + WIDTH/HEIGHT), at the height of
-        /// the first curve (MIN.Z when there are none), and makes the result the active map.
+        /// 在给定范围（MIN 至 MIN + WIDTH/HEIGHT）内栅格化边界线，高度取第一条线的高度（无线时取 MIN.Z），
+        /// 只有边界线围合的区域可走，并设为当前地图。
         /// </summary>
         public static MapDataInfo MapData(List<Curve> curves, int spacing, BoundData boundData)
         {
             List<XYZ[]> segments = GetSegments(curves);
             double z = segments.Count > 0 ? segments[0][0].Z : boundData.MIN.Z;
             XYZ max = new XYZ(boundData.MIN.X + boundData.WIDTH, boundData.MIN.Y + boundData.HEIGHT, z);
-            return Rasterise(segments, spacing, boundData.MIN, max, z, false);
+            return Rasterise(segments, spacing, boundData.MIN, max, z, true);
         }
 
         /// <summary>
@@ -288,7 +286,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             XYZ reached = cells.Last().Real;
             endPoint = pathSegments.Select(x => ProjectOnSegment(reached, x))
                 .OrderBy(x => PlanDistance(reached, x)).First();
-            return ToLines(cells);
+            return ToRoute(cells, startPoint, endPoint, s);
         }
 
         /// <summary>
@@ -297,14 +295,21 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         public static List<AstirsLine> Core(Document doc, ViewPlan plan, XYZ startPoint, XYZ endPoint,
             List<Curve> boundCurves, int unit, SearchType searchType)
         {
-            MapDataInfo map = BuildSearchMap(boundCurves, new List<XYZ> { startPoint, endPoint }, unit, startPoint.Z);
-            return Core(doc, startPoint, endPoint, map.PointGroups, unit, searchType);
+            List<XYZ> points = new List<XYZ> { startPoint, endPoint };
+            MapDataInfo map = BuildSearchMap(boundCurves, points, unit, startPoint.Z);
+            List<AstirsLine> lines = Core(doc, startPoint, endPoint, map.PointGroups, unit, searchType);
+            // 门洞等窄处与网格错开时可能无路可走：以半格再找一次，宽度不小于一格的开口都能通过
+            if (lines.Count == 0 && unit > 1)
+            {
+                map = BuildSearchMap(boundCurves, points, unit / 2, startPoint.Z);
+                lines = Core(doc, startPoint, endPoint, map.PointGroups, unit / 2, searchType);
+            }
+            return lines;
         }
 
         /// <summary>
-        /// Route from startPoint to endPoint over the given cells. Each point is taken up at the
-        /// walkable cells around it (those beside it when its own cell is blocked); the route runs
-        /// from cell centre to cell centre. Empty when there is no route.
+        /// 在给定格子上由起点寻路到终点：起点、终点由其附近的可走格子接入（所在格子不可走时取旁边的格子），
+        /// 路线由起点经格子中心到终点（见 ToRoute）；无路可走时为空。
         /// </summary>
         public static List<AstirsLine> Core(Document doc, XYZ startPoint, XYZ endPoint,
             List<PointGroup> pointGroups, int unit, SearchType searchType)
@@ -318,7 +323,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 OffMap(grid, s, endPoint));
 
             List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
-            return cells == null ? new List<AstirsLine>() : ToLines(cells);
+            return cells == null ? new List<AstirsLine>() : ToRoute(cells, startPoint, endPoint, s);
         }
 
         /// <summary>
@@ -423,7 +428,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 foreach (PointGroup t in targets)
                 {
                     int du = Math.Abs(t.Virtual.U - u), dv = Math.Abs(t.Virtual.V - v);
-                    best = Math.Min(best, StraightCost * Math.Abs(du - dv) + DiagonalCost * Math.Min(du, dv));
+                    best = Math.Min(best, StraightCost * (du + dv));
                 }
                 return best;
             };
@@ -468,20 +473,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     cells.Reverse();
                     return cells;
                 }
-                for (int dir = 1; dir <= 8; dir++)
+                for (int dir = 1; dir <= 8; dir += 2)
                 {
                     int nu = u + StepU[dir], nv = v + StepV[dir];
                     if (!IsWalk(grid, nu, nv))
-                    { continue; }
-                    bool diagonal = StepU[dir] != 0 && StepV[dir] != 0;
-                    if (diagonal && (!IsWalk(grid, u + StepU[dir], v) || !IsWalk(grid, u, v + StepV[dir])))
                     { continue; }
                     long nextState = StateKey(nu, nv, dir, rows);
                     if (closed.Contains(nextState))
                     { continue; }
                     int turns = node.Turns + (d != 0 && d != dir ? 1 : 0);
                     AStarNode next = new AStarNode(grid[nu, nv].Virtual, (CompassDirections)dir, node,
-                        node.Cost + (diagonal ? DiagonalCost : StraightCost), turns);
+                        node.Cost + StraightCost, turns);
                     long k = key(next);
                     if (!best.TryGetValue(nextState, out long known) || k < known)
                     {
@@ -505,22 +507,90 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         /// <summary>
-        /// Cell centres joined into straight runs: a new line starts wherever the direction changes.
+        /// 由格子路径生成路线：各段平行于X轴或Y轴，路线始于起点、止于终点（高度取格子中心的高度）。
+        /// 首段接到起点、末段接到终点（见 AttachPoint）；只有一段时该段随起点，终点由其垂足接上。
         /// </summary>
-        private static List<AstirsLine> ToLines(List<PointGroup> cells)
+        private static List<AstirsLine> ToRoute(List<PointGroup> cells, XYZ startPoint, XYZ endPoint, double spacing)
         {
-            List<AstirsLine> lines = new List<AstirsLine>();
-            int runStart = 0;
+            List<XYZ> corners = new List<XYZ> { cells[0].Real };
             for (int i = 1; i < cells.Count; i++)
             {
                 bool last = i == cells.Count - 1;
                 if (last || Step(cells[i - 1], cells[i]) != Step(cells[i], cells[i + 1]))
                 {
-                    lines.Add(new AstirsLine(cells[runStart].Real, cells[i].Real));
-                    runStart = i;
+                    corners.Add(cells[i].Real);
+                }
+            }
+            double z = corners[0].Z;
+            XYZ start = new XYZ(startPoint.X, startPoint.Y, z);
+            XYZ end = new XYZ(endPoint.X, endPoint.Y, z);
+            if (corners.Count == 1)
+            {
+                // 起点与终点在同一格：不在一条直线上时经过靠近格子中心的拐点
+                XYZ turnA = new XYZ(start.X, end.Y, z);
+                XYZ turnB = new XYZ(end.X, start.Y, z);
+                XYZ turn = PlanDistance(turnA, corners[0]) <= PlanDistance(turnB, corners[0]) ? turnA : turnB;
+                corners = new List<XYZ> { start, turn, end };
+            }
+            else
+            {
+                bool oneRun = corners.Count == 2;
+                AttachPoint(corners, start, spacing, true);
+                corners.Reverse();
+                AttachPoint(corners, end, spacing, !oneRun);
+                corners.Reverse();
+            }
+
+            List<XYZ> points = new List<XYZ>();
+            foreach (XYZ corner in corners)
+            {
+                // 去掉过短的段（Revit 的最短线长度以下）
+                if (points.Count == 0 || corner.DistanceTo(points.Last()) > ShortLength)
+                {
+                    points.Add(corner);
+                }
+            }
+            List<AstirsLine> lines = new List<AstirsLine>();
+            for (int i = 1; i < points.Count; i++)
+            {
+                AstirsLine line = new AstirsLine(points[i - 1], points[i]);
+                // 同向相连的两段合为一段
+                if (lines.Count > 0 && lines.Last().Direction.IsAlmostEqualTo(line.Direction))
+                {
+                    lines.Last().End = points[i];
+                }
+                else
+                {
+                    lines.Add(line);
                 }
             }
             return lines;
+        }
+
+        /// <summary>
+        /// 将路线的首段接到点上：点在首段所在直线上时首段从该点开始；允许平移且点离该直线不过半格时，
+        /// 首段平移过该点（仍在其格子内，第二段随之伸缩）；否则由该点作一段垂直于首段的线接到首段所在直线上。
+        /// </summary>
+        private static void AttachPoint(List<XYZ> corners, XYZ point, double spacing, bool canMove)
+        {
+            XYZ first = corners[0];
+            XYZ direction = (corners[1] - first).Normalize();
+            XYZ along = direction * (point - first).DotProduct(direction);
+            XYZ across = point - first - along;
+            if (across.GetLength() <= ShortLength)
+            {
+                corners[0] = point;
+            }
+            else if (canMove && across.GetLength() <= spacing / 2 + Eps)
+            {
+                corners[1] = corners[1] + across;
+                corners[0] = point;
+            }
+            else
+            {
+                corners[0] = first + along;
+                corners.Insert(0, point);
+            }
         }
 
         private static int Step(PointGroup a, PointGroup b)

@@ -36,7 +36,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         /// <summary>
-        /// 暂不限制可行走区域
+        /// 地图取 boundData 的范围，边界线围合的区域可行走
         /// </summary>
         /// <param name="Doc"></param>
         /// <param name="bounds"></param>
@@ -596,7 +596,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     XYZ point = basel.GetIntersectionPoint(doorl, 0, false);
                     // This is the distance from the path to the door's first end point. Comparing
                     // it with the half width tells which way to move. If it equals the half width,
-                    // no LineE is added.
+                    // the line stays where it is.
                     double d = basel.Distance(doorl.GetEndPoint(0));
 
                     // 门中位置为主路线的轴线
@@ -614,6 +614,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                         double H = W - d;
                         Line doorlH = basel.Move(doorDir, H);
                         resultsPath.Add(new LineE(basel, doorlH));
+                    }
+                    else
+                    {
+                        resultsPath.Add(new LineE(basel, basel));
                     }
                 }
                 // 一般无用

@@ -33,7 +33,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
         public AStarNode Parent { get; }
 
         /// <summary>
-        /// 自起点的步长代价（直行 10，斜行 14）
+        /// 自起点的步长代价（每走一格 10）
         /// </summary>
         public int Cost { get; }
 

@@ -493,9 +493,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                 SumTwoWell.AddRange(_TwoWell);
                                 ts.Commit();
                             }
-                            // Segments shorter than 300 mm are dropped. i-- keeps the index on the
-                            // element that moved into the freed slot.
-                            for (int i = 0; i < SumTwoWell.Count; i++)
+                            // Segments shorter than 300 mm are dropped, except the last, which
+                            // reaches the kitchen point. i-- keeps the index on the element that
+                            // moved into the freed slot.
+                            for (int i = 0; i < SumTwoWell.Count - 1; i++)
                             {
                                 if (SumTwoWell[i].GetLine().Length < JtUnitConversion.MmToFoot(300))
                                 {

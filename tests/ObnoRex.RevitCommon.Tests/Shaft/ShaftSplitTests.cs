@@ -47,6 +47,56 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
             Assert.Equal(count, doc.Elements.Count);
         }
 
+        /// <summary>
+        /// 1F: the corridor 走廊 (x 3000..5000 between wall centres, y 0..10000) with the shaft 水井 west of it (clear 1100..2900
+        /// × 4100..5400) behind a 900 mm door at (3000, 4750), the heat room 热力间 north-west behind a 900 mm door at
+        /// (3000, 8500); the water wall is the corridor's south end (the second wall). Neither door lies on the 600 mm grid.
+        /// </summary>
+        private const string DoorEast = @"{ levels: [ { name: '1F', elevation: 0 } ], views: [ { name: '1F 建筑建模', level: '1F' } ],
+  walls: [ { start: [0, 0], end: [3000, 0], level: '1F' }, { start: [3000, 0], end: [5000, 0], level: '1F' },
+    { start: [5000, 0], end: [8000, 0], level: '1F' }, { start: [8000, 0], end: [8000, 10000], level: '1F' },
+    { start: [8000, 10000], end: [0, 10000], level: '1F' }, { start: [0, 10000], end: [0, 0], level: '1F' },
+    { start: [3000, 0], end: [3000, 4000], level: '1F' }, { start: [5000, 0], end: [5000, 10000], level: '1F' },
+    { start: [1000, 4000], end: [3000, 4000], level: '1F' }, { start: [1000, 5500], end: [3000, 5500], level: '1F' },
+    { start: [1000, 4000], end: [1000, 5500], level: '1F' }, { start: [0, 7000], end: [3000, 7000], level: '1F' },
+    { start: [3000, 4000], end: [3000, 5500], level: '1F' }, { start: [3000, 5500], end: [3000, 7000], level: '1F' },
+    { start: [3000, 7000], end: [3000, 10000], level: '1F' } ],
+  rooms: [ { name: '走廊', level: '1F', point: [4000, 5000], parameters: { 单元信息: '1单元', 单元ID: '1' } },
+    { name: '水井', level: '1F', point: [2000, 4750], parameters: { 单元信息: '1单元', 单元ID: '1' } },
+    { name: '热力间', level: '1F', point: [1500, 8500], parameters: { 单元信息: '1单元', 单元ID: '1' } },
+    { name: '客厅', level: '1F', point: [1500, 2000], parameters: { 单元信息: '1单元', 单元ID: '1' } },
+    { name: '卧室', level: '1F', point: [6500, 5000], parameters: { 单元信息: '1单元', 单元ID: '1' } } ],
+  doors: [ { family: '管井门', type: 'FM0921', wall: 12, point: [3000, 4750], width: 900 },
+    { family: '单扇平开门', type: 'M0921', wall: 14, point: [3000, 8500], width: 900 } ] }";
+
+        [Fact]
+        public void BehindANarrowDoorOffTheGridEachDisciplineTakesTheHalfTowardItsTarget()
+        {
+            // As drawn, and with the corridor's west wall drawn whole, hosting both doors.
+            JObject whole = JObject.Parse(DoorEast);
+            var walls = (JArray)whole["walls"];
+            foreach (int i in new[] { 14, 13, 12, 6 })
+            {
+                walls.RemoveAt(i);
+            }
+            walls.Add(JObject.Parse("{ start: [3000, 0], end: [3000, 10000], level: '1F' }"));
+            whole["doors"][0]["wall"] = whole["doors"][1]["wall"] = walls.Count - 1;
+            foreach (string json in new[] { DoorEast, whole.ToString() })
+            {
+                Document doc = TestModel.Open(json).Document;
+                Room shaft = doc.GetRooms().Single(r => r.GetName() == "水井");
+
+                Dictionary<string, Dictionary<string, List<Curve>>> zones = shaft.SplitRoomPolygon(doc, doc.ActiveView, doc.Elements.OfType<Wall>().ElementAt(1).Id);
+
+                // The trial routes pass the 900 mm door (found on a 300 mm grid where the 600 mm one misses it) and cross,
+                // so water takes the south half, toward its wall, and heating the north half, toward the heat room.
+                WaterRoomPolygonTests.AssertRectangle(zones["给排水"]["左下"], 2000, 4100, 2900, 4750);
+                WaterRoomPolygonTests.AssertRectangle(zones["给排水"]["左上"], 1100, 4100, 2000, 4750);
+                WaterRoomPolygonTests.AssertRectangle(zones["暖通"]["右上"], 1100, 4750, 2000, 5400);
+                WaterRoomPolygonTests.AssertRectangle(zones["暖通"]["右下"], 2000, 4750, 2900, 5400);
+            }
+        }
+
         [Fact]
         public void AShaftPickedOnTheFloorAboveIsSplitAsTheShaftOfItsUnitOnTheHeatRoomsFloor()
         {

@@ -217,6 +217,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                             else
                             {
                                 rrrrrrrrrrrrrrrrrr.Add(wallCurveItem);
+                                // 门洞不在此段上（在其一端之外，如同一墙上另一房间的一段）时，此段保持原样
+                                double along1 = (point1Value - point1).DotProduct(wallLine.Direction);
+                                double along2 = (point2Value - point1).DotProduct(wallLine.Direction);
+                                if ((along1 <= 0 && along2 <= 0) || (along1 >= wallLine.Length && along2 >= wallLine.Length))
+                                {
+                                    continue;
+                                }
                                 if (point1.DistanceTo(point1Value) < point1.DistanceTo(point2Value))
                                 {
                                     //转换一个方向

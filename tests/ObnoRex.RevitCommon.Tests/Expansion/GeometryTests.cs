@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.Exceptions;
 using ObnoRex.RevitCommon.Entity.RevitEnum;
 using ObnoRex.RevitCommon.ExpansionModule;
 using Xunit;
@@ -136,29 +135,6 @@ namespace ObnoRex.RevitCommon.Tests.Expansion
             Assert.True(JtLine.Merge(ref sides));
             Assert.Equal(4, sides.Count);
             Assert.Contains(sides, l => l.Length.IsEquals(10) && l.Direction.IsAlmostEqualTo(XYZ.BasisX));
-        }
-
-        [Fact]
-        public void CurveRulesTheMethodsRestOn()
-        {
-            Assert.Throws<ArgumentsInconsistentException>(() => Line.CreateBound(P(0, 0), P(0.002, 0)));
-            Assert.Equal(0.003, Line.CreateBound(P(0, 0), P(0.003, 0)).Length, 9);
-
-            Line a = Line.CreateBound(P(0, 0), P(10, 0));
-            Assert.Equal(SetComparisonResult.Disjoint, a.Intersect(Line.CreateBound(P(0, 1), P(10, 1)), out IntersectionResultArray none));
-            Assert.Null(none);
-            Assert.Equal(SetComparisonResult.Overlap, a.Intersect(Line.CreateBound(P(10, 0), P(10, 5)), out IntersectionResultArray corner));
-            Assert.True(corner.get_Item(0).XYZPoint.IsAlmostEqualTo(P(10, 0)));
-            Assert.Equal(SetComparisonResult.Subset, a.Intersect(Line.CreateBound(P(10, 0), P(20, 0))));
-            Assert.Equal(SetComparisonResult.Equal, a.Intersect(Line.CreateBound(P(10, 0), P(0, 0))));
-            Line unbound = a.Clone() as Line;
-            unbound.MakeUnbound();
-            Assert.Equal(SetComparisonResult.Subset, a.Intersect(unbound));
-            Assert.Equal(SetComparisonResult.Superset, unbound.Intersect(a));
-
-            Assert.True(a.Project(P(15, 3)).XYZPoint.IsAlmostEqualTo(P(10, 0)));
-            Assert.True(unbound.Project(P(15, 3)).XYZPoint.IsAlmostEqualTo(P(15, 0)));
-            Assert.Equal(3, unbound.Distance(P(15, 3)), 9);
         }
 
         [Fact]

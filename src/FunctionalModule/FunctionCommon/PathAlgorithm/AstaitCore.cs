@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ObnoRex.RevitCommon.ExpansionModule;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Core;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity;
 using System;
@@ -62,7 +63,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             double z = points[0].Z;
             XYZ min = new XYZ(points.Min(x => x.X), points.Min(x => x.Y), z);
             XYZ max = new XYZ(points.Max(x => x.X), points.Max(x => x.Y), z);
-            return Rasterise(segments, spacing, min, max, z, true);
+            return Rasterise(segments, spacing, min, max, z);
         }
 
         /// <summary>
@@ -74,7 +75,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             List<XYZ[]> segments = GetSegments(curves);
             double z = segments.Count > 0 ? segments[0][0].Z : boundData.MIN.Z;
             XYZ max = new XYZ(boundData.MIN.X + boundData.WIDTH, boundData.MIN.Y + boundData.HEIGHT, z);
-            return Rasterise(segments, spacing, boundData.MIN, max, z, true);
+            return Rasterise(segments, spacing, boundData.MIN, max, z);
         }
 
         /// <summary>
@@ -94,15 +95,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 
         /// <summary>
         /// Builds the cells of the extent min..max row by row (V, then U); a cell is blocked when a
-        /// segment touches its closed square, and, when enclosedOnly, when it lies outside the area
-        /// the segments enclose.
+        /// segment touches its closed square or lies outside the area the segments enclose.
         /// </summary>
-        private static MapDataInfo Rasterise(List<XYZ[]> segments, int spacing, XYZ min, XYZ max, double z, bool enclosedOnly)
+        private static MapDataInfo Rasterise(List<XYZ[]> segments, int spacing, XYZ min, XYZ max, double z)
         {
-            if (spacing <= 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(spacing), "网格间距必须大于0");
-            }
             double s = spacing / 304.8;
             int columns = Math.Max(1, (int)Math.Ceiling((max.X - min.X) / s - Eps));
             int rows = Math.Max(1, (int)Math.Ceiling((max.Y - min.Y) / s - Eps));
@@ -127,10 +123,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 }
             }
 
-            if (enclosedOnly)
-            {
-                BlockOutside(blocked);
-            }
+            BlockOutside(blocked);
 
             MapDataInfo map = new MapDataInfo();
             map.Row = rows;
@@ -267,17 +260,16 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         public static List<AstirsLine> Core(Document doc, XYZ startPoint, List<Curve> oldPath,
             List<PointGroup> pointGroups, int unit, out XYZ endPoint, SearchType searchType)
         {
-            Doc = doc;
             endPoint = null;
             List<XYZ[]> pathSegments = GetSegments(oldPath);
             if (pathSegments.Count == 0)
             { return new List<AstirsLine>(); }
             PointGroup[,] grid = GetGrid(pointGroups);
             double s = unit / 304.8;
-            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint),
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => p.UniteZ(startPoint.Z).DistanceTo(startPoint),
                 OffMap(grid, s, startPoint));
             Dictionary<PointGroup, double> targets = GetNearCells(grid, s,
-                p => pathSegments.Min(x => PlanDistance(p, ProjectOnSegment(p, x))),
+                p => pathSegments.Min(x => ProjectOnSegment(p, x).UniteZ(p.Z).DistanceTo(p)),
                 pathSegments.SelectMany(x => x).Min(x => OffMap(grid, s, x)));
 
             List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
@@ -285,7 +277,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             { return new List<AstirsLine>(); }
             XYZ reached = cells.Last().Real;
             endPoint = pathSegments.Select(x => ProjectOnSegment(reached, x))
-                .OrderBy(x => PlanDistance(reached, x)).First();
+                .OrderBy(x => x.UniteZ(reached.Z).DistanceTo(reached)).First();
             return ToRoute(cells, startPoint, endPoint, s);
         }
 
@@ -314,12 +306,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         public static List<AstirsLine> Core(Document doc, XYZ startPoint, XYZ endPoint,
             List<PointGroup> pointGroups, int unit, SearchType searchType)
         {
-            Doc = doc;
             PointGroup[,] grid = GetGrid(pointGroups);
             double s = unit / 304.8;
-            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => PlanDistance(p, startPoint),
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => p.UniteZ(startPoint.Z).DistanceTo(startPoint),
                 OffMap(grid, s, startPoint));
-            Dictionary<PointGroup, double> targets = GetNearCells(grid, s, p => PlanDistance(p, endPoint),
+            Dictionary<PointGroup, double> targets = GetNearCells(grid, s, p => p.UniteZ(endPoint.Z).DistanceTo(endPoint),
                 OffMap(grid, s, endPoint));
 
             List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
@@ -332,16 +323,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         /// </summary>
         private static MapDataInfo BuildSearchMap(List<Curve> bounds, List<XYZ> points, int unit, double z)
         {
-            if (unit <= 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(unit), "网格间距必须大于0");
-            }
             List<XYZ[]> segments = GetSegments(bounds);
             List<XYZ> all = segments.SelectMany(x => x).Concat(points).ToList();
             double s = unit / 304.8;
             XYZ min = new XYZ(all.Min(x => x.X) - s, all.Min(x => x.Y) - s, z);
             XYZ max = new XYZ(all.Max(x => x.X) + s, all.Max(x => x.Y) + s, z);
-            return Rasterise(segments, unit, min, max, z, true);
+            return Rasterise(segments, unit, min, max, z);
         }
 
         /// <summary>
@@ -529,7 +516,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 // 起点与终点在同一格：不在一条直线上时经过靠近格子中心的拐点
                 XYZ turnA = new XYZ(start.X, end.Y, z);
                 XYZ turnB = new XYZ(end.X, start.Y, z);
-                XYZ turn = PlanDistance(turnA, corners[0]) <= PlanDistance(turnB, corners[0]) ? turnA : turnB;
+                XYZ turn = turnA.DistanceTo(corners[0]) <= turnB.DistanceTo(corners[0]) ? turnA : turnB;
                 corners = new List<XYZ> { start, turn, end };
             }
             else
@@ -596,12 +583,6 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         private static int Step(PointGroup a, PointGroup b)
         {
             return (b.Virtual.U - a.Virtual.U) * 3 + (b.Virtual.V - a.Virtual.V);
-        }
-
-        private static double PlanDistance(XYZ a, XYZ b)
-        {
-            double dx = a.X - b.X, dy = a.Y - b.Y;
-            return Math.Sqrt(dx * dx + dy * dy);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using ObnoRex.RevitCommon.ExpansionModule;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -67,7 +66,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
                     BoundCurves.Add(seg.Key);
                     continue;
                 }
-                BoundCurves.AddRange(CutDoors(line, innerDoors));
+                BoundCurves.AddRange(CutDoors(line, rooms, innerDoors));
             }
         }
 
@@ -87,57 +86,23 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
         public List<Curve> BoundCurves { get; set; }
 
         /// <summary>
-        /// The parts of the line outside the openings of the doors that sit in it: a door counts
-        /// when its opening line is parallel to the line and within half its host wall's width
-        /// (plus 0.1 ft) of it.
+        /// The parts of the line outside the openings that MergeRouteTools.GetDoorLines finds in it.
         /// </summary>
-        private static List<Curve> CutDoors(Line line, List<FamilyInstance> doors)
+        private static List<Curve> CutDoors(Line line, List<Room> rooms, List<FamilyInstance> doors)
         {
-            XYZ p0 = line.GetEndPoint(0);
-            XYZ p1 = line.GetEndPoint(1);
-            double length = PlanLength(p0, p1);
-            double dx = (p1.X - p0.X) / length, dy = (p1.Y - p0.Y) / length;
-
-            List<double[]> parts = new List<double[]> { new[] { 0.0, length } };
-            foreach (FamilyInstance door in doors)
+            List<Line> doorLines = MergeRoute.MergeRouteTools.GetDoorLines(rooms, doors, new List<Curve> { line });
+            if (doorLines.Count == 0)
             {
-                Line doorLine = door.GetWinDoorLine();
-                XYZ d0 = doorLine.GetEndPoint(0);
-                XYZ d1 = doorLine.GetEndPoint(1);
-                double ddx = d1.X - d0.X, ddy = d1.Y - d0.Y;
-                double dl = Math.Sqrt(ddx * ddx + ddy * ddy);
-                if (dl < 1e-9 || Math.Abs(dx * ddy - dy * ddx) / dl > 1e-3)
-                { continue; }
-                double halfWall = door.Host is Wall wall ? wall.Width / 2 : 0.5;
-                double offset = Math.Abs((d0.X - p0.X) * dy - (d0.Y - p0.Y) * dx);
-                if (offset > halfWall + 0.1)
-                { continue; }
-                double t0 = (d0.X - p0.X) * dx + (d0.Y - p0.Y) * dy;
-                double t1 = (d1.X - p0.X) * dx + (d1.Y - p0.Y) * dy;
-                parts = MergeRoute.MergeRouteTools.Subtract(parts, Math.Min(t0, t1), Math.Max(t0, t1));
+                return new List<Curve> { line };
             }
-
-            List<Curve> curves = new List<Curve>();
-            if (parts.Count == 1 && parts[0][0] == 0 && parts[0][1] == length)
+            List<double[]> parts = new List<double[]> { new[] { 0.0, line.Length } };
+            foreach (Line doorLine in doorLines)
             {
-                curves.Add(line);
-                return curves;
+                parts = MergeRoute.MergeRouteTools.Subtract(parts, line.Project(doorLine.GetEndPoint(0)).Parameter, line.Project(doorLine.GetEndPoint(1)).Parameter);
             }
-            XYZ dir = (p1 - p0) / length;
-            foreach (double[] part in parts)
-            {
-                // Pieces below Revit's short-curve tolerance are dropped.
-                if (part[1] - part[0] > 0.003)
-                {
-                    curves.Add(Line.CreateBound(p0 + dir * part[0], p0 + dir * part[1]));
-                }
-            }
-            return curves;
-        }
-
-        private static double PlanLength(XYZ a, XYZ b)
-        {
-            return Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
+            // Pieces below Revit's short-curve tolerance are dropped.
+            return parts.Where(x => x[1] - x[0] > 0.003)
+                .Select(x => (Curve)Line.CreateBound(line.Evaluate(x[0], false), line.Evaluate(x[1], false))).ToList();
         }
     }
 }

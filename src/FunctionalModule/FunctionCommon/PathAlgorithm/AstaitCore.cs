@@ -22,22 +22,22 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         /// </summary>
         private const int StraightCost = 10;
         /// <summary>
-        /// Tolerance (feet) of the cell/curve touch test and of the point snapping.
+        /// 格子与线相碰、点与线对齐的容差（英尺）
         /// </summary>
-        private const double Eps = 1e-6;
+        private const double Tolerance = 1e-6;
         /// <summary>
         /// 最短线长度（英尺），比 Revit 的最短线长度略长
         /// </summary>
         private const double ShortLength = 0.003;
 
         /// <summary>
-        /// U and V steps of the 8 directions, indexed by CompassDirections (0 = NotSet).
+        /// 8个方向的U、V步长，以 CompassDirections 为序号（0 为 NotSet）
         /// </summary>
         private static readonly int[] StepU = { 0, 0, 1, 1, 1, 0, -1, -1, -1 };
         private static readonly int[] StepV = { 0, 1, 1, 0, -1, -1, -1, 0, 1 };
 
         /// <summary>
-        /// The map the searches work on, set by MapData and UpdateMapData.
+        /// 当前地图（由 MapData、UpdateMapData 设置）
         /// </summary>
         private static MapDataInfo activeMap;
 
@@ -49,15 +49,16 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         #region 地图
 
         /// <summary>
-        /// Rasterises the curves over their own plan extent, at the height of the first curve, keeps
-        /// only the area they enclose walkable, and makes the result the active map.
+        /// 在边界线自身的范围内栅格化，高度取第一条线的高度，只有边界线围合的区域可走，并设为当前地图。
         /// </summary>
         public static MapDataInfo MapData(List<Curve> curves, ViewPlan plan, int spacing)
         {
             List<XYZ[]> segments = GetSegments(curves);
             if (segments.Count == 0)
             {
-                return SetEmptyMap();
+                MapDataInfo empty = new MapDataInfo();
+                UpdateMapData(empty);
+                return empty;
             }
             List<XYZ> points = segments.SelectMany(x => x).ToList();
             double z = points[0].Z;
@@ -86,39 +87,34 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             activeMap = mapDataInfo;
         }
 
-        private static MapDataInfo SetEmptyMap()
-        {
-            MapDataInfo empty = new MapDataInfo();
-            UpdateMapData(empty);
-            return empty;
-        }
-
         /// <summary>
-        /// Builds the cells of the extent min..max row by row (V, then U); a cell is blocked when a
-        /// segment touches its closed square or lies outside the area the segments enclose.
+        /// 将 min 至 max 的范围逐行（先 V 后 U）划成格子：线段碰到格子（含边界）或格子在线段围合区域以外时不可走。
         /// </summary>
         private static MapDataInfo Rasterise(List<XYZ[]> segments, int spacing, XYZ min, XYZ max, double z)
         {
-            double s = spacing / 304.8;
-            int columns = Math.Max(1, (int)Math.Ceiling((max.X - min.X) / s - Eps));
-            int rows = Math.Max(1, (int)Math.Ceiling((max.Y - min.Y) / s - Eps));
+            double cellSize = spacing / 304.8;
+            int columns = Math.Max(1, (int)Math.Ceiling((max.X - min.X) / cellSize - Tolerance));
+            int rows = Math.Max(1, (int)Math.Ceiling((max.Y - min.Y) / cellSize - Tolerance));
             bool[,] blocked = new bool[columns, rows];
 
             foreach (XYZ[] seg in segments)
             {
-                double ax = seg[0].X, ay = seg[0].Y, bx = seg[1].X, by = seg[1].Y;
-                int u0 = Clamp((int)Math.Floor((Math.Min(ax, bx) - min.X) / s) - 1, columns);
-                int u1 = Clamp((int)Math.Floor((Math.Max(ax, bx) - min.X) / s) + 1, columns);
-                int v0 = Clamp((int)Math.Floor((Math.Min(ay, by) - min.Y) / s) - 1, rows);
-                int v1 = Clamp((int)Math.Floor((Math.Max(ay, by) - min.Y) / s) + 1, rows);
+                double startX = seg[0].X, startY = seg[0].Y, endX = seg[1].X, endY = seg[1].Y;
+                int u0 = Clamp((int)Math.Floor((Math.Min(startX, endX) - min.X) / cellSize) - 1, columns);
+                int u1 = Clamp((int)Math.Floor((Math.Max(startX, endX) - min.X) / cellSize) + 1, columns);
+                int v0 = Clamp((int)Math.Floor((Math.Min(startY, endY) - min.Y) / cellSize) - 1, rows);
+                int v1 = Clamp((int)Math.Floor((Math.Max(startY, endY) - min.Y) / cellSize) + 1, rows);
                 for (int u = u0; u <= u1; u++)
                 {
                     for (int v = v0; v <= v1; v++)
                     {
                         if (blocked[u, v])
-                        { continue; }
-                        double x0 = min.X + u * s, y0 = min.Y + v * s;
-                        blocked[u, v] = SegmentTouchesBox(ax, ay, bx, by, x0 - Eps, y0 - Eps, x0 + s + Eps, y0 + s + Eps);
+                        {
+                            continue;
+                        }
+                        double x0 = min.X + u * cellSize, y0 = min.Y + v * cellSize;
+                        blocked[u, v] = SegmentTouchesBox(startX, startY, endX, endY,
+                            x0 - Tolerance, y0 - Tolerance, x0 + cellSize + Tolerance, y0 + cellSize + Tolerance);
                     }
                 }
             }
@@ -132,7 +128,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             {
                 for (int u = 0; u < columns; u++)
                 {
-                    XYZ real = new XYZ(min.X + (u + 0.5) * s, min.Y + (v + 0.5) * s, z);
+                    XYZ real = new XYZ(min.X + (u + 0.5) * cellSize, min.Y + (v + 0.5) * cellSize, z);
                     map.PointGroups.Add(new PointGroup(!blocked[u, v], real, new AstairUV(u, v)));
                     if (blocked[u, v])
                     {
@@ -145,8 +141,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         /// <summary>
-        /// Blocks the free cells joined to the edge of the map through free cells (side by side,
-        /// as a route moves past blocked corners only straight).
+        /// 经可走格子（只计上下左右相邻，路线只能直行经过不可走格子的角）与地图边缘相连的可走格子设为不可走。
         /// </summary>
         private static void BlockOutside(bool[,] blocked)
         {
@@ -184,47 +179,58 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         /// <summary>
-        /// Liang-Barsky clipping: true when the segment a-b has a point in the closed box.
+        /// 线段与闭合矩形是否有公共点（Liang-Barsky 裁剪）
         /// </summary>
-        private static bool SegmentTouchesBox(double ax, double ay, double bx, double by,
+        private static bool SegmentTouchesBox(double startX, double startY, double endX, double endY,
             double minX, double minY, double maxX, double maxY)
         {
             double t0 = 0, t1 = 1;
-            double dx = bx - ax, dy = by - ay;
+            double dx = endX - startX, dy = endY - startY;
             double[] p = { -dx, dx, -dy, dy };
-            double[] q = { ax - minX, maxX - ax, ay - minY, maxY - ay };
+            double[] q = { startX - minX, maxX - startX, startY - minY, maxY - startY };
             for (int i = 0; i < 4; i++)
             {
                 if (Math.Abs(p[i]) < 1e-12)
                 {
                     if (q[i] < 0)
-                    { return false; }
+                    {
+                        return false;
+                    }
                     continue;
                 }
                 double t = q[i] / p[i];
                 if (p[i] < 0)
-                { t0 = Math.Max(t0, t); }
+                {
+                    t0 = Math.Max(t0, t);
+                }
                 else
-                { t1 = Math.Min(t1, t); }
+                {
+                    t1 = Math.Min(t1, t);
+                }
                 if (t0 > t1)
-                { return false; }
+                {
+                    return false;
+                }
             }
             return true;
         }
 
         /// <summary>
-        /// Straight pieces of the curves: a line gives its end points, any other curve its
-        /// tessellation.
+        /// 曲线的直段：直线取两端点，其他曲线取其细分点
         /// </summary>
         private static List<XYZ[]> GetSegments(List<Curve> curves)
         {
             List<XYZ[]> segments = new List<XYZ[]>();
             if (curves == null)
-            { return segments; }
+            {
+                return segments;
+            }
             foreach (Curve curve in curves)
             {
                 if (curve == null)
-                { continue; }
+                {
+                    continue;
+                }
                 IList<XYZ> points = curve is Line
                     ? new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) }
                     : curve.Tessellate();
@@ -241,8 +247,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         #region 寻路
 
         /// <summary>
-        /// Route from startPoint to the nearest reachable point of oldPath over a map made from
-        /// boundCurves; endPoint is the point of oldPath where the route joins it (null when none).
+        /// 在由 boundCurves 生成的地图上由起点寻路到 oldPath 最近的可达处；endPoint 为路线接上 oldPath 的点（无路时为 null）。
         /// </summary>
         public static List<AstirsLine> Core(Document doc, ViewPlan plan, XYZ startPoint, List<Curve> oldPath,
             List<Curve> boundCurves, int unit, out XYZ endPoint, SearchType searchType)
@@ -254,8 +259,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         /// <summary>
-        /// Route from startPoint to the nearest reachable point of oldPath over the given cells;
-        /// endPoint is the point of oldPath where the route joins it (null when none).
+        /// 在给定格子上由起点寻路到 oldPath 最近的可达处；endPoint 为路线接上 oldPath 的点（无路时为 null）。
         /// </summary>
         public static List<AstirsLine> Core(Document doc, XYZ startPoint, List<Curve> oldPath,
             List<PointGroup> pointGroups, int unit, out XYZ endPoint, SearchType searchType)
@@ -263,26 +267,30 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             endPoint = null;
             List<XYZ[]> pathSegments = GetSegments(oldPath);
             if (pathSegments.Count == 0)
-            { return new List<AstirsLine>(); }
+            {
+                return new List<AstirsLine>();
+            }
             PointGroup[,] grid = GetGrid(pointGroups);
-            double s = unit / 304.8;
-            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => p.UniteZ(startPoint.Z).DistanceTo(startPoint),
-                OffMap(grid, s, startPoint));
-            Dictionary<PointGroup, double> targets = GetNearCells(grid, s,
+            double cellSize = unit / 304.8;
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, cellSize, p => p.UniteZ(startPoint.Z).DistanceTo(startPoint),
+                OffMap(grid, cellSize, startPoint));
+            Dictionary<PointGroup, double> targets = GetNearCells(grid, cellSize,
                 p => pathSegments.Min(x => ProjectOnSegment(p, x).UniteZ(p.Z).DistanceTo(p)),
-                pathSegments.SelectMany(x => x).Min(x => OffMap(grid, s, x)));
+                pathSegments.SelectMany(x => x).Min(x => OffMap(grid, cellSize, x)));
 
-            List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
+            List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), cellSize, searchType);
             if (cells == null)
-            { return new List<AstirsLine>(); }
+            {
+                return new List<AstirsLine>();
+            }
             XYZ reached = cells.Last().Real;
             endPoint = pathSegments.Select(x => ProjectOnSegment(reached, x))
                 .OrderBy(x => x.UniteZ(reached.Z).DistanceTo(reached)).First();
-            return ToRoute(cells, startPoint, endPoint, s);
+            return ToRoute(cells, startPoint, endPoint, cellSize);
         }
 
         /// <summary>
-        /// Route from startPoint to endPoint over a map made from boundCurves.
+        /// 在由 boundCurves 生成的地图上由起点寻路到终点
         /// </summary>
         public static List<AstirsLine> Core(Document doc, ViewPlan plan, XYZ startPoint, XYZ endPoint,
             List<Curve> boundCurves, int unit, SearchType searchType)
@@ -307,33 +315,31 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             List<PointGroup> pointGroups, int unit, SearchType searchType)
         {
             PointGroup[,] grid = GetGrid(pointGroups);
-            double s = unit / 304.8;
-            Dictionary<PointGroup, double> starts = GetNearCells(grid, s, p => p.UniteZ(startPoint.Z).DistanceTo(startPoint),
-                OffMap(grid, s, startPoint));
-            Dictionary<PointGroup, double> targets = GetNearCells(grid, s, p => p.UniteZ(endPoint.Z).DistanceTo(endPoint),
-                OffMap(grid, s, endPoint));
+            double cellSize = unit / 304.8;
+            Dictionary<PointGroup, double> starts = GetNearCells(grid, cellSize, p => p.UniteZ(startPoint.Z).DistanceTo(startPoint),
+                OffMap(grid, cellSize, startPoint));
+            Dictionary<PointGroup, double> targets = GetNearCells(grid, cellSize, p => p.UniteZ(endPoint.Z).DistanceTo(endPoint),
+                OffMap(grid, cellSize, endPoint));
 
-            List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), s, searchType);
-            return cells == null ? new List<AstirsLine>() : ToRoute(cells, startPoint, endPoint, s);
+            List<PointGroup> cells = Search(grid, starts, targets.Keys.ToList(), cellSize, searchType);
+            return cells == null ? new List<AstirsLine>() : ToRoute(cells, startPoint, endPoint, cellSize);
         }
 
         /// <summary>
-        /// Map of the bounds over their extent and the given points, one cell wider on every side,
-        /// at height z, walkable only inside the area the bounds enclose; it becomes the active map.
+        /// 边界线与给定点的范围各边外扩一格、高度 z 的地图，只有边界线围合的区域可走，并设为当前地图。
         /// </summary>
         private static MapDataInfo BuildSearchMap(List<Curve> bounds, List<XYZ> points, int unit, double z)
         {
             List<XYZ[]> segments = GetSegments(bounds);
             List<XYZ> all = segments.SelectMany(x => x).Concat(points).ToList();
-            double s = unit / 304.8;
-            XYZ min = new XYZ(all.Min(x => x.X) - s, all.Min(x => x.Y) - s, z);
-            XYZ max = new XYZ(all.Max(x => x.X) + s, all.Max(x => x.Y) + s, z);
+            double cellSize = unit / 304.8;
+            XYZ min = new XYZ(all.Min(x => x.X) - cellSize, all.Min(x => x.Y) - cellSize, z);
+            XYZ max = new XYZ(all.Max(x => x.X) + cellSize, all.Max(x => x.Y) + cellSize, z);
             return Rasterise(segments, unit, min, max, z);
         }
 
         /// <summary>
-        /// The cells by their virtual position. The active map's size is used when the cells are
-        /// its own; otherwise the size follows from the largest U and V.
+        /// 按虚拟坐标排列格子：格子属于当前地图时用其行列数，否则由最大的 U、V 得出。
         /// </summary>
         private static PointGroup[,] GetGrid(List<PointGroup> pointGroups)
         {
@@ -357,12 +363,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         /// <summary>
-        /// Walkable cells whose centres lie within max(d + s/2, s/√2) of the target, where d is the
-        /// distance of the nearest walkable centre; each with its distance. None when d is more than
-        /// two cells beyond offMap (how far the target lies off the map): the target is then cut off,
-        /// by walls or by a route laid before.
+        /// 中心到目标的距离不超过 max(d + 半格, 格宽/√2) 的可走格子及其距离，d 为最近的可走格子中心的距离；
+        /// d 比目标离地图的距离 offMap 多出两格以上时为空（目标被墙或已有路线隔开）。
         /// </summary>
-        private static Dictionary<PointGroup, double> GetNearCells(PointGroup[,] grid, double s, Func<XYZ, double> distance,
+        private static Dictionary<PointGroup, double> GetNearCells(PointGroup[,] grid, double cellSize, Func<XYZ, double> distance,
             double offMap)
         {
             Dictionary<PointGroup, double> all = new Dictionary<PointGroup, double>();
@@ -373,35 +377,40 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     all[pg] = distance(pg.Real);
                 }
             }
-            if (all.Count == 0 || all.Values.Min() > offMap + 2 * s + Eps)
-            { return new Dictionary<PointGroup, double>(); }
-            double radius = Math.Max(all.Values.Min() + s / 2, s / Math.Sqrt(2)) + Eps;
+            if (all.Count == 0 || all.Values.Min() > offMap + 2 * cellSize + Tolerance)
+            {
+                return new Dictionary<PointGroup, double>();
+            }
+            double radius = Math.Max(all.Values.Min() + cellSize / 2, cellSize / Math.Sqrt(2)) + Tolerance;
             return all.Where(x => x.Value <= radius).ToDictionary(x => x.Key, x => x.Value);
         }
 
         /// <summary>
-        /// Distance in plan from the point to the map's extent (the outer edges of its cells); 0 on it.
+        /// 点到地图范围（格子外边缘）的平面距离，在范围内为 0
         /// </summary>
-        private static double OffMap(PointGroup[,] grid, double s, XYZ point)
+        private static double OffMap(PointGroup[,] grid, double cellSize, XYZ point)
         {
             List<XYZ> centres = grid.Cast<PointGroup>().Where(x => x != null).Select(x => x.Real).ToList();
             if (centres.Count == 0)
-            { return 0; }
-            double dx = Math.Max(0, Math.Max(centres.Min(x => x.X) - s / 2 - point.X, point.X - centres.Max(x => x.X) - s / 2));
-            double dy = Math.Max(0, Math.Max(centres.Min(x => x.Y) - s / 2 - point.Y, point.Y - centres.Max(x => x.Y) - s / 2));
+            {
+                return 0;
+            }
+            double dx = Math.Max(0, Math.Max(centres.Min(x => x.X) - cellSize / 2 - point.X, point.X - centres.Max(x => x.X) - cellSize / 2));
+            double dy = Math.Max(0, Math.Max(centres.Min(x => x.Y) - cellSize / 2 - point.Y, point.Y - centres.Max(x => x.Y) - cellSize / 2));
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
         /// <summary>
-        /// A* over (cell, arrival direction) states from the start cells (each costing its distance
-        /// to the start point) to any target cell. Default: shortest, then fewest turns;
-        /// LeastInflection: fewest turns, then shortest. Null when no target is reachable.
+        /// 以（格子，进入方向）为状态的 A* 搜索，由起点格子（代价为其到起点的距离）到任一目标格子。
+        /// Default：最短，其次拐弯最少；LeastInflection：拐弯最少，其次最短。无法到达时为 null。
         /// </summary>
         private static List<PointGroup> Search(PointGroup[,] grid, Dictionary<PointGroup, double> starts,
-            List<PointGroup> targets, double s, SearchType searchType)
+            List<PointGroup> targets, double cellSize, SearchType searchType)
         {
             if (starts.Count == 0 || targets.Count == 0)
-            { return null; }
+            {
+                return null;
+            }
             int columns = grid.GetLength(0), rows = grid.GetLength(1);
             HashSet<long> targetKeys = new HashSet<long>(targets.Select(x => (long)x.Virtual.U * rows + x.Virtual.V));
             // Many targets (an old path) make the heuristic costly: plain Dijkstra then.
@@ -410,7 +419,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             Func<int, int, int> heuristic = (u, v) =>
             {
                 if (!useHeuristic)
-                { return 0; }
+                {
+                    return 0;
+                }
                 int best = int.MaxValue;
                 foreach (PointGroup t in targets)
                 {
@@ -432,7 +443,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             NodeHeap open = new NodeHeap();
             foreach (KeyValuePair<PointGroup, double> st in starts)
             {
-                int cost = (int)Math.Round(st.Value / s * StraightCost);
+                int cost = (int)Math.Round(st.Value / cellSize * StraightCost);
                 AStarNode node = new AStarNode(st.Key.Virtual, CompassDirections.NotSet, null, cost, 0);
                 long state = StateKey(node.Location.U, node.Location.V, 0, rows);
                 long k = key(node);
@@ -449,7 +460,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 int u = node.Location.U, v = node.Location.V, d = (int)node.Direction;
                 long state = StateKey(u, v, d, rows);
                 if (!closed.Add(state))
-                { continue; }
+                {
+                    continue;
+                }
                 if (targetKeys.Contains((long)u * rows + v))
                 {
                     List<PointGroup> cells = new List<PointGroup>();
@@ -464,10 +477,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 {
                     int nu = u + StepU[dir], nv = v + StepV[dir];
                     if (!IsWalk(grid, nu, nv))
-                    { continue; }
+                    {
+                        continue;
+                    }
                     long nextState = StateKey(nu, nv, dir, rows);
                     if (closed.Contains(nextState))
-                    { continue; }
+                    {
+                        continue;
+                    }
                     int turns = node.Turns + (d != 0 && d != dir ? 1 : 0);
                     AStarNode next = new AStarNode(grid[nu, nv].Virtual, (CompassDirections)dir, node,
                         node.Cost + StraightCost, turns);
@@ -497,7 +514,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         /// 由格子路径生成路线：各段平行于X轴或Y轴，路线始于起点、止于终点（高度取格子中心的高度）。
         /// 首段接到起点、末段接到终点（见 AttachPoint）；只有一段时该段随起点，终点由其垂足接上。
         /// </summary>
-        private static List<AstirsLine> ToRoute(List<PointGroup> cells, XYZ startPoint, XYZ endPoint, double spacing)
+        private static List<AstirsLine> ToRoute(List<PointGroup> cells, XYZ startPoint, XYZ endPoint, double cellSize)
         {
             List<XYZ> corners = new List<XYZ> { cells[0].Real };
             for (int i = 1; i < cells.Count; i++)
@@ -522,9 +539,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             else
             {
                 bool oneRun = corners.Count == 2;
-                AttachPoint(corners, start, spacing, true);
+                AttachPoint(corners, start, cellSize, true);
                 corners.Reverse();
-                AttachPoint(corners, end, spacing, !oneRun);
+                AttachPoint(corners, end, cellSize, !oneRun);
                 corners.Reverse();
             }
 
@@ -558,7 +575,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         /// 将路线的首段接到点上：点在首段所在直线上时首段从该点开始；允许平移且点离该直线不过半格时，
         /// 首段平移过该点（仍在其格子内，第二段随之伸缩）；否则由该点作一段垂直于首段的线接到首段所在直线上。
         /// </summary>
-        private static void AttachPoint(List<XYZ> corners, XYZ point, double spacing, bool canMove)
+        private static void AttachPoint(List<XYZ> corners, XYZ point, double cellSize, bool canMove)
         {
             XYZ first = corners[0];
             XYZ direction = (corners[1] - first).Normalize();
@@ -568,7 +585,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             {
                 corners[0] = point;
             }
-            else if (canMove && across.GetLength() <= spacing / 2 + Eps)
+            else if (canMove && across.GetLength() <= cellSize / 2 + Tolerance)
             {
                 corners[1] = corners[1] + across;
                 corners[0] = point;
@@ -580,27 +597,27 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
             }
         }
 
-        private static int Step(PointGroup a, PointGroup b)
+        private static int Step(PointGroup current, PointGroup next)
         {
-            return (b.Virtual.U - a.Virtual.U) * 3 + (b.Virtual.V - a.Virtual.V);
+            return (next.Virtual.U - current.Virtual.U) * 3 + (next.Virtual.V - current.Virtual.V);
         }
 
         /// <summary>
-        /// Nearest point of the segment to p, in plan; it keeps the segment's height there.
+        /// 线段上离点最近的点（按平面计），高度取线段在该处的高度
         /// </summary>
-        private static XYZ ProjectOnSegment(XYZ p, XYZ[] seg)
+        private static XYZ ProjectOnSegment(XYZ point, XYZ[] segment)
         {
-            XYZ a = seg[0], b = seg[1];
-            double dx = b.X - a.X, dy = b.Y - a.Y;
-            double len2 = dx * dx + dy * dy;
-            double t = len2 < 1e-12 ? 0 : Math.Max(0, Math.Min(1, ((p.X - a.X) * dx + (p.Y - a.Y) * dy) / len2));
-            return new XYZ(a.X + t * dx, a.Y + t * dy, a.Z + t * (b.Z - a.Z));
+            XYZ start = segment[0], end = segment[1];
+            double dx = end.X - start.X, dy = end.Y - start.Y;
+            double lengthSquared = dx * dx + dy * dy;
+            double t = lengthSquared < 1e-12 ? 0 : Math.Max(0, Math.Min(1, ((point.X - start.X) * dx + (point.Y - start.Y) * dy) / lengthSquared));
+            return new XYZ(start.X + t * dx, start.Y + t * dy, start.Z + t * (end.Z - start.Z));
         }
 
         #endregion 寻路
 
         /// <summary>
-        /// Binary min-heap of search nodes; equal keys come out in insertion order.
+        /// 搜索节点的二叉最小堆，键相同时先进先出
         /// </summary>
         private class NodeHeap
         {
@@ -609,7 +626,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 
             public int Count
             {
-                get { return items.Count; }
+                get
+                {
+                    return items.Count;
+                }
             }
 
             public void Push(long key, AStarNode node)
@@ -620,7 +640,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 {
                     int parent = (i - 1) / 2;
                     if (Less(parent, i))
-                    { break; }
+                    {
+                        break;
+                    }
                     Swap(i, parent);
                     i = parent;
                 }
@@ -636,28 +658,34 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 {
                     int l = 2 * i + 1, r = l + 1, m = i;
                     if (l < items.Count && Less(l, m))
-                    { m = l; }
+                    {
+                        m = l;
+                    }
                     if (r < items.Count && Less(r, m))
-                    { m = r; }
+                    {
+                        m = r;
+                    }
                     if (m == i)
-                    { break; }
+                    {
+                        break;
+                    }
                     Swap(i, m);
                     i = m;
                 }
                 return top;
             }
 
-            private bool Less(int a, int b)
+            private bool Less(int first, int second)
             {
-                return items[a].Item1 < items[b].Item1
-                    || (items[a].Item1 == items[b].Item1 && items[a].Item2 < items[b].Item2);
+                return items[first].Item1 < items[second].Item1
+                    || (items[first].Item1 == items[second].Item1 && items[first].Item2 < items[second].Item2);
             }
 
-            private void Swap(int a, int b)
+            private void Swap(int first, int second)
             {
-                var t = items[a];
-                items[a] = items[b];
-                items[b] = t;
+                var t = items[first];
+                items[first] = items[second];
+                items[second] = t;
             }
         }
     }

@@ -3,8 +3,7 @@ using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Core;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// A search state of the grid search: a cell reached by a move in Direction, with the cost and
-    /// the number of turns of the best way found to it and the node it came from.
+    /// 网格搜索的节点：沿 Direction 进入的格子，到达它的代价、拐弯次数及上一节点
     /// </summary>
     public class AStarNode
     {

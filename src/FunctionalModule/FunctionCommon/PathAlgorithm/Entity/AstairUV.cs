@@ -1,8 +1,7 @@
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// Virtual position of a grid cell: U is the column (along X), V is the row (along Y), both from 0
-    /// at the lower-left corner of the map.
+    /// 格子的虚拟坐标：U 为列号（X 方向），V 为行号（Y 方向），自地图左下角从 0 起
     /// </summary>
     public class AstairUV
     {

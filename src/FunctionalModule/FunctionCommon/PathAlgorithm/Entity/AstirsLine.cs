@@ -3,8 +3,7 @@ using Autodesk.Revit.DB;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// One straight run of a found route, from Start to End in the direction of travel. Length,
-    /// Midpoint and Direction follow the current Start and End.
+    /// 路线的一段直线，由 Start 到 End；Length、Midpoint、Direction 随 Start、End 而变
     /// </summary>
     public class AstirsLine
     {
@@ -29,7 +28,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
         /// </summary>
         public double Length
         {
-            get { return Start.DistanceTo(End); }
+            get
+            {
+                return Start.DistanceTo(End);
+            }
         }
 
         /// <summary>
@@ -37,7 +39,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
         /// </summary>
         public XYZ Midpoint
         {
-            get { return new XYZ((Start.X + End.X) / 2, (Start.Y + End.Y) / 2, (Start.Z + End.Z) / 2); }
+            get
+            {
+                return new XYZ((Start.X + End.X) / 2, (Start.Y + End.Y) / 2, (Start.Z + End.Z) / 2);
+            }
         }
 
         /// <summary>
@@ -45,7 +50,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
         /// </summary>
         public XYZ Direction
         {
-            get { return (End - Start).Normalize(); }
+            get
+            {
+                return (End - Start).Normalize();
+            }
         }
     }
 }

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// A route segment with a wall on one side only.
+    /// 只有一侧有墙的路径段
     /// </summary>
     public class AwayTheWall
     {

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// Plan extent of a map: lower-left and upper-right corners and the width (X) and height (Y), in feet.
+    /// 地图的平面范围：左下角、右上角及宽（X 方向）、高（Y 方向），单位英尺
     /// </summary>
     public class BoundData
     {

@@ -3,8 +3,7 @@ using Autodesk.Revit.DB;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// One side of a corridor around a route segment: the side's direction from the segment, the
-    /// segment, the boundary line found on that side and its distance from the segment.
+    /// 路径段所在走廊的一侧：该侧方向、路径段、该侧的边界线及其到路径段的距离
     /// </summary>
     public class CorridorData
     {

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// A route segment that passes a door, with the door's opening line.
+    /// 穿过门的路径段及门洞线
     /// </summary>
     public class InTheDoorData
     {

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// A route segment before (oldL) and after (newL) it was moved clear of walls and doors.
+    /// 路径段避开墙和门前（oldL）、后（newL）的线
     /// </summary>
     public class LineE
     {

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// A rasterised map for the grid search: Row x Column cells, the blocked cells and every cell
-    /// with its real centre.
+    /// 网格搜索的地图：Row × Column 个格子、不可行走的格子及所有格子（含其真实中心）
     /// </summary>
     public class MapDataInfo
     {

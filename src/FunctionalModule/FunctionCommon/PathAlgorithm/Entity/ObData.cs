@@ -1,7 +1,7 @@
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// What a route segment runs into: the kind of obstacle and its data.
+    /// 路径段遇到的障碍：障碍类型及其数据
     /// </summary>
     public class ObData
     {

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// The data of one obstacle; only the slot that matches its ObstacleType is filled, the others
-    /// stay null.
+    /// 障碍数据：只有与其 ObstacleType 对应的一项有值，其余为 null
     /// </summary>
     public class Obstacle
     {

@@ -3,8 +3,7 @@ using Autodesk.Revit.DB;
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// One grid cell of a map: whether a route may pass it, its real centre in the model (feet) and
-    /// its virtual grid position.
+    /// 地图的一个格子：是否可行走、真实坐标（格子中心，英尺）及虚拟坐标
     /// </summary>
     public class PointGroup
     {

@@ -1,16 +1,13 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using ObnoRex.RevitCommon.ExpansionModule;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Entity
 {
     /// <summary>
-    /// The area a route may use: the safe rooms (every room of the plan when none are given), the
-    /// walls that bound them, their doors, and their outline as curves. Room separation lines
-    /// between two safe rooms are left out, and the outline is opened where a door joins two safe
-    /// rooms, so that a route can pass from one to the other.
+    /// 路线可用的安全区域：安全房间（未给出时取平面中所有房间）、其边界墙、门及边界线。
+    /// 两个安全房间之间的房间分隔线不计入边界线，连通两个安全房间的门处边界线断开，路线可由此通过。
     /// </summary>
     public class SafeArea
     {
@@ -33,18 +30,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
             {
                 foreach (IList<BoundarySegment> loop in room.GetBoundarySegments(new SpatialElementBoundaryOptions()))
                 {
-                    foreach (BoundarySegment seg in loop)
+                    foreach (BoundarySegment segment in loop)
                     {
-                        segments.Add(new KeyValuePair<Curve, ElementId>(seg.GetCurve(), seg.ElementId));
+                        segments.Add(new KeyValuePair<Curve, ElementId>(segment.GetCurve(), segment.ElementId));
                     }
                 }
             }
 
             BoundWalls = new List<Element>();
             HashSet<ElementId> wallIds = new HashSet<ElementId>();
-            foreach (var seg in segments)
+            foreach (var segment in segments)
             {
-                if (doc.GetElement(seg.Value) is Wall wall && wallIds.Add(wall.Id))
+                if (doc.GetElement(segment.Value) is Wall wall && wallIds.Add(wall.Id))
                 {
                     BoundWalls.Add(wall);
                 }
@@ -55,15 +52,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
                 roomIds.Contains(x.ToRoom.Id) && roomIds.Contains(x.FromRoom.Id)).ToList();
 
             BoundCurves = new List<Curve>();
-            foreach (var seg in segments)
+            foreach (var segment in segments)
             {
                 // A room separation line reported by two safe rooms lies inside the area.
-                if (doc.GetElement(seg.Value) is ModelCurve &&
-                    segments.Count(x => x.Value.Equals(seg.Value)) > 1)
-                { continue; }
-                if (!(seg.Key is Line line))
+                if (doc.GetElement(segment.Value) is ModelCurve &&
+                    segments.Count(x => x.Value.Equals(segment.Value)) > 1)
                 {
-                    BoundCurves.Add(seg.Key);
+                    continue;
+                }
+                if (!(segment.Key is Line line))
+                {
+                    BoundCurves.Add(segment.Key);
                     continue;
                 }
                 BoundCurves.AddRange(CutDoors(line, rooms, innerDoors));
@@ -86,7 +85,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm.Enti
         public List<Curve> BoundCurves { get; set; }
 
         /// <summary>
-        /// The parts of the line outside the openings that MergeRouteTools.GetDoorLines finds in it.
+        /// 边界线在门洞（MergeRouteTools.GetDoorLines 所得）以外的部分
         /// </summary>
         private static List<Curve> CutDoors(Line line, List<Room> rooms, List<FamilyInstance> doors)
         {

@@ -440,7 +440,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
 
             Dictionary<long, long> best = new Dictionary<long, long>();
             HashSet<long> closed = new HashSet<long>();
-            NodeHeap open = new NodeHeap();
+            // 待查节点按（键，加入次序）排序，键相同时先进先出
+            SortedDictionary<(long, long), AStarNode> open = new SortedDictionary<(long, long), AStarNode>();
+            long sequence = 0;
             foreach (KeyValuePair<PointGroup, double> st in starts)
             {
                 int cost = (int)Math.Round(st.Value / cellSize * StraightCost);
@@ -450,13 +452,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                 if (!best.ContainsKey(state) || k < best[state])
                 {
                     best[state] = k;
-                    open.Push(k, node);
+                    open.Add((k, sequence++), node);
                 }
             }
 
             while (open.Count > 0)
             {
-                AStarNode node = open.Pop();
+                KeyValuePair<(long, long), AStarNode> first = open.First();
+                open.Remove(first.Key);
+                AStarNode node = first.Value;
                 int u = node.Location.U, v = node.Location.V, d = (int)node.Direction;
                 long state = StateKey(u, v, d, rows);
                 if (!closed.Add(state))
@@ -492,7 +496,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     if (!best.TryGetValue(nextState, out long known) || k < known)
                     {
                         best[nextState] = k;
-                        open.Push(k, next);
+                        open.Add((k, sequence++), next);
                     }
                 }
             }
@@ -615,78 +619,5 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         }
 
         #endregion 寻路
-
-        /// <summary>
-        /// 搜索节点的二叉最小堆，键相同时先进先出
-        /// </summary>
-        private class NodeHeap
-        {
-            private readonly List<Tuple<long, long, AStarNode>> items = new List<Tuple<long, long, AStarNode>>();
-            private long sequence;
-
-            public int Count
-            {
-                get
-                {
-                    return items.Count;
-                }
-            }
-
-            public void Push(long key, AStarNode node)
-            {
-                items.Add(Tuple.Create(key, sequence++, node));
-                int i = items.Count - 1;
-                while (i > 0)
-                {
-                    int parent = (i - 1) / 2;
-                    if (Less(parent, i))
-                    {
-                        break;
-                    }
-                    Swap(i, parent);
-                    i = parent;
-                }
-            }
-
-            public AStarNode Pop()
-            {
-                AStarNode top = items[0].Item3;
-                items[0] = items[items.Count - 1];
-                items.RemoveAt(items.Count - 1);
-                int i = 0;
-                while (true)
-                {
-                    int l = 2 * i + 1, r = l + 1, m = i;
-                    if (l < items.Count && Less(l, m))
-                    {
-                        m = l;
-                    }
-                    if (r < items.Count && Less(r, m))
-                    {
-                        m = r;
-                    }
-                    if (m == i)
-                    {
-                        break;
-                    }
-                    Swap(i, m);
-                    i = m;
-                }
-                return top;
-            }
-
-            private bool Less(int first, int second)
-            {
-                return items[first].Item1 < items[second].Item1
-                    || (items[first].Item1 == items[second].Item1 && items[first].Item2 < items[second].Item2);
-            }
-
-            private void Swap(int first, int second)
-            {
-                var t = items[first];
-                items[first] = items[second];
-                items[second] = t;
-            }
-        }
     }
 }

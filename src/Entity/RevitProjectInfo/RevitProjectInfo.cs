@@ -9,7 +9,7 @@ namespace ObnoRex.RevitCommon.Entity.RevitProjectInfo
     /// 干管新布置
     /// </summary>
     [Serializable]
-    public class DFTubePartitionInfo
+    public class DFTubePartitionInfo : System.ComponentModel.INotifyPropertyChanged
     {
         /// <summary>
         /// 项目名

@@ -99,7 +99,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
                     var p1 = dimensionType.get_Parameter(BuiltInParameter.LINEAR_DIM_TICK_MARK);
                     // 记号
-                    if (!p1.IsReadOnly) p1.Set(1);
+                    if (!p1.IsReadOnly) p1.Set(valuekey.Id);
 
                     // 文字颜色
                     var p2 = dimensionType.get_Parameter(BuiltInParameter.TEXT_COLOR);

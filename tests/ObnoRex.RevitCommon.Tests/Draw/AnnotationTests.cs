@@ -24,6 +24,7 @@ namespace ObnoRex.RevitCommon.Tests.Draw
             Assert.Equal("DF_对角线 - 2.5mm RomanS", diagonal.Name);
             Element tick = doc.GetElement(diagonal.get_Parameter(BuiltInParameter.LINEAR_DIM_LINETYPE).AsElementId());
             Assert.Equal("对角线 1mm", tick.Name);
+            Assert.Equal(tick.Id, diagonal.get_Parameter(BuiltInParameter.LINEAR_DIM_TICK_MARK).AsElementId());
             Assert.Equal(1, Mm(tick.get_Parameter(BuiltInParameter.TEXT_BOX_WIDTH).AsDouble()));
             Element source = new FilteredElementCollector(doc).OfClass(typeof(ElementType)).First(t => t.Name == "对角线 3mm");
             Assert.Equal(3, Mm(source.get_Parameter(BuiltInParameter.TEXT_BOX_WIDTH).AsDouble()));

@@ -232,9 +232,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 List<Face> faces = solid.GetFaces();
                 foreach (Face face in faces)
                 {
-                    // The cast assumes every face is planar. A curved face gives null, and reading
-                    // FaceNormal then throws, which the catch turns into a message.
+                    // Only planar faces are extruded. A curved face gives null and is skipped.
                     PlanarFace pf = face as PlanarFace;
+                    if (pf == null) continue;
                     // Top and bottom faces are skipped, so only side faces are extruded outward to
                     // catch neighbours.
                     if (pf.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ) || pf.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ.Negate()))

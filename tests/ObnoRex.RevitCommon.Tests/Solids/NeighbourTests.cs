@@ -104,22 +104,23 @@ namespace ObnoRex.RevitCommon.Tests.Solids
         }
 
         [Fact]
-        public void ACurvedWallsNeighboursAreNotSought()
+        public void ACurvedWallsNeighboursAreFoundByItsFlatEnds()
         {
             (Document doc, ExternalCommandData data, List<Wall> walls) = Open();
             Wall curved;
             using (var transaction = new Transaction(doc, "弧墙"))
             {
                 transaction.Start();
-                // A half circle of radius 3 m about (3 m, 8 m), bulging north.
-                Arc arc = Arc.Create(new XYZ(Mm(3000), Mm(8000), 0), Mm(3000), 0, System.Math.PI, XYZ.BasisX, XYZ.BasisY);
+                // A half circle of radius 3 m about (3 m, 4 m), bulging north from the box's north corners.
+                Arc arc = Arc.Create(new XYZ(Mm(3000), Mm(4000), 0), Mm(3000), 0, System.Math.PI, XYZ.BasisX, XYZ.BasisY);
                 curved = Wall.Create(doc, arc, walls[0].LevelId, false);
                 transaction.Commit();
             }
 
-            // Its sides are not flat, which GetIntersectElement reports instead of a result.
-            Assert.Null(curved.GetIntersectElement(doc, data, doc.ActiveView, typeof(Wall), 0.05, out StringBuilder message));
-            Assert.NotEqual(0, message.Length);
+            // Its curved sides are skipped; its flat ends reach into the walls at both corners.
+            List<Element> neighbours = curved.GetIntersectElement(doc, data, doc.ActiveView, typeof(Wall), 0.05, out StringBuilder message);
+            Assert.Equal(0, message.Length);
+            Assert.Equal(new[] { walls[1].Id, walls[2].Id, walls[3].Id }, neighbours.Select(e => e.Id).Distinct().OrderBy(id => id.IntegerValue));
         }
     }
 }

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using System.Linq;
 using System.Reflection;
 
 namespace ObnoRex.RevitCommon.ExpansionModule
@@ -29,8 +30,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 var method = part.GetType().GetMethod("GetSourceElementIds");
                 object obj = method.Invoke(part, null);
                 // Only the first source id is used. An empty source collection makes First throw.
-                method = obj.GetType().GetMethod("First");
-                obj = method.Invoke(obj, null);
+                obj = ((System.Collections.IEnumerable)obj).Cast<object>().First();
                 info = obj.GetType().GetProperty("HostElementId");
                 divElementId = info.GetValue(obj, null) as ElementId;
             }

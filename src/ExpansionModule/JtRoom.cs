@@ -701,18 +701,18 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                         }
 
                         XYZ xyzAve = null;
-                        if (isSingularity)
+                        if (_curve != null)
                         {
-                            // Points at normalised parameter 0.01 on both curves lie close to the
-                            // shared corner; the midpoint of the line between them is used as the
-                            // room location.
+                            // Points near the shared corner on both curves (0.01, or 0.99 when the
+                            // touching curve shares its end point) are taken; the midpoint of the
+                            // line between them is used as the room location.
                             XYZ pointRe = curve.Evaluate(0.01, true);
-                            XYZ pointEx = _curve.Evaluate(0.01, true);
+                            XYZ pointEx = _curve.Evaluate(isSingularity ? 0.01 : 0.99, true);
                             Line line = Line.CreateBound(pointRe, pointEx);
                             xyzAve = line.Evaluate(0.5, true);
                         }
-                        // xyzAve is set only in the isSingularity branch; the room is placed at
-                        // that point on the active view's level.
+                        // xyzAve is set only when a touching curve is found; the room is placed
+                        // at that point on the active view's level.
                         _room = Doc.Create.NewRoom(Doc.ActiveView.GenLevel, new UV(xyzAve.X, xyzAve.Y));
                         // The group-line elements are deleted once the room exists, leaving the
                         // room bounded by the new boundary lines.
@@ -1131,9 +1131,10 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 foreach (ReferenceWithContext item in floorByRay_b)
                 {
                     Element e = Doc.GetElement(item.GetReference());
-                    // Each element can be hit several times along the ray; Dictionary.Add throws
-                    // on a repeated id.
-                    dic.Add(e.Id, item.Proximity);
+                    // Each element can be hit several times along the ray; the nearest hit per
+                    // id is kept.
+                    if (!dic.ContainsKey(e.Id) || item.Proximity < dic[e.Id])
+                        dic[e.Id] = item.Proximity;
                 }
                 if (dic.Count.Equals(0))
                 {
@@ -3201,7 +3202,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             using (Transaction trans = new Transaction(Doc, "删除房间"))
             {
                 trans.Start();
-                for (int r = 0; r < nRow; ++r)
+                for (int r = nRow - 1; r >= 0; --r)
                 {
                     CellType cellType = tableSectionDataBody.GetCellType(r, columnIndex);
                     string txtValue = viewSchedule.GetCellText(SectionType.Body, r, columnIndex);
@@ -3209,8 +3210,8 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     // body.
                     if (txtValue.Equals("未放置"))
                     {
-                        // RemoveRow inside a forward loop shifts later rows up, so the row after a
-                        // removed one is not checked.
+                        // The loop runs from the last row, so RemoveRow does not shift rows still
+                        // to be checked.
                         tableSectionDataBody.RemoveRow(r);
                     }
                 }
@@ -3308,7 +3309,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             }
             else if (name.Equals("面积"))
             {
-                _FieldType = ScheduleFieldType.Formula;
+                _FieldType = ScheduleFieldType.Instance;
                 return _FieldType;
             }
 
@@ -3369,7 +3370,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                         }
                     }
                 }
-                if (item.FieldType == ScheduleFieldType.Formula)
+                if (item.FieldType == ScheduleFieldType.Instance)
                 {
                     if ("面积".Equals(item.GetName(doc)))//判断是否键值队
                     {

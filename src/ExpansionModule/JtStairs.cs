@@ -155,17 +155,16 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
             double zhengFangXiangDistance = 9999;
 
-            // First() and Last() throw when a list is empty, so this step needs at least one
-            // landing crossing in each of the four directions. With one crossing the distance is
-            // 0, and that list is skipped in favour of the other.
-            double positiveTwoPointDistance = positiveInterPointList.First().DistanceTo(positiveInterPointList.Last());
-            double positive2TwoPointDistance = positive2InterPointList.First().DistanceTo(positive2InterPointList.Last());
+            // An empty list gives a distance of 0 here, as does a list with one crossing, and
+            // such a list is skipped in favour of the other.
+            double positiveTwoPointDistance = positiveInterPointList.Count == 0 ? 0 : positiveInterPointList.First().DistanceTo(positiveInterPointList.Last());
+            double positive2TwoPointDistance = positive2InterPointList.Count == 0 ? 0 : positive2InterPointList.First().DistanceTo(positive2InterPointList.Last());
 
-            if (positiveInterPointList.Count.Equals(1))
+            if (positiveInterPointList.Count <= 1)
             {
                 zhengFangXiangDistance = positive2TwoPointDistance;
             }
-            else if (positive2InterPointList.Count.Equals(1))
+            else if (positive2InterPointList.Count <= 1)
             {
                 zhengFangXiangDistance = positiveTwoPointDistance;
             }
@@ -185,14 +184,14 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
             double fanFangXiangDistance = 9999;
 
-            double negateTwoPointDistance = negateInterPointList.First().DistanceTo(negateInterPointList.Last());
-            double negate2TwoPointDistance = negate2InterPointList.First().DistanceTo(negate2InterPointList.Last());
+            double negateTwoPointDistance = negateInterPointList.Count == 0 ? 0 : negateInterPointList.First().DistanceTo(negateInterPointList.Last());
+            double negate2TwoPointDistance = negate2InterPointList.Count == 0 ? 0 : negate2InterPointList.First().DistanceTo(negate2InterPointList.Last());
 
-            if (negateInterPointList.Count.Equals(1))
+            if (negateInterPointList.Count <= 1)
             {
                 fanFangXiangDistance = negate2TwoPointDistance;
             }
-            else if (negate2InterPointList.Count.Equals(1))
+            else if (negate2InterPointList.Count <= 1)
             {
                 fanFangXiangDistance = negateTwoPointDistance;
             }
@@ -311,8 +310,8 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
         /// <summary>
         /// Works the same as GetPathLines, but groups the lines under each requested type. It
-        /// returns an empty dictionary when there are not one or two path lines, or when the
-        /// positive or negative rays cross no landing edge.
+        /// returns an empty dictionary when there are not one or two path lines, or when neither
+        /// ray in the positive or negative direction crosses two or more landing edges.
         /// </summary>
         public static Dictionary<StairsLineType, List<Autodesk.Revit.DB.Line>> GetPathTypeLines(this Stairs stairs, Document Doc, Room room, List<StairsLineType> stairsLineTypes)
         {
@@ -443,14 +442,14 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 }
             }
 
-            // The result is returned early when both rays in one direction miss every landing
-            // edge. Later steps read crossing points from these lists.
-            if (positiveInterPointList.Count == 0 && positive2InterPointList.Count == 0)
+            // The result is returned early when neither ray in one direction crosses two or more
+            // landing edges. Later steps read crossing points from these lists.
+            if (positiveInterPointList.Count < 2 && positive2InterPointList.Count < 2)
             {
                 return resultTest;
             }
 
-            if (negate2InterPointList.Count == 0 && negateInterPointList.Count == 0)
+            if (negate2InterPointList.Count < 2 && negateInterPointList.Count < 2)
             {
                 return resultTest;
             }
@@ -464,14 +463,13 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
             double zhengFangXiangDistance = 9999;
 
-            // A list with one crossing is passed over for the other list, and indexing [1] needs
-            // that list to hold at least two points. Two empty lists were rejected above, but one
-            // empty list and one list of a single point still reach this indexing.
-            if (positiveInterPointList.Count.Equals(1))
+            // A list with fewer than two crossings is passed over for the other list, and indexing
+            // [1] needs that list to hold at least two points, which the check above ensures.
+            if (positiveInterPointList.Count < 2)
             {
                 zhengFangXiangDistance = positive2InterPointList[0].DistanceTo(positive2InterPointList[1]);
             }
-            else if (positive2InterPointList.Count.Equals(1))
+            else if (positive2InterPointList.Count < 2)
             {
                 zhengFangXiangDistance = positiveInterPointList[0].DistanceTo(positiveInterPointList[1]);
             }
@@ -492,11 +490,11 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
             double fanFangXiangDistance = 9999;
 
-            if (negateInterPointList.Count.Equals(1))
+            if (negateInterPointList.Count < 2)
             {
                 fanFangXiangDistance = negate2InterPointList[0].DistanceTo(negate2InterPointList[1]);
             }
-            else if (negate2InterPointList.Count.Equals(1))
+            else if (negate2InterPointList.Count < 2)
             {
                 fanFangXiangDistance = negateInterPointList[0].DistanceTo(negateInterPointList[1]);
             }

@@ -101,6 +101,19 @@ namespace ObnoRex.RevitCommon.Tests.Solids
         }
 
         [Fact]
+        public void AHalfLandingOnlyPastTheSecondRunGivesTheSameLines()
+        {
+            // The half landing narrowed to x 1200 → 2400: the first path's ray misses it, so the second path's depth is used.
+            string model = Model.Replace("[[0, 4500], [2400, 4500], [2400, 5700], [0, 5700]]", "[[1200, 4500], [2400, 4500], [2400, 5700], [1200, 5700]]");
+            Document doc = TestModel.Open(model).Document;
+            Stairs stairs = new FilteredElementCollector(doc).OfClass(typeof(Stairs)).Cast<Stairs>().Single();
+            var resting = new List<StairsLineType> { StairsLineType.RestingPlatformLine };
+
+            Assert.Equal("(600,5100)-(1800,5100)", Show(stairs.GetPathLines(doc, null, resting).Single()));
+            Assert.Equal("(600,5100)-(1800,5100)", Show(stairs.GetPathTypeLines(doc, null, resting)[StairsLineType.RestingPlatformLine].Single()));
+        }
+
+        [Fact]
         public void WithoutALandingAtTheFootThereAreNoLandingLines()
         {
             // The floor landing left out: the rays back from the paths meet no landing edge.
@@ -111,7 +124,8 @@ namespace ObnoRex.RevitCommon.Tests.Solids
             Assert.Single(stairs.GetStairsLandings());
 
             Assert.Empty(stairs.GetPathTypeLines(doc, null, AllTypes));
-            Assert.Throws<System.InvalidOperationException>(() => stairs.GetPathLines(doc, null, AllTypes));
+            // GetPathLines takes the missing depth as 0: the floor-landing line lies across the foot of the paths.
+            Assert.Equal("(600,1500)-(1800,1500)", Show(stairs.GetPathLines(doc, null, AllTypes).Last()));
         }
     }
 }

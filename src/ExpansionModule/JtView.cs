@@ -286,10 +286,10 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             ElevationMarker markerNorth = null;
             // Each First() throws when viewPlan holds no element whose name contains that
             // character, so all four must exist.
-            var et = new FilteredElementCollector(Doc, viewPlan.Id).Where(x => x.Name.Contains("东")).First();
-            var es = new FilteredElementCollector(Doc, viewPlan.Id).Where(x => x.Name.Contains("南")).First();
-            var ew = new FilteredElementCollector(Doc, viewPlan.Id).Where(x => x.Name.Contains("西")).First();
-            var en = new FilteredElementCollector(Doc, viewPlan.Id).Where(x => x.Name.Contains("北")).First();
+            var et = new FilteredElementCollector(Doc, viewPlan.Id).WhereElementIsNotElementType().Where(x => x.Name.Contains("东")).First();
+            var es = new FilteredElementCollector(Doc, viewPlan.Id).WhereElementIsNotElementType().Where(x => x.Name.Contains("南")).First();
+            var ew = new FilteredElementCollector(Doc, viewPlan.Id).WhereElementIsNotElementType().Where(x => x.Name.Contains("西")).First();
+            var en = new FilteredElementCollector(Doc, viewPlan.Id).WhereElementIsNotElementType().Where(x => x.Name.Contains("北")).First();
             // A marker is sorted by the first hosted slot that has a view, checked in the order 0,
             // 2, 1, 3. A later marker that matches the same side replaces the earlier one.
             markers.ForEach(f =>
@@ -311,6 +311,8 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     markerNorth = f;
                 }
             });
+            if (markerEast == null || markerWest == null || markerSouth == null || markerNorth == null)
+                return false;
             // All eight moves share one transaction, so they are committed together.
             using (Transaction trans = new Transaction(Doc, "调整立面"))
             {
@@ -319,9 +321,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 // does not sit on an edge.
                 var x= (boundingBoxXYZ.Max.X + boundingBoxXYZ.Min.X) / 2;
                 var y = (boundingBoxXYZ.Max.Y + boundingBoxXYZ.Min.Y) / 2;
-                // The marker's current position is the centre of its box in the active view,
+                // The marker's current position is the centre of its box in viewPlan,
                 // raised to that box's top Z.
-                BoundingBoxXYZ boundingBox = markerEast.get_BoundingBox(Doc.ActiveView);
+                BoundingBoxXYZ boundingBox = markerEast.get_BoundingBox(viewPlan);
                 XYZ oldPoint = (boundingBox.Max + boundingBox.Min) / 2;
                 oldPoint = new XYZ(oldPoint.X, oldPoint.Y, boundingBox.Max.Z);
                 // Worked numbers: boundary Min (0,0,0), Max (100,60,10) gives x = 50 and y = 30.
@@ -333,21 +335,21 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 // keeps its offset from the marker.
                 ElementTransformUtils.MoveElement(Doc, et.Id, newPoint - oldPoint);
 
-                boundingBox = markerWest.get_BoundingBox(Doc.ActiveView);
+                boundingBox = markerWest.get_BoundingBox(viewPlan);
                 oldPoint = (boundingBox.Max + boundingBox.Min) / 2;
                 oldPoint = new XYZ(oldPoint.X, oldPoint.Y, boundingBox.Max.Z);
                 newPoint = new XYZ(boundingBoxXYZ.Min.X, y, boundingBoxXYZ.Max.Z);
                 ElementTransformUtils.MoveElement(Doc, markerWest.Id, newPoint - oldPoint);
                 ElementTransformUtils.MoveElement(Doc, ew.Id, newPoint - oldPoint);
 
-                boundingBox = markerSouth.get_BoundingBox(Doc.ActiveView);
+                boundingBox = markerSouth.get_BoundingBox(viewPlan);
                 oldPoint = (boundingBox.Max + boundingBox.Min) / 2;
                 oldPoint = new XYZ(oldPoint.X, oldPoint.Y, boundingBox.Max.Z);
                 newPoint = new XYZ(x, boundingBoxXYZ.Min.Y, boundingBoxXYZ.Max.Z);
                 ElementTransformUtils.MoveElement(Doc, markerSouth.Id, newPoint - oldPoint);
                 ElementTransformUtils.MoveElement(Doc, es.Id, newPoint - oldPoint);
 
-                boundingBox = markerNorth.get_BoundingBox(Doc.ActiveView);
+                boundingBox = markerNorth.get_BoundingBox(viewPlan);
                 oldPoint = (boundingBox.Max + boundingBox.Min) / 2;
                 oldPoint = new XYZ(oldPoint.X, oldPoint.Y, boundingBox.Max.Z);
                 newPoint = new XYZ(x, boundingBoxXYZ.Max.Y, boundingBoxXYZ.Max.Z);

@@ -97,5 +97,14 @@ namespace ObnoRex.RevitCommon.Tests.Query
             }
             Assert.Equal(FacadeDirectionType.Null, east.IsFaced());
         }
+
+        [Fact]
+        public void WithoutANorthMarkerNothingMoves()
+        {
+            // The drawing's name holds 北, so a north element is found, but no marker hosts a north view.
+            Document doc = TestModel.Open(Model("East", "South", "West").Replace("红线", "北区红线")).Document;
+            var redLine = JtFilter.GetFilter(doc, new[] { typeof(ImportInstance) }).Cast<ImportInstance>().Single();
+            Assert.False(JtView.SetLevationMarkerLocation(doc, (ViewPlan)doc.ActiveView, importInstance: redLine));
+        }
     }
 }

@@ -361,11 +361,11 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     foreach (var referiter in refers)
                     {
                         var instanceIter = Doc.GetElement(referiter.GetReference());
-                        // Dictionary.Add throws ArgumentException on a repeated Id, for example
-                        // when the ray passes through two faces of the same element. The catch
-                        // then reports it and returns null.
-                        dictionaryPairs.Add(instanceIter.Id, referiter.Proximity);
-                        dicReference.Add(instanceIter.Id, referiter);
+                        // A repeated Id, for example when the ray passes through two faces of
+                        // the same element, keeps only the hit closest to the ray origin.
+                        if (dictionaryPairs.ContainsKey(instanceIter.Id) && dictionaryPairs[instanceIter.Id] <= referiter.Proximity) continue;
+                        dictionaryPairs[instanceIter.Id] = referiter.Proximity;
+                        dicReference[instanceIter.Id] = referiter;
                     }                    
 
                     if (dictionaryPairs.Count == 0)
@@ -527,8 +527,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                         // elements starting at the ray origin are ignored. This filter appears
                         // only in the category overload.
                         if (Math.Round(referiter.Proximity).Equals(0)) continue;
-                        dictionaryPairs.Add(instanceIter.Id, referiter.Proximity);
-                        dicReference.Add(instanceIter.Id, referiter);
+                        if (dictionaryPairs.ContainsKey(instanceIter.Id) && dictionaryPairs[instanceIter.Id] <= referiter.Proximity) continue;
+                        dictionaryPairs[instanceIter.Id] = referiter.Proximity;
+                        dicReference[instanceIter.Id] = referiter;
                     }
                     if (dictionaryPairs.Count == 0)
                     {
@@ -901,9 +902,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 }
                 else
                 {
-                    // For an unbound circle, the distance and radius are rounded to whole units,
-                    // which is a much coarser test than the bound case.
-                    if (Math.Round(point.DistanceTo(arcCenter)).Equals(Math.Round(radius)))
+                    // For an unbound circle, the distance is rounded to 5 decimals, as in the
+                    // bound case.
+                    if (Math.Round(point.DistanceTo(arcCenter), 5).Equals(radius))
                     {
                         return true;
                     }

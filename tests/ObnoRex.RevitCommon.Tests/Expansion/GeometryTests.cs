@@ -52,6 +52,7 @@ namespace ObnoRex.RevitCommon.Tests.Expansion
             Assert.True(P(20, 5, z).IsInPolygon(room, true));
             Assert.True(P(5, 0, z).IsInLine(room[0]));
             Assert.True(P(2, -1).IsInLine(P(2, 1).CreateRound(2)));
+            Assert.False(P(2, -1.4).IsInLine(P(2, 1).CreateRound(2)));
 
             Line wall = Line.CreateBound(P(0, 0), P(10, 0));
             Assert.True(P(4, 3).GetProject(wall).IsAlmostEqualTo(P(4, 0)));

@@ -112,14 +112,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                 View view = JtElement.GetViewPlan(waterRoom.Level, Doc, name: viewTypeName);
                 List<SystemWall> systemWalls = item.Value;
                 Wall j2Wall = null;
-                // When several entries are named J2, the last one wins. If none exists, j2Wall
-                // stays null and .Id below throws.
+                // When several entries are named J2, the last one wins. If none exists, the shaft
+                // is skipped.
                 foreach (SystemWall systemWall in systemWalls)
                 {
                     if (systemWall.systemName == "J2")
                     {
                         j2Wall = systemWall.wall;
                     }
+                }
+                if (j2Wall == null)
+                {
+                    continue;
                 }
                 // The out builders are replaced by the ones the split returns, so messages written
                 // earlier in this method are not kept.
@@ -230,6 +234,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                     {
                         j2Wall = systemWall.wall;
                     }
+                }
+                if (j2Wall == null)
+                {
+                    continue;
                 }
                 List<Room> rooms = dicRoomAround[waterRoom.Id];
                 if (rooms.Count > 0)
@@ -422,9 +430,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                 int waterRoomId = item.Key;
                 Room room = Doc.GetElement(new ElementId(waterRoomId)) as Room;
                 List<Room> rooms = GetRoomsByPoint(Doc, JtElement.GetPoint(room));
-                // The hot room is the first room-based entry in the group. FirstOrDefault returns
-                // null, and .room then throws, when no RG1 entry was attached to this shaft.
-                Room hotRoom = item.Value.Where(x => x.room != null).FirstOrDefault().room;
+                // The hot room is the first room-based entry in the group. A shaft with no RG1
+                // entry attached is skipped.
+                SystemWall hotRoomWall = item.Value.Where(x => x.room != null).FirstOrDefault();
+                if (hotRoomWall == null)
+                {
+                    continue;
+                }
+                Room hotRoom = hotRoomWall.room;
                 List<SystemWall> systemWalls = new List<SystemWall>();
                 foreach (SystemWall systemWall in item.Value)
                 {

@@ -52,14 +52,14 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
             .Concat(new[] { info.routeCurves.Last().GetEndPoint(1) }).Select(p => System.Math.Round(p.X / Mm) + "," + System.Math.Round(p.Y / Mm)));
 
         /// <summary>Stores the shaft's one partition (town supply through the inlet wall) and its heat room, as the design data does.</summary>
-        private static void StorePartition(Document doc)
+        private static void StorePartition(Document doc, Wall inlet = null)
         {
             Room shaft = RoomNamed(doc, "水井");
             Room hot = RoomNamed(doc, "热力间");
             StoreDateInfoRepair.RevitDateSet(doc, new List<DFWaterRoomPartitionInfo>
             {
                 new DFWaterRoomPartitionInfo { waterRoomId = shaft.Id.IntegerValue, waterRoomName = "水井", supplyMode = "市政给水",
-                    supplyInletWallId = Inlet(doc).Id.IntegerValue, supplyInletWallName = "进水墙", systemLevel = "1F", endElevation = 3000 },
+                    supplyInletWallId = (inlet ?? Inlet(doc)).Id.IntegerValue, supplyInletWallName = "进水墙", systemLevel = "1F", endElevation = 3000 },
             });
             StoreDateInfoRepair.RevitDateSet(doc, new List<DFWarmHotRoomInfo>
             {
@@ -136,6 +136,22 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
             AssertRectangle(info.resultCurve, 8900, 1800, 10150, 2900);
             Assert.Equal("9525,3100 9525,3400 11125,3400 11125,3100", Route(info.routeGenerationResultInfos.Single(r => r.major == "水")));
             Assert.Equal("8275,3100 8275,3400 4500,3400 4500,3100", Route(info.routeGenerationResultInfos.Single(r => r.major == "暖")));
+        }
+
+        [Fact]
+        public void AnInletWallOnALevelWithoutRoomsTakesTheRoomBesideItOnTheHeatRoomsLevel()
+        {
+            // The inlet wall one level down, under the 1F one, on a level whose plan holds no rooms: water's point is as before.
+            JObject model = ShaftModel();
+            ((JArray)model["levels"]).Add(JObject.Parse(@"{ ""name"": ""B1"", ""elevation"": -3000 }"));
+            ((JArray)model["views"]).Add(JObject.Parse(@"{ ""name"": ""B1 建筑建模"", ""level"": ""B1"", ""type"": ""FloorPlan"" }"));
+            ((JArray)model["walls"]).Add(JObject.Parse(@"{ ""start"": [0, 5000], ""end"": [1750, 5000], ""level"": ""B1"", ""width"": 200, ""height"": 3000 }"));
+            Document doc = TestModel.Open(model.ToString()).Document;
+            StorePartition(doc, doc.Elements.OfType<Wall>().Last());
+
+            RouteGenerationInfo info = Assert.Single(GetWaterRoomPolygons.GetWaterRoomPolygonsByMajor(
+                GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doc, out _, out _), "水"));
+            Assert.True(info.routeGenerationResultInfos.Single(r => r.major == "水").point.IsAlmostEqualTo(At(875, 4900), 1e-6));
         }
 
         [Fact]

@@ -1088,9 +1088,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                         if ((object)waterRoom != null)
                         {
                             Room currentRoom1 = GetRoomByWall(Doc, water, level.GetViewPlan(Doc, null, "建筑建模"));
-                            evaluate = UpdateInWallPointToRoom(evaluate, water, currentRoom1);
+                            evaluate = UpdateInWallPointToRoom(evaluate, water, currentRoom1) ?? evaluate;
                             evaluate = new XYZ(evaluate.X, evaluate.Y, roomZ);
-                            currentRoom = GetRoomByPoint(evaluate, rooms);
+                            // When no room there holds that point (the wall bounds no room on its
+                            // own level, say), the first room beside the wall is taken.
+                            currentRoom = GetRoomByPoint(evaluate, rooms)
+                                ?? rooms.FirstOrDefault(x => UpdateInWallPointToRoom(evaluate, water, x) != null);
                         }
                     }
                     else
@@ -1433,9 +1436,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
 
                         foreach (Curve bhoCurve in doorCurves)
                         {
-                            // UniteZ's return value is discarded, so intersect keeps its own Z
-                            // here.
-                            intersect.UniteZ(bhoCurve.GetEndPoint(0).Z);
+                            // intersect is levelled to the door curve's Z before projecting.
+                            intersect = intersect.UniteZ(bhoCurve.GetEndPoint(0).Z);
 
                             XYZ project = bhoCurve.Project(intersect).XYZPoint;
 

@@ -46,7 +46,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             bool result = false;
             foreach (var item in texts)
             {
-                if (text.Equals(item))
+                if (string.Equals(text, item))
                 {
                     result = true;
                     break;

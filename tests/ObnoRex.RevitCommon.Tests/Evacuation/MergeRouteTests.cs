@@ -95,6 +95,20 @@ namespace ObnoRex.RevitCommon.Tests.Evacuation
         }
 
         [Fact]
+        public void FlatsWithoutAUnitAreRoutedAsAUnitOfTheirOwn()
+        {
+            // The two eastern flats' 单元信息 is unset: 1单元's corridor gets no branches to their doors, as for another unit.
+            JObject model = Evacuation();
+            foreach (JToken room in model["rooms"].Where(r => (string)r["number"] == "206" || (string)r["number"] == "208"))
+            {
+                room["parameters"]["单元信息"] = null;
+            }
+            AssertLines(Run(model.ToString(), out _, out _), 3000,
+                L(1700, 6100, 14700, 6100), L(1700, 5300, 1700, 6100),
+                L(4500, 6900, 4500, 6100), L(8700, 6900, 8700, 6100), L(6300, 5300, 6300, 6100));
+        }
+
+        [Fact]
         public void AFrontRoomOffTheCorridorsAxisIsJoinedThroughItsDoor()
         {
             // The front room reaches 600 mm further north (to 7600) than the corridor: its centre line (6400) no longer

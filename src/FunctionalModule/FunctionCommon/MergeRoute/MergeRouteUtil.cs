@@ -64,9 +64,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.MergeRoute
                         foreach (var item2 in allRooms)
                         {
                             string str = JtElement.GetParameter(item2, "单元信息").AsString();
-                            // A room whose "单元信息" value is null would throw here, and the whole
-                            // call fails with it.
-                            if (str.Equals(p))
+                            // A room whose "单元信息" value is null only matches other rooms whose
+                            // value is also null.
+                            if (string.Equals(str, p))
                             {
                                 rooms.Add(item2);
                             }

@@ -913,9 +913,8 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         {
             List<Curve> boundsPoint = GetBounds(unitRooms, Doc, viewPlan);
             List<ElementId> alwasIds = unitRooms.Select(x => x.Id).ToList();
-            // All spatial elements in the view are cast to Room, so the view must hold no other
-            // spatial element types such as areas or spaces.
-            List<Room> hasRooms = JtFilter.GetFilter(Doc, new Type[] { typeof(SpatialElement) }, viewPlan.Id).Cast<Room>().Where(x => !JtElementId.IsContains(alwasIds, x.Id)).ToList();
+            // Only the Room elements among the view's spatial elements are kept.
+            List<Room> hasRooms = JtFilter.GetFilter(Doc, new Type[] { typeof(SpatialElement) }, viewPlan.Id).OfType<Room>().Where(x => !JtElementId.IsContains(alwasIds, x.Id)).ToList();
             List<Room> closeRooms = new List<Room>();
             foreach (Room room in hasRooms)
             {

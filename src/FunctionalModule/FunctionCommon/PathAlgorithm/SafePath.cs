@@ -243,7 +243,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
                     try
                     {
                         // 通过路径算法获取到多条最短路线
-                        List<AstirsLine> lines = AstaitCore.Core(Doc, Doc.ActiveView as ViewPlan, ed.GetPoint(), sd.GetPoint(),
+                        List<AstirsLine> lines = AstaitCore.Core(Doc, plan, ed.GetPoint(), sd.GetPoint(),
                             boundCurves, 600, searchType);
                         //根据碰撞情况重置变换路径
                         List<LineE> oldNew = SetLineLocation(lines, boundCurves.Select(x => x.GetLine()).ToList(), boundDoors);
@@ -871,11 +871,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.PathAlgorithm
         /// <returns></returns>
         private static List<FamilyInstance> GetExitDoors(Document Doc, ViewPlan viewPlan)
         {
-            // Safety doors are the doors of rooms named "楼梯间" that are visible in the plan. Every
-            // element of the SpatialElement class is cast to Room.
+            // Safety doors are the doors of rooms named "楼梯间" that are visible in the plan. Only
+            // the Room elements of the SpatialElement class are kept.
             List<Room> wlw_rooms = new FilteredElementCollector(Doc, viewPlan.Id)
                 .OfClass(typeof(SpatialElement)).
-                Cast<Room>().Where(x => x.GetName().Equals("楼梯间")).ToList();
+                OfType<Room>().Where(x => x.GetName().Equals("楼梯间")).ToList();
 
             List<FamilyInstance> famlist = new List<FamilyInstance>();
             foreach (Room wlw in wlw_rooms)

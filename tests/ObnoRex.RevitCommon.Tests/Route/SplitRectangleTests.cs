@@ -98,5 +98,45 @@ namespace ObnoRex.RevitCommon.Tests.Route
             Assert.All(drawn, id => Assert.Equal(doc.ActiveView.Id, ((DetailCurve)doc.GetElement(id)).OwnerViewId));
             AssertOutlineOfTheL(drawn.Select(id => ((DetailCurve)doc.GetElement(id)).GetCurve()).ToList());
         }
+
+        [Fact]
+        public void AnArcSideWithoutAReflexCornerCountsAsItsChord()
+        {
+            // example/route.json's corridor: wall faces at x = 100, y = 100 and y = 1900 (mm), closed on the east by an
+            // arc separation line that meets those faces at x = 9750 - √(1250² - 900²).
+            Room corridor = TestModel.OpenExample("route.json").Document.GetRooms().Single(r => r.GetName() == "走廊");
+            double x = 9750 - System.Math.Sqrt(1250 * 1250 - 900 * 900);
+            RectangleCurves rectangle = Assert.Single(Split.GetAllPossibilityByRoom(corridor));
+            Assert.Equal(4, rectangle.curves.Count);
+            Assert.Single(rectangle.curves, c => Same(c, At(x, 100), At(x, 1900)));
+        }
+
+        [Fact]
+        public void ACurvedWallIsTestedAndCopiedLikeAStraightOne()
+        {
+            // Walls round 0..4000 × 0..3000 (mm), the north one curved through (2000, 4000), and a free-standing wall inside.
+            Document doc = TestModel.Open(@"{ ""levels"": [ { ""name"": ""1F"", ""elevation"": 0 } ], ""views"": [ { ""name"": ""1F"", ""level"": ""1F"" } ],
+  ""walls"": [ { ""start"": [0, 3000], ""end"": [0, 0], ""level"": ""1F"" }, { ""start"": [0, 0], ""end"": [4000, 0], ""level"": ""1F"" },
+    { ""start"": [4000, 0], ""end"": [4000, 3000], ""level"": ""1F"" }, { ""start"": [1000, 1000], ""end"": [2000, 1000], ""level"": ""1F"" } ] }").Document;
+            Level level = doc.Elements.OfType<Level>().Single();
+            Room room;
+            using (var transaction = new Transaction(doc, "curved wall"))
+            {
+                transaction.Start();
+                Wall.Create(doc, Arc.Create(At(4000, 3000), At(0, 3000), At(2000, 4000)), level.Id, false);
+                room = doc.Create.NewRoom(level, new UV(At(3000, 2000).X, At(3000, 2000).Y));
+                transaction.Commit();
+            }
+
+            // Only the free-standing wall has the room on both sides; without it the outline is the three straight faces
+            // and the chord of the curved one.
+            List<Wall> unfit = Split.GetNoQualifiedWall(doc, room);
+            Assert.NotEmpty(unfit);
+            Assert.All(unfit, w => Assert.Equal(doc.GetElementsByClassAndCategory<Wall>(BuiltInCategory.OST_Walls)[3].Id, w.Id));
+            List<Curve> outline = Split.GetQualifiedRoomCurves(doc, room, unfit);
+            double y = 1500 + System.Math.Sqrt(2400 * 2400 - 1900 * 1900);
+            Assert.Equal(4, outline.Count);
+            Assert.Single(outline, c => Same(c, At(100, y), At(3900, y)));
+        }
     }
 }

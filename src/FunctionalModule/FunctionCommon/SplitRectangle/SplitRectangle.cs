@@ -67,6 +67,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SplitRectangle
 
             List<RectangleCurves> rectangleCurves = new List<RectangleCurves>();
 
+            // Every curve is rebuilt as a bound line once, so arcs become chords even when no
+            // extension line splits them.
+            originCurves = DisconnectLineBySplitLine(originCurves, new List<Curve>());
+
             int i = 0;
             foreach (var originCurve in originCurves)
             {
@@ -289,6 +293,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SplitRectangle
             }
 
             List<RectangleCurves> rectangleCurves = new List<RectangleCurves>();
+
+            originCurves = DisconnectLineBySplitLine(originCurves, new List<Curve>());
 
             int i = 0;
             foreach (var originCurve in originCurves)
@@ -1842,11 +1848,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SplitRectangle
 
             foreach (Wall wall in walls)
             {
-                Line line = (wall.Location as LocationCurve).Curve as Line;
+                Curve line = (wall.Location as LocationCurve).Curve;
 
                 XYZ curvePoint = line.Evaluate(0.5, true);
 
-                XYZ direction = line.Direction;
+                // The chord's direction: a line's own, and for an arc that of its tangent at the
+                // midpoint evaluated above.
+                XYZ direction = (line.GetEndPoint(1) - line.GetEndPoint(0)).Normalize();
 
                 var width = wall.Width;
 
@@ -1935,15 +1943,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SplitRectangle
 
                     foreach (var wall in walls)
                     {
-                        Line line = (wall.Location as LocationCurve).Curve as Line;//墙新建的线的起终点
+                        Curve line = (wall.Location as LocationCurve).Curve;//墙新建的线的起终点
 
-                        XYZ lineST = line.GetEndPoint(0);
-                        XYZ lineET = line.GetEndPoint(1);
-
-                        lineST += offSet;
-                        lineET += offSet;
-
-                        Line newLine = Line.CreateBound(lineST, lineET);
+                        Curve newLine = line.CreateTransformed(Transform.CreateTranslation(offSet));
 
                         Wall newWall = Wall.Create(doc, newLine, level.Id, false);
 

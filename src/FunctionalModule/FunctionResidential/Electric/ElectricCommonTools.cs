@@ -103,13 +103,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 {
                     var planarFace = default(PlanarFace);
                     // Only a floor with exactly one bottom face is examined; otherwise planarFace
-                    // stays null and the edge loop access throws, ending the search with null.
+                    // stays null and the floor is skipped.
                     var listReference = HostObjectUtils.GetBottomFaces(floor);
                     if (listReference.Count == 1)
                     {
                         var reference = listReference[0];
                         var geometryObjectFromReference = floor.GetGeometryObjectFromReference(reference);
                         planarFace = geometryObjectFromReference as PlanarFace;
+                    }
+                    if (planarFace == null)
+                    {
+                        continue;
                     }
 
                     List<Curve> list2 = new List<Curve>();

@@ -35,9 +35,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
             {
                 foreach (var boundarysegment in outlist)
                 {
-                    // The result of "as Line" is null for an arc boundary segment, so a curved
-                    // room edge adds a null entry to the list.
-                    pdxRoomCurves.Add(boundarysegment.GetCurve() as Line);
+                    // Each boundary curve is added as it is, so arc segments are kept as well.
+                    pdxRoomCurves.Add(boundarysegment.GetCurve());
                 }
             }
             foreach (FamilyInstance weakbox in weakboxinfos)

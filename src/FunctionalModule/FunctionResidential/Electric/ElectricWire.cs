@@ -1181,10 +1181,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                     // line.
                                     if (room1.Id == room.Id) continue;
                                     var segments = room.GetBoundarySegments(new SpatialElementBoundaryOptions()).FirstOrDefault();
-                                    List<Line> lines1 = new List<Line>();
+                                    List<Curve> lines1 = new List<Curve>();
                                     foreach (var item1 in segments)
                                     {
-                                        lines1.Add(item1.GetCurve() as Line);
+                                        lines1.Add(item1.GetCurve());
                                     }
                                     foreach (var item1 in lines1)
                                     {
@@ -1644,10 +1644,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                         {
                                             if (room1.Id == room.Id) continue;
                                             var segments = room.GetBoundarySegments(new SpatialElementBoundaryOptions()).FirstOrDefault();
-                                            List<Line> lines1 = new List<Line>();
+                                            List<Curve> lines1 = new List<Curve>();
                                             foreach (var item1 in segments)
                                             {
-                                                lines1.Add(item1.GetCurve() as Line);
+                                                lines1.Add(item1.GetCurve());
                                             }
                                             foreach (var item1 in lines1)
                                             {

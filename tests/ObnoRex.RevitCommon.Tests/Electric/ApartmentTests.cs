@@ -77,5 +77,19 @@ namespace ObnoRex.RevitCommon.Tests.Electric
             Assert.Equal(doc.GetRooms().First(r => r.Name.StartsWith("楼梯间")).Id, ElectricRoom.GetTopRoom(doc, living.Level, living).Id);
             Assert.Null(ElectricRoom.GetTopRoom(doc, store.Level, store));
         }
+
+        [Fact]
+        public void AGenericModelWithoutTheApartmentParametersIsNoMarker()
+        {
+            // A lamp in 客厅, a generic model that has no 所属户型 or 所属户型ID.
+            Document doc = TestModel.Open(Basement.Replace(@"""rooms"": [", @"""symbols"": [ { ""category"": ""OST_GenericModel"", ""family"": ""吸顶灯"", ""type"": ""灯"" } ],
+  ""instances"": [ { ""category"": ""OST_GenericModel"", ""family"": ""吸顶灯"", ""type"": ""灯"", ""point"": [1000, 1000], ""level"": ""B1"" } ],
+  ""rooms"": [")).Document;
+            List<Room> rooms = doc.GetRooms((ViewPlan)doc.ActiveView);
+
+            List<ElementId> order = ElectricRoom.ProcessingLoop(doc, null, rooms, out _, out StringBuilder error, out StringBuilder message);
+            Assert.Equal(new[] { rooms[0].Id }, order);
+            Assert.Equal("", error.ToString() + message);
+        }
     }
 }

@@ -124,7 +124,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 // must match.
                 string hxName = roomLists.FirstOrDefault().LookupParameter("户型信息").AsString();
                 string hxID = roomLists.FirstOrDefault().LookupParameter("户型ID").AsString();
-                var flagObj = new FilteredElementCollector(Doc).OfCategory(BuiltInCategory.OST_GenericModel).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(x => x.LookupParameter("所属户型").HasValue && x.LookupParameter("所属户型").AsString().Equals(hxName) && x.LookupParameter("所属户型ID").HasValue && x.LookupParameter("所属户型ID").AsString().Equals(hxID)).FirstOrDefault();
+                var flagObj = new FilteredElementCollector(Doc).OfCategory(BuiltInCategory.OST_GenericModel).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(x => x.LookupParameter("所属户型") != null && x.LookupParameter("所属户型").HasValue && x.LookupParameter("所属户型").AsString().Equals(hxName) && x.LookupParameter("所属户型ID") != null && x.LookupParameter("所属户型ID").HasValue && x.LookupParameter("所属户型ID").AsString().Equals(hxID)).FirstOrDefault();
                 if (flagObj != null)
                 {
                     Room flagRoom = null;
@@ -138,7 +138,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     else if (flagObj.Room != null && flagObj.ToRoom != null && flagObj.Room.Id == flagObj.ToRoom.Id)
                         flagRoom = flagObj.FromRoom;
                     List<ElementId> flagRoomIdsNew = new List<ElementId>();
-                    if (spaces.Contains(flagRoom.Id))
+                    if (flagRoom != null && spaces.Contains(flagRoom.Id))
                     {
                         // Walks spaces as a ring: starting at the marker room it appends each
                         // following id, wraps to index 0 at the end, and stops on reaching the

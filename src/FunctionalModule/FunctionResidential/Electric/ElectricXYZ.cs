@@ -162,6 +162,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 foreach (Wall wall in walls)
                 {
                     Line wallline = (wall.Location as LocationCurve).Curve as Line;
+                    if (wallline == null) continue;
                     // Unbound copies are intersected so that a wall lying beyond the ends of
                     // either segment still counts.
                     Line wallcopyline = wallline.Clone() as Line;
@@ -307,13 +308,16 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                         s2 += arr2[j];
                         j++;
                     }
-                    // Digit runs are parsed as int, so a run too long for int makes Parse throw.
+                    // Digit runs are compared by numeric value as text without leading zeros, so
+                    // runs of any length work.
                     // Equal values such as "01" and "1" carry on to the next characters.
-                    if (int.Parse(s1) > int.Parse(s2))
+                    string t1 = s1.TrimStart('0'), t2 = s2.TrimStart('0');
+                    int c = t1.Length != t2.Length ? t1.Length.CompareTo(t2.Length) : string.CompareOrdinal(t1, t2);
+                    if (c > 0)
                     {
                         return 1;
                     }
-                    if (int.Parse(s1) < int.Parse(s2))
+                    if (c < 0)
                     {
                         return -1;
                     }

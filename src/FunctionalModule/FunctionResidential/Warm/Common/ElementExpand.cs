@@ -144,8 +144,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             //房间边界
             var curvesList = kitchen.GetBoundarySegments(new SpatialElementBoundaryOptions());
             // The bounding box comes from the active view, so the stove search depends on which
-            // view is open.
-            BoundingBoxXYZ boundingBox = kitchen.get_BoundingBox(document.ActiveView);
+            // view is open; the model box is used when the room is not shown there.
+            BoundingBoxXYZ boundingBox = kitchen.get_BoundingBox(document.ActiveView) ?? kitchen.get_BoundingBox(null);
             //包围盒相交过滤
             BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = new BoundingBoxIntersectsFilter(new Outline(boundingBox.Min, boundingBox.Max));
             FilteredElementCollector collector = new FilteredElementCollector(document);

@@ -80,7 +80,7 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             Assert.Equal(5000 * Mm, walls[0].GetLengthByWallAndWall(walls[2]), 6);
             Assert.Equal(7800 * Mm, walls[1].GetLengthByWallAndWall(walls[3], true), 6);
             Assert.Equal("2F", LevelUtil.GetXYZShortNearestLevel(doc, 3500 * Mm).Name);
-            Assert.Equal("1F", LevelUtil.GetXYZShortNearestLevel(doc, 3000 * Mm).Name);
+            Assert.Equal("2F", LevelUtil.GetXYZShortNearestLevel(doc, 3000 * Mm).Name);
 
             // Model data: the pipe is tagged with its heat-meter room and its unit.
             pipe.SetPHotRoomInfo(doc, living.Id.ToString());

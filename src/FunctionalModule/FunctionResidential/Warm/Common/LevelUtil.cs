@@ -24,10 +24,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             Level retLevel = null;
             foreach (var item in levels)
             {
-                // Only levels strictly below z count, so a level exactly at z is skipped.
-                if (item.Elevation < z)
+                // Only levels at or below z count, so a level exactly at z is kept.
+                if (item.Elevation <= z)
                 {
-                    // Keeps the highest level below z. For example, with z = 12 and levels at 0
+                    // Keeps the highest level at or below z. For example, with z = 12 and levels at 0
                     // and 10, the level at 10 is returned.
                     if (z - item.Elevation < minDistance)
                     {
@@ -36,7 +36,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                     }
                 }
             }
-            // Null when no level lies below z or the list is empty.
+            // Null when no level lies at or below z or the list is empty.
             return retLevel;
         }
     }

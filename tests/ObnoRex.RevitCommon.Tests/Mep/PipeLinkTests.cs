@@ -246,6 +246,26 @@ namespace ObnoRex.RevitCommon.Tests.Mep
         }
 
         [Fact]
+        public void ABranchJustOffARiserIsTeedOnAtItsHeight()
+        {
+            Document doc = TestModel.Open(Model).Document;
+            List<Pipe> pipes = Pipes(doc);
+            MEPCurve riser = pipes[1], branch = pipes[2];
+            FamilyInstance tee;
+            using (var transaction = new Transaction(doc, "立管三通"))
+            {
+                transaction.Start();
+                // The riser runs down from 3 m at (4000, 0); the branch at 1.5 m stops 1 m short of it, 10 mm off its axis.
+                ((LocationCurve)riser.Location).Curve = Line.CreateBound(At(4000, 0, 3000), At(4000, 0, 0));
+                ((LocationCurve)branch.Location).Curve = Line.CreateBound(At(1000, 10, 1500), At(3000, 10, 1500));
+                tee = branch.NewTeeFittingAuto(riser);
+                transaction.Commit();
+            }
+            Assert.Equal("三通", tee.Symbol.FamilyName);
+            Assert.True(riser.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(4000, 0, 1540)));
+        }
+
+        [Fact]
         public void ARunMovedSidewaysTakesItsElbowsAlongAndThePipesBesideFollow()
         {
             Document doc = TestModel.Open(Model).Document;

@@ -484,7 +484,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 
                     SetComparisonResult c = pipe1_curve.Intersect(crv2clone, out resultArray);
                     XYZ center = null;
-                    if (resultArray.Size > 0)
+                    if (resultArray != null && resultArray.Size > 0)
                     {
                         XYZ item = resultArray.get_Item(0).XYZPoint;
                         // The hit is projected onto the main curve, so the split point lies
@@ -860,6 +860,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 
 
 
+                    if (center == null)
+                    {
+                        return fit;
+                    }
                     ElementId copyid = ElementTransformUtils.CopyElement(document, mEPCurve1.Id, XYZ.Zero).FirstOrDefault();
                     mEPCurve4 = document.GetElement(copyid) as MEPCurve;
 
@@ -1464,6 +1468,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                                             list.Add(element2.Id);
                                                             break;
                                                         }
+                                                        if (connectorSet2 == null)
+                                                        {
+                                                            break;
+                                                        }
                                                         foreach (Connector r3 in connectorSet2)
                                                         {
                                                             if (!r3.IsConnected)
@@ -1482,6 +1490,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                                 }
                                             }
                                         }
+                                        break;
+                                    }
+                                    if (connectorSet == null)
+                                    {
                                         break;
                                     }
                                     foreach (Connector r4 in connectorSet)

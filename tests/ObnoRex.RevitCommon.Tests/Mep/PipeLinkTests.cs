@@ -305,12 +305,13 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             int index;
             FamilyInstance none;
             double reach;
-            Pipe sloped, riser;
+            Pipe sloped, riser, beside;
             using (var transaction = new Transaction(doc, "判断"))
             {
                 transaction.Start();
                 sloped = PipeUtils.CreatePipe((Pipe)run, At(0, 500, 3000), At(2000, 500, 2900));
                 riser = PipeUtils.CreatePipe((Pipe)run, At(0, -500, 3000), At(0, -500, 0));
+                beside = PipeUtils.CreatePipe((Pipe)run, At(1000, -300, 3000), At(3000, -300, 3000));
                 // The run and the north pipe meet end to end: neither stands on the other, so no tee is made.
                 none = MEPCurveLinkUtils.NewTeeFittingAuto(doc, ref run, ref north, out noHalf, out index);
                 // The fittings' reach, measured on probe instances that are removed again: 50 mm + 40 mm.
@@ -330,6 +331,8 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             // The branch stops 1 m short of the run, over its middle: it stands on the run, not the run on it.
             Assert.True(branch.IsVertical(run));
             Assert.False(run.IsVertical(branch));
+            // A pipe beside the run, along it, stands on neither.
+            Assert.False(beside.IsVertical(run) || run.IsVertical(beside));
             // A sloping pipe counts as horizontal, a riser does not; the run lies along X, the branch along -Y.
             Assert.True(MepCurveCheck.IsHorizontal(sloped));
             Assert.True(riser.IsZMepCurve());

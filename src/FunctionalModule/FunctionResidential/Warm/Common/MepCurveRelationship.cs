@@ -47,6 +47,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         {
             var curve = mEPCurve.GetCurve();
             var curve2 = mEPCurve2.GetCurve();
+            if (mEPCurve.IsParallel(mEPCurve2))
+            {
+                return false;
+            }
             XYZ point = null;
             // Uses whichever end of the first curve lies nearer the reference curve, on the
             // assumption that this end meets it.

@@ -146,6 +146,12 @@ namespace ObnoRex.RevitCommon.Tests.Warm
                 // The jogged outline now has one gap at (4000, 3000)-(4000, 3080): the east line is stretched to close it.
                 jogged.ClosedTreatment(doc);
                 Assert.Contains(jogged, c => Same((Line)c.GetCurve(), L(4000, 0, 4000, 3080)));
+
+                // A corner where both lines stop short: both are stretched to it.
+                List<ModelCurve> cornered = Outline(L(0, 0, 4000, 0), L(4000, 0, 4000, 2900), L(3900, 3000, 0, 3000), L(0, 3000, 0, 0));
+                cornered.ClosedTreatment(doc);
+                Assert.Contains(cornered, c => Same((Line)c.GetCurve(), L(4000, 0, 4000, 3000)));
+                Assert.Contains(cornered, c => Same((Line)c.GetCurve(), L(4000, 3000, 0, 3000)));
                 tran.Commit();
             }
         }

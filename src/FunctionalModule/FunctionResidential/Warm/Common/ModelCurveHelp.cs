@@ -202,6 +202,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                     {
                         Curve c1 = fistCurve.GetCurve() as Line;
                         Curve c2 = lastCurve.GetCurve() as Line;
+                        if (c1 == null || c2 == null)
+                        {
+                            return;
+                        }
 
                         // The clones are extended to infinite lines so the intersection can lie
                         // past the current ends.
@@ -220,9 +224,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         {
                             var points = results[0].XYZPoint;
 
-                            // Only the curve whose open end lies farther from the intersection is
+                            // Each curve whose open end is not already on the intersection is
                             // extended. Its endpoint nearer the intersection moves onto it.
-                            if (points.DistanceTo(first.Key) > points.DistanceTo(last.Key))
+                            if (!points.IsAlmostEqualTo(first.Key))
                             {
                                 if (c1.GetEndPoint(0).DistanceTo(points) < c1.GetEndPoint(1).DistanceTo(points))
                                 {
@@ -233,7 +237,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                     (fistCurve.Location as LocationCurve).Curve = Line.CreateBound(c1.GetEndPoint(0), points);
                                 }
                             }
-                            else
+                            if (!points.IsAlmostEqualTo(last.Key))
                             {
                                 if (c2.GetEndPoint(0).DistanceTo(points) < c2.GetEndPoint(1).DistanceTo(points))
                                 {

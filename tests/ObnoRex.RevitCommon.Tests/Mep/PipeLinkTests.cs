@@ -88,6 +88,8 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             List<ElementId> network = PipeUtils.GetConnectorIds(branch.ConnectorManager.Connectors);
             Assert.Equal(8, network.Distinct().Count());
             Assert.True(MEPCurveLinkUtils.IsConnect(run, Pipes(doc).Single(p => p.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(1040, 0, 3000)))));
+            // Through the tee only one pipe is taken.
+            Assert.Equal(2, PipeUtils.GetConIdsByOnePipe(branch, End(branch, 1)).Count);
         }
 
         /// <summary>
@@ -211,11 +213,13 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.Equal("弯头", ((FamilyInstance)JoinedTo(farHalf, 1)).Symbol.FamilyName);
         }
 
-        [Fact]
-        public void AValveGoesIntoARiserAndTheRiserKeepsItsElbowBelow()
+        [Theory]
+        [InlineData("")]
+        [InlineData(", { \"point\": [0, 30, 0], \"domain\": \"Electrical\" }")]
+        public void AValveGoesIntoARiserAndTheRiserKeepsItsElbowBelow(string wire)
         {
             string model = Model.Replace("\"symbols\": [", "\"symbols\": [ { \"category\": \"OST_PipeAccessory\", \"family\": \"闸阀-DF\", \"type\": \"DN25\", "
-                + "\"connectors\": [ { \"point\": [0, 0, -60], \"direction\": [0, 0, -1], \"diameter\": 25 }, { \"point\": [0, 0, 60], \"direction\": [0, 0, 1], \"diameter\": 25 } ] },");
+                + "\"connectors\": [ { \"point\": [0, 0, -60], \"direction\": [0, 0, -1], \"diameter\": 25 }, { \"point\": [0, 0, 60], \"direction\": [0, 0, 1], \"diameter\": 25 }" + wire + " ] },");
             Document doc = TestModel.Open(model).Document;
             List<Pipe> pipes = Pipes(doc);
             // The run is brought down to 1 m and the north pipe becomes a riser from 3 m down to the run's start.

@@ -172,6 +172,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             }
             foreach (Connector con in valveParts.MEPModel.ConnectorManager.Connectors)
             {
+                if (con.Domain != Domain.DomainPiping)
+                {
+                    continue;
+                }
                 try
                 {
                     // Some connectors have a fixed radius and throw when set. The error is
@@ -399,6 +403,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                 str = "ISY";
                 ssConn = myconnector1.Origin.Y > myconnector2.Origin.Y ? myconnector2 : myconnector1;
                 eeConn = myconnector1.Origin.Y > myconnector2.Origin.Y ? myconnector1 : myconnector2;
+            }
+            else
+            {
+                str = "ISD";
+                ssConn = myconnector1.Origin.DistanceTo(point) > myconnector2.Origin.DistanceTo(point) ? myconnector2 : myconnector1;
+                eeConn = myconnector1.Origin.DistanceTo(point) > myconnector2.Origin.DistanceTo(point) ? myconnector1 : myconnector2;
             }
 
 
@@ -778,8 +788,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                 else
                 {
                     var startCon = MEPCurveLinkUtils.GetMepCurveConnector(0, mEPCurve);
-                    var startConnected = ConnectorUtil.GetConnecredCon(startCon);
-                    startCon.DisconnectFrom(startConnected);
+                    if (startCon.IsConnected)
+                    {
+                        var startConnected = ConnectorUtil.GetConnecredCon(startCon);
+                        startCon.DisconnectFrom(startConnected);
+                    }
                 }
                 if (null == xyz2)
                 {
@@ -1078,6 +1091,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         if (curCoon.IsConnected)
                         {
                             GetConIds(curCoon, getOne);
+                            if (getOne && pipeIdAndFjIds.Any(id => connCon.Owner.Document.GetElement(id) is MEPCurve))
+                            {
+                                return;
+                            }
                         }
                     }
                 }

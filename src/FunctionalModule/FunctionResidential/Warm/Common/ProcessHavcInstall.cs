@@ -75,10 +75,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             }
 
             var needActive = true;
-            // Gives the new process time to create its window. The handle is then looked up by
-            // title, replacing MainWindowHandle, which may not exist yet.
-            Thread.Sleep(800);
-            hWnd = new IntPtr(FindWindow(null, "DF-正在处理..."));
+            // Gives the new process time to create its window, in steps of 800 ms and at most ten
+            // steps. The handle is then looked up by title, replacing MainWindowHandle, which may
+            // not exist yet.
+            int tries = 0;
+            do
+            {
+                Thread.Sleep(800);
+                hWnd = new IntPtr(FindWindow(null, "DF-正在处理..."));
+            } while (hWnd == IntPtr.Zero && !proc.HasExited && ++tries < 10);
             // Centres the 444 x 109 progress window on the caller. For a dialog at (100, 200)
             // sized 800 x 600: left = 100 + 400 - 222 = 278, top = 200 + 300 - 54 = 446.
             var left = point.X + width / 2 - 222;

@@ -173,8 +173,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         var ele = Doc.GetElement(itemA.ElementId);
                         var curveA = itemA.GetCurve();
 
-                        // Each element is a dictionary key. If one wall bounds the room in two
-                        // segments, Add throws on the second one instead of keeping both curves.
+                        // Each element is a dictionary key. GetElement gives a new object on
+                        // every call, so a wall that bounds the room in two segments gives two
+                        // keys and both curves are kept.
                         result.Add(ele, curveA);
                     }
                 }
@@ -471,15 +472,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                 var boxFilter = new BoundingBoxIntersectsFilter(new Outline(box.Min, box.Max));
                                 var doorFilter = new FilteredElementCollector(doc, view.Id);
                                 var bo2 = true;
-                                // Each door overwrites bo2, so only the last door found in the box
-                                // decides. A wall counts only if that door has Room, ToRoom and
+                                // Every door found in the box must pass, so one failing door rejects
+                                // the wall. A wall counts only if each door has Room, ToRoom and
                                 // FromRoom all set and none of them is named with 卧. With no door
                                 // in the box, the wall always passes.
                                 foreach (FamilyInstance item in doorFilter.WherePasses(boxFilter)
                                     .OfCategory(BuiltInCategory.OST_Doors)
                                     .OfClass(typeof(FamilyInstance)))
                                 {
-                                    bo2 = item.Room != null && !item.Room.Name.Contains("卧");
+                                    bo2 = bo2 && item.Room != null && !item.Room.Name.Contains("卧");
                                     bo2 = item.ToRoom != null && bo2 && !item.ToRoom.Name.Contains("卧");
                                     bo2 = item.FromRoom != null && bo2 && !item.FromRoom.Name.Contains("卧");
                                 }
@@ -619,7 +620,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                                 .OfCategory(BuiltInCategory.OST_Doors)
                                                 .OfClass(typeof(FamilyInstance)))
                                             {
-                                                bo2 = item.Room != null && !item.Room.Name.Contains("卧");
+                                                bo2 = bo2 && item.Room != null && !item.Room.Name.Contains("卧");
                                                 bo2 = item.ToRoom != null && bo2 && !item.ToRoom.Name.Contains("卧");
                                                 bo2 = item.FromRoom != null && bo2 && !item.FromRoom.Name.Contains("卧");
                                             }

@@ -47,6 +47,15 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
             Assert.Equal(count, doc.Elements.Count);
         }
 
+        [Fact]
+        public void WithoutAHeatRoomTheShaftIsNotSplit()
+        {
+            Document doc = TestModel.Open(ShaftModel().ToString().Replace("热力间", "书房")).Document;
+            Room shaft = doc.GetRooms().Single(r => r.GetName() == "水井");
+
+            Assert.Empty(shaft.SplitRoomPolygon(doc, doc.ActiveView, doc.Elements.OfType<Wall>().ElementAt(7).Id));
+        }
+
         /// <summary>
         /// 1F: the corridor 走廊 (x 3000..5000 between wall centres, y 0..10000) with the shaft 水井 west of it (clear 1100..2900
         /// × 4100..5400) behind a 900 mm door at (3000, 4750), the heat room 热力间 north-west behind a 900 mm door at

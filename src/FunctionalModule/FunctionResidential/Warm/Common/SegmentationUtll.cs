@@ -35,9 +35,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             RoomFilter Roomfiler = new RoomFilter();
             var p = new FilteredElementCollector(Doc);
             List<Autodesk.Revit.DB.Element> roomlist = p.WherePasses(Roomfiler).ToList();
-            // The heat room is the first placed room whose name matches; the code below assumes
-            // one exists.
+            // The heat room is the first placed room whose name matches; without one, an empty
+            // result is returned.
             var heatRoom = roomlist.Where(x => x.Location != null && (x.Name.Contains("热表") || x.Name.Contains("热力"))).FirstOrDefault() as Room;
+            if (heatRoom == null)
+            {
+                return new Dictionary<string, Dictionary<string, List<Curve>>>();
+            }
             bool isNoExist = false;
             // When the chosen shaft is on another level, the shaft of the same name and unit on the
             // heat room's level is used instead. Failing that, the lowest one above that level is

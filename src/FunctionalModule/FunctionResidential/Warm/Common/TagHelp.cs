@@ -96,7 +96,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             {
                 array.Append(new Reference(pipe));
             }
-            var dim = Doc.Create.NewDimension(view, line, array);
+            var dim = Doc.Create.NewDimension(view ?? Doc.ActiveView, line, array);
         }
         public static int ParseRGB(System.Drawing.Color color)
         {

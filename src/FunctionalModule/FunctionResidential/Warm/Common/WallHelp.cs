@@ -9,8 +9,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
     public static class WallHelp
     {
         /// <summary>
-        /// Returns whichever of the wall's two largest faces is nearer the room point; null when
-        /// the first geometry object is not a solid with faces.
+        /// Returns whichever of the wall's two largest planar faces is nearer the room point;
+        /// null when the first geometry object is not a solid with faces.
         /// </summary>
         public static PlanarFace GetInteriorWall(Wall wall, XYZ roomPoint)
         {
@@ -26,7 +26,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         var faceLst = new System.Collections.Generic.List<PlanarFace>();
                         foreach (var face in solid.Faces)
                         {
-                            faceLst.Add(face as PlanarFace);
+                            if (face is PlanarFace) faceLst.Add(face as PlanarFace);
                         }
 
                         //面积从大到小排序

@@ -132,6 +132,21 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             Assert.Equal(laid.Count, added);
         }
 
+        [Fact]
+        public void WithOnlyStandardFloorsAndAShaftDoorWithoutTheEntryDoorParameterTheFloorIsLaidInPlace()
+        {
+            // No floor carries a group mark, so 1F alone is laid and nothing is copied; the shaft door has no "户型门".
+            Document doc = TestModel.Open(Model.Replace("width: 700, parameters: { 户型门: false, 所属户型: '', 所属户型ID: '' }", "width: 700")).Document;
+            StoreDateInfoRepair.RevitDateSet(doc, new List<DFWaterHouseTypeInfo> { new DFWaterHouseTypeInfo
+            {
+                entrance = "1单元", houseType = "A户型", waterRoomId = doc.GetRooms().Single(r => r.GetName() == "暖井").Id.IntegerValue, waterRoomName = "暖井", indoorValve = "不安装",
+            } });
+            StoreDateInfoRepair.RevitDateSet(doc, new List<DFLevelMsg> { new DFLevelMsg(0, "1F", "", 0, 3, "", "") });
+
+            Assert.Equal(new[] { "1000,1850,-60-1000,2225,-60", "1025,2250,-60-12860,2250,-60", "870,1850,-60-870,2355,-60", "895,2380,-60-12860,2380,-60" },
+                Pipes(WellToHouse.Fromwelltohousehold(doc, WaterHeating.Warm).Select(id => doc.GetElement(id))));
+        }
+
         /// <summary>
         /// The shaft 暖井 (8000..9500 × 500..2000, a 700 mm door north at (8750, 2000)) off the middle of the corridor 走廊
         /// (6000..12000 × 2000..4000); apartment A east of it (玄关, 餐厅, 厨房 from x 12000 to 20000) and B west (from x 6000

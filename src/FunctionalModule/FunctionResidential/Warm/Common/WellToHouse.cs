@@ -84,10 +84,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                 List<ElementId> LevelsIds = Levels.ConvertAll(x => x.Id);
                 Levels1 = Levels1.OrderBy(x=>x.Elevation).ToList();
                 // The lowest split-level floor is also routed as a standard floor, so it becomes
-                // the source that is copied to the others. First throws when no split-level floor
-                // exists.
-                Level level = Levels.First();
-                Levels1.Add(level);
+                // the source that is copied to the others. When no split-level floor exists, only
+                // standard floors are routed.
+                Level level = Levels.FirstOrDefault();
+                if (level != null)
+                {
+                    Levels1.Add(level);
+                }
                 List<ElementId> WellTohouseIds = Levels1.ConvertAll(x => x.Id);
                 Dictionary<ElementId, View> Levelviews = ViewUtil.GetViewByLevelKeyValue(Doc, "采暖建模");
                 foreach (Level item in Levels1)
@@ -184,8 +187,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                     XYZ wellpoint = RoomUtil.GetRoomPoint(r);
                     string unit1 = r.LookupParameter("单元信息").AsString();
                     // The first door of the shaft room decides every start point. A shaft room
-                    // with no door gives a null door1, and the following calls depend on it.
+                    // with no door is skipped, because the following calls depend on door1.
                     FamilyInstance door1 = r.GetDoors(Doc).FirstOrDefault();
+                    if (door1 == null)
+                    {
+                        continue;
+                    }
                     XYZ weaklocationpoint = DoorHelp.GetDoorDictionByRoom(r, door1);
                     Line line = WaterFamilyInstance.GetDoorLine(door1);
                     double length = line.Length;
@@ -219,12 +226,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                             List<XYZ> pointlist = item2.GetManifoldXYZ();
                             double Mindismax = double.MaxValue;
                             // Each manifold point is moved 40 mm away from the nearest wall line.
-                            // Mindismax is set once outside the loop, so for later points line1111
-                            // stays null unless a wall is closer than the best distance found so
-                            // far. GetProject then gets a null line.
+                            // Mindismax is reset for every point, so line1111 is the wall line
+                            // nearest to that point.
                             for (int i = 0; i < pointlist.Count; i++)
                             {
                                 Line line1111 = null;
+                                Mindismax = double.MaxValue;
                                 foreach (var wll in walls)
                                 {
 
@@ -332,6 +339,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                     List<List<DetailCurve>> detailCurveLists;
                     // Every pass rebuilds PipeLines1, ElementIds and detailCurveLists, so a retry
                     // never mixes results from an earlier pass.
+                    bool reversed = false;
                     while (true)
                     {
                         PipeLines1 = new Dictionary<XYZ, List<Curve>>();
@@ -395,10 +403,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         // The first and last routes are checked against each other. If they cross,
                         // the detail lines are deleted, the start points are reversed and every
                         // route is searched again. The next pass pairs the first kitchen target
-                        // with the last start point. The loop ends only when the check passes or
-                        // fewer than two routes exist, so a layout that collides in both orders
-                        // keeps looping.
-                        if (PipeUtils.PipesPathCollisionCheck(detailCurveLists.First(), detailCurveLists.Last(), viewPlan))
+                        // with the last start point. The loop ends when the check passes, fewer
+                        // than two routes exist, or the reversed order has also been tried, in
+                        // which case that pass is kept.
+                        if (PipeUtils.PipesPathCollisionCheck(detailCurveLists.First(), detailCurveLists.Last(), viewPlan) || reversed)
                         {
                             break;
                         }
@@ -415,6 +423,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                             // target. xYZ1 stays in its quadrant order, so the pairing changes
                             // only on the start side.
                             WellNJpointList.Reverse();
+                            reversed = true;
                         }
 
 
@@ -432,12 +441,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 
                     Dictionary<XYZ, List<Curve>> PipeLines10 = new Dictionary<XYZ, List<Curve>>();
                     // Only doors whose "户型门" parameter reads "是" count as apartment entry doors. A
-                    // door without the parameter makes LookupParameter return null, and that
-                    // throws here.
-                    var DoorIEnumerator1 = new FilteredElementCollector(Doc, viewPlan.Id).OfCategory(BuiltInCategory.OST_Doors).Where(x => x.LookupParameter("户型门").AsValueString().Equals("是")).Cast<FamilyInstance>().ToList();
+                    // door without the parameter is not counted.
+                    var DoorIEnumerator1 = new FilteredElementCollector(Doc, viewPlan.Id).OfCategory(BuiltInCategory.OST_Doors).Where(x => x.LookupParameter("户型门") != null && x.LookupParameter("户型门").AsValueString() == "是").Cast<FamilyInstance>().ToList();
                     foreach (var item4 in PipeLines1)
                     {
                         List<Curve> PipeLinesBuss = PipeLines1[item4.Key];
+                        if (PipeLinesBuss.Count == 0)
+                        {
+                            continue;
+                        }
                         XYZ NJPoint = (PipeLinesBuss.Last().GetLine().GetEndPoint(1));
                         XYZ pointa = item4.Key;
                         XYZ evaluatenj = null;
@@ -586,6 +598,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         {
                             id12 = item6.Key;
                             idlist = item6.Value;
+                        }
+                        if (id12 == null || idlist.Count == 0)
+                        {
+                            continue;
                         }
                         // The first id may be a fitting rather than a pipe. In that case the last
                         // id is tried, because the level and offset parameters are read only from
@@ -763,9 +779,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
             foreach (Room kitroom in kitchens)
             {
                 List<Autodesk.Revit.DB.Plumbing.Pipe> branchPipes = new List<Autodesk.Revit.DB.Plumbing.Pipe>();
-                // First throws if the kitchen has no door. The null check on kitchenDoor further
-                // down can therefore never take its else branch.
-                FamilyInstance kitchenDoor = kitroom.GetDoors(Doc).First();
+                // A kitchen with no door gives a null kitchenDoor, which the null check further
+                // down handles.
+                FamilyInstance kitchenDoor = kitroom.GetDoors(Doc).FirstOrDefault();
                 BoundingBoxXYZ boundingBox = kitroom.get_BoundingBox(Doc.ActiveView);
                 // The box is lowered by a fixed amount below the room, so the pipes set with a
                 // negative offset still fall inside it.
@@ -782,6 +798,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                     {
                         houseDoor = door;
                     }
+                }
+                if (houseDoor == null)
+                {
+                    continue;
                 }
                 bool installValve = false;
                 string unit = kitroom.LookupParameter("单元信息").AsString();
@@ -864,9 +884,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                         Line searchLine = null;
                         Dictionary<XYZ, Autodesk.Revit.DB.Plumbing.Pipe> searchPipes = new Dictionary<XYZ, Autodesk.Revit.DB.Plumbing.Pipe>();
                         // Otherwise pipes are searched along a 1 m probe from the door line toward
-                        // the valve, or from a point 100 mm back from the door. In that path
-                        // nearestPipe is set only when the probe finds nothing, so a non-empty
-                        // search leaves it null.
+                        // the valve, or from a point 100 mm back from the door. The found pipe
+                        // nearest the valve is used, and with none found the nearest pipe
+                        // crossing the kitchen door.
                         if (JtLine.IsVertical(toDoorLine, doorLine))
                         {
                             XYZ direction = XYZHelp.ToXyzDirection(doorProject, valvePoint, true);
@@ -915,6 +935,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                             {
                                 nearestPipe = NearestTube(Doc, valvePoint, doorCrossPipes);
                             }
+                        }
+                        if (searchPipes.Count > 0)
+                        {
+                            nearestPipe = NearestTube(Doc, valvePoint, searchPipes.Values.ToList());
+                        }
+                        else if (nearestPipe == null)
+                        {
+                            nearestPipe = NearestTube(Doc, valvePoint, doorCrossPipes);
                         }
                     }
                     Line nearestLine = ObnoRex.RevitCommon.ExpansionModule.JtCurve.GetLine(nearestPipe.GetCurve());

@@ -21,9 +21,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
 
         public static void RevitDateSet(Document Doc, List<DFLevelMsg> levelMsgss)
         {
-            // Every read and write in this class targets the element with this fixed id, cast to
-            // ProjectInfo. If the cast fails, projectInfo is null and is passed on as null.
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            // Every read and write in this class targets the document's project information.
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Elevation Information Extended Data",
@@ -106,7 +105,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFProjectInfo"></param>
         public static void RevitDateSet(Document Doc, DFProjectInfo dFProjectInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Project information description",
@@ -224,7 +223,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFEconomicIndexInfo"></param>
         public static void RevitDateSet(Document Doc, DFEconomicIndexInfo dFEconomicIndexInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Set general economic indicators",
@@ -277,7 +276,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFDwgMsgs"></param>
         public static void RevitDateSet(Document Doc, List<DFDwgMsg> dFDwgMsgs)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Drawing floor information",
@@ -334,7 +333,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFPlatInfo"></param>
         public static void RevitDateSet(Document Doc, DFPlatInfo dFPlatInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Elevation coordinate information",
@@ -399,7 +398,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFBuildingBlockInfo"></param>
         public static void RevitDateSet(Document Doc, DFBuildingBlockInfo dFBuildingBlockInfo)
         {
-            var projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            var projectInfo = Doc.ProjectInformation;
 
             var storeDataSetting = new StoreDataSetting()
             {
@@ -707,7 +706,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFLoadDoors"></param>
         public static void RevitDateSet(Document Doc, List<DFLoadDoorInfo> dFLoadDoors)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "EntranceDoors",
@@ -796,7 +795,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFSingleIndexInfo"></param>
         public static void RevitDateSet(Document Doc, DFSingleIndexInfo dFSingleIndexInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Set individual economic indicators",
@@ -859,7 +858,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFGarageInfo"></param>
         public static void RecitDateSet(Document Doc, DFGarageInfo dFGarageInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Set garage information",
@@ -893,7 +892,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFHeatTransferCoefficients"></param>
         public static void RecitDateSet(Document Doc, List<DFHeatTransferCoefficient> dFHeatTransferCoefficients)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Set the peripheral structure heat transfer coefficient",
@@ -940,7 +939,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="entityName"></param>
         public static void RevitDateSet(Document Doc, List<DFUnloadInfo> unloadInfos,string entityName)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             StoreDataSetting storeDataSetting = new StoreDataSetting()
             {
                 SetDocumentation = "Set uninstall practice information",
@@ -1068,7 +1067,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
             // cannot tell whether the data was saved.
             try
             {
-                ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+                ProjectInfo projectInfo = Doc.ProjectInformation;
                 StoreDataSetting storeDataSetting = new StoreDataSetting()
                 {
                     SetDocumentation = "Set up the information storage of pipe well riser partition",
@@ -1209,7 +1208,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         {
             try
             {
-                ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+                ProjectInfo projectInfo = Doc.ProjectInformation;
                 StoreDataSetting storeDataSetting = new StoreDataSetting()
                 {
                     SetDocumentation = "Set up the information storage of pipe well riser partition",
@@ -1298,7 +1297,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         {
             try
             {
-                ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+                ProjectInfo projectInfo = Doc.ProjectInformation;
                 StoreDataSetting storeDataSetting = new StoreDataSetting()
                 {
                     SetDocumentation = "Set up the information storage of pipe well riser partition",
@@ -1427,7 +1426,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         {
             try
             {
-                ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+                ProjectInfo projectInfo = Doc.ProjectInformation;
                 StoreDataSetting storeDataSetting = new StoreDataSetting()
                 {
                     SetDocumentation = "Set up the information storage of pipe well riser partition",
@@ -1517,7 +1516,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         {
             try
             {
-                ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+                ProjectInfo projectInfo = Doc.ProjectInformation;
                 StoreDataSetting storeDataSetting = new StoreDataSetting()
                 {
                     SetDocumentation = "Set up the information storage of pipe well riser partition",
@@ -1825,7 +1824,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         public static void RevitDateGet(Document Doc, List<DFLevelMsg> levelMsgsRe)
         {
             //1.获取项目信息
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "LevelMsg";
             List<ModelData> levelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
             // When nothing is stored, the list is left unchanged.
@@ -1883,7 +1882,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFProjectInfo"></param>
         public static void RevitDateGet(Document Doc, DFProjectInfo dFProjectInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFProjectInfo";
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
             if (modelDatas.Count > 0)
@@ -1956,7 +1955,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// <param name="dFEconomicIndexInfo"></param>
         public static void RevitDateGet(Document Doc, DFEconomicIndexInfo dFEconomicIndexInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFEconomicIndexInfo";
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
             if (modelDatas.Count > 0)
@@ -1994,7 +1993,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// </summary>
         public static void RevitDateGet(Document Doc, List<DFDwgMsg> dFDwgMsgs)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DwgMsg";
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
             if (modelDatas.Count > 0)
@@ -2027,7 +2026,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         #region 场地高程坐标点信息
         public static void RevitDateGet(Document Doc, DFPlatInfo dFPlatInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFPlatInfo";
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
 
@@ -2063,7 +2062,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         #region 楼座信息
         public static void RevitDateGet(Document Doc, List<DFBuildingBlockInfo> dFBuildingBlockInfos)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             // Building entities have per-building names, so the reader finds them by scanning
             // every loaded schema whose name contains this prefix.
             string EntityName = "楼座";
@@ -2267,7 +2266,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
 
         public static void RevitDateGet(Document Doc, DFSingleIndexInfo dFSingleIndexInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFSingleIndexInfo";
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
             if (modelDatas.Count > 0)
@@ -2311,7 +2310,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
 
         public static void RevitDateGet(Document Doc, DFGarageInfo dFGarageInfo)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFGarageInfo";
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
             if (modelDatas.Count > 0)
@@ -2336,7 +2335,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// </summary>
         public static void RevitDateGet(Document Doc, List<DFUnloadInfo> unloadInfos, string entityName)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
 
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, entityName);
             foreach (ModelData item in modelDatas)
@@ -2408,7 +2407,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         public static void RevitDateGet(Document Doc, List<DFTubePartitionInfo> levelMsgss)
         {
             //1.获取项目信息
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFTubePartitionInfo";
             // Results are appended to the caller's list.
             List<ModelData> levelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
@@ -2490,7 +2489,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
 
         public static void RevitDateGet(Document Doc, List<DFWarmHotRoomInfo> warmHotRoomInfos)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFWarmHotRoomInfo";
             // Results are appended to the caller's list.
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
@@ -2542,7 +2541,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
 
         public static void RevitDateGet(Document Doc, List<DFWaterRoomPartitionInfo> waterRoomPartitionInfos)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFWaterRoomPartitionInfo";
             // Results are appended to the caller's list.
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
@@ -2611,7 +2610,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         #region 用水户型信息
         public static void RevitDateGet(Document Doc, List<DFWaterHouseTypeInfo> warmHotRoomInfos)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "DFWaterHouseTypeInfo";
             // Results are appended to the caller's list.
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
@@ -2663,7 +2662,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
 
         public static void RevitDateGet(Document Doc, List<RouteGenerationInfo> routeGenerationInfos)
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             string EntityName = "RouteGenerationInfos";
             // Results are appended to the caller's list.
             List<ModelData> modelDatas = JtExtensibleStorage.GetStoreDataEnitys(projectInfo, EntityName);
@@ -2785,7 +2784,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon
         /// </summary>
         public static void RevitDateDelete(Document Doc, string paraName = "RouteGenerationInfos")
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             using (Transaction transaction = new Transaction(Doc, "Delete ProjectInfo"))
             {
                 transaction.Start();

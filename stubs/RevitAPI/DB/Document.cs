@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
     /// </summary>
     public class Document
     {
-        /// <summary>The id of the project information element (the add-in reads it by this number).</summary>
+        /// <summary>The id of the project information element.</summary>
         internal const int ProjectInfoId = 49504;
 
         private readonly List<Element> elements = new List<Element>();
@@ -64,6 +64,9 @@ namespace Autodesk.Revit.DB
         public Creation.Document Create { get; }
 
         public Settings Settings { get; }
+
+        /// <summary>The project information element of the document.</summary>
+        public ProjectInfo ProjectInformation => GetElement(new ElementId(ProjectInfoId)) as ProjectInfo;
 
         /// <summary>The project and shared parameters bound to categories.</summary>
         public BindingMap ParameterBindings { get; }

@@ -1344,7 +1344,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
         /// </summary>
         public static List<LevelHelp> StandardLayer()
         {
-            ProjectInfo projectInfo = Doc.GetElement(new ElementId(49504)) as ProjectInfo;
+            ProjectInfo projectInfo = Doc.ProjectInformation;
             List<ModelDataWarm> ModelData = RevitStoreDataWarm.GetStoreDataEnity(projectInfo, "heating_markerBed");
             List<LevelHelp> LevelHelp = new List<LevelHelp>();
             if (ModelData.Count > 0)

@@ -215,7 +215,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Pretreat
                     }
 
                     // 传热
-                    var projectInfo = document.GetElement(new ElementId(49504)) as ProjectInfo;
+                    var projectInfo = document.ProjectInformation;
                     var modelDataWarm = RevitStoreDataWarm.GetStoreDataEnity(projectInfo, "heat_transfer_coefficient");
                     if (modelDataWarm.Count < 1)
                     {

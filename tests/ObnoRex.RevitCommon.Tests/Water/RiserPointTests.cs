@@ -144,5 +144,25 @@ namespace ObnoRex.RevitCommon.Tests.Water
             Assert.Empty(TubePipes.ReturnToRiserPointEntity(doc, new List<DFWaterRoomPartitionInfo>(), out StringBuilder errorMessage, out _));
             Assert.Contains("该项目没有分区信息", errorMessage.ToString());
         }
+
+        [Fact]
+        public void AShaftWithoutADoorIsReportedAndGetsNoRisers()
+        {
+            JObject model = ShaftExample();
+            model["types"] = JArray.Parse(Types);
+            ((JArray)model["doors"]).RemoveAt(0);
+            Document doc = TestModel.Open(model.ToString()).Document;
+            Room shaft = doc.GetRooms().Single(r => r.GetName() == "水井");
+            Room hot = doc.GetRooms().Single(r => r.GetName() == "热力间");
+            var zones = new List<DFWaterRoomPartitionInfo> { new DFWaterRoomPartitionInfo { waterRoomId = shaft.Id.IntegerValue, waterRoomName = "水井",
+                supplyMode = "市政给水", supplyInletWallId = doc.Elements.OfType<Wall>().ElementAt(7).Id.IntegerValue, supplyInletWallName = "进水墙",
+                systemLevel = "1F", endElevation = 3000 } };
+            StoreDateInfoRepair.RevitDateSet(doc, zones);
+            StoreDateInfoRepair.RevitDateSet(doc, new List<DFWarmHotRoomInfo> { new DFWarmHotRoomInfo { hotRoomId = hot.Id.IntegerValue,
+                hotRoomName = "热力间", waterRoomId = shaft.Id.IntegerValue, waterRoomName = "水井", enterWallName = string.Empty, thermalDevice = string.Empty } });
+
+            Assert.Empty(TubePipes.ReturnToRiserPointEntity(doc, zones, out StringBuilder errorMessage, out _));
+            Assert.Contains("该管井没有门", errorMessage.ToString());
+        }
     }
 }

@@ -988,6 +988,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                 double roomZ = RevitCommon.ExpansionModule.JtElement.GetPoint(hotRoom).Z;
 
                 Room waterRoom = info.waterRoom;//水井
+                // A shaft without a door is left unsplit; the riser step reports it.
+                if (waterRoom.GetDoors(Doc).Count == 0) continue;
                 Level levelWaterRoom = waterRoom.Level;
                 View view = levelWaterRoom.GetViewPlan(Doc, null, "建筑建模");
 

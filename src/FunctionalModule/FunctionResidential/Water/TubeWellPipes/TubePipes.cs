@@ -89,7 +89,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                         // 程序是否正确运行
                         bool isOK = true; 
                         //获取所有进水管的原始点位
-                        Dictionary<int, XYZ> noAndLine = NoAndLine(Doc, JtRoom.GetDoors(GetWaterRoomPolygon.waterRoom, Doc).First(), GetWaterRoomPolygon.resultCurve, addCurve, null, ref errorMessage, ref isOK);                        
+                        var shaftDoor = JtRoom.GetDoors(GetWaterRoomPolygon.waterRoom, Doc).FirstOrDefault();
+                        if (shaftDoor == null)
+                        {
+                            JtString.AddLine(errorMessage, "该管井没有门，请检查");
+                            continue;
+                        }
+                        Dictionary<int, XYZ> noAndLine = NoAndLine(Doc, shaftDoor, GetWaterRoomPolygon.resultCurve, addCurve, null, ref errorMessage, ref isOK);                        
                         // Sorting by key keeps the supply points first and fixes the order in
                         // which they are tagged.
                         noAndLine = noAndLine.OrderBy(o => o.Key).ToDictionary(p => p.Key, p => p.Value);
@@ -177,6 +183,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
             List<MEPSystemType> systemTypes = AllSystemType(WaterSystemType.Water, Doc);
             MEPCurveType galvanizedSteelPipe = pipeTypes.Where(x => x.Name.Contains("镀锌钢")).FirstOrDefault();
             MEPSystemType WaterSupply = systemTypes.Where(x => x.Name.Contains("J4区给水")).FirstOrDefault();
+            if (galvanizedSteelPipe == null || WaterSupply == null || Doc.ActiveView.GenLevel == null)
+            {
+                JtString.AddLine(problem, "缺少镀锌钢管道类型、J4区给水系统类型或当前视图没有标高，请检查");
+                isOK = false;
+                return new Dictionary<int, XYZ>();
+            }
             Pipe pipe = null;
             using (Transaction transaction = new Transaction(Doc, "创建管道后回滚"))
             {
@@ -184,8 +196,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                 XYZ point1 = new XYZ(1, 1, 0);
                 XYZ point2 = new XYZ(1, 1, 3);
                 // Revit does not expose a pipe type's outer diameter directly, so a short
-                // temporary 70 mm galvanized steel pipe is built to read it. Throws if no "镀锌钢"
-                // pipe type or no "J4区给水" system type exists, or if the active view has no level.
+                // temporary 70 mm galvanized steel pipe is built to read it.
                 pipe = Pipe.Create(Doc, WaterSupply.Id, galvanizedSteelPipe.Id, Doc.ActiveView.GenLevel.Id, point1, point2);
                 pipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).Set(UnitConversion.ToFoot(70));
                 transaction.Commit();
@@ -281,11 +292,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
             if (doorSideLine == null)
             {
                 JtString.AddLine(problem, "该管井对应的管井先和管井门有问题，请检查");
+                isOK = false;
+                return Nono2;
             }
             //将更接近门的点位设置为线的开始点
             XYZ GetEndXYZ = null;
-            // If no adjacent wall is found, only a message is logged and this line throws a null
-            // reference.
+            // If no adjacent wall is found, the method has already returned above.
             XYZ factPoint1 = doorSideLine.GetEndPoint(0);
             XYZ factPoint2 = doorSideLine.GetEndPoint(1);
             XYZ point3 = JtElement.GetPoint(door);
@@ -328,6 +340,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                     originalPoint = startPoint;
                     break;
                 }
+            }
+            if (straightLive == null)
+            {
+                JtString.AddLine(problem, "获取线时判断有误");
+                isOK = false;
+                return Nono2;
             }
             // The second wall is re-oriented to run away from the shared corner, so points are
             // laid out walking around the shaft in one direction.
@@ -378,8 +396,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
             {
                 problem.Append("获取线时判断有误");
             }
-            // If any edge is missing the dictionary stays empty, and the Add in the length branch
-            // below then fails because ChangeLine stays null.
+            // If any edge is missing the dictionary stays empty, and the length branch below is
+            // skipped.
             if (GetLine != null && straightLive != null && line1 != null)
             {
                 FinalCollection.Add(1, GetLine);
@@ -389,7 +407,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
             // If the door-side edge is longer than the next edge, its start is moved 700 mm
             // towards its end, keeping the run nearest the door clear. That becomes 750 mm when a
             // hydrant lies within 200 mm of the edge start.
-            if ((GetLine as Curve).Length > (straightLive as Curve).Length)
+            if (FinalCollection.Count > 0 && (GetLine as Curve).Length > (straightLive as Curve).Length)
             {
                 //判断长度 调整管线群的分割点
                 Line ChangeLine = null;

@@ -80,5 +80,30 @@ namespace ObnoRex.RevitCommon.Tests.Calculation
             Assert.Equal(0, ElementUtils.CreateRoomByCurveLoop(doc, sides.Take(3).ToList(), level));
             Assert.Equal(elements, Elements(doc));
         }
+
+        [Fact]
+        public void AFloorWithACurvedEdgeIsMeasuredToo()
+        {
+            UIDocument ui = TestModel.Open(Model);
+            Document doc = ui.Document;
+            Level level = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().First();
+            // 4 m × 2 m, its east side a half circle of radius 1 m.
+            var outline = new List<Curve> { Line.CreateBound(new XYZ(0, 0, 0), new XYZ(Mm(4000), 0, 0)),
+                Arc.Create(new XYZ(Mm(4000), 0, 0), new XYZ(Mm(4000), Mm(2000), 0), new XYZ(Mm(5000), Mm(1000), 0)),
+                Line.CreateBound(new XYZ(Mm(4000), Mm(2000), 0), new XYZ(0, Mm(2000), 0)), Line.CreateBound(new XYZ(0, Mm(2000), 0), new XYZ(0, 0, 0)) };
+            var profile = new CurveArray();
+            outline.ForEach(profile.Append);
+            Floor floor;
+            using (var transaction = new Transaction(doc, "楼板"))
+            {
+                transaction.Start();
+                floor = doc.Create.NewFloor(profile, null, level, false, XYZ.BasisZ);
+                transaction.Commit();
+            }
+
+            // Pushed 100 mm out: 4.1 m × 2.2 m and a half circle of radius 1.1 m; the outline itself: 8 m² and one of 1 m.
+            Assert.Equal(SquareMetres(4.1 * 2.2 + System.Math.PI * 1.1 * 1.1 / 2), floor.GetFloorViaOffset(ui), 6);
+            Assert.Equal(SquareMetres(8 + System.Math.PI / 2), ElementUtils.CreateRoomByCurveLoop(doc, outline, level), 6);
+        }
     }
 }

@@ -80,9 +80,10 @@ namespace ObnoRex.Calculation.Method.Elements
                 uidoc.ActiveView = viewPlan;
 
                 //楼板的外边界线作为偏移的原始边界
-                List<Line> limitSorting = floor.ModelCurveOfFloorBoundary().Select(x => x as Line).ToList().CombinationLine()
+                List<Curve> boundary = floor.ModelCurveOfFloorBoundary();
+                List<Curve> limitSorting = boundary.Any(x => !(x is Line)) ? boundary : boundary.Select(x => x as Line).ToList().CombinationLine()
                     .OrderBy<List<Line>, int>((List<Line> x) => x.Count)
-                    .Last();
+                    .Last().Cast<Curve>().ToList();
 
                 //定义轮廓
                 CurveLoop cl = new CurveLoop();
@@ -131,7 +132,7 @@ namespace ObnoRex.Calculation.Method.Elements
                         Line l = ((item.Location as LocationCurve).Curve) as Line;
                         // The midpoint of a line running along X gives a point just beside a
                         // horizontal edge; when several lines qualify, the last one wins.
-                        if (l.Direction.DistanceTo(new XYZ(1, 0, 0)) < 0.01 || l.Direction.DistanceTo(new XYZ(-1, 0, 0)) < 0.01)
+                        if (l != null && (l.Direction.DistanceTo(new XYZ(1, 0, 0)) < 0.01 || l.Direction.DistanceTo(new XYZ(-1, 0, 0)) < 0.01))
                         {
                             midPoint = l.Evaluate(0.5, true);
                         }
@@ -308,7 +309,7 @@ namespace ObnoRex.Calculation.Method.Elements
                 foreach (ModelCurve item in curveElements)
                 {
                     Line l = ((item.Location as LocationCurve).Curve) as Line;
-                    if (l.Direction.DistanceTo(new XYZ(1, 0, 0)) < 0.01 || l.Direction.DistanceTo(new XYZ(-1, 0, 0)) < 0.01)
+                    if (l != null && (l.Direction.DistanceTo(new XYZ(1, 0, 0)) < 0.01 || l.Direction.DistanceTo(new XYZ(-1, 0, 0)) < 0.01))
                     {
                         midPoint = l.Evaluate(0.5, true);
                     }

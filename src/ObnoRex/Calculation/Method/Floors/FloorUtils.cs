@@ -24,9 +24,10 @@ namespace ObnoRex.Calculation.Method.Floors
                     // A thin extrusion of 0.1 ft turns the loop into a solid so its upward face
                     // gives the loop's plan area.
                     var geoSolid =GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { item }, XYZ.BasisZ, 0.1);
-                    foreach (PlanarFace geometryFace in geoSolid.Faces)
+                    foreach (Face face in geoSolid.Faces)
                     {
-                        if (geometryFace.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ))
+                        PlanarFace geometryFace = face as PlanarFace;
+                        if (geometryFace != null && geometryFace.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ))
                         {
                             // A face whose area matches the floor's computed area to 5 decimals is
                             // skipped as the floor itself rather than an opening.

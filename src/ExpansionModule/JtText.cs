@@ -133,6 +133,7 @@ public static class JtText
             // Any exception, including one from an empty type list, is recorded here and the
             // method returns null.
             cathMessage.AddLine(ex.ExceptionMessage());
+            fTextNoteType = null;
         }
 
         return fTextNoteType;

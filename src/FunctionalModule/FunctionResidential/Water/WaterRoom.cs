@@ -71,8 +71,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water {
                     if (t.ElementId.IntegerValue == -1) continue;
                     Element element = Doc.GetElement(t.ElementId);
                     Curve curve = t.GetCurve();
-                    // Dictionary.Add throws if one element bounds the room with more than one
-                    // segment.
+                    // GetElement gives a new object on each call, so an element that bounds the
+                    // room with more than one segment gets one entry per segment.
                     elementCurve.Add(element, curve);
                 }
             }

@@ -782,7 +782,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                 // A kitchen with no door gives a null kitchenDoor, which the null check further
                 // down handles.
                 FamilyInstance kitchenDoor = kitroom.GetDoors(Doc).FirstOrDefault();
-                BoundingBoxXYZ boundingBox = kitroom.get_BoundingBox(Doc.ActiveView);
+                BoundingBoxXYZ boundingBox = kitroom.get_BoundingBox(Doc.ActiveView) ?? kitroom.get_BoundingBox(null);
                 // The box is lowered by a fixed amount below the room, so the pipes set with a
                 // negative offset still fall inside it.
                 XYZ min = new XYZ(boundingBox.Min.X, boundingBox.Min.Y, boundingBox.Min.Z - 0.32808398950131235);

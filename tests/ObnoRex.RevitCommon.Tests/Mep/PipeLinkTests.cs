@@ -88,6 +88,8 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             List<ElementId> network = PipeUtils.GetConnectorIds(branch.ConnectorManager.Connectors);
             Assert.Equal(8, network.Distinct().Count());
             Assert.True(MEPCurveLinkUtils.IsConnect(run, Pipes(doc).Single(p => p.GetCurve().GetEndPoint(0).IsAlmostEqualTo(At(1040, 0, 3000)))));
+            // Through the tee only one pipe is taken.
+            Assert.Equal(2, PipeUtils.GetConIdsByOnePipe(branch, End(branch, 1)).Count);
         }
 
         /// <summary>
@@ -211,11 +213,13 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.Equal("弯头", ((FamilyInstance)JoinedTo(farHalf, 1)).Symbol.FamilyName);
         }
 
-        [Fact]
-        public void AValveGoesIntoARiserAndTheRiserKeepsItsElbowBelow()
+        [Theory]
+        [InlineData("")]
+        [InlineData(", { \"point\": [0, 30, 0], \"domain\": \"Electrical\" }")]
+        public void AValveGoesIntoARiserAndTheRiserKeepsItsElbowBelow(string wire)
         {
             string model = Model.Replace("\"symbols\": [", "\"symbols\": [ { \"category\": \"OST_PipeAccessory\", \"family\": \"闸阀-DF\", \"type\": \"DN25\", "
-                + "\"connectors\": [ { \"point\": [0, 0, -60], \"direction\": [0, 0, -1], \"diameter\": 25 }, { \"point\": [0, 0, 60], \"direction\": [0, 0, 1], \"diameter\": 25 } ] },");
+                + "\"connectors\": [ { \"point\": [0, 0, -60], \"direction\": [0, 0, -1], \"diameter\": 25 }, { \"point\": [0, 0, 60], \"direction\": [0, 0, 1], \"diameter\": 25 }" + wire + " ] },");
             Document doc = TestModel.Open(model).Document;
             List<Pipe> pipes = Pipes(doc);
             // The run is brought down to 1 m and the north pipe becomes a riser from 3 m down to the run's start.
@@ -243,6 +247,26 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             Assert.Equal(valve.Id, JoinedTo(lower, 0).Id);
             Assert.Equal(JoinedTo(run, 0).Id, JoinedTo(lower, 1).Id);
             Assert.Equal(25 * Mm, valve.GetDiameter(), 9);
+        }
+
+        [Fact]
+        public void ABranchJustOffARiserIsTeedOnAtItsHeight()
+        {
+            Document doc = TestModel.Open(Model).Document;
+            List<Pipe> pipes = Pipes(doc);
+            MEPCurve riser = pipes[1], branch = pipes[2];
+            FamilyInstance tee;
+            using (var transaction = new Transaction(doc, "立管三通"))
+            {
+                transaction.Start();
+                // The riser runs down from 3 m at (4000, 0); the branch at 1.5 m stops 1 m short of it, 10 mm off its axis.
+                ((LocationCurve)riser.Location).Curve = Line.CreateBound(At(4000, 0, 3000), At(4000, 0, 0));
+                ((LocationCurve)branch.Location).Curve = Line.CreateBound(At(1000, 10, 1500), At(3000, 10, 1500));
+                tee = branch.NewTeeFittingAuto(riser);
+                transaction.Commit();
+            }
+            Assert.Equal("三通", tee.Symbol.FamilyName);
+            Assert.True(riser.GetCurve().GetEndPoint(1).IsAlmostEqualTo(At(4000, 0, 1540)));
         }
 
         [Fact]
@@ -285,12 +309,13 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             int index;
             FamilyInstance none;
             double reach;
-            Pipe sloped, riser;
+            Pipe sloped, riser, beside;
             using (var transaction = new Transaction(doc, "判断"))
             {
                 transaction.Start();
                 sloped = PipeUtils.CreatePipe((Pipe)run, At(0, 500, 3000), At(2000, 500, 2900));
                 riser = PipeUtils.CreatePipe((Pipe)run, At(0, -500, 3000), At(0, -500, 0));
+                beside = PipeUtils.CreatePipe((Pipe)run, At(1000, -300, 3000), At(3000, -300, 3000));
                 // The run and the north pipe meet end to end: neither stands on the other, so no tee is made.
                 none = MEPCurveLinkUtils.NewTeeFittingAuto(doc, ref run, ref north, out noHalf, out index);
                 // The fittings' reach, measured on probe instances that are removed again: 50 mm + 40 mm.
@@ -310,6 +335,8 @@ namespace ObnoRex.RevitCommon.Tests.Mep
             // The branch stops 1 m short of the run, over its middle: it stands on the run, not the run on it.
             Assert.True(branch.IsVertical(run));
             Assert.False(run.IsVertical(branch));
+            // A pipe beside the run, along it, stands on neither.
+            Assert.False(beside.IsVertical(run) || run.IsVertical(beside));
             // A sloping pipe counts as horizontal, a riser does not; the run lies along X, the branch along -Y.
             Assert.True(MepCurveCheck.IsHorizontal(sloped));
             Assert.True(riser.IsZMepCurve());

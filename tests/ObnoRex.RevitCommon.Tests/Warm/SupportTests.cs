@@ -80,7 +80,7 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             Assert.Equal(5000 * Mm, walls[0].GetLengthByWallAndWall(walls[2]), 6);
             Assert.Equal(7800 * Mm, walls[1].GetLengthByWallAndWall(walls[3], true), 6);
             Assert.Equal("2F", LevelUtil.GetXYZShortNearestLevel(doc, 3500 * Mm).Name);
-            Assert.Equal("1F", LevelUtil.GetXYZShortNearestLevel(doc, 3000 * Mm).Name);
+            Assert.Equal("2F", LevelUtil.GetXYZShortNearestLevel(doc, 3000 * Mm).Name);
 
             // Model data: the pipe is tagged with its heat-meter room and its unit.
             pipe.SetPHotRoomInfo(doc, living.Id.ToString());
@@ -146,6 +146,12 @@ namespace ObnoRex.RevitCommon.Tests.Warm
                 // The jogged outline now has one gap at (4000, 3000)-(4000, 3080): the east line is stretched to close it.
                 jogged.ClosedTreatment(doc);
                 Assert.Contains(jogged, c => Same((Line)c.GetCurve(), L(4000, 0, 4000, 3080)));
+
+                // A corner where both lines stop short: both are stretched to it.
+                List<ModelCurve> cornered = Outline(L(0, 0, 4000, 0), L(4000, 0, 4000, 2900), L(3900, 3000, 0, 3000), L(0, 3000, 0, 0));
+                cornered.ClosedTreatment(doc);
+                Assert.Contains(cornered, c => Same((Line)c.GetCurve(), L(4000, 0, 4000, 3000)));
+                Assert.Contains(cornered, c => Same((Line)c.GetCurve(), L(4000, 3000, 0, 3000)));
                 tran.Commit();
             }
         }

@@ -41,13 +41,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.GlobeVa
                     JtString.AddLine(userMessage, "此户型是否存在厨房水槽!");
                     return null;
                 }
-                Connector kitchenSinkHotConnector = WaterFamilyInstance.GetInstanceConnector(kitchenSink, 1);
-                Connector kitchenSinkColdConnector = WaterFamilyInstance.GetInstanceConnector(kitchenSink, 2);
+                Connector kitchenSinkSupplyConnector = WaterFamilyInstance.GetInstanceConnector(kitchenSink, 1);
+                Connector kitchenSinkDrainConnector = WaterFamilyInstance.GetInstanceConnector(kitchenSink, 2);
 
-                // The point named coldPoint is taken from connector index 1 (named hot here);
-                // index 2 only sets the far end of conLine.
-                XYZ coldPoint = kitchenSinkHotConnector.Origin;
-                Line conLine = Line.CreateBound(coldPoint, kitchenSinkColdConnector.Origin);
+                // coldPoint is the cold-water supply connector (index 1); the drain connector
+                // (index 2) only sets the far end of conLine.
+                XYZ coldPoint = kitchenSinkSupplyConnector.Origin;
+                Line conLine = Line.CreateBound(coldPoint, kitchenSinkDrainConnector.Origin);
 
                 //冷水打断线
                 var outWallsCurves = JtRoom.GetWallAndCurve(room, Doc);
@@ -56,7 +56,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.GlobeVa
                 // Picks the wall curve nearest to that connector; if outWallsCurves is empty both
                 // refs stay null and the next line throws, which the catch turns into a failure
                 // message.
-                GetWallByPoint(kitchenSinkHotConnector.Origin, outWallsCurves, ref pipeClose, ref pipeCloseCurve);
+                GetWallByPoint(kitchenSinkSupplyConnector.Origin, outWallsCurves, ref pipeClose, ref pipeCloseCurve);
                 double pipeCloseCurveZ = JtCurve.GetEvaluate(pipeCloseCurve).Z;
                 //厨房水槽外框线
                 List<Line> kitchenSinkWalls = JtFamilyInstance.GetBoxLines(kitchenSink, Doc);

@@ -231,9 +231,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
             // The first tag line uses the positive direction and the last uses the negative one,
             // because a Dictionary with only additions enumerates in insertion order here.
-            Autodesk.Revit.DB.Line aaa = resultTagList.First();
+            Autodesk.Revit.DB.Line positiveTagLine = resultTagList.First();
 
-            Autodesk.Revit.DB.Line bbb = resultTagList.Last();
+            Autodesk.Revit.DB.Line negativeTagLine = resultTagList.Last();
 
             Autodesk.Revit.DB.Line firstLinediuzhiDuan = null;
 
@@ -246,19 +246,19 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             // interlayer-platform line.
             Autodesk.Revit.DB.Line firstLineUp = Autodesk.Revit.DB.Line.CreateBound(firstPathLine.GetEndPoint(0), firstPathLine.GetEndPoint(1).GetExtendPoint(firstLinediuzhi, longDis));
 
-            XYZ interResult = JtLine.GetInterPoint(firstLineUp, aaa);
+            XYZ interResult = JtLine.GetInterPoint(firstLineUp, positiveTagLine);
 
             if (interResult != null)
             {
-                firstLinediuzhiDuan = aaa;
+                firstLinediuzhiDuan = positiveTagLine;
 
-                finalDuan = bbb;
+                finalDuan = negativeTagLine;
             }
             else
             {
-                firstLinediuzhiDuan = bbb;
+                firstLinediuzhiDuan = negativeTagLine;
 
-                finalDuan = aaa;
+                finalDuan = positiveTagLine;
             }
 
             foreach (var item in stairsLineTypes)
@@ -278,11 +278,11 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
                         // The last argument true is passed to GetInterPoint on all four calls. The
                         // resulting points bound each path line between the two tag lines.
-                        XYZ inter11 = JtLine.GetInterPoint(firstPathLine, aaa, true);
-                        XYZ inter22 = JtLine.GetInterPoint(firstPathLine, bbb, true);
+                        XYZ inter11 = JtLine.GetInterPoint(firstPathLine, positiveTagLine, true);
+                        XYZ inter22 = JtLine.GetInterPoint(firstPathLine, negativeTagLine, true);
 
-                        XYZ inter33 = JtLine.GetInterPoint(secondPathLine, aaa, true);
-                        XYZ inter44 = JtLine.GetInterPoint(secondPathLine, bbb, true);
+                        XYZ inter33 = JtLine.GetInterPoint(secondPathLine, positiveTagLine, true);
+                        XYZ inter44 = JtLine.GetInterPoint(secondPathLine, negativeTagLine, true);
 
                         Autodesk.Revit.DB.Line extendDuan1 = Autodesk.Revit.DB.Line.CreateBound(inter22, inter11);
                         Autodesk.Revit.DB.Line extendDuan2 = Autodesk.Revit.DB.Line.CreateBound(inter33, inter44);
@@ -534,9 +534,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 resultTagList.Add(resultTag);
             }
 
-            Autodesk.Revit.DB.Line aaa = resultTagList.First();
+            Autodesk.Revit.DB.Line positiveTagLine = resultTagList.First();
 
-            Autodesk.Revit.DB.Line bbb = resultTagList.Last();
+            Autodesk.Revit.DB.Line negativeTagLine = resultTagList.Last();
 
             Autodesk.Revit.DB.Line firstLinediuzhiDuan = null;
             Autodesk.Revit.DB.Line finalDuan = null;
@@ -545,17 +545,17 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             // The tag line crossed by the first path, extended 10000 mm past its end, is the
             // resting platform, and the other is the interlayer platform.
             Autodesk.Revit.DB.Line firstLineUp = Autodesk.Revit.DB.Line.CreateBound(firstPathLine.GetEndPoint(0), firstPathLine.GetEndPoint(1).GetExtendPoint(firstLinediuzhi, longDis));
-            XYZ interResult = JtLine.GetInterPoint(firstLineUp, aaa);
+            XYZ interResult = JtLine.GetInterPoint(firstLineUp, positiveTagLine);
 
             if (interResult != null)
             {
-                firstLinediuzhiDuan = aaa;
-                finalDuan = bbb;
+                firstLinediuzhiDuan = positiveTagLine;
+                finalDuan = negativeTagLine;
             }
             else
             {
-                firstLinediuzhiDuan = bbb;
-                finalDuan = aaa;
+                firstLinediuzhiDuan = negativeTagLine;
+                finalDuan = positiveTagLine;
             }
 
             foreach (var item in stairsLineTypes)
@@ -575,11 +575,11 @@ namespace ObnoRex.RevitCommon.ExpansionModule
 
                     case StairsLineType.ExtendRngLine:
 
-                        XYZ inter11 = JtLine.GetInterPoint(firstPathLine, aaa, true);
-                        XYZ inter22 = JtLine.GetInterPoint(firstPathLine, bbb, true);
+                        XYZ inter11 = JtLine.GetInterPoint(firstPathLine, positiveTagLine, true);
+                        XYZ inter22 = JtLine.GetInterPoint(firstPathLine, negativeTagLine, true);
 
-                        XYZ inter33 = JtLine.GetInterPoint(secondPathLine, aaa, true);
-                        XYZ inter44 = JtLine.GetInterPoint(secondPathLine, bbb, true);
+                        XYZ inter33 = JtLine.GetInterPoint(secondPathLine, positiveTagLine, true);
+                        XYZ inter44 = JtLine.GetInterPoint(secondPathLine, negativeTagLine, true);
 
                         Autodesk.Revit.DB.Line extendDuan1 = Autodesk.Revit.DB.Line.CreateBound(inter22, inter11);
                         Autodesk.Revit.DB.Line extendDuan2 = Autodesk.Revit.DB.Line.CreateBound(inter33, inter44);

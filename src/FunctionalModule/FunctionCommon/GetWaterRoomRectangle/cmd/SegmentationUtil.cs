@@ -2216,9 +2216,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                     if (CurveRelationUtil.IntersectCurve(outwardInfo.oldLine, info.oldLine, out xyz0, false, true, false))
                     {
                         bool zz = true;
-                        foreach (OutwardInfo ddddd in info.ofInfo)
+                        foreach (OutwardInfo listed in info.ofInfo)
                         {
-                            if (ddddd.id == outwardInfo.id)
+                            if (listed.id == outwardInfo.id)
                             {
                                 zz = false;
                             }

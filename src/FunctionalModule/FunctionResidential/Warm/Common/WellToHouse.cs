@@ -226,24 +226,24 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                             List<XYZ> pointlist = item2.GetManifoldXYZ();
                             double Mindismax = double.MaxValue;
                             // Each manifold point is moved 40 mm away from the nearest wall line.
-                            // Mindismax is reset for every point, so line1111 is the wall line
+                            // Mindismax is reset for every point, so nearestWallLine is the wall line
                             // nearest to that point.
                             for (int i = 0; i < pointlist.Count; i++)
                             {
-                                Line line1111 = null;
+                                Line nearestWallLine = null;
                                 Mindismax = double.MaxValue;
                                 foreach (var wll in walls)
                                 {
 
                                     var curve = wll.GetCurve().GetLine();
-                                    double iumm = curve.Distance(pointlist[i]);
-                                    if (iumm < Mindismax)
+                                    double wallDistance = curve.Distance(pointlist[i]);
+                                    if (wallDistance < Mindismax)
                                     {
-                                        Mindismax = iumm;
-                                        line1111 = curve.GetLine();
+                                        Mindismax = wallDistance;
+                                        nearestWallLine = curve.GetLine();
                                     }
                                 }
-                                XYZ point1 = pointlist[i].GetProject(line1111);
+                                XYZ point1 = pointlist[i].GetProject(nearestWallLine);
                                 XYZ p1subp0 = XYZHelp.ToXyzDirection(pointlist[i], point1);
                                 // p1subp0 points from the manifold point toward its projection on
                                 // the wall. Subtracting it moves the point away from the wall, for
@@ -733,18 +733,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                     // centre give a move of 600 - 450 + 100 = 250 mm toward the
                                     // centre.
                                     double labd4 = abd - (doorline.Length) / 2 + JtUnitConversion.MmToFoot(100);
-                                    XYZ s1222 = XYZHelp.ToXyzDirection(de, s1s);
-                                    XYZ p55 = labd4 * s1222;
-                                    ElementExpand.MoveElement(pipe, Doc, p55);
+                                    XYZ towardCentre = XYZHelp.ToXyzDirection(de, s1s);
+                                    XYZ moveVector = labd4 * towardCentre;
+                                    ElementExpand.MoveElement(pipe, Doc, moveVector);
                                 }
                                 else
                                 {
                                     if ((doorline.Length) / 2 - abd < JtUnitConversion.MmToFoot(100))
                                     {
                                         double labd2 = JtUnitConversion.MmToFoot(50) - ((doorline.Length / 2) - abd);
-                                        XYZ s1242 = XYZHelp.ToXyzDirection(de, s1s);
-                                        XYZ p5522 = labd2 * s1242;
-                                        ElementExpand.MoveElement(pipe, Doc, p5522);
+                                        XYZ towardCentre = XYZHelp.ToXyzDirection(de, s1s);
+                                        XYZ moveVector = labd2 * towardCentre;
+                                        ElementExpand.MoveElement(pipe, Doc, moveVector);
                                     }
                                 }
                             }

@@ -1129,8 +1129,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                 _curve.MakeUnbound();
             }
 
-            var ssss = _curve.Project(xyz).XYZPoint;
-            return ssss;
+            return _curve.Project(xyz).XYZPoint;
         }
 
         /// <summary>

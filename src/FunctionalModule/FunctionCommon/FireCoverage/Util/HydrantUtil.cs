@@ -172,9 +172,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util
         }
         public static bool IsContainsInvalidRound(Architecture.Room room, XYZ point, double useDistance)
         {
-            // The search radius is 88.58267716535433 feet minus the distance already used; a
+            // The search radius is FireHydrantLayout.RANGVALUUE minus the distance already used; a
             // larger useDistance shrinks the circle, e.g. 20.0 used gives a radius of about 68.58.
-            double dis = 88.58267716535433 - useDistance;
+            double dis = FireHydrantLayout.RANGVALUUE - useDistance;
             Arc arc = JtArc.CreateRound(point, dis);
             List<Curve> curves = room.GetCurve().MergeCollection();
             foreach (Curve curve in curves)

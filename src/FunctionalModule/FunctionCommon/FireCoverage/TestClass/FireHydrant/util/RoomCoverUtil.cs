@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
 using ObnoRex.RevitCommon.ExpansionModule;
+using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Core;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.FireHydrant.Util;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.TestClass.FireHydrant.entity;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.Util;
@@ -251,7 +252,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.TestC
                 double distance = userDistance + itemPoint.DistanceTo(basePoint);
                 // The travel limit is in the model's internal length units. The comparison is
                 // strict, so a total exactly equal to the limit does not count.
-                if (distance < 88.58267716535433)
+                if (distance < FireHydrantLayout.RANGVALUUE)
                 {
                     var isDirect = HydrantUtil.IsDirect(itemPoint, basePoint, roomWalls);
                     if (isDirect)
@@ -287,7 +288,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.TestC
                 }
                 var distanceBasePoint = userDistance + item.DistanceTo(basePoint);
                 // Uses the same limit and the same strict comparison as the door check.
-                if (distanceBasePoint < 88.58267716535433)
+                if (distanceBasePoint < FireHydrantLayout.RANGVALUUE)
                 {
                     var isDirect = HydrantUtil.IsDirect(item, basePoint, roomWalls);
                     if (isDirect)

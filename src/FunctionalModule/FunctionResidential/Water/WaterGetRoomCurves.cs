@@ -47,13 +47,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     Dictionary<ElementId, int> dictionElementIdAndInt = new Dictionary<ElementId, int>();
 
                     //重复线段与id数
-                    foreach (var eee233 in diction)
+                    foreach (var boundaryItem in diction)
                     {
-                        var ID = eee233.Key.Id;
+                        var ID = boundaryItem.Key.Id;
                         int star = 0;
-                        foreach (var aaaaa3 in diction)
+                        foreach (var otherBoundaryItem in diction)
                         {
-                            var ID2 = aaaaa3.Key.Id;
+                            var ID2 = otherBoundaryItem.Key.Id;
                             if (ID == ID2)
                             {
                                 star++;
@@ -117,19 +117,19 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                 Dictionary<Wall, List<FamilyInstance>> restoreMostJustToWallObjectsInformation = new Dictionary<Wall, List<FamilyInstance>>();
                 //声明接收集合
                 Dictionary<Wall, List<Curve>> currentWallAndCurve = new Dictionary<Wall, List<Curve>>();
-                foreach (Wall wallllimp in allWall)
+                foreach (Wall openingHostWall in allWall)
                 {
                     List<FamilyInstance> familyInstanceList = new List<FamilyInstance>();
                     foreach (var summaryWallAndDoorItem in summaryWallAndDoor)
                     {
-                        if (wallllimp.Id == summaryWallAndDoorItem.Value.Id)
+                        if (openingHostWall.Id == summaryWallAndDoorItem.Value.Id)
                             familyInstanceList.Add(summaryWallAndDoorItem.Key);
                     }
                     if (familyInstanceList != null && familyInstanceList.Count > 0)
-                        restoreMostJustToWallObjectsInformation.Add(wallllimp, familyInstanceList);
+                        restoreMostJustToWallObjectsInformation.Add(openingHostWall, familyInstanceList);
                 }
                 //找到一个墙所有线段
-                foreach (Wall wallllimp in allWall)
+                foreach (Wall openingHostWall in allWall)
                 {
                     List<Curve> wallCurveList = new List<Curve>();
                     foreach (var allDictionaryItem in allDictionary)
@@ -138,7 +138,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                         {
                             Wall wallLimp = allDictionaryItem.Key as Wall;
 
-                            if (wallllimp.Id == wallLimp.Id)
+                            if (openingHostWall.Id == wallLimp.Id)
                             {
                                 wallCurveList.Add(allDictionaryItem.Value);
                             }
@@ -149,35 +149,35 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                             continue;
                     }
                     if (wallCurveList != null && wallCurveList.Count > 0)
-                        currentWallAndCurve.Add(wallllimp, wallCurveList);
+                        currentWallAndCurve.Add(openingHostWall, wallCurveList);
                 }
                 foreach (var summ in restoreMostJustToWallObjectsInformation)
                 {
-                    List<Curve> rrrrrrrrrrrrrrrrrr = new List<Curve>();
+                    List<Curve> splitWallCurves = new List<Curve>();
                     List<FamilyInstance> familyInstances = summ.Value;
-                    List<Curve> PPPPPQPQPQPQPQ = new List<Curve>();
+                    List<Curve> workingWallCurves = new List<Curve>();
                     foreach (KeyValuePair<Wall, List<Curve>> currentWallAndCurveItem in currentWallAndCurve)
                     {
                         if (summ.Key.Id == currentWallAndCurveItem.Key.Id)
                         {
-                            PPPPPQPQPQPQPQ.AddRange(currentWallAndCurveItem.Value);
+                            workingWallCurves.AddRange(currentWallAndCurveItem.Value);
                             break;
                         }
                     }
-                    List<Curve> rrrrrrrrrrrrrrssssssss = new List<Curve>();
-                    rrrrrrrrrrrrrrssssssss.AddRange(PPPPPQPQPQPQPQ);
+                    List<Curve> originalWallCurves = new List<Curve>();
+                    originalWallCurves.AddRange(workingWallCurves);
 
                     // Each opening splits the pieces produced by the previous opening. The working
                     // list is replaced at the end of each pass, and only the last pass's list
                     // reaches the filter below.
                     foreach (FamilyInstance doorOrWindow in familyInstances)
                     {
-                        rrrrrrrrrrrrrrrrrr.Clear();
+                        splitWallCurves.Clear();
                         Line doorOrWindowLine = doorOrWindow.GetWinDoorLine();
                         XYZ doorPoint1 = doorOrWindowLine.GetEndPoint(0);
                         XYZ doorPoint2 = doorOrWindowLine.GetEndPoint(1);
-                        FunctionCommon.SplitRectangle.SplitRectangle.HandleCurves(PPPPPQPQPQPQPQ);
-                        foreach (Curve wallCurveItem in PPPPPQPQPQPQPQ)
+                        FunctionCommon.SplitRectangle.SplitRectangle.HandleCurves(workingWallCurves);
+                        foreach (Curve wallCurveItem in workingWallCurves)
                         {
                             Line wallLine = wallCurveItem.GetLine();
                             XYZ point1 = wallLine.GetEndPoint(0);
@@ -194,29 +194,29 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                     //转换一个方向
                                     if (point1Value.DistanceTo(point1) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point1Value, point1));
+                                        splitWallCurves.Add(Line.CreateBound(point1Value, point1));
                                     }
                                     if (point2Value.DistanceTo(point2) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point2Value, point2));
+                                        splitWallCurves.Add(Line.CreateBound(point2Value, point2));
                                     }
                                 }
                                 else
                                 {
                                     if (point2Value.DistanceTo(point1) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point2Value, point1));
+                                        splitWallCurves.Add(Line.CreateBound(point2Value, point1));
                                     }
                                     if (point1Value.DistanceTo(point2) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point1Value, point2));
+                                        splitWallCurves.Add(Line.CreateBound(point1Value, point2));
                                     }
                                 }
                             }
                             //两点都不在现线上
                             else
                             {
-                                rrrrrrrrrrrrrrrrrr.Add(wallCurveItem);
+                                splitWallCurves.Add(wallCurveItem);
                                 // 门洞不在此段上（在其一端之外，如同一墙上另一房间的一段）时，此段保持原样
                                 double along1 = (point1Value - point1).DotProduct(wallLine.Direction);
                                 double along2 = (point2Value - point1).DotProduct(wallLine.Direction);
@@ -229,43 +229,43 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                     //转换一个方向
                                     if (point1Value.DistanceTo(point1) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point1Value, point1));
+                                        splitWallCurves.Add(Line.CreateBound(point1Value, point1));
                                     }
                                     if (point2Value.DistanceTo(point2) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point2Value, point2));
+                                        splitWallCurves.Add(Line.CreateBound(point2Value, point2));
                                     }
                                 }
                                 else
                                 {
                                     if (point2Value.DistanceTo(point1) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point2Value, point1));
+                                        splitWallCurves.Add(Line.CreateBound(point2Value, point1));
                                     }
                                     if (point1Value.DistanceTo(point2) > 0.003)
                                     {
-                                        rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(point1Value, point2));
+                                        splitWallCurves.Add(Line.CreateBound(point1Value, point2));
                                     }
                                 }
 
                                 var door = doorOrWindow.Host;
 
-                                var nnnnnnnn = door as Wall;
+                                var hostWall = door as Wall;
 
                                 // The stub length is half the wall type's "厚度" parameter. A type
                                 // without that parameter makes FirstOrDefault return null, which
                                 // throws here; the catch turns that into the failure message.
-                                double value = nnnnnnnn.WallType.GetParameters("厚度").FirstOrDefault().AsDouble() / 2;
+                                double value = hostWall.WallType.GetParameters("厚度").FirstOrDefault().AsDouble() / 2;
 
                                 var doorLineDirectionList = doorOrWindowLine.Direction.GetVertical();
 
                                 foreach (var verticalDirection in doorLineDirectionList)
                                 {
                                     XYZ point1doorv1 = doorPoint1 + value * verticalDirection;
-                                    rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(doorPoint1, point1doorv1));
+                                    splitWallCurves.Add(Line.CreateBound(doorPoint1, point1doorv1));
 
                                     XYZ point1doorv2 = doorPoint2 + value * verticalDirection;
-                                    rrrrrrrrrrrrrrrrrr.Add(Line.CreateBound(doorPoint2, point1doorv2));
+                                    splitWallCurves.Add(Line.CreateBound(doorPoint2, point1doorv2));
 
                                     // A transaction is opened for each direction to draw the stubs
                                     // as detail curves in the active view. This needs no
@@ -280,18 +280,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                 }
                             }
                         }
-                        PPPPPQPQPQPQPQ.Clear();
-                        PPPPPQPQPQPQPQ.AddRange(rrrrrrrrrrrrrrrrrr);
+                        workingWallCurves.Clear();
+                        workingWallCurves.AddRange(splitWallCurves);
                     }
                     // Only pieces that differ from every original boundary curve of this wall are
                     // kept (either direction, 0.001 ft tolerance). A wall curve that no opening
                     // split is left out here, and later passes skip walls listed in allWall.
-                    foreach (Curve curveItem in rrrrrrrrrrrrrrrrrr)
+                    foreach (Curve curveItem in splitWallCurves)
                     {
                         bool isMatch = false;
-                        foreach (var PPPPPQPQPQPQPQItem in rrrrrrrrrrrrrrssssssss)
+                        foreach (var originalWallCurve in originalWallCurves)
                         {
-                            if (isDoesItMatter(PPPPPQPQPQPQPQItem.GetLine(), curveItem.GetLine()))
+                            if (isDoesItMatter(originalWallCurve.GetLine(), curveItem.GetLine()))
                             {
                                 isMatch = true;
                                 break;
@@ -339,24 +339,24 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     int count2 = 0;
                     foreach (WaterGetRoomCurveEntity waterGetRoomCurveEntityItem in waterGetRoomCurveEntityList)
                     {
-                        foreach (var aaaItem in waterGetRoomCurveEntityItem.elemAndCurve)
+                        foreach (var elemAndCurveItem in waterGetRoomCurveEntityItem.elemAndCurve)
                         {
-                            if (aaaItem.Key is Wall)
+                            if (elemAndCurveItem.Key is Wall)
                                 continue;
                             else
                             {
-                                if (allDictionaryItem.Key.Id == aaaItem.Key.Id)
+                                if (allDictionaryItem.Key.Id == elemAndCurveItem.Key.Id)
                                     count1++;
                             }
                         }
                     }
                     foreach (WaterGetRoomCurveEntity waterGetRoomCurveEntityItem in waterGetRoomCurveEntityList)
                     {
-                        foreach (var aaaItem in waterGetRoomCurveEntityItem.elemIdAndCount)
+                        foreach (var elemIdAndCountItem in waterGetRoomCurveEntityItem.elemIdAndCount)
                         {
-                            if (aaaItem.Key == allDictionaryItem.Key.Id)
+                            if (elemIdAndCountItem.Key == allDictionaryItem.Key.Id)
                             {
-                                count2 = aaaItem.Value;
+                                count2 = elemIdAndCountItem.Value;
                                 break;
                             }
                         }
@@ -401,10 +401,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                 List<Curve> unitedCurves = new List<Curve>();
                 foreach (var splitCurve in splitCurves)
                 {
-                    Line sshs = splitCurve.GetLine();
+                    Line curveLine = splitCurve.GetLine();
                     // Each curve is taken as a line and moved to zValue, so gap closing works in
                     // one plane.
-                    unitedCurves.Add(sshs.UniteZ(zValue));
+                    unitedCurves.Add(curveLine.UniteZ(zValue));
                 }
                 List<Curve> finalyCurves = ClosedArea(unitedCurves);
                 FunctionCommon.SplitRectangle.SplitRectangle.HandleCurves(finalyCurves);
@@ -415,19 +415,19 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     newFinalyLineSs.Add(finalyCurve.GetLine());
                 }
                 List<List<Line>> groupFinaly = newFinalyLineSs.CombinationLine();
-                // trueZZZ is overwritten for every group, so only the last group's result decides
+                // isClosed is overwritten for every group, so only the last group's result decides
                 // success.
-                var trueZZZ = true;
-                foreach (var vvvvv in groupFinaly)
+                var isClosed = true;
+                foreach (var groupFinalyItem in groupFinaly)
                 {
-                    List<Curve> ssssss = new List<Curve>();
-                    foreach (var ooooooo in vvvvv)
+                    List<Curve> curveList = new List<Curve>();
+                    foreach (var groupLine in groupFinalyItem)
                     {
-                        ssssss.Add(ooooooo);
+                        curveList.Add(groupLine);
                     }
-                    trueZZZ = ssssss.LineGroupSorting();
+                    isClosed = curveList.LineGroupSorting();
                 }
-                if (!trueZZZ)
+                if (!isClosed)
                 {
                     userMessage.AddLine("处理房间线失败,未能形成闭合区域!");
                     return null;
@@ -450,7 +450,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
         /// <returns></returns>
         public static bool isDoesItMatter(this Line line1, Line line2)
         {
-            bool ccc = true;
+            bool isMatch = true;
             XYZ newDo2SS = line1.GetEndPoint(0);
             XYZ newDo2EE = line1.GetEndPoint(1);
             XYZ newDo3SSS = line2.GetEndPoint(0);
@@ -460,9 +460,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
             }
             else
             {
-                ccc = false;
+                isMatch = false;
             }
-            return ccc;
+            return isMatch;
         }
 
         /// <summary>
@@ -725,18 +725,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
 
                         XYZ xyz = null;
                         var pp = line.GetEvaluate();
-                        var vvv = line.Direction.GetVertical();
+                        var verticalDirections = line.Direction.GetVertical();
                         // Probes 0.2 ft either side of the line's midpoint decide which normal
                         // points inward.
-                        XYZ xyzPoint1 = pp.GetExtendPoint(vvv.First(), 0.2);
-                        XYZ xyzPoint2 = pp.GetExtendPoint(vvv.Last(), 0.2);
+                        XYZ xyzPoint1 = pp.GetExtendPoint(verticalDirections.First(), 0.2);
+                        XYZ xyzPoint2 = pp.GetExtendPoint(verticalDirections.Last(), 0.2);
 
                         if (isVert)
                         {
                             if (xyzPoint1.IsInPolygon(thisCurvess, false))
-                                xyz = vvv.First();
+                                xyz = verticalDirections.First();
                             else if (xyzPoint2.IsInPolygon(thisCurvess, false))
-                                xyz = vvv.Last();
+                                xyz = verticalDirections.Last();
                             else
                                 xyz = null;
                         }
@@ -745,9 +745,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                             // For other groups the inward side must lie inside the reference
                             // outline but outside this group itself.
                             if (xyzPoint1.IsInPolygon(thisCurvess, false) && !xyzPoint1.IsInPolygon(cl, false))
-                                xyz = vvv.First();
+                                xyz = verticalDirections.First();
                             else if (xyzPoint2.IsInPolygon(thisCurvess, false) && !xyzPoint2.IsInPolygon(cl, false))
-                                xyz = vvv.Last();
+                                xyz = verticalDirections.Last();
                             else
                                 xyz = null;
                         }
@@ -777,24 +777,24 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     foreach (var v1 in lineAndDistanceValue)
                     {
                         var curve = v1.Key;
-                        var ppp = curve.Clone();
+                        var curveCopy = curve.Clone();
                         // An offset of exactly zero keeps the original curve.
                         if (v1.Value.First().Value == 0)
                         {
                             curve123s.Add(curve);
                         }
                         else
-                            curve123s.Add(ppp.MoveCurve(v1.Value.First().Key, v1.Value.First().Value));
+                            curve123s.Add(curveCopy.MoveCurve(v1.Value.First().Key, v1.Value.First().Value));
                     }
-                    List<Line> cllll = WaterLine.GetLinesByCurves(curve123s);
+                    List<Line> offsetLines = WaterLine.GetLinesByCurves(curve123s);
                     // Moved lines no longer meet, so neighbours are trimmed or extended to their
                     // intersections before gap closing.
-                    HandLineRemainsConnected(ref cllll);
-                    lines.AddRange(cllll);
+                    HandLineRemainsConnected(ref offsetLines);
+                    lines.AddRange(offsetLines);
                 }
-                List<Curve> sssssss = WaterLine.GetCurvesByLines(lines);
-                FunctionCommon.SplitRectangle.SplitRectangle.HandleCurves(sssssss);
-                List<Curve> sortAfterCurves = ClosedArea(sssssss);
+                List<Curve> offsetCurves = WaterLine.GetCurvesByLines(lines);
+                FunctionCommon.SplitRectangle.SplitRectangle.HandleCurves(offsetCurves);
+                List<Curve> sortAfterCurves = ClosedArea(offsetCurves);
                 lines.Clear();
                 lines = WaterLine.GetLinesByCurves(sortAfterCurves);
                 // All lines are set to height Z last, after gap closing, so the offsets are
@@ -816,7 +816,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
         public static void HandLineRemainsConnected(ref List<Line> roomCurveList)
         {
             List<Line> removeLines = new List<Line>();
-            XYZ SSOOLineSSOO = null;
+            XYZ lastMovedPoint = null;
             for (int i = 0; i < roomCurveList.Count; i++)
             {
                 Line line1 = null;
@@ -886,9 +886,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                         if (line1.GetEndPoint(0).DistanceTo(intersection) > line1.GetEndPoint(1).DistanceTo(intersection))
                         {
                             // The end to keep is the one touching the previous line (0.1 ft), or
-                            // the point already moved in the last step (SSOOLineSSOO). Otherwise
+                            // the point already moved in the last step (lastMovedPoint). Otherwise
                             // the end farther from the intersection is kept.
-                            if (SSOOLineSSOO != null && SSOOLineSSOO.DistanceTo(line1EndPoint1) < 0.01 || (previousLine.GetEndPoint(0).DistanceTo(line1EndPoint1) < 0.1 || previousLine.GetEndPoint(1).DistanceTo(line1EndPoint1) < 0.1))
+                            if (lastMovedPoint != null && lastMovedPoint.DistanceTo(line1EndPoint1) < 0.01 || (previousLine.GetEndPoint(0).DistanceTo(line1EndPoint1) < 0.1 || previousLine.GetEndPoint(1).DistanceTo(line1EndPoint1) < 0.1))
                             {
                                 // If the kept end is within 0.003 ft of the intersection the line
                                 // would be degenerate, so it is queued for removal.
@@ -914,7 +914,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                         }
                         else
                         {
-                            if (SSOOLineSSOO != null && SSOOLineSSOO.DistanceTo(line1EndPoint0) < 0.01 || (previousLine.GetEndPoint(0).DistanceTo(line1EndPoint0) < 0.1 || previousLine.GetEndPoint(1).DistanceTo(line1EndPoint0) < 0.1))
+                            if (lastMovedPoint != null && lastMovedPoint.DistanceTo(line1EndPoint0) < 0.01 || (previousLine.GetEndPoint(0).DistanceTo(line1EndPoint0) < 0.1 || previousLine.GetEndPoint(1).DistanceTo(line1EndPoint0) < 0.1))
                             {
                                 if (JtXYZ.UniteZ(intersection, linelZ).DistanceTo(line1EndPoint0) > 0.003)
                                 {
@@ -940,7 +940,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     {
                         // Remembers the point line2 was moved to, so the next step, where line2
                         // becomes line1, keeps this end.
-                        SSOOLineSSOO = intersection;
+                        lastMovedPoint = intersection;
                         if (line2EndPoint0.DistanceTo(intersection) > line2EndPoint1.DistanceTo(intersection))
                         {
                             // If the next line continues line2 in parallel and touches this end,
@@ -1056,13 +1056,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     Dictionary<ElementId, int> dictionElementIdAndInt = new Dictionary<ElementId, int>();
 
                     //重复线段与id数
-                    foreach (var eee233 in diction)
+                    foreach (var boundaryItem in diction)
                     {
-                        var ID = eee233.Key.Id;
+                        var ID = boundaryItem.Key.Id;
                         int star = 0;
-                        foreach (var aaaaa3 in diction)
+                        foreach (var otherBoundaryItem in diction)
                         {
-                            var ID2 = aaaaa3.Key.Id;
+                            var ID2 = otherBoundaryItem.Key.Id;
                             if (ID == ID2)
                             {
                                 star++;
@@ -1128,20 +1128,20 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                 Dictionary<Wall, List<FamilyInstance>> restoreMostJustToWallObjectsInformation = new Dictionary<Wall, List<FamilyInstance>>();
                 //声明接收集合
                 Dictionary<Wall, List<Curve>> currentWallAndCurve = new Dictionary<Wall, List<Curve>>();
-                foreach (Wall wallllimp in allWall)
+                foreach (Wall openingHostWall in allWall)
                 {
                     List<FamilyInstance> familyInstanceList = new List<FamilyInstance>();
                     foreach (var summaryWallAndDoorItem in summaryWallAndDoor)
                     {
-                        if (wallllimp.Id == summaryWallAndDoorItem.Value.Id)
+                        if (openingHostWall.Id == summaryWallAndDoorItem.Value.Id)
                             familyInstanceList.Add(summaryWallAndDoorItem.Key);
                     }
                     if (familyInstanceList != null && familyInstanceList.Count > 0)
-                        restoreMostJustToWallObjectsInformation.Add(wallllimp, familyInstanceList);
+                        restoreMostJustToWallObjectsInformation.Add(openingHostWall, familyInstanceList);
                 }
 
                 //找到一个墙所有线段
-                foreach (Wall wallllimp in allWall)
+                foreach (Wall openingHostWall in allWall)
                 {
                     List<Curve> wallCurveList = new List<Curve>();
                     foreach (var allDictionaryItem in allDictionary)
@@ -1150,14 +1150,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                         {
                             Wall wallLimp = allDictionaryItem.Key as Wall;
 
-                            if (wallllimp.Id == wallLimp.Id)
+                            if (openingHostWall.Id == wallLimp.Id)
                             {
                                 wallCurveList.Add(allDictionaryItem.Value);
                             }
                         }
                     }
                     if (wallCurveList != null && wallCurveList.Count > 0)
-                        currentWallAndCurve.Add(wallllimp, wallCurveList);
+                        currentWallAndCurve.Add(openingHostWall, wallCurveList);
                 }
                 foreach (var restoreMostJustToWallObjectsInformationItem in restoreMostJustToWallObjectsInformation)
                 {
@@ -1165,17 +1165,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     List<WallCorrespondenceEntity> wallCorrespondenceEntityList = new List<WallCorrespondenceEntity>();
 
                     List<FamilyInstance> familyInstances = restoreMostJustToWallObjectsInformationItem.Value;
-                    List<Curve> PPPPPQPQPQPQPQ = new List<Curve>();
+                    List<Curve> workingWallCurves = new List<Curve>();
                     foreach (KeyValuePair<Wall, List<Curve>> currentWallAndCurveItem in currentWallAndCurve)
                     {
                         if (restoreMostJustToWallObjectsInformationItem.Key.Id == currentWallAndCurveItem.Key.Id)
                         {
-                            PPPPPQPQPQPQPQ.AddRange(currentWallAndCurveItem.Value);
+                            workingWallCurves.AddRange(currentWallAndCurveItem.Value);
                             break;
                         }
                     }
-                    List<Curve> PPPPPQPQPQPQPQ2 = new List<Curve>();
-                    PPPPPQPQPQPQPQ2.AddRange(PPPPPQPQPQPQPQ);
+                    List<Curve> originalWallCurves = new List<Curve>();
+                    originalWallCurves.AddRange(workingWallCurves);
 
                     // Each opening splits the pieces produced by the previous opening. The working
                     // list is replaced at the end of each pass, and only the last pass's list
@@ -1187,8 +1187,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                         Line doorOrWindowLine = doorOrWindow.GetWinDoorLine();
                         XYZ doorPoint1 = doorOrWindowLine.GetEndPoint(0);
                         XYZ doorPoint2 = doorOrWindowLine.GetEndPoint(1);
-                        FunctionCommon.SplitRectangle.SplitRectangle.HandleCurves(PPPPPQPQPQPQPQ);
-                        foreach (Curve wallCurveItem in PPPPPQPQPQPQPQ)
+                        FunctionCommon.SplitRectangle.SplitRectangle.HandleCurves(workingWallCurves);
+                        foreach (Curve wallCurveItem in workingWallCurves)
                         {
                             Line wallLine = wallCurveItem.GetLine();
                             XYZ point1 = wallLine.GetEndPoint(0);
@@ -1208,17 +1208,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                 var wallpoint1 = wallLine2.GetEndPoint(0);
                                 var wallpoint2 = wallLine2.GetEndPoint(1);
                                 double distancevalue1 = 0;
-                                XYZ mmmmmmuuuuuuuu = null;
+                                XYZ nearWallPoint1 = null;
                                 // The clearance is measured to the host wall end nearer this
                                 // jamb's projection.
                                 if (point1Value.DistanceTo(wallpoint1) < point1Value.DistanceTo(wallpoint2))
                                 {
                                     distancevalue1 = doorPoint1.DistanceTo(wallpoint1);
-                                    mmmmmmuuuuuuuu = wallpoint1;
+                                    nearWallPoint1 = wallpoint1;
                                 }
                                 else
                                 {
-                                    mmmmmmuuuuuuuu = wallpoint2;
+                                    nearWallPoint1 = wallpoint2;
                                     distancevalue1 = doorPoint1.DistanceTo(wallpoint2);
                                 }
 
@@ -1232,25 +1232,25 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                         // the host wall and either passes through the end point or
                                         // has an end within 55 mm of it. The search stops at the
                                         // first match.
-                                        if (lineLimp.Tessellate().ToList<XYZ>().IsContains(mmmmmmuuuuuuuu) || lineLimp.GetEndPoint(0).DistanceTo(mmmmmmuuuuuuuu) < 55.MmToFoot() || lineLimp.GetEndPoint(1).DistanceTo(mmmmmmuuuuuuuu) < 55.MmToFoot())
+                                        if (lineLimp.Tessellate().ToList<XYZ>().IsContains(nearWallPoint1) || lineLimp.GetEndPoint(0).DistanceTo(nearWallPoint1) < 55.MmToFoot() || lineLimp.GetEndPoint(1).DistanceTo(nearWallPoint1) < 55.MmToFoot())
                                         {
                                             currentWallobject = allWallitem;
                                             break;
                                         }
                                     }
                                 }
-                                double dddwwdd = 0;
+                                double crossWallHalfWidth1 = 0;
                                 if (currentWallobject != null)
                                 {
                                     // Half the cross wall's width is subtracted because the room
                                     // boundary runs along the wall face, not its centre line.
-                                    dddwwdd = currentWallobject.Width / 2;
+                                    crossWallHalfWidth1 = currentWallobject.Width / 2;
                                 }
                                 // This is the clear distance from the jamb to the face of the
                                 // perpendicular wall. For example, a jamb 1.0 ft from the wall end
                                 // with a 0.4 ft wide cross wall gives 1.0 − 0.2 = 0.8 ft. With no
                                 // cross wall found, nothing is subtracted.
-                                distancevalue1 -= dddwwdd;
+                                distancevalue1 -= crossWallHalfWidth1;
                                 c5.distance = distancevalue1;
                                 finalyLineSs.Add(c5);
 
@@ -1273,8 +1273,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                         using (Transaction trans = new Transaction(Doc, "s"))
                                         {
                                             trans.Start();
-                                            var mmm = Doc.Create.NewDetailCurve(Doc.ActiveView, Line.CreateBound(doorPoint2, wallpoint1));
-                                            Autodesk.Revit.UI.TaskDialog.Show("a", mmm.Id?.ToString() + ";");
+                                            var detailCurve = Doc.Create.NewDetailCurve(Doc.ActiveView, Line.CreateBound(doorPoint2, wallpoint1));
+                                            Autodesk.Revit.UI.TaskDialog.Show("a", detailCurve.Id?.ToString() + ";");
                                             trans.Commit();
                                         }
                                     }
@@ -1288,17 +1288,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                         using (Transaction trans = new Transaction(Doc, "s"))
                                         {
                                             trans.Start();
-                                            var mmm = Doc.Create.NewDetailCurve(Doc.ActiveView, Line.CreateBound(doorPoint2, wallpoint2));
-                                            Autodesk.Revit.UI.TaskDialog.Show("a", mmm.Id?.ToString() + ";");
+                                            var detailCurve = Doc.Create.NewDetailCurve(Doc.ActiveView, Line.CreateBound(doorPoint2, wallpoint2));
+                                            Autodesk.Revit.UI.TaskDialog.Show("a", detailCurve.Id?.ToString() + ";");
                                             trans.Commit();
                                         }
                                     }
                                 }
 
                                 Wall TargetWall = null;
-                                foreach (Wall ssddddd in walls)
+                                foreach (Wall candidateWall in walls)
                                 {
-                                    Line lineLimp = JtCurve.GetLine(JtElement.GetCurve(ssddddd));
+                                    Line lineLimp = JtCurve.GetLine(JtElement.GetCurve(candidateWall));
                                     if (JtXYZ.IsVertical(JtXYZ.GetNormal(lineLimp.Direction), JtXYZ.GetNormal(wallLine2.Direction)))
                                     {
                                         // Unlike the search for the first jamb, this loop has no
@@ -1306,14 +1306,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                         // half width.
                                         if (lineLimp.Tessellate().ToList<XYZ>().IsContains(currentver) || lineLimp.GetEndPoint(0).DistanceTo(currentver) < 55.MmToFoot() || lineLimp.GetEndPoint(1).DistanceTo(currentver) < 55.MmToFoot())
                                         {
-                                            TargetWall = ssddddd;
+                                            TargetWall = candidateWall;
                                         }
                                     }
                                 }
-                                double kjskl = 0;
+                                double crossWallHalfWidth2 = 0;
                                 if (TargetWall != null)
-                                    kjskl = TargetWall.Width / 2;
-                                distancevalue2 -= kjskl;
+                                    crossWallHalfWidth2 = TargetWall.Width / 2;
+                                distancevalue2 -= crossWallHalfWidth2;
                                 c6.distance = distancevalue2;
                                 finalyLineSs.Add(c6);
                                 //帽檐上将线打断
@@ -1333,12 +1333,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                     }
                                     if (point2Value.DistanceTo(point2) > 0.003)
                                     {
-                                        WallCorrespondenceEntity ddd = new WallCorrespondenceEntity();
-                                        ddd.wallCurve = Line.CreateBound(point2Value, point2);
-                                        ddd.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
-                                        ddd.door = null;
-                                        ddd.isCrack = false;
-                                        wallCorrespondenceEntityList.Add(ddd);
+                                        WallCorrespondenceEntity endWallPiece = new WallCorrespondenceEntity();
+                                        endWallPiece.wallCurve = Line.CreateBound(point2Value, point2);
+                                        endWallPiece.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
+                                        endWallPiece.door = null;
+                                        endWallPiece.isCrack = false;
+                                        wallCorrespondenceEntityList.Add(endWallPiece);
                                         wallCurveList.Add(Line.CreateBound(point2Value, point2));
                                     }
                                 }
@@ -1346,22 +1346,22 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                 {
                                     if (point2Value.DistanceTo(point1) > 0.003)
                                     {
-                                        WallCorrespondenceEntity ccc = new WallCorrespondenceEntity();
-                                        ccc.wallCurve = Line.CreateBound(point2Value, point1);
-                                        ccc.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
-                                        ccc.door = null;
-                                        ccc.isCrack = false;
-                                        wallCorrespondenceEntityList.Add(ccc);
+                                        WallCorrespondenceEntity wallPiece = new WallCorrespondenceEntity();
+                                        wallPiece.wallCurve = Line.CreateBound(point2Value, point1);
+                                        wallPiece.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
+                                        wallPiece.door = null;
+                                        wallPiece.isCrack = false;
+                                        wallCorrespondenceEntityList.Add(wallPiece);
                                         wallCurveList.Add(Line.CreateBound(point2Value, point1));
                                     }
                                     if (point1Value.DistanceTo(point2) > 0.003)
                                     {
-                                        WallCorrespondenceEntity ccc = new WallCorrespondenceEntity();
-                                        ccc.wallCurve = Line.CreateBound(point1Value, point2);
-                                        ccc.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
-                                        ccc.door = null;
-                                        ccc.isCrack = false;
-                                        wallCorrespondenceEntityList.Add(ccc);
+                                        WallCorrespondenceEntity wallPiece = new WallCorrespondenceEntity();
+                                        wallPiece.wallCurve = Line.CreateBound(point1Value, point2);
+                                        wallPiece.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
+                                        wallPiece.door = null;
+                                        wallPiece.isCrack = false;
+                                        wallCorrespondenceEntityList.Add(wallPiece);
                                         wallCurveList.Add(Line.CreateBound(point1Value, point2));
                                     }
                                 }
@@ -1392,12 +1392,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                     }
                                     if (point2Value.DistanceTo(point2) > 0.003)
                                     {
-                                        WallCorrespondenceEntity ddd = new WallCorrespondenceEntity();
-                                        ddd.wallCurve = Line.CreateBound(point2Value, point2);
-                                        ddd.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
-                                        ddd.door = null;
-                                        ddd.isCrack = false;
-                                        wallCorrespondenceEntityList.Add(ddd);
+                                        WallCorrespondenceEntity endWallPiece = new WallCorrespondenceEntity();
+                                        endWallPiece.wallCurve = Line.CreateBound(point2Value, point2);
+                                        endWallPiece.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
+                                        endWallPiece.door = null;
+                                        endWallPiece.isCrack = false;
+                                        wallCorrespondenceEntityList.Add(endWallPiece);
                                         wallCurveList.Add(Line.CreateBound(point2Value, point2));
                                     }
                                 }
@@ -1405,34 +1405,34 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                 {
                                     if (point2Value.DistanceTo(point1) > 0.003)
                                     {
-                                        WallCorrespondenceEntity ccc = new WallCorrespondenceEntity();
-                                        ccc.wallCurve = Line.CreateBound(point2Value, point1);
-                                        ccc.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
-                                        ccc.door = null;
-                                        ccc.isCrack = false;
-                                        wallCorrespondenceEntityList.Add(ccc);
+                                        WallCorrespondenceEntity wallPiece = new WallCorrespondenceEntity();
+                                        wallPiece.wallCurve = Line.CreateBound(point2Value, point1);
+                                        wallPiece.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
+                                        wallPiece.door = null;
+                                        wallPiece.isCrack = false;
+                                        wallCorrespondenceEntityList.Add(wallPiece);
                                         wallCurveList.Add(Line.CreateBound(point2Value, point1));
                                     }
                                     if (point1Value.DistanceTo(point2) > 0.003)
                                     {
-                                        WallCorrespondenceEntity ccc = new WallCorrespondenceEntity();
-                                        ccc.wallCurve = Line.CreateBound(point1Value, point2);
-                                        ccc.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
-                                        ccc.door = null;
-                                        ccc.isCrack = false;
-                                        wallCorrespondenceEntityList.Add(ccc);
+                                        WallCorrespondenceEntity wallPiece = new WallCorrespondenceEntity();
+                                        wallPiece.wallCurve = Line.CreateBound(point1Value, point2);
+                                        wallPiece.elementId = restoreMostJustToWallObjectsInformationItem.Key.Id;
+                                        wallPiece.door = null;
+                                        wallPiece.isCrack = false;
+                                        wallCorrespondenceEntityList.Add(wallPiece);
                                         wallCurveList.Add(Line.CreateBound(point1Value, point2));
                                     }
                                 }
 
                                 var door = doorOrWindow.Host;
 
-                                var nnnnnnnn = door as Wall;
+                                var hostWall = door as Wall;
 
                                 // The stub length is half the wall type's "厚度" parameter. A type
                                 // without that parameter makes FirstOrDefault return null, which
                                 // throws here; the catch turns that into the failure message.
-                                double value = nnnnnnnn.WallType.GetParameters("厚度").FirstOrDefault().AsDouble() / 2;
+                                double value = hostWall.WallType.GetParameters("厚度").FirstOrDefault().AsDouble() / 2;
 
                                 var doorLineDirectionList = doorOrWindowLine.Direction.GetVertical();
 
@@ -1464,8 +1464,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                                 }
                             }
                         }
-                        PPPPPQPQPQPQPQ.Clear();
-                        PPPPPQPQPQPQPQ.AddRange(wallCurveList);
+                        workingWallCurves.Clear();
+                        workingWallCurves.AddRange(wallCurveList);
                     }
                     // Only pieces that differ from every original boundary curve of this wall are
                     // kept (either direction, 0.001 ft tolerance). A wall curve that no opening
@@ -1473,9 +1473,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     foreach (WallCorrespondenceEntity wallCorrespondenceEntityItem in wallCorrespondenceEntityList)
                     {
                         bool isMatch = false;
-                        foreach (var PPPPPQPQPQPQPQItem in PPPPPQPQPQPQPQ2)
+                        foreach (var originalWallCurve in originalWallCurves)
                         {
-                            if (isDoesItMatter(JtCurve.GetLine(PPPPPQPQPQPQPQItem), JtCurve.GetLine(wallCorrespondenceEntityItem.wallCurve)))
+                            if (isDoesItMatter(JtCurve.GetLine(originalWallCurve), JtCurve.GetLine(wallCorrespondenceEntityItem.wallCurve)))
                             {
                                 isMatch = true;
                                 break;
@@ -1504,12 +1504,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                         }
                         if (isAdd)
                         {
-                            WallCorrespondenceEntity cccc1 = new WallCorrespondenceEntity();
-                            cccc1.wallCurve = allDictionaryItem.Value;
-                            cccc1.elementId = allDictionaryItem.Key.Id;
-                            cccc1.door = null;
-                            cccc1.isCrack = false;
-                            finalyLineSs.Add(cccc1);
+                            WallCorrespondenceEntity unsplitWallEntity = new WallCorrespondenceEntity();
+                            unsplitWallEntity.wallCurve = allDictionaryItem.Value;
+                            unsplitWallEntity.elementId = allDictionaryItem.Key.Id;
+                            unsplitWallEntity.door = null;
+                            unsplitWallEntity.isCrack = false;
+                            finalyLineSs.Add(unsplitWallEntity);
                         }
                     }
                     else
@@ -1526,13 +1526,13 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     int count2 = 0;
                     foreach (WaterGetRoomCurveEntity waterGetRoomCurveEntityItem in waterGetRoomCurveEntityList)
                     {
-                        foreach (var aaaItem in waterGetRoomCurveEntityItem.elemAndCurve)
+                        foreach (var elemAndCurveItem in waterGetRoomCurveEntityItem.elemAndCurve)
                         {
-                            if (aaaItem.Key is Wall)
+                            if (elemAndCurveItem.Key is Wall)
                                 continue;
                             else
                             {
-                                if (allDictionaryItem.Key.Id == aaaItem.Key.Id)
+                                if (allDictionaryItem.Key.Id == elemAndCurveItem.Key.Id)
                                     count1++;
                             }
                         }
@@ -1540,14 +1540,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     Autodesk.Revit.DB.ElementId elementId0 = null;
                     foreach (WaterGetRoomCurveEntity waterGetRoomCurveEntityItem in waterGetRoomCurveEntityList)
                     {
-                        foreach (var aaaItem in waterGetRoomCurveEntityItem.elemIdAndCount)
+                        foreach (var elemIdAndCountItem in waterGetRoomCurveEntityItem.elemIdAndCount)
                         {
-                            if (aaaItem.Key == allDictionaryItem.Key.Id)
+                            if (elemIdAndCountItem.Key == allDictionaryItem.Key.Id)
                             {
                                 // count2 is overwritten by each room that lists the element, so
                                 // the last such room decides.
-                                count2 = aaaItem.Value;
-                                elementId0 = aaaItem.Key;
+                                count2 = elemIdAndCountItem.Value;
+                                elementId0 = elemIdAndCountItem.Key;
                                 break;
                             }
                         }
@@ -1555,12 +1555,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     }
                     if (count1 > count2)
                         continue;
-                    WallCorrespondenceEntity c66666 = new WallCorrespondenceEntity();
-                    c66666.elementId = elementId0;
-                    c66666.door = null;
-                    c66666.wallCurve = allDictionaryItem.Value;
-                    c66666.isCrack = false;
-                    finalyLineSs.Add(c66666);
+                    WallCorrespondenceEntity nonWallEntity = new WallCorrespondenceEntity();
+                    nonWallEntity.elementId = elementId0;
+                    nonWallEntity.door = null;
+                    nonWallEntity.wallCurve = allDictionaryItem.Value;
+                    nonWallEntity.isCrack = false;
+                    finalyLineSs.Add(nonWallEntity);
                 }
 
                 //去掉不全的
@@ -1596,17 +1596,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                 // Rounding to 0.01 ft snaps endpoints that nearly coincide before gaps are closed.
                 wallCorrespondenceEntityList22 = ExactValue(finalyLineSs);
                 List<WallCorrespondenceEntity> wallCorrespondenceEntityList11 = new List<WallCorrespondenceEntity>();
-                foreach (var sss in wallCorrespondenceEntityList22)
+                foreach (var roundedEntity in wallCorrespondenceEntityList22)
                 {
-                    Line sshs = JtCurve.GetLine(sss.wallCurve);
-                    Line ssh = JtLine.UniteZ(sshs, zValue);
+                    Line curveLine = JtCurve.GetLine(roundedEntity.wallCurve);
+                    Line unitedLine = JtLine.UniteZ(curveLine, zValue);
 
                     WallCorrespondenceEntity newWallCorrespondenceEntity1 = new WallCorrespondenceEntity();
-                    newWallCorrespondenceEntity1.wallCurve = ssh;
-                    newWallCorrespondenceEntity1.door = sss.door;
-                    newWallCorrespondenceEntity1.elementId = sss.elementId;
-                    newWallCorrespondenceEntity1.isCrack = sss.isCrack;
-                    newWallCorrespondenceEntity1.distance = sss.distance;
+                    newWallCorrespondenceEntity1.wallCurve = unitedLine;
+                    newWallCorrespondenceEntity1.door = roundedEntity.door;
+                    newWallCorrespondenceEntity1.elementId = roundedEntity.elementId;
+                    newWallCorrespondenceEntity1.isCrack = roundedEntity.isCrack;
+                    newWallCorrespondenceEntity1.distance = roundedEntity.distance;
                     wallCorrespondenceEntityList11.Add(newWallCorrespondenceEntity1);
                 }
                 // Gaps must be closed after the lines are moved to zValue, so that bridges lie in
@@ -1620,19 +1620,19 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                     newFinalyLineSs.Add(JtCurve.GetLine(wallCorrespondenceEntity11.wallCurve));
                 }
                 List<List<Line>> groupFinaly = JtLine.CombinationLine(newFinalyLineSs);
-                // trueZZZ is overwritten for every group, so only the last group's result decides
+                // isClosed is overwritten for every group, so only the last group's result decides
                 // success.
-                bool trueZZZ = true;
+                bool isClosed = true;
                 foreach (var groupFinalyItem in groupFinaly)
                 {
                     List<Curve> curveList = new List<Curve>();
-                    foreach (var ooooooo in groupFinalyItem)
+                    foreach (var groupLine in groupFinalyItem)
                     {
-                        curveList.Add(ooooooo);
+                        curveList.Add(groupLine);
                     }
-                    trueZZZ = JtCurve.LineGroupSorting(curveList);
+                    isClosed = JtCurve.LineGroupSorting(curveList);
                 }
-                if (!trueZZZ)
+                if (!isClosed)
                 {
                     userMessage.AddLine("处理房间线失败,未能形成闭合区域!");
                     return null;
@@ -1734,12 +1734,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
 
                         WallCorrespondenceEntity wallCorrespondenceEntity = null;
                         double distanceMin = double.MaxValue;
-                        foreach (var aaa in datas)
+                        foreach (var candidateEntity in datas)
                         {
-                            if (aaa.wallCurve.Distance(startPoints) < distanceMin)
+                            if (candidateEntity.wallCurve.Distance(startPoints) < distanceMin)
                             {
-                                distanceMin = aaa.wallCurve.Distance(startPoints);
-                                wallCorrespondenceEntity = aaa;
+                                distanceMin = candidateEntity.wallCurve.Distance(startPoints);
+                                wallCorrespondenceEntity = candidateEntity;
                             }
 
                         }

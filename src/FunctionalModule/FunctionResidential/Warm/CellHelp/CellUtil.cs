@@ -437,9 +437,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp
         {
             double min = Double.MaxValue;
             Cell result = null;
-            foreach (var num_cellll in num_cellls)
+            foreach (var num_cell in num_cellls)
             {
-                var cell = num_cellll.Value;
+                var cell = num_cell.Value;
 
                 double cellDis = 0;
                 // The distance is assigned inside the condition. A strict less-than keeps the
@@ -512,9 +512,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp
         {
             double min = Double.MaxValue;
             Cell result = null;
-            foreach (var num_cellll in num_cellls)
+            foreach (var num_cell in num_cellls)
             {
-                var cell = num_cellll.Value;
+                var cell = num_cell.Value;
                 double cellDis = 0;
                 if ((cellDis = cell.Center.DistanceTo(xyz)) < min && cell.CellType == CellType.Available)
                 {
@@ -535,9 +535,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.CellHelp
             if (result == null)
             {
                 min = Double.MaxValue;
-                foreach (var num_cellll in num_cellls)
+                foreach (var num_cell in num_cellls)
                 {
-                    var cell = num_cellll.Value;
+                    var cell = num_cell.Value;
                     double cellDis = 0;
                     if ((cellDis = cell.Center.DistanceTo(xyz)) < min && cell.CellType == CellType.Available)
                     {

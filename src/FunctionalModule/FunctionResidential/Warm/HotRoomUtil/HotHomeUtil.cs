@@ -240,7 +240,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                 FamilySymbol yaFamily = null;//压力表
                 FamilySymbol gqFamily = null;//过滤器
                 FamilySymbol qiuFamily = null;//球阀
-                FamilySymbol lllFamily = null;//流量计
+                FamilySymbol lljFamily = null;//流量计
                 FamilySymbol rlbFamily = null;//热流表
                 FamilySymbol ydFamily = null;//动态平衡阀
                 FamilySymbol jFamily = null;//静态平衡阀
@@ -281,7 +281,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                     }
                     if (nameStr.Equals("流量计-DF"))
                     {
-                        lllFamily = faFamily;
+                        lljFamily = faFamily;
                         continue;
                     }
                     if (nameStr.Equals("热计量表-DF"))
@@ -343,7 +343,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                                     //此时是采暖回路的分歧管位置
                                     familySymbols.Add(yaFamily);
                                     familySymbols.Add(qiuFamily);
-                                    familySymbols.Add(lllFamily);
+                                    familySymbols.Add(lljFamily);
                                     familySymbols.Add(rlbFamily);
                                     familySymbols.Add(ydFamily);
 
@@ -401,7 +401,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                                         //此时是采暖回路的分歧管位置
                                         familySymbols.Add(yaFamily);
                                         familySymbols.Add(qiuFamily);
-                                        familySymbols.Add(lllFamily);
+                                        familySymbols.Add(lljFamily);
                                         familySymbols.Add(rlbFamily);
                                         familySymbols.Add(ydFamily);
                                         if (diam <= 80)

@@ -407,18 +407,18 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
             // If the door-side edge is longer than the next edge, its start is moved 700 mm
             // towards its end, keeping the run nearest the door clear. That becomes 750 mm when a
             // hydrant lies within 200 mm of the edge start.
-            if (FinalCollection.Count > 0 && (GetLine as Curve).Length > (straightLive as Curve).Length)
+            if (FinalCollection.Count > 0 && GetLine.Length > straightLive.Length)
             {
                 //判断长度 调整管线群的分割点
                 Line ChangeLine = null;
                 Dictionary<int, Line> NewFinalCollection = new Dictionary<int, Line>();
                 foreach (KeyValuePair<int, Line> kvp in FinalCollection)
                 {
-                    XYZ changePoint = (GetLine as Curve).GetEndPoint(0);
+                    XYZ changePoint = GetLine.GetEndPoint(0);
                     double getAddDistance = UnitConversion.ToFoot(700); ;
                     if (fireHydrantPipe != null)
                     {
-                        XYZ firePipePo = (GetLine as Curve).Project(fireHydrantPipe).XYZPoint;
+                        XYZ firePipePo = GetLine.Project(fireHydrantPipe).XYZPoint;
                         if (firePipePo != null)
                         {
                             isOK = false;
@@ -465,12 +465,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                 XYZ no2Point = householdWet + 10 * directionLine;
                 //创建线用于判断是否相交
                 Line Noline = Line.CreateBound(householdWet, no2Point);
-                (Noline as Curve).MakeUnbound();//无限延伸
+                Noline.MakeUnbound();//无限延伸
                                                 //创建直线与此时的线相交的点位
-                XYZ no5point = (Noline as Curve).Project(pointOfLine).XYZPoint;
+                XYZ no5point = Noline.Project(pointOfLine).XYZPoint;
                 //创建变量存储线的开始点和结束点
-                XYZ lineStart = (line as Curve).GetEndPoint(0);
-                XYZ lineEnd2 = (line as Curve).GetEndPoint(1);
+                XYZ lineStart = line.GetEndPoint(0);
+                XYZ lineEnd2 = line.GetEndPoint(1);
                 // Pitch between adjacent riser points is the measured outer diameter plus an 80 mm
                 // gap, so the slot spacing follows the actual pipe size rather than the 70 mm
                 // nominal value.
@@ -481,7 +481,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                 XYZ no3Direction = Line.CreateBound(pointOfLine, no5point).Direction;
                 // Count of candidate slots along this edge, one per pipe pitch (outer diameter
                 // plus 80 mm, in feet); truncation drops any partial slot at the end.
-                int getBigInt = (int)((line as Curve).Length / (pipeRadius + UnitConversion.ToFoot(80)));
+                int getBigInt = (int)(line.Length / (pipeRadius + UnitConversion.ToFoot(80)));
                 // The first point sits one pitch in from the edge's start and one pitch in from
                 // the wall. The first pass of the loop adds zero offset, so it tests this point
                 // itself.
@@ -518,14 +518,14 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                                 no4Point = thirdPoint;
                                 //转换Z坐标
                                 JtLine.UniteZ(line, thirdPoint.Z);
-                                XYZ pointPro2 = (line as Curve).Project(thirdPoint).XYZPoint;
+                                XYZ pointPro2 = line.Project(thirdPoint).XYZPoint;
                                 if (JtXYZ.IsInLine(pointPro2, line, false))
                                 {
                                     // A point is kept only if its projection on the edge lies
                                     // inside the segment and more than 100 mm from both ends.
                                     // Rejected slots still move the cursor, so numbering stays
                                     // consecutive but the spacing can have gaps.
-                                    if ((line as Curve).GetEndPoint(1).DistanceTo(pointPro2) > UnitConversion.ToFoot(100) && (line as Curve).GetEndPoint(0).DistanceTo(pointPro2) > UnitConversion.ToFoot(100))
+                                    if (line.GetEndPoint(1).DistanceTo(pointPro2) > UnitConversion.ToFoot(100) && line.GetEndPoint(0).DistanceTo(pointPro2) > UnitConversion.ToFoot(100))
                                     {
                                         // Keys run from 1 across all edges in the order door side,
                                         // adjacent side, far side. The caller relies on this order
@@ -567,10 +567,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                             no4Point = thirdPoint;
                             //转换Z坐标
                             JtLine.UniteZ(line, thirdPoint.Z);
-                            XYZ pointPro1 = (line as Curve).Project(thirdPoint).XYZPoint;
+                            XYZ pointPro1 = line.Project(thirdPoint).XYZPoint;
                             if (JtXYZ.IsInLine(pointPro1, line, false))
                             {
-                                if ((line as Curve).GetEndPoint(1).DistanceTo(pointPro1) > UnitConversion.ToFoot(100) && (line as Curve).GetEndPoint(0).DistanceTo(pointPro1) > UnitConversion.ToFoot(100))
+                                if (line.GetEndPoint(1).DistanceTo(pointPro1) > UnitConversion.ToFoot(100) && line.GetEndPoint(0).DistanceTo(pointPro1) > UnitConversion.ToFoot(100))
                                 {
                                     Nono2.Add(pointNo, thirdPoint);
                                     pointNo++;
@@ -606,10 +606,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water.TubeWel
                 // Distance to the bounded segment is used, so a long wall is not preferred over a
                 // near one. On equal distances the first line wins, and an empty list returns
                 // null.
-                if ((l as Curve).Distance(point) < distance)
+                if (l.Distance(point) < distance)
                 {
                     result = l;
-                    distance = (l as Curve).Distance(point);
+                    distance = l.Distance(point);
                 }
                 else
                 {

@@ -76,5 +76,30 @@ namespace ObnoRex.RevitCommon.Tests.Route
             List<ElementId> walls = doc.GetElementsByClassAndCategory<Wall>(BuiltInCategory.OST_Walls).Select(w => w.Id).ToList();
             Assert.Equal(new[] { walls[1], walls[3] }, uiDoc.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
         }
+
+        [Fact]
+        public void ASecondDoorOnTheDoorWallIsKeptClearWhenTheWallRunsOnInLine()
+        {
+            // The south side is two walls in line (0-2000, 2000-5000); the picked 900 door at x = 1500 shares its
+            // wall with a 700 door at x = 500 (opening 150-850), which leaves only 200 mm west of the picked door.
+            Document doc = TestModel.Open(@"{
+  ""levels"": [ { ""name"": ""1F"", ""elevation"": 0 } ],
+  ""views"": [ { ""name"": ""1F"", ""level"": ""1F"" } ],
+  ""walls"": [
+    { ""start"": [0, 0], ""end"": [2000, 0], ""level"": ""1F"" }, { ""start"": [2000, 0], ""end"": [5000, 0], ""level"": ""1F"" },
+    { ""start"": [5000, 0], ""end"": [5000, 3000], ""level"": ""1F"" }, { ""start"": [5000, 3000], ""end"": [0, 3000], ""level"": ""1F"" },
+    { ""start"": [0, 3000], ""end"": [0, 0], ""level"": ""1F"" } ],
+  ""rooms"": [ { ""name"": ""卧室"", ""level"": ""1F"", ""point"": [2500, 1500] } ],
+  ""doors"": [ { ""family"": ""单扇平开门"", ""type"": ""M0921"", ""wall"": 0, ""point"": [1500, 0], ""width"": 900 },
+    { ""family"": ""单扇平开门"", ""type"": ""M0721"", ""wall"": 0, ""point"": [500, 0], ""width"": 700 } ]
+}").Document;
+            FamilyInstance door = doc.GetElementsByClassAndCategory<FamilyInstance>(BuiltInCategory.OST_Doors).Single(d => DoorPoint(d).X > 1000 * Mm);
+
+            XYZ point = new GetSwitchPostion().GetSwitchPoint(doc, doc.GetRooms().Single(), DoorPoint(door), 300, out XYZ direction);
+
+            // Not at x = 750 inside the other door's opening, but 300 mm past the picked door's east edge.
+            Assert.True(point.IsAlmostEqualTo(At(2250, 100)), point.ToString());
+            Assert.True(direction.IsAlmostEqualTo(XYZ.BasisY));
+        }
     }
 }

@@ -259,7 +259,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SwitchPosition
                             }
                         }
                     }
-                    doorDistance.Add(doorFamilyInstance.GetPoint().DistanceTo(readlyJoinLineP0), doorFamilyInstance);
+                    GetDoorByWalls(new List<Wall>() { doorWall }, doors).ForEach(x => doorDistance.Add(x.GetPoint().DistanceTo(readlyJoinLineP0), x));
 
                     // Sorting by distance from the run's start lets the door edges be laid out in
                     // order along the wall.

@@ -137,6 +137,12 @@ namespace ObnoRex.RevitCommon.Tests.Warm
                 Assert.Equal(4, jogged.Count);
                 Assert.Contains(jogged, c => Same((Line)c.GetCurve(), L(4000, 3080, 0, 3080)));
 
+                // Two jogs in a row: the second is examined after the first is merged, and goes too.
+                List<ModelCurve> twoJogs = Outline(L(0, 0, 4000, 0), L(4000, 0, 4000, 3000), L(4000, 3000, 2000, 3000), L(2000, 3000, 2000, 3080),
+                    L(2000, 3080, 1000, 3080), L(1000, 3080, 1000, 3160), L(1000, 3160, 0, 3160), L(0, 3160, 0, 0)).ShortDeleteAndMerge(doc);
+                Assert.Equal(4, twoJogs.Count);
+                Assert.Contains(twoJogs, c => Same((Line)c.GetCurve(), L(4000, 3160, 0, 3160)));
+
                 // A 99 mm chamfer between a wall line and the one across it stays.
                 List<ModelCurve> chamfered = Outline(L(0, 0, 4000, 0), L(4000, 0, 4000, 2930), L(4000, 2930, 3930, 3000), L(3930, 3000, 0, 3000),
                     L(0, 3000, 0, 0)).ShortDeleteAndMerge(doc);

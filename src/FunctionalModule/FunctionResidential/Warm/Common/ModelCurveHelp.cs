@@ -74,8 +74,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
 
                             //移动线
                             modelCurves.Remove(current);
-                            // Removing the item shifts later items down while i keeps increasing,
-                            // so the item after this position is not examined on this pass.
+                            // Removing the item shifts later items down; i is stepped back below
+                            // so that the item after the rear neighbour is still examined.
                             Doc.Delete(current.Id);
 
                             ElementTransformUtils.MoveElement(Doc, frontCurve.Id, newVector);
@@ -116,6 +116,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                                 // The merged line goes back in at the front neighbour's position,
                                 // or at index 0 when the short line sat at either end of the list.
                                 modelCurves.Insert(index, newModel);
+                                // In the middle of the list the merged line sits at i - 1 and the
+                                // item after the rear neighbour has moved down to i.
+                                if (index == i - 1)
+                                {
+                                    i--;
+                                }
                             }
                         }
                     }

@@ -189,6 +189,23 @@ namespace ObnoRex.RevitCommon.Tests.FireCoverage
         }
 
         [Fact]
+        public void TheReachTreeGoesOnFromTheOfficesCornerThroughTheOfficesOtherDoor()
+        {
+            UIDocument uiDoc = Example();
+            Document doc = uiDoc.Document;
+            Room hall = doc.GetRooms().Single(x => x.GetName() == "大厅");
+
+            List<RoomCoverData> tree = RoomCoverUtil.MainPointTurning(doc, hall, At(4000, 4000), uiDoc);
+
+            // 8 m to the hall's door, whose 19 m reach leaves the office's north-east corner uncovered. The meeting
+            // room's door is hidden from the hall's door but in sight of the office's reflex corner.
+            RoomCoverData corner = Assert.Single(Assert.Single(tree).TurningPointRoomCovers);
+            CloseDoorData door = Assert.Single(corner.DoorCover.CloseDoors);
+            Assert.Equal(8000 + DoorToCorner + Math.Sqrt(3900 * 3900 + 6100 * 6100), door.UserDistance / Mm, 6);
+            Assert.Equal("会议室", Assert.Single(corner.DoorRoomCovers).Room.GetName());
+        }
+
+        [Fact]
         public void OnlyCornersWithinTheTwentyMetreWalkGetACircleWhicheverRunCameBefore()
         {
             foreach (Func<IExternalCommand> command in new Func<IExternalCommand>[] { () => new FireHydrantLayout(), () => new FireHydrantLayoutTest() })

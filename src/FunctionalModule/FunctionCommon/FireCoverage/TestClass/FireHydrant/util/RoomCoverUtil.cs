@@ -185,7 +185,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.TestC
                 List<RoomCoverData> turningPointResults = new List<RoomCoverData>();
                 if (exportTurningPointCovers.Count > 0)
                 {
-                    turningPointResults = GetPointTurnings(Doc, nextrooms, nextpoints, exportTurningPointCovers, allOpenDoors);
+                    turningPointResults = GetPointTurnings(Doc, nextrooms, nextpoints, exportTurningPointCovers, exportDoorCovers.OpenDoors);
                 }
                 // The node keeps the parent's door data, not exportDoorCovers.
                 result.Add(new RoomCoverData(nextroom, false, exportTurningPointCovers, doorCoverData, turningPointResults, closeDoorTunrings));

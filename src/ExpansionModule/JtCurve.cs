@@ -237,12 +237,12 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             double l2 = c1_p1.DistanceTo(c2_p2);
             double l3 = c1_p2.DistanceTo(c2_p1);
             double l4 = c1_p2.DistanceTo(c2_p2);
-            // Add throws if two of the four distances are exactly equal, for example in symmetric
-            // layouts.
+            // Equal distances, for example in symmetric layouts, share one entry, and the last
+            // pair stored under that key is the one kept.
             dist.Add(l1, new List<XYZ>() { c1_p1, c2_p1 });
-            dist.Add(l2, new List<XYZ>() { c1_p1, c2_p2 });
-            dist.Add(l3, new List<XYZ>() { c1_p2, c2_p1 });
-            dist.Add(l4, new List<XYZ>() { c1_p2, c2_p2 });
+            dist[l2] = new List<XYZ>() { c1_p1, c2_p2 };
+            dist[l3] = new List<XYZ>() { c1_p2, c2_p1 };
+            dist[l4] = new List<XYZ>() { c1_p2, c2_p2 };
             var sortedDict = from entity in dist orderby entity.Key select entity;
             dist = sortedDict.ToDictionary(x => x.Key, y => y.Value);
             return dist.Last().Value;

@@ -71,6 +71,9 @@ namespace ObnoRex.RevitCommon.Tests.Expansion
             Assert.True(a.IsParallel(Line.CreateBound(P(0, 3), P(4, 3))));
             Assert.True(a.IsCollinear(Line.CreateBound(P(12, 0), P(20, 0))));
             Assert.Equal(3, a.GetDistance(Line.CreateBound(P(0, 3), P(4, 3))), 6);
+            // Equal parallel lines: the two diagonals are equally far.
+            List<XYZ> far = JtCurve.GetFarPoint(a, Line.CreateBound(P(0, 3), P(10, 3)));
+            Assert.True(far[0].IsAlmostEqualTo(P(10, 0)) && far[1].IsAlmostEqualTo(P(0, 3)));
 
             Line crossing = Line.CreateBound(P(5, -5), P(5, 5));
             Assert.True(JtCurve.GetInsterPoint(a, crossing).Single().IsAlmostEqualTo(P(5, 0)));

@@ -819,8 +819,9 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     // one nearest the closest pair of endpoints is used as the joint.
                     List<XYZ> inpoints = GetInsterPoint(forumler, backer, true);
                     Dictionary<double, XYZ> insks = new Dictionary<double, XYZ>();
-                    // Two intersections at exactly the same distance would make Add throw; when
-                    // the curves do not intersect, inpoints is null and the loop throws.
+                    // Two intersections at exactly the same distance would make Add throw. Parallel
+                    // or collinear neighbours give no intersection, so their joint is left as it is.
+                    if (inpoints == null) continue;
                     foreach (XYZ item in inpoints)
                     {
                         double dir = item.DistanceTo(lspStart);
@@ -857,6 +858,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                     List<XYZ> ds = GetNearPoint(forumler, backer);
                     XYZ lspStart = ds.First();
                     List<XYZ> inpoints = GetInsterPoint(forumler, backer, true);
+                    if (inpoints == null) continue;
                     Dictionary<double, XYZ> insks = new Dictionary<double, XYZ>();
                     foreach (XYZ item in inpoints)
                     {

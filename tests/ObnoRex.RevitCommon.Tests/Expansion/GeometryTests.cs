@@ -127,6 +127,8 @@ namespace ObnoRex.RevitCommon.Tests.Expansion
             Assert.Equal(100, square.GetCalculateArea(), 6);
             List<Curve> inner = square.OffsetCurves(1, InOutType.Inside);
             Assert.Equal(64, inner.GetCalculateArea(), 6);
+            // The same square with its south side in two collinear pieces.
+            Assert.Equal(64, Polygon(0, 0, 0, 5, 0, 10, 0, 10, 10, 0, 10).OffsetCurves(1, InOutType.Inside).GetCalculateArea(), 6);
 
             var sides = new List<Line>
             {

@@ -17,9 +17,10 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// <summary>
         /// Returns the angle in degrees between two lines that meet at a shared end point, measured
         /// as a turn from line1 to line2. It returns 0 when either midpoint lies on the other line
-        /// and -1 when no meeting point is found. With a section view, both lines are first rebuilt
-        /// from their common end point with the axes swapped, so that the facade plane becomes the
-        /// XY plane and the plan logic below can be reused.
+        /// and -1 when no meeting point is found or the section view faces none of the four sides.
+        /// With a section view, both lines are first rebuilt from their common end point with the
+        /// axes swapped, so that the facade plane becomes the XY plane and the plan logic below can
+        /// be reused.
         /// </summary>
         public static double GetAngle(this Line line1, Line line2, bool order=false, ViewSection viewSection = null)
         {
@@ -72,7 +73,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 switch (faced)
                 {
                     case RevitEnum.FacadeDirectionType.Null:
-                        break;
+                        return -1;
                     case RevitEnum.FacadeDirectionType.East:                        
                         xyz = new XYZ(sameP.Z, sameP.Y, sameP.X);
                         xyz2 = new XYZ(p1.Z, p1.Y, p1.X);

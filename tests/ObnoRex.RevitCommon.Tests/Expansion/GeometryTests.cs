@@ -67,6 +67,9 @@ namespace ObnoRex.RevitCommon.Tests.Expansion
             Line b = Line.CreateBound(P(10, 0), P(10, 5));
             Assert.Equal(270, a.GetAngle(b), 6);
             Assert.Equal(90, a.GetAngle(Line.CreateBound(P(10, 0), P(10, -5))), 6);
+            // A section turned by 45° faces none of the four sides.
+            var turned = new ViewSection { ViewDirection = P(1, 1).Normalize(), UpDirection = XYZ.BasisZ, RightDirection = P(-1, 1).Normalize() };
+            Assert.Equal(-1, a.GetAngle(b, false, turned));
             Assert.True(a.IsVertical(b));
             Assert.True(a.IsParallel(Line.CreateBound(P(0, 3), P(4, 3))));
             Assert.True(a.IsCollinear(Line.CreateBound(P(12, 0), P(20, 0))));

@@ -84,6 +84,16 @@ namespace ObnoRex.RevitCommon.Tests.Electric
         }
 
         [Fact]
+        public void ALineCloserThanTheMoveLengthToAParallelOneMovesOntoItsLineAndItsNeighboursFollow()
+        {
+            // The south side steps up 20 mm halfway; its west piece moves onto the east piece's line, the step goes.
+            var outline = new List<Curve> { Line(0, 0, 2000, 0), Line(2000, 0, 2000, 20), Line(2000, 20, 4000, 20), Line(4000, 20, 4000, 3000),
+                Line(4000, 3000, 0, 3000), Line(0, 3000, 0, 0) };
+            Assert.Equal(new[] { "0,20-2000,20", "2000,20-4000,20", "4000,20-4000,3000", "4000,3000-0,3000", "0,3000-0,20" },
+                outline.MoveLineDisNearLine(30 * Mm).Select(Ends));
+        }
+
+        [Fact]
         public void ARectangleIsKnownAndAnOutlineWithALineCloseInsideFailsTheAudit()
         {
             var rectangle = new List<Curve> { Line(0, 0, 4000, 0), Line(4000, 0, 4000, 3000), Line(4000, 3000, 0, 3000), Line(0, 3000, 0, 0) };

@@ -917,11 +917,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                     }
                                 }
                             }
-                            // The moved line i itself is never written back. Only the neighbours
-                            // that crossed its original position are replaced.
                             if (newRoom != null)
                                 roomCurveList[m] = newRoom;
                         }
+                        // Line i is written back at its moved position; removals above may have
+                        // shifted its index.
+                        roomCurveList[roomCurveList.IndexOf(iCurve)] = movedLine;
                     }
                 }
             }

@@ -41,6 +41,22 @@ namespace ObnoRex.RevitCommon.Tests.Electric
             Assert.Equal(new[] { "1=7900,100-4050,100", "2=7900,100-7900,2950", "9=7900,2950-4050,2950", "7=4050,100-4050,2950" }, bedroom[0]);
         }
 
+        /// <summary>A room's wall lines, under made-up wall ids.</summary>
+        private static RoomBoundingEntity Frame(int room, params Curve[] lines) => new RoomBoundingEntity { RoomId = new ElementId(room),
+            WallAndCurves = Enumerable.Range(0, lines.Length).ToDictionary(k => new ElementId(room * 10 + k), k => lines[k]) };
+
+        [Fact]
+        public void ALineWithinATenthOfAFootOfAParallelOneSnapsOntoItsLineAndItsNeighboursFollow()
+        {
+            // 客厅's south face lies 20 mm below 卧室's: it snaps onto 卧室's line, and 客厅's west face follows it.
+            var rooms = new List<RoomBoundingEntity> { Frame(1, Line(4000, 0, 0, 0), Line(0, 0, 0, 3000), Line(0, 3000, 4000, 3000)),
+                Frame(2, Line(4000, 20, 8000, 20), Line(8000, 20, 8000, 3000), Line(8000, 3000, 4000, 3000)) };
+            ElectricLine.GetCloseCurves(ref rooms, out StringBuilder error);
+            Assert.Equal("", error.ToString());
+            Assert.Equal(new[] { "4000,20-0,20", "0,20-0,3000", "0,3000-4000,3000" }, rooms[0].WallAndCurves.Values.Select(Ends));
+            Assert.Equal(new[] { "4000,20-8000,20", "8000,20-8000,3000", "8000,3000-4000,3000" }, rooms[1].WallAndCurves.Values.Select(Ends));
+        }
+
         [Fact]
         public void TheCleanUpMergesPiecesDropsCopiesAndStraysAndKeepsTheClosedOutline()
         {

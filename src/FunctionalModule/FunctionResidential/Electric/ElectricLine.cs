@@ -1147,10 +1147,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                         if (JtXYZ.IsEqual(curve.GetEndPoint(0),pair.Key.GetEndPoint(0)) && JtXYZ.IsEqual(curve.GetEndPoint(1), pair.Key.GetEndPoint(1)) )
                                         {
                                             WallAndCurves[wallId] = Line.CreateBound(pair.Value.GetEndPoint(0), pair.Value.GetEndPoint(1));
-                                            // allCurve[i] receives every replacement in this loop,
-                                            // including those for neighbouring lines. After the
-                                            // loop it holds the last value written.
-                                            allCurve[i] = Line.CreateBound(pair.Value.GetEndPoint(0), pair.Value.GetEndPoint(1)); 
+                                            // The entry of allCurve that holds this room line (the
+                                            // moved line or a neighbour) takes the same new line,
+                                            // once.
+                                            allCurve[allCurve.IndexOf(curve)] = WallAndCurves[wallId];
+                                            break;
                                         }
                                     }
                                 }

@@ -243,13 +243,17 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                         // matches equality.
                         if (item == null || item.Length < 0.01)
                             continue;
+                        // A removal restarts the scan, so only lines still in the list are
+                        // compared and none is skipped.
                         if (item2.Length < item1.Length)
                         {
                             curves.Remove(item1);
+                            i = -1; break;
                         }
                         else if (item2.Length > item1.Length)
                         {
                             curves.Remove(item2);
+                            i = -1; break;
                         }
                     }
 

@@ -159,7 +159,6 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.FireCoverage.TestC
         public static List<RoomCoverData> GetDoorTurnings(Autodesk.Revit.DB.Document Doc, Autodesk.Revit.DB.Architecture.Room baseRoom, List<Autodesk.Revit.DB.Wall> roomWalls, DoorCoverData doorCoverData)
         {
             List<RoomCoverData> result = new List<RoomCoverData>();
-            List<OpenDoorData> allOpenDoors = doorCoverData.OpenDoors;
             List<CloseDoorData> closeDors = doorCoverData.CloseDoors;
             foreach (var item in closeDors)
             {

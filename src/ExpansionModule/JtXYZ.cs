@@ -232,7 +232,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
         /// </summary>
         /// <param name="ora"></param>
         /// <param name="angle">给定向量旋转角度</param>
-        /// <param name="Clockwise">true 顺时针</param>
+        /// <param name="Clockwise">true 逆时针，false 顺时针</param>
         /// <returns></returns>
         public static XYZ GetRoteOration(this XYZ ora, double angle, bool Clockwise = false)
         {
@@ -719,7 +719,7 @@ namespace ObnoRex.RevitCommon.ExpansionModule
                 angleRadina = JtUnitConversion.AngleToRadian(disAngle);
             }
             
-            // Turns vector1 by half the angle in the clockwise sense of GetRoteOration. The result
+            // Turns vector1 counterclockwise (Clockwise=true) by half the angle. The result
             // has Z=0 even for 3D inputs.
             XYZ desXyz = GetRoteOration(vector1, angleRadina / 2, true);
             return desXyz;

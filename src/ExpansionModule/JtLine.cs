@@ -1818,10 +1818,17 @@ namespace ObnoRex.RevitCommon.ExpansionModule
             List<XYZ> intersectList1 = new List<XYZ>();
             List<XYZ> intersectList2 = new List<XYZ>();
             List<Curve> row_CLs = JtRoom.GetCurve(room).MergeCollection();
-            foreach (Line row_CL in row_CLs)
+            foreach (Curve row_CL in row_CLs)
             {
-                XYZ intersect1 = row_CL.GetInterPoint(line2);
-                XYZ intersect2 = row_CL.GetInterPoint(line3);
+                //弧线边界按曲线求交
+                if (!(row_CL is Line))
+                {
+                    intersectList1.AddRange(JtCurve.GetInsterPoint(row_CL, line2) ?? new List<XYZ>());
+                    intersectList2.AddRange(JtCurve.GetInsterPoint(row_CL, line3) ?? new List<XYZ>());
+                    continue;
+                }
+                XYZ intersect1 = ((Line)row_CL).GetInterPoint(line2);
+                XYZ intersect2 = ((Line)row_CL).GetInterPoint(line3);
                 if (intersect1 != null)
                 {
                     intersectList1.Add(intersect1);

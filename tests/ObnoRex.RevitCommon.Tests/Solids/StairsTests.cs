@@ -84,6 +84,25 @@ namespace ObnoRex.RevitCommon.Tests.Solids
         }
 
         [Fact]
+        public void ASingleRunIsMirroredAcrossARoomWithAnArcSide()
+        {
+            // The stairwell's east side an arc separation line bulging out to x = 3000: the path's sideways ray meets
+            // the arc there and the wall face at x = 100, so the second path is mirrored across x = 1550.
+            string model = Model.Replace(@", { ""path"": [[1800, 4500], [1800, 1500]] }", "").Replace(@"""stairs""", @"""walls"": [
+    { ""start"": [0, 0], ""end"": [2400, 0], ""level"": ""1F"" }, { ""start"": [2400, 6000], ""end"": [0, 6000], ""level"": ""1F"" },
+    { ""start"": [0, 6000], ""end"": [0, 0], ""level"": ""1F"" } ],
+  ""separationLines"": [ { ""level"": ""1F"", ""start"": [2400, 0], ""end"": [2400, 6000], ""through"": [3000, 3000] } ],
+  ""rooms"": [ { ""name"": ""楼梯间"", ""level"": ""1F"", ""point"": [1200, 3000] } ],
+  ""stairs""");
+            Document doc = TestModel.Open(model).Document;
+            Stairs stairs = new FilteredElementCollector(doc).OfClass(typeof(Stairs)).Cast<Stairs>().Single();
+            Room room = new FilteredElementCollector(doc).OfClass(typeof(SpatialElement)).Cast<Room>().Single();
+
+            List<Line> lines = stairs.GetPathLines(doc, room, AllTypes);
+            Assert.Equal(new[] { "(600,1500)-(600,4500)", "(2500,4500)-(2500,1500)" }, lines.Take(2).Select(Show));
+        }
+
+        [Fact]
         public void OnAnUpperLevelTheFloorLandingAtTheStairsBaseIsLeftOutAsOnTheGroundFloor()
         {
             // The stair on 2F (3000 mm) with a third landing at its base (elevation 0, y 700 → 1500): the line across

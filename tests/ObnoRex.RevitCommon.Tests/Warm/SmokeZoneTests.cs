@@ -194,11 +194,8 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             Assert.Equal(before, doc.Elements.Count);
         }
 
-        [Fact]
-        public void ACompartmentOver2000SquareMetresIsCutInTwoZonesAlongTheLinePickedOnItsAreaWithACurtainOnTheCut()
-        {
-            // A 60 × 40 m compartment: the filled region, and its area bounded by four area boundary lines.
-            UIDocument uiDoc = TestModel.Open(@"{
+        /// <summary>A 60 × 40 m compartment: the filled region, and its area bounded by four area boundary lines.</summary>
+        private const string Compartment60By40 = @"{
   levels: [{name: '1F', elevation: 0}, {name: '2F', elevation: 3600}],
   views: [{name: '防排烟-1F', level: '1F'}, {name: '防火分区-1F', level: '1F', type: 'AreaPlan'}],
   types: [{class: 'TextNoteType', name: '3.5mm', default: true}, {class: 'FilledRegionType', name: '防火分区'}],
@@ -209,7 +206,12 @@ namespace ObnoRex.RevitCommon.Tests.Warm
   areaLines: [{view: '防火分区-1F', start: [0, 0], end: [60000, 0]}, {view: '防火分区-1F', start: [60000, 0], end: [60000, 40000]},
               {view: '防火分区-1F', start: [60000, 40000], end: [0, 40000]}, {view: '防火分区-1F', start: [0, 40000], end: [0, 0]}],
   areas: [{name: '防火分区1', view: '防火分区-1F', point: [30000, 20000]}]
-}");
+}";
+
+        [Fact]
+        public void ACompartmentOver2000SquareMetresIsCutInTwoZonesAlongTheLinePickedOnItsAreaWithACurtainOnTheCut()
+        {
+            UIDocument uiDoc = TestModel.Open(Compartment60By40);
             Document doc = uiDoc.Document;
             SmokeCommon smoke = Form(uiDoc, "地下车库", out SmokePreventionZoneCreateFormData form);
             var lines = doc.Elements.OfType<ModelLine>().ToList();
@@ -238,6 +240,24 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             Assert.Equal("挡烟垂壁", curtain.Symbol.FamilyName);
             Assert.Equal(40000 / 304.8, ((LocationCurve)curtain.Location).Curve.Length, 9);
             Assert.Equal(3000 / 304.8, curtain.get_Parameter(BuiltInParameter.GENERIC_HEIGHT).AsDouble(), 9);
+        }
+
+        [Fact]
+        public void EachHalfOfACutCompartmentShowsItsOwnAreaInItsLabelTable()
+        {
+            UIDocument uiDoc = TestModel.Open(Compartment60By40);
+            Document doc = uiDoc.Document;
+            SmokeCommon smoke = Form(uiDoc, "地下车库", out _);
+            var lines = doc.Elements.OfType<ModelLine>().ToList();
+            // The cut runs at x = 20 m: 40 × 40 m east of it, 20 × 40 m west.
+            smoke.uIDocument.Selection.QueueElements(doc.Elements.OfType<FilledRegion>().Select(r => r.Id));
+            smoke.uIDocument.Selection.QueueElements(new[] { lines[2].Id }, new XYZ(20000 / 304.8, 40000 / 304.8, 0));
+            smoke.uIDocument.Selection.QueueElements(new[] { lines[0].Id }, new XYZ(20000 / 304.8, 0, 0));
+
+            Create(smoke);
+
+            Assert.Equal("1600", Table(doc, "1")[3]);
+            Assert.Equal("800", Table(doc, "2")[3]);
         }
     }
 }

@@ -813,7 +813,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
                     Dictionary<string, string> duo = new Dictionary<string, string>();
                     // When no rooms were summed, as in the compartment-split path, the area is
                     // read from the region itself and converted to m².
-                    if (sumArea == 0.0)
+                    if (rooms == null)
                     {
                         sumArea = Math.Round(UnitUtils.ConvertFromInternalUnits(filledRegion.get_Parameter(BuiltInParameter.HOST_AREA_COMPUTED).AsDouble(), DisplayUnitType.DUT_SQUARE_METERS), 2);
                     }

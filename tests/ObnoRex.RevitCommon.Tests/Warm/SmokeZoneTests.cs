@@ -132,6 +132,26 @@ namespace ObnoRex.RevitCommon.Tests.Warm
         }
 
         [Fact]
+        public void ASecondCompartmentMadeWholeFromTheSameFormAlsoGetsItsLabelTable()
+        {
+            UIDocument uiDoc = TestModel.Open(Model.Replace("'防火分区1'}}]", "'防火分区1'}}, {view: '防火分区-1F', type: '防火分区', " +
+                "outline: [[30000, 0], [40000, 0], [40000, 8000], [30000, 8000]], parameters: {ALL_MODEL_INSTANCE_COMMENTS: '防火分区2'}}]"));
+            Document doc = uiDoc.Document;
+            SmokeCommon smoke = Form(uiDoc, "地下车库", out SmokePreventionZoneCreateFormData form);
+            List<FilledRegion> compartments = doc.Elements.OfType<FilledRegion>().ToList();
+
+            Create(smoke, new[] { compartments[0].Id });
+            // The user goes back to the smoke plan (the command left the compartment plan active) and types the next name.
+            uiDoc.ActiveView = doc.Elements.OfType<ViewPlan>().Single(v => v.Name == "防排烟-1F");
+            form.SmokeName = "2";
+            string printed = Create(smoke, new[] { compartments[1].Id });
+
+            Assert.DoesNotContain("操作异常", printed);
+            Assert.Equal(new[] { "防烟分区", "2", "面积(m)²", "80", "排烟形式", "机排", "净高高度(m)", "3.6", "排烟量(m³/h)", "31500" },
+                Table(doc, "2"));
+        }
+
+        [Fact]
         public void ZonesOneAfterAnotherEachCountOnlyTheirOwnRoomsAndAModelWithoutTheDiagonalPatternKeepsTheCopiedOne()
         {
             UIDocument uiDoc = TestModel.Open(Model.Replace("fillPatterns: [{name: 'Diagonal up'}],", string.Empty));

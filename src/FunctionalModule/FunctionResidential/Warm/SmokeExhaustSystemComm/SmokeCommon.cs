@@ -1816,6 +1816,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.SmokeExh
                     }
                     tran.Commit();
                 }
+                // The deleted lines are forgotten, so a later direct zone draws its own outline.
+                outDetails = null;
             }
         }
         /// <summary>

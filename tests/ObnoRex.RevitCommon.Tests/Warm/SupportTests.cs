@@ -107,6 +107,8 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             Assert.True(L(0, 0, 1000, 0).IsParallelJudgment(L(0, 500, 2000, 500)));
             Assert.True(L(0, 0, 1000, 0).IsParallelJudgment(L(3000, 0, 2000, 0)));
             Assert.False(L(0, 0, 1000, 0).IsParallelJudgment(L(500, -500, 500, 500)));
+            // Kept bounded, a crossing line that stops short of the first is simply not parallel.
+            Assert.False(L(0, 0, 1000, 0).IsParallelJudgment(L(2000, -500, 2000, 500), false));
             Assert.True(CurveRelationUtil.CollinearJudgment(L(0, 0, 1000, 0), L(3000, 0, 2000, 0)));
             Assert.False(CurveRelationUtil.CollinearJudgment(L(0, 0, 1000, 0), L(0, 500, 2000, 500)));
 

@@ -98,8 +98,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.Common
                     return true;
                 }
                 // This is reached only when the lines are neither collinear nor within the 0.1
-                // direction tolerance.
-                if (res == null || res.Size != 1)
+                // direction tolerance; bounded lines that do not touch (Disjoint) are simply not parallel.
+                if (interRes != SetComparisonResult.Disjoint && (res == null || res.Size != 1))
                     throw new InvalidOperationException("Could not extract intersection point for lines.");
 
                 return false;

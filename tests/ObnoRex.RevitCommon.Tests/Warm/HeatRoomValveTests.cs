@@ -101,5 +101,16 @@ namespace ObnoRex.RevitCommon.Tests.Warm
             HotHomeUtil.WellPInfectionHotP(doc, pipes[0], pipes[1]);
             Assert.Empty(Valves(doc));
         }
+
+        [Fact]
+        public void AHeatMeterRoomWithoutADoorGetsNoValves()
+        {
+            // The only door leads out of the shaft, not out of the heat-meter room.
+            Document doc = Run(Model.Replace("wall: 0, point: [500, 0]", "wall: 1, point: [5000, 1000]"));
+
+            Assert.Empty(Valves(doc));
+            ElementId supply = doc.Elements.OfType<PipingSystemType>().Single(t => t.Name == "采暖供水").Id;
+            Assert.All(doc.Elements.OfType<Pipe>(), p => Assert.Equal(supply, p.get_Parameter(BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM).AsElementId()));
+        }
     }
 }

@@ -219,11 +219,15 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
             Doc = Doccc;
 
             // Takes the first door whose Room, ToRoom or FromRoom is hotRoom. With no such door,
-            // doorPoint below throws.
+            // nothing is placed.
             Element doorElement = new FilteredElementCollector(Doc).OfCategory((BuiltInCategory.OST_Doors)).OfClass(typeof(FamilyInstance)).Where(x =>
                 (x as FamilyInstance).Room != null && (x as FamilyInstance).Room.Id == hotRoom.Id ||
                 (x as FamilyInstance).ToRoom != null && (x as FamilyInstance).ToRoom.Id == hotRoom.Id ||
                 (x as FamilyInstance).FromRoom != null && (x as FamilyInstance).FromRoom.Id == hotRoom.Id).FirstOrDefault();
+            if (doorElement == null)
+            {
+                return;
+            }
             XYZ doorPoint = (doorElement.Location as LocationPoint).Point;
             LoadSDFamily();
             using (var Tran = new Transaction(Doc, "bbbb"))

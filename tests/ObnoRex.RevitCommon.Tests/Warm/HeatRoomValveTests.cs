@@ -78,11 +78,13 @@ namespace ObnoRex.RevitCommon.Tests.Warm
         public void EachValveIsPlacedOnceHoweverManyPipesTheBranchHas()
         {
             // The room's pipe turned north at x = 3500 to y = 1800, then west: the third pipe takes only the last two
-            // of the five left after the first; with the turn at x = 2000 all nine fit on the first pipe.
+            // of the five left after the first; with the turn at x = 2000 all nine fit on the first pipe, and with it at
+            // x = 2800 all but the last, which goes on the next.
             string turned = Model.Replace("{start: [3500, 1000, 1000], end: [300, 1000, 1000], level: '1F', diameter: 20}",
                 "{start: [3500, 1000, 1000], end: [3500, 1800, 1000], level: '1F', diameter: 20}, {start: [3500, 1800, 1000], end: [300, 1800, 1000], level: '1F', diameter: 20}");
             Assert.Equal(new[] { "静态平衡阀-DF@450", "截止阀-DF@665" }, Valves(Run(turned)).Take(2));
             Assert.Equal(9, Valves(Run(turned.Replace("3500", "2000"))).Count);
+            Assert.Equal(9, Valves(Run(turned.Replace("3500", "2800"))).Count);
         }
 
         [Fact]

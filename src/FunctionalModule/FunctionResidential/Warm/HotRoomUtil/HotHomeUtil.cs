@@ -432,7 +432,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Warm.HotRoomU
                             // Rc is the index of the first fitting that could not be placed. It is
                             // int.MaxValue when every fitting was placed.
                             int Rc = CreateFaJian(familySymbols, eachHotPipe, doorPoint);
-                            if (Rc == familySymbols.Count - 1 || Rc == int.MaxValue)
+                            if (Rc == int.MaxValue)
                             {
                                 break;
                             }

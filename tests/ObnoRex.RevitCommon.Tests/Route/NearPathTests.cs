@@ -8,6 +8,7 @@ using Autodesk.Revit.UI;
 using Newtonsoft.Json.Linq;
 using ObnoRex.RevitCommon.ExpansionModule;
 using ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core;
+using ObnoRex.RevitCommon.Tests.Draw;
 using Xunit;
 using OperationCanceledException = Autodesk.Revit.Exceptions.OperationCanceledException;
 
@@ -136,6 +137,27 @@ namespace ObnoRex.RevitCommon.Tests.Route
             Document doorless = TestModel.Open(model.ToString()).Document;
             Assert.Equal(2, doorless.GetElementsByClassAndCategory<FamilyInstance>(BuiltInCategory.OST_Doors).Count);
             Assert.Empty(NearPath.GetNearPathOfLines(doorless, (ViewPlan)doorless.ActiveView, RoomNamed(doorless, "办公室A"), RoomNamed(doorless, "会议室"), doorless.GetRooms()));
+        }
+
+        [Fact]
+        public void InA3DViewTheCommandAsksForAPlanViewAndDrawsNothing()
+        {
+            JObject model = JObject.Parse(RouteModel());
+            model["views3d"] = JArray.Parse(@"[ { ""name"": ""三维"" } ]");
+            UIDocument uiDoc = TestModel.Open(model.ToString());
+            Document doc = uiDoc.Document;
+            uiDoc.ActiveView = doc.Elements.OfType<View3D>().Single();
+            var data = new ExternalCommandData { Application = new UIApplication(doc.Application) { ActiveUIDocument = uiDoc } };
+            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "办公室A").Id });
+            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "会议室").Id });
+            uiDoc.Selection.QueueElements(doc.GetRooms().Select(r => r.Id));
+
+            string message = string.Empty;
+            Result result = Result.Succeeded;
+            string printed = DrawModel.Printed(() => result = new NearPath().Execute(data, ref message, new ElementSet()));
+            Assert.Equal(Result.Cancelled, result);
+            Assert.Contains("请在平面视图中运行", printed);
+            Assert.Empty(doc.Elements.OfType<DetailCurve>());
         }
 
         [Fact]

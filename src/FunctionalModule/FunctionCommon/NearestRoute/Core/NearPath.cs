@@ -86,6 +86,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
             // The route is searched three times below, once by each entry point. Each search
             // assigns the shared statics again before it uses them.
             ViewPlan viewPlan = Doc.ActiveView as ViewPlan;
+            if (viewPlan == null)
+            {
+                JtTaskDialog.Show(TaskDialog, "请在平面视图中运行！");
+                return Result.Cancelled;
+            }
             List<Line> pathLines = GetNearPathOfLines(Doc, viewPlan, startRoom, endRoom, rooms);
             List<Room> pathRooms = GetNearPathOfRooms(Doc, viewPlan, startRoom, endRoom, rooms);
 

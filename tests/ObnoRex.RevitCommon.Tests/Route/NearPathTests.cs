@@ -126,6 +126,11 @@ namespace ObnoRex.RevitCommon.Tests.Route
             Assert.False(NearPath.GetNearPathOfNearPath(doc, plan, officeA, meetingRoom, withoutLobby, out List<Line> lines, out List<Room> rooms));
             Assert.Empty(lines);
             Assert.Empty(rooms);
+            // Nor is there one when the start room is not among them.
+            List<Room> withoutOfficeA = doc.GetRooms().Where(r => r.GetName() != "办公室A").ToList();
+            Assert.Empty(NearPath.GetNearPathOfLines(doc, plan, officeA, meetingRoom, withoutOfficeA));
+            Assert.False(NearPath.GetNearPathOfNearPath(doc, plan, officeA, meetingRoom, withoutOfficeA, out lines, out rooms));
+            Assert.Empty(lines);
 
             // The walk back, then the walk there again: the links the first search recorded do not cut the second short.
             AssertRoute(NearPath.GetNearPathOfLines(doc, plan, meetingRoom, officeA, doc.GetRooms()), OfficeAToMeetingRoom.Reverse().ToArray());

@@ -446,6 +446,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
 
             // 拿到起点空间关系的 墙 ，关系
             RoomCornerDoor roomCornerDoor = GetRoomCornerDoor(rooms.First());
+            if (roomCornerDoor == null) return startCornerDoor;   // 起点不在搜索范围，无路径
             List<Wall> walls = roomCornerDoor.Walls;
             List<CornerDoor> cornerDoors = roomCornerDoor.CornerDoors;
 

@@ -145,6 +145,25 @@ namespace ObnoRex.RevitCommon.Tests.Route
         }
 
         [Fact]
+        public void WhenNoRouteLeadsToTheEndRoomTheCommandSaysSoAndFails()
+        {
+            UIDocument uiDoc = TestModel.OpenExample("route.json");
+            Document doc = uiDoc.Document;
+            var data = new ExternalCommandData { Application = new UIApplication(doc.Application) { ActiveUIDocument = uiDoc } };
+            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "办公室A").Id });
+            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "会议室").Id });
+            // The lobby, the only way to the meeting room, is left out of the rooms to search.
+            uiDoc.Selection.QueueElements(doc.GetRooms().Where(r => r.GetName() != "门厅").Select(r => r.Id));
+
+            string message = string.Empty;
+            Result result = Result.Succeeded;
+            string printed = DrawModel.Printed(() => result = new NearPath().Execute(data, ref message, new ElementSet()));
+            Assert.Equal(Result.Failed, result);
+            Assert.Contains("未找到路径", printed);
+            Assert.Empty(doc.Elements.OfType<DetailCurve>());
+        }
+
+        [Fact]
         public void InA3DViewTheCommandAsksForAPlanViewAndDrawsNothing()
         {
             JObject model = JObject.Parse(RouteModel());

@@ -96,6 +96,11 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.NearestRoute.Core
 
             // 先得到数据,在判断错误
             bool isTrue = GetNearPathOfNearPath(Doc, viewPlan, startRoom, endRoom, rooms,out var nearPathLines,out var nearPathRooms);
+            if (!isTrue)
+            {
+                JtTaskDialog.Show(TaskDialog, "未找到路径！");
+                return Result.Failed;
+            }
            
 
 

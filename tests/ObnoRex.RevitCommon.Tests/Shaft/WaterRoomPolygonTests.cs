@@ -204,6 +204,7 @@ namespace ObnoRex.RevitCommon.Tests.Shaft
             var specifications = new List<SpecificationInfo> { new SpecificationInfo(shaft, new List<SystemWall> { new SystemWall("J2", Inlet(doorless)) }) };
             Assert.Empty(GetWaterRoomPolygons.GetWaterRoomPolygonsMethod(doorless, specifications, "建筑建模", out userMessage, out _));
             Assert.Contains("水暖井房间缺少门", userMessage.ToString());
+            Assert.Null(GetWaterRoomPolygons.GetRoomPolygonsPosition(doorless, JtRoom.GetCurve(shaft).SelectMany(x => x).ToList(), shaft));
         }
     }
 }

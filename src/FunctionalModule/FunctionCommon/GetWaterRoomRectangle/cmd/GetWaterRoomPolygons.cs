@@ -535,7 +535,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                 .OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().ToList();
             List<FamilyInstance> familyInstances = new List<FamilyInstance>();
             // The loop stops at the first door that has this room as its To, From or own room, so
-            // at most one door is collected. First() below throws when the view has no such door.
+            // at most one door is collected. When the view has no such door, null is returned.
             foreach (FamilyInstance door in doors)
             {
                 if(door.ToRoom!=null)
@@ -572,6 +572,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.GetWaterRoomRectan
                     }
                 }
             }
+            if (familyInstances.Count == 0) return null;
             FamilyInstance targetFamilyInstance = familyInstances.First();
             XYZ doorPoint = JtElement.GetPoint(targetFamilyInstance);
             Wall targetWall = targetFamilyInstance.Host as Wall;

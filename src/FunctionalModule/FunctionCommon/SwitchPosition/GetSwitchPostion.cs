@@ -1240,7 +1240,8 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionCommon.SwitchPosition
 
 
                 // Points projecting farther than one door width along the facing line, or lying on
-                // the facing side, are never counted as behind.
+                // the back side (away from the facing, where the leaf does not open), are never
+                // counted as behind.
                 if (pointProject.DistanceTo(doorCenterPoint) > width || point2Pro.DistanceTo(normal) < 0.01)
                 {
                     return false;

@@ -73,6 +73,12 @@ namespace ObnoRex.RevitCommon.Tests.Water
             WaterGetRoomCurves.HandLineRemainsConnected(ref ring);
             Assert.Equal(new[] { "3000,30-5970,30", "5970,30-5970,2970", "5970,2970-30,2970", "30,2970-30,0", "30,0-3000,0" }, ring.Select(Ends));
 
+            // A three-sided ring (a room with a slanted wall, its south leg moved 30 mm in): the last leg still runs on
+            // from where the one before it ends.
+            var triangle = new List<Line> { Leg(0, 6000, 0, 0), Leg(0, 30, 6000, 30), Leg(6000, 0, 0, 6000) };
+            WaterGetRoomCurves.HandLineRemainsConnected(ref triangle);
+            Assert.Equal(new[] { "0,6000-0,30", "0,30-5970,30", "5970,30-0,6000" }, triangle.Select(Ends));
+
             // Open ends less than 5 ft apart are joined by a new line; farther ones are left open.
             var open = new List<Curve> { Leg(0, 0, 6000, 0), Leg(6000, 0, 6000, 3000), Leg(6000, 3000, 0, 3000), Leg(0, 3000, 0, 1000) };
             Assert.Equal("0,0-0,1000", Ends(open.ClosedArea().First()));

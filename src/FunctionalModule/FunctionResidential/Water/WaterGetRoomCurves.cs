@@ -857,7 +857,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                 }
                 else if (i + 2 == roomCurveList.Count)
                 {
-                    line2Next = roomCurveList[2];
+                    line2Next = roomCurveList[0];
                 }
                 else
                 {

@@ -129,5 +129,19 @@ namespace ObnoRex.RevitCommon.Tests.Water
             Assert.All(outline, l => Assert.Single(outline, m => m.GetEndPoint(0).IsAlmostEqualTo(l.GetEndPoint(1))));
             Assert.Equal(0, catchMessage.Length + userMessage.Length);
         }
+
+        [Fact]
+        public void TwoRoomsWithNoSharedDoorGiveAnOutlineEachAndLinesWhoseInsideIsNotFoundStayOnTheWallFaces()
+        {
+            Document doc = TestModel.Open(Suite).Document;
+            List<Room> rooms = doc.GetRooms().Where(r => r.GetName() != "餐厅").ToList();
+
+            // 厨房 and 卫生间 without the 餐厅 between them make two outlines. The first is the reference and moves 30 mm in;
+            // the other lies neither inside it nor round a hole in it, so no inside is found for its lines and they stay.
+            List<Line> outline = doc.GetRoomLines(rooms, 500 * Mm, 30 * Mm, out StringBuilder catchMessage, out StringBuilder userMessage);
+            Assert.Equal(new[] { "131,131-131,2869", "131,2869-2869,2869", "2869,2869-2869,131", "2869,131-131,131",
+                "6099,101-6099,2899", "6099,2899-8900,2899", "8900,2899-8900,101", "8900,101-6099,101" }, outline.Select(Ends));
+            Assert.Equal(0, catchMessage.Length + userMessage.Length);
+        }
     }
 }

@@ -751,6 +751,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Water
                             else
                                 xyz = null;
                         }
+                        // 两侧探点都不满足时找不到偏移方向，此线不偏移，保持原位
+                        if (xyz == null)
+                        {
+                            lineAndDistanceValue.Add(cl[i], new Dictionary<XYZ, double>() { { verticalDirections.First(), 0 } });
+                            continue;
+                        }
 
                         bool isAdd = false;
                         foreach (var v in lineAndValue)

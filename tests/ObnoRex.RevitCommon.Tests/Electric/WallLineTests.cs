@@ -26,9 +26,9 @@ namespace ObnoRex.RevitCommon.Tests.Electric
             // Ends rounded to 0.01 ft. The entrance door (1000 wide, x 200..1200) nears the south-west corner: the south face
             // keeps x 1200..3950, the west face loses 1000 mm at that corner. The door to 卧室 (800 wide, y 1100..1900) is
             // 1000 mm from its wall's face's south end and 1100 mm from its north end (y 3000): that face keeps y 1900..3000;
-            // the south face, 800 mm shorter at that corner, overlaps the piece already kept and the shorter stays. The face
-            // beyond the joint is whole. The door handed back is the last one met.
-            Assert.Equal(new[] { "3950,101-1201,101", "101,5901-101,1100", "3950,2999-3950,1899", "3950,2999-3950,5901", "3950,5901-101,5901" },
+            // the south face, 800 mm shorter at that corner, overlaps the piece already kept and the shorter stays. That piece
+            // and the face beyond the joint are joined into one line. The door handed back is the last one met.
+            Assert.Equal(new[] { "3950,101-1201,101", "101,5901-101,1100", "3950,1899-3950,5901", "3950,5901-101,5901" },
                 lines.Select(Ends));
             Assert.Equal(Doors(doc)[1].Id, door.Id);
             Assert.Equal("", error.ToString());

@@ -285,7 +285,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
 
             // Joins pairs of parallel lines that share an endpoint into one line spanning their
             // two far ends, then adds a result only if it does not overlap anything already
-            // returned.
+            // returned; a join takes the place of its own line if that was returned first.
             List<Curve> returnCurves = new List<Curve>();
             for (int i = 0; i < curves.Count; i++)
             {
@@ -332,6 +332,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     {
                         foreach (Curve itemReturn in returnCurves)
                         {
+                            if (itemReturn == curves[i]) continue;
                             if (itemReturn.GetLine().GetOverlappingLine(curve.GetLine()) != null)
                             {
                                 isAdd = false;
@@ -341,6 +342,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     }
                     if (isAdd)
                     {
+                        returnCurves.Remove(curves[i]);
                         returnCurves.Add(curve);
                     }
                 }

@@ -56,5 +56,23 @@ namespace ObnoRex.RevitCommon.Tests.Electric
             across = window.GetFamilyInsOppositeWall((Wall)window.Host, doc);
             Assert.Equal(new[] { "4050,2950-4050,100" }, across.Keys.Select(Ends));
         }
+
+        [Fact]
+        public void AcrossAWindowThatFacesARoomSeparationLineThereIsNoWall()
+        {
+            // A 4 m × 3 m room walled on three sides, its west side a room separation line; a window in the east wall.
+            Document doc = TestModel.Open(@"{
+  levels: [{name: '1F', elevation: 0}], views: [{name: '1F', level: '1F'}],
+  walls: [{start: [0, 0], end: [4000, 0], level: '1F'}, {start: [4000, 0], end: [4000, 3000], level: '1F'},
+          {start: [4000, 3000], end: [0, 3000], level: '1F'}],
+  separationLines: [{level: '1F', start: [0, 0], end: [0, 3000]}],
+  rooms: [{name: '卧室', level: '1F', point: [2000, 1500]}],
+  windows: [{family: '推拉窗', type: 'C1515', wall: 1, point: [4000, 1500], width: 1500, height: 1500}]
+}").Document;
+            FamilyInstance window = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Windows).OfClass(typeof(FamilyInstance))
+                .Cast<FamilyInstance>().Single();
+
+            Assert.Empty(window.GetFamilyInsOppositeWall((Wall)window.Host, doc));
+        }
     }
 }

@@ -579,10 +579,10 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                 }
             }
 
-            // If no opposite wall is found, liOppositeWall stays null and Add throws, because a
-            // dictionary key cannot be null.
+            // If no opposite wall is found, liOppositeWall stays null and the dictionary is empty.
             Dictionary<Line, Wall> dic = new Dictionary<Line, Wall>();
-            dic.Add(liOppositeWall, oppositeWall);
+            if (liOppositeWall != null)
+                dic.Add(liOppositeWall, oppositeWall);
             return dic;
         }
     }

@@ -58,6 +58,18 @@ namespace ObnoRex.RevitCommon.Tests.Electric
         }
 
         [Fact]
+        public void AnOpenSlantingLineIsNotLengthenedAndTheOpenCornerAfterItIsStillClosed()
+        {
+            // A 4 m × 3 m frame whose south and west sides stop short of their corner, and a slanting line from the north-east
+            // corner with an open end: the two sides are lengthened and cut where they cross, the line still open goes.
+            var rooms = new List<RoomBoundingEntity> { Frame(1, Line(4000, 3000, 3500, 2500), Line(200, 0, 4000, 0), Line(4000, 0, 4000, 3000),
+                Line(4000, 3000, 0, 3000), Line(0, 3000, 0, 100)) };
+            ElectricLine.GetCloseCurves(ref rooms, out StringBuilder error);
+            Assert.Equal("", error.ToString());
+            Assert.Equal(new[] { "4000,0-0,0", "4000,0-4000,3000", "4000,3000-0,3000", "0,3000-0,0" }, rooms[0].WallAndCurves.Values.Select(Ends));
+        }
+
+        [Fact]
         public void TheCleanUpMergesPiecesDropsCopiesAndStraysAndKeepsTheClosedOutline()
         {
             // A 4 m × 3 m outline with its south side in two pieces, a copy of the north side and a stray line apart.

@@ -1244,10 +1244,12 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                         {
                             // Open at both ends gives mode 3, extending both ends. Open only at
                             // the start gives mode 1. Open only at the end gives mode 2. Each
-                            // extension is 1 ft, as implemented in ExtendLine.
+                            // extension is 1 ft, as implemented in ExtendLine; a line it does not
+                            // lengthen (one not along X or Y) is left as it is.
                             if (firCode < 1 && secCode < 1)
                             {
                                 var extendLine = ExtendLine(allCurve[i], 3);
+                                if (extendLine == null) continue;
                                 foreach (RoomBoundingEntity roomBounding in roomBoundings)
                                 {
                                     var wallAndCurves = roomBounding.WallAndCurves;
@@ -1273,6 +1275,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                             else if(firCode < 1 && !(secCode < 1))
                             {
                                 var extendLine = ExtendLine(allCurve[i], 1);
+                                if (extendLine == null) continue;
                                 foreach (RoomBoundingEntity roomBounding in roomBoundings)
                                 {
                                     var wallAndCurves = roomBounding.WallAndCurves;
@@ -1294,6 +1297,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                             else if(!(firCode < 1) && secCode < 1)
                             {
                                 var extendLine = ExtendLine(allCurve[i], 2);
+                                if (extendLine == null) continue;
                                 foreach (RoomBoundingEntity roomBounding in roomBoundings)
                                 {
                                     var wallAndCurves = roomBounding.WallAndCurves;

@@ -167,5 +167,39 @@ namespace ObnoRex.RevitCommon.Tests.Electric
             Assert.Equal(3, routed);
             Assert.Empty(devices);
         }
+
+        [Fact]
+        public void AWeakCurrentWireToARoomWithoutAWallTowardsTheBoxTurnsAtTheDevicesY()
+        {
+            // 8 m × 6 m: the box on the west wall facing +X, 卫生间 in the middle, 卧室 in the north-east corner parted from
+            // 客厅 by a wall on the west and a room separation line on the south; a socket on 卧室's north wall.
+            Document doc = TestModel.Open(@"{
+  levels: [{name: '1F', elevation: 0}], views: [{name: '1F', level: '1F'}],
+  types: [{class: 'WireType', name: '插座导线', family: '导线类型', category: 'OST_Wire'}],
+  walls: [{start: [0, 0], end: [8000, 0], level: '1F'}, {start: [8000, 0], end: [8000, 6000], level: '1F'},
+          {start: [8000, 6000], end: [0, 6000], level: '1F'}, {start: [0, 6000], end: [0, 0], level: '1F'},
+          {start: [3000, 2000], end: [5000, 2000], level: '1F', width: 100}, {start: [5000, 2000], end: [5000, 4000], level: '1F', width: 100},
+          {start: [5000, 4000], end: [3000, 4000], level: '1F', width: 100}, {start: [3000, 4000], end: [3000, 2000], level: '1F', width: 100},
+          {start: [6000, 3000], end: [6000, 6000], level: '1F', width: 100}],
+  separationLines: [{level: '1F', start: [6000, 3000], end: [8000, 3000]}],
+  symbols: [{category: 'OST_ElectricalEquipment', family: '家居配电箱-弱电箱', type: 'PDX', parameters: {宽度: 400, 深度: 120, 高度: 500},
+             connectors: [{point: [0, 0, 250], direction: [0, 1, 0], domain: 'Electrical'}]},
+            {category: 'OST_ElectricalEquipment', family: '插座', type: '五孔插座', parameters: {宽度: 200, 深度: 100, 高度: 100},
+             connectors: [{point: [0, 0, 50], direction: [0, 1, 0], domain: 'Electrical'}]}],
+  rooms: [{name: '客厅', level: '1F', point: [1000, 3000]}, {name: '卫生间', level: '1F', point: [4000, 3000]}, {name: '卧室', level: '1F', point: [7000, 4500]}],
+  instances: [{category: 'OST_ElectricalEquipment', family: '家居配电箱-弱电箱', type: 'PDX', point: [160, 1000], level: '1F', rotation: -90},
+              {category: 'OST_ElectricalEquipment', family: '插座', type: '五孔插座', point: [7000, 5850], level: '1F', rotation: 180}]
+}").Document;
+            FamilyInstance box = Instances(doc, "家居配电箱-弱电箱").Single();
+            var devices = Instances(doc, "插座").ToDictionary(s => s.GetPoint());
+            double stub = 0, turn = 0;
+            int routed = 0;
+
+            // The line from the stub to the socket crosses 卫生间, but no wall of 卧室 lies towards the box: the wire turns at
+            // the socket's Y as it would with no room to avoid.
+            Wire wire = ElectricWire.CreateWire(Apartment(doc), box, box.GetPoint(), (ViewPlan)doc.ActiveView, ref devices, ref stub, ref turn,
+                ref routed, true, true, false, 1, doc, "插座导线", Apartment(doc)).Single();
+            Assert.Equal("160,1000@250 160,1000 410,1000 410,1000 410,5850 410,5850 7000,5850@50", Path(wire));
+        }
     }
 }

@@ -1227,15 +1227,20 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                             }
                                         }
                                     }
-                                    line3.MakeUnbound();
-                                    var pro = line3.Project(xyz).XYZPoint;
-                                    pro = pro.UniteZ(xyz.Z);
-                                    var l2 = Line.CreateBound(xyz, pro);
-                                    // Pushed 100 mm past that wall's centreline. Both the bend and
-                                    // the device corner move so the detour stays orthogonal.
-                                    var c1 = l2.Length + 100 / 304.8;
-                                    xyz = xyz + line2.Direction * c1;
-                                    center1 = center1 + line2.Direction * c1;
+                                    // With no such wall (e.g. a room separation line on that
+                                    // side) the bend is not pushed.
+                                    if (line3 != null)
+                                    {
+                                        line3.MakeUnbound();
+                                        var pro = line3.Project(xyz).XYZPoint;
+                                        pro = pro.UniteZ(xyz.Z);
+                                        var l2 = Line.CreateBound(xyz, pro);
+                                        // Pushed 100 mm past that wall's centreline. Both the bend and
+                                        // the device corner move so the detour stays orthogonal.
+                                        var c1 = l2.Length + 100 / 304.8;
+                                        xyz = xyz + line2.Direction * c1;
+                                        center1 = center1 + line2.Direction * c1;
+                                    }
                                 }
                             }
                             list.Add(xyz);
@@ -1687,13 +1692,16 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                                                     }
                                                 }
                                             }
-                                            line3.MakeUnbound();
-                                            var pro = line3.Project(xyz).XYZPoint;
-                                            pro = pro.UniteZ(xyz.Z);
-                                            var l2 = Line.CreateBound(xyz, pro);
-                                            var c1 = l2.Length + 100 / 304.8;
-                                            xyz = xyz + line2.Direction * c1;
-                                            center1 = center1 + line2.Direction * c1;
+                                            if (line3 != null)
+                                            {
+                                                line3.MakeUnbound();
+                                                var pro = line3.Project(xyz).XYZPoint;
+                                                pro = pro.UniteZ(xyz.Z);
+                                                var l2 = Line.CreateBound(xyz, pro);
+                                                var c1 = l2.Length + 100 / 304.8;
+                                                xyz = xyz + line2.Direction * c1;
+                                                center1 = center1 + line2.Direction * c1;
+                                            }
                                         }
                                     }
                                     list.Add(xyz);

@@ -85,6 +85,16 @@ namespace ObnoRex.RevitCommon.Tests.Electric
         }
 
         [Fact]
+        public void ALineThroughACornerOfTheOutlineGetsNoBendAtTheOrigin()
+        {
+            // An L-shaped outline, its north-east quarter cut away; the line touches the inner corner (3000, 3000) only.
+            var outline = new List<Curve> { Line(0, 0, 6000, 0), Line(6000, 0, 6000, 3000), Line(6000, 3000, 3000, 3000), Line(3000, 3000, 3000, 6000),
+                Line(3000, 6000, 0, 6000), Line(0, 6000, 0, 0) };
+
+            Assert.Empty(ElectricWire.GetResultPoints(outline, Line(1000, 5000, 5000, 1000)));
+        }
+
+        [Fact]
         public void WithoutAWetRoomInTheWayAWireRunsStraightAndWithoutTypesOrAConnectorNoneIsDrawn()
         {
             Document doc = Open();

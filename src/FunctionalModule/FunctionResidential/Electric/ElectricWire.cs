@@ -234,16 +234,25 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     {
                         // Both detours go round the corner the two edges share.
                         XYZ xyz3 = _IntersectionResultArray[0].XYZPoint;
+                        // As below, a crossing for which GetXYZs finds no way round ((0,0,0)) adds
+                        // no point; with neither, the corner gets no vertex.
                         var linePoint1 = GetXYZs(roomCurves, curve1, xyz1, ref xyz3);
-                        SplitList.Add(linePoint1);
-                        // Each bend vertex is followed by a twin offset 0.001 ft along X.
-                        // Wire.Create with WiringType.Arc treats consecutive vertices as a curve,
-                        // and the near-duplicate point keeps the corner sharp. Every routing list
-                        // in this file builds its corners the same way.
-                        SplitList.Add(new XYZ(linePoint1.X + 0.001, linePoint1.Y, linePoint1.Z));
+                        if (!linePoint1.IsZeroLength())
+                        {
+                            SplitList.Add(linePoint1);
+                            // Each bend vertex is followed by a twin offset 0.001 ft along X.
+                            // Wire.Create with WiringType.Arc treats consecutive vertices as a curve,
+                            // and the near-duplicate point keeps the corner sharp. Every routing list
+                            // in this file builds its corners the same way.
+                            SplitList.Add(new XYZ(linePoint1.X + 0.001, linePoint1.Y, linePoint1.Z));
+                        }
                         var linePoint2 = GetXYZs(roomCurves, curve2, xyz2, ref xyz3);
-                        SplitList.Add(linePoint2);
-                        SplitList.Add(new XYZ(linePoint2.X + 0.001, linePoint2.Y, linePoint2.Z));
+                        if (!linePoint2.IsZeroLength())
+                        {
+                            SplitList.Add(linePoint2);
+                            SplitList.Add(new XYZ(linePoint2.X + 0.001, linePoint2.Y, linePoint2.Z));
+                        }
+                        if (SplitList.Count == 0) continue;
                         //将points中最大的点放在某个坐标方向上与lines中最近的点一致，避免出现另一个坐标方向相交的报错
                         var point1 = SplitList.First();
                         var point2 = SplitList.Last();

@@ -85,6 +85,19 @@ namespace ObnoRex.RevitCommon.Tests.Electric
         }
 
         [Fact]
+        public void ALineAcrossTwoCutAwayPartsOfTheOutlineBendsRoundEachOfThem()
+        {
+            // 10 m × 6 m, cut away at x 2000..4000 from the north side down to y = 4000 and at x 6000..8000 from the south side
+            // up to y = 2000. The line crosses the first from side to side and cuts the second's north-east corner: the
+            // bends round the first stay, and the one round the corner comes after them.
+            var outline = new List<Curve> { Line(0, 0, 6000, 0), Line(6000, 0, 6000, 2000), Line(6000, 2000, 8000, 2000), Line(8000, 2000, 8000, 0),
+                Line(8000, 0, 10000, 0), Line(10000, 0, 10000, 6000), Line(10000, 6000, 4000, 6000), Line(4000, 6000, 4000, 4000),
+                Line(4000, 4000, 2000, 4000), Line(2000, 4000, 2000, 6000), Line(2000, 6000, 0, 6000), Line(0, 6000, 0, 0) };
+
+            Assert.Equal("2000,3300 2000,3300 4000,3300 4000,3300 8700,2700 8700,2700", string.Join(" ", ElectricWire.GetResultPoints(outline, Line(1000, 5900, 9000, 1000)).Select(Mms)));
+        }
+
+        [Fact]
         public void ALineThroughACornerOfTheOutlineGetsNoBendAtTheOrigin()
         {
             // An L-shaped outline, its north-east quarter cut away; the line touches the inner corner (3000, 3000) only.

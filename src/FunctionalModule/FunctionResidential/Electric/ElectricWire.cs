@@ -234,6 +234,7 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                     {
                         // Both detours go round the corner the two edges share.
                         XYZ xyz3 = _IntersectionResultArray[0].XYZPoint;
+                        int first = SplitList.Count;
                         // As below, a crossing for which GetXYZs finds no way round ((0,0,0)) adds
                         // no point; with neither, the corner gets no vertex.
                         var linePoint1 = GetXYZs(roomCurves, curve1, xyz1, ref xyz3);
@@ -252,9 +253,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                             SplitList.Add(linePoint2);
                             SplitList.Add(new XYZ(linePoint2.X + 0.001, linePoint2.Y, linePoint2.Z));
                         }
-                        if (SplitList.Count == 0) continue;
+                        if (SplitList.Count == first) continue;
                         //将points中最大的点放在某个坐标方向上与lines中最近的点一致，避免出现另一个坐标方向相交的报错
-                        var point1 = SplitList.First();
+                        var point1 = SplitList[first];
                         var point2 = SplitList.Last();
                         // pt1 takes X from the first point and Y from the last, forming the L
                         // corner between the two edge exits.
@@ -263,9 +264,9 @@ namespace ObnoRex.RevitCommon.FunctionalModule.FunctionResidential.Electric
                         {
                             pt1 = new XYZ(point2.X, point1.Y, point2.Z);
                         }
-                        // Only the corner vertex and its 0.001 ft twin survive. The earlier
-                        // linePoint entries are used only to derive pt1.
-                        SplitList.Clear();
+                        // Of this crossing's points only the corner vertex and its 0.001 ft twin
+                        // survive. The linePoint entries are used only to derive pt1.
+                        SplitList.RemoveRange(first, SplitList.Count - first);
                         SplitList.Add(pt1);
                         SplitList.Add(new XYZ(pt1.X + 0.001, pt1.Y, pt1.Z));
                     }

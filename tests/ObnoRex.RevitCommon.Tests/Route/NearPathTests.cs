@@ -44,6 +44,20 @@ namespace ObnoRex.RevitCommon.Tests.Route
         private static readonly XYZ[] OfficeAToMeetingRoom =
             { At(2000, 4000), At(2000, 2000), At(9100, 1900), At(10500, 6000), At(10500, 8000) };
 
+        /// <summary>Runs the command from 办公室A to 会议室 over the rooms given; printed is what its dialogs showed.</summary>
+        private static Result RunCommand(UIDocument uiDoc, IEnumerable<Room> searched, out string printed)
+        {
+            Document doc = uiDoc.Document;
+            var data = new ExternalCommandData { Application = new UIApplication(doc.Application) { ActiveUIDocument = uiDoc } };
+            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "办公室A").Id });
+            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "会议室").Id });
+            uiDoc.Selection.QueueElements(searched.Select(r => r.Id));
+            string message = string.Empty;
+            Result result = Result.Succeeded;
+            printed = DrawModel.Printed(() => result = new NearPath().Execute(data, ref message, new ElementSet()));
+            return result;
+        }
+
         private static string RouteModel([CallerFilePath] string thisFile = "") =>
             File.ReadAllText(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "..", "example", "route.json"));
 
@@ -52,13 +66,7 @@ namespace ObnoRex.RevitCommon.Tests.Route
         {
             UIDocument uiDoc = TestModel.OpenExample("route.json");
             Document doc = uiDoc.Document;
-            var data = new ExternalCommandData { Application = new UIApplication(doc.Application) { ActiveUIDocument = uiDoc } };
-            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "办公室A").Id });
-            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "会议室").Id });
-            uiDoc.Selection.QueueElements(doc.GetRooms().Select(r => r.Id));
-
-            string message = string.Empty;
-            Assert.Equal(Result.Succeeded, new NearPath().Execute(data, ref message, new ElementSet()));
+            Assert.Equal(Result.Succeeded, RunCommand(uiDoc, doc.GetRooms(), out _));
 
             // Out of the office through its door, along the corridor to the lobby's reflex corner (the straight way to
             // the meeting room's door is blocked by the wall between 办公室B and the lobby), through that door to the
@@ -149,16 +157,8 @@ namespace ObnoRex.RevitCommon.Tests.Route
         {
             UIDocument uiDoc = TestModel.OpenExample("route.json");
             Document doc = uiDoc.Document;
-            var data = new ExternalCommandData { Application = new UIApplication(doc.Application) { ActiveUIDocument = uiDoc } };
-            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "办公室A").Id });
-            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "会议室").Id });
             // The lobby, the only way to the meeting room, is left out of the rooms to search.
-            uiDoc.Selection.QueueElements(doc.GetRooms().Where(r => r.GetName() != "门厅").Select(r => r.Id));
-
-            string message = string.Empty;
-            Result result = Result.Succeeded;
-            string printed = DrawModel.Printed(() => result = new NearPath().Execute(data, ref message, new ElementSet()));
-            Assert.Equal(Result.Failed, result);
+            Assert.Equal(Result.Failed, RunCommand(uiDoc, doc.GetRooms().Where(r => r.GetName() != "门厅"), out string printed));
             Assert.Contains("未找到路径", printed);
             Assert.Empty(doc.Elements.OfType<DetailCurve>());
         }
@@ -171,15 +171,7 @@ namespace ObnoRex.RevitCommon.Tests.Route
             UIDocument uiDoc = TestModel.Open(model.ToString());
             Document doc = uiDoc.Document;
             uiDoc.ActiveView = doc.Elements.OfType<View3D>().Single();
-            var data = new ExternalCommandData { Application = new UIApplication(doc.Application) { ActiveUIDocument = uiDoc } };
-            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "办公室A").Id });
-            uiDoc.Selection.QueueElements(new[] { RoomNamed(doc, "会议室").Id });
-            uiDoc.Selection.QueueElements(doc.GetRooms().Select(r => r.Id));
-
-            string message = string.Empty;
-            Result result = Result.Succeeded;
-            string printed = DrawModel.Printed(() => result = new NearPath().Execute(data, ref message, new ElementSet()));
-            Assert.Equal(Result.Cancelled, result);
+            Assert.Equal(Result.Cancelled, RunCommand(uiDoc, doc.GetRooms(), out string printed));
             Assert.Contains("请在平面视图中运行", printed);
             Assert.Empty(doc.Elements.OfType<DetailCurve>());
         }
